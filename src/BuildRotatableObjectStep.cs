@@ -1,0 +1,17 @@
+using MyBeautyFactory;
+using UnityEngine;
+using RoomRotatable;
+using Hospital;
+using Utilities;
+using DG.Tweening;
+
+public class BuildRotatableObjectStep : BaseTutorialStep
+{
+    /// <summary>
+    /// This step has no completion listener, so once shown it never advances on its own.
+    /// </summary>
+    protected override void SubscribeToCompleteNotification()
+    {
+        Debug.LogError("SubscribeToCompleteNotification: BuildRotatableObjectStep");
+    }
+}

@@ -1,0 +1,90 @@
+using UnityEngine;
+using System;
+using Newtonsoft.Json;
+using DeltaDNA;
+using Security;
+using MyBeautyFactory;
+using System.Collections.Generic;
+using Hospital;
+
+/// <summary>
+/// Mono base class for api connection component.
+/// Handles connection to API and passes responses to concrete receivers.
+/// </summary>
+public class DynamicQuestsConnector : AWSConnector
+{
+    public delegate void OnDynamicQuestsConnector(DynamicQuestsDataModel.QuestData data);
+
+	#region singleton
+
+	private static DynamicQuestsConnector instance;
+
+	public static DynamicQuestsConnector Instance
+	{
+		get
+		{
+			if (instance == null)
+			{
+				Debug.LogWarning("No instance of DynamicQuestConnector was found on scene!");
+			}
+			return instance;
+		}
+	}
+
+	private void Awake()
+	{
+		// A second instance is not stored and only logs a warning; the first one stays registered.
+		if (instance != null && instance != this)
+		{
+			Debug.LogWarning("Multiple instances of DynamicQuestConnector were found!");
+		}
+		else
+		{
+			instance = this;
+		}
+	}
+
+	#endregion
+
+    #region public interface
+
+	public void GetDynamicQuestsConnector(IConnectionHeader header, OnDynamicQuestsConnector onSucces, OnFailure onFailure)
+	{
+		StartCoroutine(WaitForResponse(header, onSucces, onFailure));
+	}
+
+    #endregion
+
+    #region private methods
+
+	private System.Collections.IEnumerator WaitForResponse(IConnectionHeader header, OnDynamicQuestsConnector onSucces, OnFailure onFailure)
+	{
+        // The query string comes from header.Parse() and already ends with '&'.
+        WWW storyDataRequest = new WWW(BundleManager.DynamicQuestDatabaseURL() + header.Parse());
+		yield return storyDataRequest;
+        
+        
+		// JsonUtility does not throw on network error text here, but a malformed body may throw
+		// inside the coroutine and skip onFailure.
+		DynamicQuestsDataModel responseModel = JsonUtility.FromJson<DynamicQuestsDataModel>(storyDataRequest.text);
+		if (responseModel != null)
+		{
+			if (responseModel.IsOk())
+			{
+				// The server reports an error through its status field, and the message is then
+				// passed on as the exception text.
+				onSucces(responseModel.data);
+			}
+			else
+			{
+				onFailure(new Exception(responseModel.message));
+			}
+		}
+		else
+		{
+			onFailure(new Exception("Failed to download Dynamic Quests"));
+		}
+    }
+
+	#endregion
+}

@@ -1,0 +1,12 @@
+using Serpent;
+using UnityEngine;
+
+/// <summary>
+/// Asset holding the bundled defaults that are used when no remote configuration is available.
+/// </summary>
+public class FallbackConfigManagerData : ScriptableObject
+{
+    public RelaxHutGiftsConfigFallbacks relaxHutGiftsConfigFallbacks;
+    public WaveGiftsConfigGenerator waveGiftConfigFallback;
+    public ConciergeConfigGenerator conciergeConfigFallback;
+}

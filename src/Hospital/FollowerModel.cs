@@ -1,0 +1,19 @@
+using Amazon.DynamoDBv2.DataModel;
+
+namespace Hospital
+{
+    /// <summary>
+    /// One row per (MeSaveID, SaveID) pair, so all rows for a save share MeSaveID.
+    /// </summary>
+    [DynamoDBTable("FollowersList2")]
+    public class FollowerModel
+    {
+        /// <summary>
+        /// Partition key; SaveID sorts the rows under it.
+        /// </summary>
+        [DynamoDBHashKey]
+        public string MeSaveID;
+        [DynamoDBRangeKey]
+        public string SaveID;
+    }
+}

@@ -1,0 +1,6 @@
+using MireTra;
+
+/// <summary>
+/// Scroll list of resource slots built from LockedFeatureResourceData.
+/// </summary>
+public class LockedFeatureSlotManager : AbstractScrollUIManager<LockedFeatureResourceData, LockedFeatureResourceUI> { }

@@ -1,0 +1,33 @@
+using UnityEngine.Events;
+
+
+namespace MireTra
+{
+    /// <summary>
+    /// Inputs for the shop screen. Amounts are preformatted strings, and viewStrategy decides which
+    /// buttons are shown.
+    /// </summary>
+    public class EnhancedShopData
+    {
+        public EnhancedShopBaseViewStrategy viewStrategy;
+
+        public string screenTitle = string.Empty;
+
+        public string diamontsAmount = string.Empty;
+
+        public string ticketsAmount = string.Empty;
+
+        public UnityAction onExitButton;
+
+		public UnityAction onBackButton;
+		
+		public UnityAction onConciergerButton;
+		
+		public UnityAction touchVouchersToolTipHandlerDownAction;
+		
+		/// <summary>
+		/// A null value leaves nothing to run when the voucher tooltip is released.
+		/// </summary>
+		public UnityAction touchVouchersToolTipHandlerUp;
+    }
+}

@@ -1,0 +1,10 @@
+namespace MyBeautyFactory
+{
+    /// <summary>
+    /// Holds no code of its own; all behaviour comes from AbstractScrollUIManager.
+    /// </summary>
+    public class BacklogBubblesScrollPanelManager : AbstractScrollUIManager<BacklogBubbleData, BacklogBubbleUI>
+    {
+
+    }
+}

@@ -1,0 +1,6 @@
+namespace MyBeautyFactory
+{
+    public class LootboxRewardSlotsManager : AbstractScrollUIManager<LootboxRewardSlotData, LootboxRewardSlotUI>
+    {
+    }
+}

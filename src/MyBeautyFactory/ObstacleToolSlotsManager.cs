@@ -1,0 +1,15 @@
+using UnityEngine;
+using DG.Tweening;
+using UnityEngine.UI;
+using ScriptableObjectArchitecture;
+using SimpleUI;
+
+namespace MyBeautyFactory
+{
+	/// <summary>
+	/// Scroll list manager with no behaviour of its own.
+	/// </summary>
+	public class ObstacleToolSlotsManager : AbstractScrollUIManager<StorageItemData, StorageItemUI>
+	{
+	}
+}

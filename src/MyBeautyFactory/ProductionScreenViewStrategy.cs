@@ -1,0 +1,14 @@
+using UnityEngine;
+
+namespace MyBeautyFactory
+{
+    public class ProductionScreenViewStrategy
+    {
+        public void SetView(ProductionScreenData data, ProductionScreenUI screenUI)
+        {
+            screenUI.SetHeaderController(data.headerData);
+
+            screenUI.InitializeHover(data.worldPosition);
+        }
+    }
+}

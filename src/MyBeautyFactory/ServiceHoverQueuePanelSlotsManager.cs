@@ -1,0 +1,12 @@
+using UnityEngine;
+using SimpleUI;
+
+namespace MyBeautyFactory {
+/// <summary>
+/// Scroll manager that builds one queue slot view per ServiceHoverQueueSlotData.
+/// </summary>
+public class ServiceHoverQueuePanelSlotsManager : AbstractScrollUIManager<ServiceHoverQueueSlotData, ServiceHoverQueueSlotUI>
+{
+}
+
+}

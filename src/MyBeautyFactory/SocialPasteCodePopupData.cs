@@ -1,0 +1,10 @@
+using UnityEngine.Events;
+
+namespace MyBeautyFactory
+{
+    public class SocialPasteCodePopupData
+    {
+        public UnityAction onExitButtonPress;
+        public TextInputPanelData textInputPanelData;
+    }
+}

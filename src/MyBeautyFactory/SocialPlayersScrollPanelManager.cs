@@ -1,0 +1,10 @@
+using JetBrains.Annotations;
+using UnityEngine;
+
+namespace MyBeautyFactory {
+	/// <summary>
+	/// Recycled scroll list of player rows.
+	/// </summary>
+	public class SocialPlayersScrollPanelManager : AbstractScrollUIManager<SocialPlayerPanelData, SocialPlayerPanelUI> {}
+	
+}

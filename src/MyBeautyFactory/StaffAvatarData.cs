@@ -1,0 +1,12 @@
+using ScriptableObjectArchitecture;
+
+namespace MyBeautyFactory {
+	/// <summary>
+	/// Selects the avatar background type.
+	/// </summary>
+	public class StaffAvatarData {
+
+		public StaffAvatarUI.BgType bgType;
+		
+	}
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+using Base.Managers;
+using Base;
+using SimpleUI;
+using Hospital;
+using MyBeautyFactory;
+using Base.Storage;
+
+/// <summary>
+/// Step with no completion listener; something else has to advance the set.
+/// </summary>
+public class NoLogicStep : BaseTutorialStep
+{
+	public NoLogicStep() : base()
+	{
+	}
+
+	protected override void SubscribeToCompleteNotification()
+	{
+	}
+}

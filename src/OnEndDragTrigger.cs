@@ -1,0 +1,72 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+
+[AddComponentMenu("Event/OnEndDrag Trigger")]
+public class OnEndDragTrigger : MonoBehaviour, IEndDragHandler
+{
+    [SerializeField]
+    private Entry action;
+
+    [SerializeField]
+    private List<IEndDragHandler> handlersToPassTo = new List<IEndDragHandler>();
+
+    public Entry actionTrigger
+    {
+        get
+        {
+            // Created lazily so callers never get a null entry.
+            if (action == null)
+            {
+                action = new Entry();
+            }
+            return action;
+        }
+
+        set
+        {
+            action = value;
+        }
+    }
+
+    private void Execute(BaseEventData eventData)
+    {
+        Entry entry = actionTrigger;
+        if (entry.callback != null)
+        {
+            entry.callback.Invoke(eventData);
+        }
+    }
+
+    public void OnEndDrag(PointerEventData eventData)
+    {
+        // The own callback always runs before the passed-on handlers.
+        Execute(eventData);
+        PassEvents(eventData);
+    }
+
+    public void AddHandlerToPassTo(IEndDragHandler handler)
+    {
+        // Duplicates are ignored, so a handler gets each event once.
+        if (handlersToPassTo.Contains(handler))
+        {
+            return;
+        }
+        handlersToPassTo.Add(handler);
+    }
+
+    public void PassEvents(PointerEventData eventData)
+    {
+        for (int i = 0; i < handlersToPassTo.Count; i++)
+        {
+            handlersToPassTo[i].OnEndDrag(eventData);
+        }
+    }
+
+    [System.Serializable]
+    public class Entry
+    {
+        public EventTrigger.TriggerEvent callback = new EventTrigger.TriggerEvent();
+    }
+}

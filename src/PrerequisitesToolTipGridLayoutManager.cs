@@ -1,0 +1,10 @@
+using MyBeautyFactory;
+using MyBeautifyScrollGridUI;
+
+/// <summary>
+/// The scroll grid that lists prerequisite items in the tooltip.
+/// </summary>
+public class PrerequisitesToolTipGridLayoutManager : AbstractScrollUIManager<PrerequisitesToolTipItemData, 
+    PrerequisitesToolTipItemPanelUI>
+{
+}

@@ -1,0 +1,41 @@
+/// <summary>
+/// The source attached to an earn or spend report. Numbers are explicit and contiguous from 0 to
+/// 33; add new sources at the end so existing values keep their meaning.
+/// </summary>
+public enum ReportSource
+{
+    IAP = 0,
+    RewardedVideo = 1,
+    Pharmacy = 2,
+    LevelUpGift = 3,
+    ChapterBox = 4,
+    TrippleTreatment = 5,
+    DoubleTreatment = 6,
+    SingleTreatment = 7,
+    SmallTalk = 8,
+    Treasure = 9,
+    DailyReward = 10,
+    Build = 11,
+    IncomeStation = 12,
+    SocialBox = 13,
+    MapExpand = 14,
+    Production = 15,
+    MapCollectibles = 16,
+    Helping = 17,
+    BonusItem = 18,
+    BuildingUpgrade = 19,
+    EnlargeQueue = 20,
+    SpeedUpBuilding = 21,
+    SpeedUpTreatmentRelax = 22,
+    SpeedUpTreatmentStreet = 23,
+    SpeedUpProduction = 24,
+    SpeedUpPlantField = 25,
+    SpeedUpCollectible = 26,
+    MissingCoins = 27,
+    MissingResources = 28,
+    MissingResourcesStorage = 29,
+    MissingResourcesObstacle = 30,
+    PlantField = 31,
+    Compromised = 32,
+    Other = 33,
+}

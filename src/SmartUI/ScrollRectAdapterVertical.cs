@@ -1,0 +1,136 @@
+using System;
+using UnityEngine;
+
+namespace SmartUI
+{
+    /// <summary>
+    /// Vertical recycler; only one view moves per index change.
+    /// </summary>
+    public class ScrollRectAdapterVertical<T, P> : AbstractScrollAdapter<T, P>
+    {
+        /// <summary>
+        /// Top-centre pivot so a card's y position is its top edge.
+        /// </summary>
+        private Vector2 CARD_PIVOT = new Vector2(0.5f, 1f);
+
+        public ScrollRectAdapterVertical(UnityEngine.UI.ScrollRect scrollRect, ScrollSettings settings) : base(scrollRect,
+            settings, null)
+        {
+        }
+
+        public void OnDestroy()
+        {
+            this.scrollRect.onValueChanged.RemoveListener(this.OnUpdate);
+            models.Clear();
+        }
+
+        protected override Vector2 GetContentSize()
+        {
+            return new Vector2(this.scrollRect.content.sizeDelta.x, GetTotalSize());
+        }
+
+        protected override void CalculateNumberOfViews()
+        {
+            // scroll size - width или heigh
+            this.scrollSize = this.scrollRect.gameObject.GetComponent<RectTransform>().rect.height;
+
+            // Вычисляем необходимое количество элментов для создания
+            this.numberOfPopulatedViews = (int) (scrollSize / GetItemHeight()) + 2;
+        }
+
+        protected override void OnUpdate(Vector2 value)
+        {
+            // normalized position of scroll view (from 0.0 to 1.0)
+            float normValue = Mathf.Clamp01(value.y);
+            int index = this.GetIndexByNormalizedValue(normValue);
+
+            // Clamp so the window of pooled views never runs past the last item, even with fewer
+            // items than views.
+            if (index > GetLength() - Math.Min(GetLength(), this.numberOfPopulatedViews))
+            {
+                index = GetLength() - Math.Min(GetLength(), this.numberOfPopulatedViews);
+            }
+
+            if (previousIndex != index)
+            {
+                // Scrolling down moves the top view to the bottom and binds it to the item just
+                // below the old window.
+                if (index > previousIndex)
+                {
+                    Debug.LogError("move to bottom: " + index);
+                    if (views.Count > 0)
+                    {
+                        var first = views.First;
+                        first.Value.OnViewDestroy();
+                        this.views.RemoveFirst();
+
+                        IItemViewHolder<T, P> view = first.Value;
+                        this.views.AddLast(view);
+
+                        var traf = view.GetComponent<RectTransform>();
+                        traf.localPosition = new Vector3(traf.localPosition.x,
+                            GetYByIndex(this.previousIndex + this.numberOfPopulatedViews),
+                            traf.localPosition.z);
+                        // Index is previousIndex + view count, one past the old window.
+                        view.SetModel(this.models[this.previousIndex + this.numberOfPopulatedViews]);
+                        first.Value.OnViewCreate();
+                    }
+                }
+                else
+                {
+                    Debug.LogError("move to top: " + index);
+                    if (views.Count > 0)
+                    {
+                        var last = views.Last;
+
+                        last.Value.OnViewDestroy();
+                        this.views.RemoveLast();
+
+                        IItemViewHolder<T, P> view = last.Value;
+                        this.views.AddFirst(view);
+
+                        var traf = view.GetComponent<RectTransform>();
+                        traf.localPosition = new Vector3(traf.localPosition.x,
+                            GetYByIndex(index),
+                            traf.localPosition.z);
+                        view.SetModel(this.models[index]);
+                        last.Value.OnViewCreate();
+                    }
+                }
+            }
+
+            this.previousIndex = index;
+        }
+
+        protected virtual int GetIndexByNormalizedValue(float value)
+        {
+            // Т.к. у вертикального скрол инвертирован. то инвертируем
+            value = 1f - value;
+
+            value -= value * (scrollSize / GetTotalSize());
+            return (int) (GetTotalSize() * value / GetItemHeight());
+        }
+
+        protected override float GetTotalSize()
+        {
+            return GetLength() * GetItemHeight();
+        }
+
+        private float GetYByIndex(int index)
+        {
+           // Negative because content grows downward from its top.
+           return -(index * GetItemHeight());
+        }
+
+        protected override IItemViewHolder<T, P> InstatiateView()
+        {
+            IItemViewHolder<T, P> view = GameObject.Instantiate<GameObject>(settings.prefab, this.scrollRect.content).GetComponent<IItemViewHolder<T, P>>();
+            view.gameObject.SetActive(false);
+            var addedRectTransform = view.GetComponent<RectTransform>();
+            addedRectTransform.pivot = CARD_PIVOT;
+            this.views.AddLast(view);
+
+            return view;
+        }
+    }
+}

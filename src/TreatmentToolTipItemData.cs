@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TreatmentToolTipItemData
+{
+    public Sprite iconSprite;
+    public int possessAmountOfPrerequisite;
+    public int requiredAmountOfPrerequisite;
+    public bool isEnhancementMed;
+}
