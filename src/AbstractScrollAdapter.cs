@@ -6,7 +6,7 @@ using SmartUI;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using static MyBeautyFactory;
+using MyBeautyFactory;
 
 /// <summary>
 /// Base for a recycled scroll list. It keeps every model, plus a pool of view holders in a

@@ -1,6 +1,5 @@
 using Hospital;
 using Hospital.Story.Actions;
-using Hospital.Store;
 
 /// <summary>
 /// Story action event naming a help request type. It has no Tag, and Amount is stored as given

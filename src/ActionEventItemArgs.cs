@@ -1,5 +1,4 @@
 using Hospital;
-using Hospital.Store;
 using Hospital.Story;
 using Hospital.Story.Actions;
 

@@ -1,5 +1,3 @@
-using Talsarex;
-using Talsarex.Notifications;
 using UnityEngine;
 
 /// <summary>

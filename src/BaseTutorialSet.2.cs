@@ -12,10 +12,8 @@ public interface ITutorialSet {
 /// Walks an array of step definitions with a counter and ends itself through the controller when it
 /// runs out.
 /// </summary>
-public abstract class BaseTutorialSet : ITutorialSet {
+public abstract partial class BaseTutorialSet {
 
-    protected HospitalTutorialStep[] steps;
-    protected BaseTutorialStep currentStep;
     /// <summary>
     /// Index of the next step to take from steps; it points one past the current step.
     /// </summary>
@@ -27,66 +25,9 @@ public abstract class BaseTutorialSet : ITutorialSet {
 
     protected bool onTuutorialEndCaled = false;
 
-    public BaseTutorialStep CurrentStep {
-        get {
-            return currentStep;
-        }
-    }
-
-    public BaseTutorialSet(InputData data) {
-        // GetSetTag runs before the subclass constructor, so subclass fields such as a quest type
-        // are still default here.
-        setTag = GetSetTag();
-
-        if (data.steps != null) {
-            steps = data.steps;
-        }
-
-        // Without a given step, the starting step is picked by tag or by order; with one, it is
-        // adopted as is.
-        if (data.baseTutorialStep == null) {
-            currentStep = _ChooseNewStep(data.stepTag);
-
-
-            // Ends only when there was truly nothing to find: no list with no tag, or a tag
-            // missing from the list.
-            if (currentStep == null
-               && ((data.stepTag == StepTag.None && steps == null) ||
-               (data.stepTag != StepTag.None && !BaseTutorialStep.ArrayContainsTo(steps, data.stepTag)))
-            ) {
-
-                OnTutorialEnded();
-                TutorialController_MBF.Instance.EndTutorialSet();
-            }
-
-        } else {
-            dbgStepTag = (int)data.baseTutorialStep.GetTag();
-            if (TutorialValues_MBF.AreLogsEnabled()) Debug.LogError($"TutorialSet - data.baseTutorialStep is not null! Step is -> {dbgStepTag} {data.baseTutorialStep.name}");
-            currentStep = data.baseTutorialStep;
-            // Assumes steps was set through InputData; a null list throws here.
-            if (steps.Length != 0) SetStep(_GetStep(data.stepTag));
-        }
-    }
-
-    protected abstract string GetSetTag();
-
-    public abstract void OnStart();
-    public abstract void OnTutorialEnded();
-    public virtual void OnStepActivate() { }
-
     public virtual bool Negate() => false;
     public virtual bool ExecuteOnComplete() => true;
     public virtual bool ExecuteOnCondition() => false;
-
-    public void OnDestroy() {
-        if (currentStep != null) {
-            currentStep.OnDestroy();
-        }
-    }
-
-    public void SetNextStep() {
-        SetNextStep(false, false);
-    }
 
     public void SetNextStep(bool reExecuteCurrentStep) {
         SetNextStep(reExecuteCurrentStep, false);
@@ -158,36 +99,6 @@ public abstract class BaseTutorialSet : ITutorialSet {
             if (TutorialValues_MBF.isTutorialLogsEnabled) {
                 HardLog(false, $"SetTutorialStep Ending because we have reached the end!  {stepTagToShow}");
             }
-        }
-    }
-
-    protected void SetStep(HospitalTutorialStep step, bool showOnlyIfCurrent = false, bool execute = false) {
-        if (TutorialValues_MBF.AreLogsEnabled()) Debug.LogError($"SetStep step is: {step.StepTag}");
-
-        // GetStep is called before the null check below, so a null step throws here.
-        currentStep = step.GetStep();
-
-        if (step == null && HasConditionOnStepCompleted(currentStep))
-            return;
-
-        if (showOnlyIfCurrent && currentStep == null) {
-            if (TutorialValues_MBF.isTutorialLogsEnabled) {
-                HardLog(false, $"SetTutorialStep Skiped because showOnlyIfCurrent is true and current step is null not showing new step");
-            }
-
-            return;
-        }
-
-        if (currentStep == null) {
-            if (TutorialValues_MBF.isTutorialLogsEnabled) {
-                HardLog(false, $"SetTutorialStep Ending because we have reached the end!");
-            }
-            OnTutorialEnded();
-            TutorialController_MBF.Instance.EndTutorialSet();
-        } else {
-            if (TutorialValues_MBF.AreLogsEnabled()) Debug.LogError($"TutorialController_MBF.Instance.QuestTutorialSetStepActivated() from SetStep");
-            TutorialController_MBF.Instance.QuestTutorialSetStepActivated();
-            OnStepActivate();
         }
     }
 
@@ -320,7 +231,7 @@ public abstract class BaseTutorialSet : ITutorialSet {
         }
     }
 
-    public class InputData {
+    public partial class InputData {
         public StepTag stepTag;
         public BaseTutorialStep baseTutorialStep;
         public HospitalTutorialStep[] steps;

@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// Owns an ordered chain of steps and exactly one live controller at a time.
 /// </summary>
-public abstract class BaseTutorialSet
+public abstract partial class BaseTutorialSet : ITutorialSet
 {
     protected InputData data;
 
@@ -155,7 +155,7 @@ public abstract class BaseTutorialSet
         CurrentStep = null;
     }
 
-    public class InputData
+    public partial class InputData
     {
         public int progress;
         public int goal;

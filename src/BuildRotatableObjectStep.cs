@@ -1,9 +1,6 @@
 using MyBeautyFactory;
 using UnityEngine;
-using RoomRotatable;
 using Hospital;
-using Utilities;
-using DG.Tweening;
 
 public class BuildRotatableObjectStep : BaseTutorialStep
 {

@@ -1,8 +1,4 @@
 using UnityEngine;
-using DynamicBody.DataBundle;
-using device;
-using com.adjust.sdk;
-using Migration;
 using I2.Loc;
 
 #pragma warning disable 649 // SerializeField warning for unassigned fields

@@ -1,7 +1,6 @@
 using Hospital;
 using MyBeautyFactory;
 using UnityEngine;
-using Utilities;
 
 public class BuyRotatableFromUnlockedPopupStep : BaseTutorialStep
 {

@@ -1,7 +1,6 @@
 using Hospital;
 using MyBeautyFactory;
 using UnityEngine;
-using Utilities;
 
 /// <summary>
 /// Like the rotatable variant, but for fixed buildings unlocked through the locked-feature popup.

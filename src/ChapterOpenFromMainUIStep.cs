@@ -1,5 +1,4 @@
 using MyBeautyFactory;
-using Scrollers;
 using UnityEngine;
 
 /// <summary>

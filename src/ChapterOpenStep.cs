@@ -1,6 +1,5 @@
 using Hospital;
 using MyBeautyFactory;
-using RoomRotatable;
 using UnityEngine;
 
 /// <summary>

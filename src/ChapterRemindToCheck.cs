@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Hospital.Story;
-using Hospital.Story.StoryCharacter;
+using static Hospital.Story.StoryCharacter;
 using MyBeautyFactory;
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-using Hospital.Story.StoryCharacter;
+using static Hospital.Story.StoryCharacter;
 using MyBeautyFactory;
 using System;
 using UnityEngine;

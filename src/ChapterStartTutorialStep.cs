@@ -1,8 +1,6 @@
 using UnityEngine;
 using MyBeautyFactory;
-using UnityCommonTask;
 using Hospital;
-using Facebook.MiniJSON;
 
 /// <summary>
 /// Tutorial step that guides the player to a chapter task's tutorial button. After a delay it shows

@@ -8,7 +8,6 @@ using Random = UnityEngine.Random;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 using SimpleUI;
-using Prime31;
 
 /// <summary>
 /// Singleton over ClientWaveData that stamps calls with the current server time and saves or loads

@@ -1,6 +1,5 @@
 using Hospital;
 using IsoEngine;
-using IsoTools;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Serpent;
 using UnityEngine;
 /// <summary>
 /// Concierge settings. The field order in GetData must match the starting indexes hard-coded in

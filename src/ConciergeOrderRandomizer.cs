@@ -1,5 +1,4 @@
-using MireTra.BoxOpening;
-using MireTra.Presentation;
+using MyBeautyFactory.BoxOpening;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,5 @@
 using MovementEffects;
-using MireTra.BoxOpening;
+using MyBeautyFactory.BoxOpening;
 using System.Collections.Generic;
 using UnityEngine;
 using static UnlockableData;

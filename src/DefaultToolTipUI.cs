@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using HospitalTale.Constants;
 using I2.Loc;
-using MyBeautifyScrollGridUI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,7 +2,6 @@ using Hospital;
 using DeltaDNA;
 using HSMiniJSON;
 using MyBeautyFactory;
-using MyBeautyFactoryCore.IAP;
 using SimpleUI;
 using System;
 using System.Collections;

@@ -1,5 +1,3 @@
-using Flow;
-using Flow.Achievements;
 
 using UnityEngine;
 

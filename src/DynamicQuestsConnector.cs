@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using Newtonsoft.Json;
 using DeltaDNA;
-using Security;
 using MyBeautyFactory;
 using System.Collections.Generic;
 using Hospital;

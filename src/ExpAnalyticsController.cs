@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ExtensionMethods;
 using Hospital;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;

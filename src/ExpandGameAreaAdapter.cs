@@ -1,6 +1,6 @@
 using UnityEngine;
 using Hospital;
-using Hospital.BaseUpgradeUseCase;
+using static Hospital.BaseUpgradeUseCase;
 
 public class ExpandGameAreaAdapter : GameAreaAdapter
 {

@@ -5,10 +5,7 @@ using Hospital;
 using I2.Loc;
 using IsoEngine;
 using UnityEngine;
-using Spine;
-using DG.Tweening;
 using System.Linq;
-using IsoMap;
 
 /// <summary>
 /// Runs after default-order scripts so shared singletons such as ResourcesHolder and GameState are

@@ -1,4 +1,3 @@
-using Serpent;
 using UnityEngine;
 
 public class FallbackConfigManager

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
-using DG.Tweening;
 using Hospital;
 using I2.Loc;
 using IsoEngine;
-using MB_Pie;
 using MyBeautyFactory;
 using ScriptableObjectArchitecture;
 using TMPro;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Hospital;
-using Hospital.BaseUpgradeUseCase;
+using static Hospital.BaseUpgradeUseCase;
 using IsoEngine;
 
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using MyBeautyFactory;
 using Hospital;
-using Model;
 using UnityEngine.Events;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using Hospital;
-using StateMachine;
 using Newtonsoft.Json;
 
 public class Giver : BaseUserModel

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Amazon.CognitoIdentity;
 using Amazon.DynamoDBv2.DataModel;
 using Amazon.DynamoDBv2.DocumentModel;
-using Amazon.Runtime;
 using UnityEngine;
 
 public class GlobalEventDynamoConnector : Hospital.AWSConnector

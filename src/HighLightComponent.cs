@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Hospital;
 using IsoEngine;
-using Nano3D;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,3 @@
-using Gameplay;
-using UI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using Gameplay;
 
 /// <summary>
 /// medicine is optional and stays null unless given. The parameterless constructor leaves every

@@ -1,11 +1,6 @@
 using UnityEngine;
-using Base.Managers;
-using Base;
 using SimpleUI;
 using Hospital;
-using Ext;
-using DG.Tweening;
-using Base.Storage;
 using MyBeautyFactory;
 using ProductionFirstPhaseSelectableItem = MyBeautyFactory.ProductionFirstPhaseSelectableItem;
 using ProductionInitializer = MyBeautyFactory.ProductionInitializer;

@@ -1,10 +1,7 @@
 using UnityEngine;
-using Base.Managers;
-using Base;
 using SimpleUI;
 using Hospital;
 using MyBeautyFactory;
-using Base.Storage;
 
 /// <summary>
 /// Step with no completion listener; something else has to advance the set.

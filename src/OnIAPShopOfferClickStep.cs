@@ -1,7 +1,5 @@
 using SimpleUI;
 using UnityEngine;
-using Base;
-using Base.Managers;
 using Hospital;
 using MyBeautyFactory;
 using UnityEngine.UI;

@@ -1,10 +1,7 @@
 using UnityEngine;
-using Base.Managers;
-using Base;
 using SimpleUI;
 using Hospital;
 using MyBeautyFactory;
-using Base.Storage;
 
 /// <summary>
 /// Points at a static room and advances when the step's configured panel opens.

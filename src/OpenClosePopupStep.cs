@@ -1,5 +1,4 @@
 using UnityEngine;
-using Base.Managers;
 using MyBeautyFactory;
 
 /// <summary>

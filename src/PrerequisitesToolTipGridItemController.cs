@@ -1,4 +1,3 @@
-using MyBeautifyScrollGridUI;
 using SmartUI;
 using UnityEngine;
 

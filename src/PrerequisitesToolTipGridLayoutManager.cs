@@ -1,5 +1,4 @@
 using MyBeautyFactory;
-using MyBeautifyScrollGridUI;
 
 /// <summary>
 /// The scroll grid that lists prerequisite items in the tooltip.

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Serpent;
 using UnityEngine;
 
 public class RelaxHutGiftsConfigFallbacks : ScriptableObject

@@ -1,10 +1,7 @@
 using UnityEngine;
-using Base.Managers;
-using Base;
 using SimpleUI;
 using Hospital;
 using MyBeautyFactory;
-using Base.Storage;
 
 /// <summary>
 /// Guides the player to remove one obstacle: an arrow on the remove hover, and a drag hint on its

@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Hospital;
 using I2.Loc;
-using Mkey;
 using MyBeautyFactory;
 using SimpleUI;
 

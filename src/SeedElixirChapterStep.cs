@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using Base.Managers;
-using Base;
 using Hospital;
 
 /// <summary>

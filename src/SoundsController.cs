@@ -2,13 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 
-public enum TableState
-{
-    empty,
-    producing,
-    waitingForUser
-}
-
 /// <summary>
 /// Audio hub reached through Instance. Effect slots live in Sounds, and the music and effect mutes
 /// persist in PlayerPrefs under music_muted and sound_muted, where 1 means muted.

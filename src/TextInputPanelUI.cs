@@ -1,5 +1,4 @@
 using System;
-using Crosstales.BWF;
 using Crosstales.BWF.Manager;
 using I2.Loc;
 using TMPro;

@@ -1,5 +1,4 @@
 using Hospital;
-using Hospital.QuestSystem;
 using Hospital.Story;
 using IsoEngine;
 using System;

@@ -6,7 +6,6 @@ using MyBeautyFactory;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.Events;
-using Hospital.Story.Chapters;
 using System;
 using System.Collections.Generic;
 

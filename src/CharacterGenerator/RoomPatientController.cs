@@ -1,9 +1,6 @@
 using CharacterGenerator;
 using Hospital;
-using Spine;
 using UnityEngine;
-using Spine.Unity;
-using DG.Tweening.Plugins;
 
 namespace CharacterGenerator
 {

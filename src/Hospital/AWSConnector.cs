@@ -2,7 +2,6 @@ using UnityEngine;
 using Amazon;
 using Amazon.DynamoDBv2;
 using Amazon.DynamoDBv2.DataModel;
-using Amazon.DynamoDBv2.Model;
 
 namespace Hospital {
     /// <summary>

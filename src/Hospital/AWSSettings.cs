@@ -3,8 +3,6 @@ using Amazon;
 using Amazon.CognitoIdentity;
 using System;
 using Hospital;
-using UnityEngine.Networking;
-using ArabicSupport;
 using UnityEngine.SceneManagement;
 
 

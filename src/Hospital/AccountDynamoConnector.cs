@@ -4,9 +4,7 @@ using Amazon.CognitoIdentity;
 using Amazon.DynamoDBv2;
 using Amazon.DynamoDBv2.DataModel;
 using Amazon.DynamoDBv2.DocumentModel;
-using Amazon.Runtime;
 using UnityEngine;
-using UnityEngine.Networking;
 
 namespace Hospital
 {

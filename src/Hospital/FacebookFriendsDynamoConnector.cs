@@ -1,8 +1,6 @@
 using Amazon;
 using Amazon.CognitoIdentity;
 using Amazon.DynamoDBv2;
-using Amazon.Runtime;
-using Amazon.DynamoDBv2.Model;
 using Amazon.DynamoDBv2.DataModel;
 using System.Collections.Generic;
 using UnityEngine;

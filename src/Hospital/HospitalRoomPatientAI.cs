@@ -1,15 +1,11 @@
 using System;
 using System.Text;
 using CharacterGenerator;
-using Code.Analytics.FB;
-using Code.Hospital;
 using IsoEngine;
-using Project.Scripts.Analytics;
 using UnityEngine;
 using System.Collections.Generic;
 using Random = UnityEngine.Random;
 using System.Globalization;
-using Code.Shared;
 
 namespace Hospital {
     public class HospitalRoomPatientAI : BaseHospitalRoomPatientAI {

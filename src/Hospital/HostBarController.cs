@@ -3,8 +3,6 @@ using UnityEngine;
 using I2.Loc;
 using UnityEngine.UI;
 using MyBeautyFactory;
-using UnityEngine.Networking;
-using SGiL;
 using UnityEngine.Events;
 
 namespace Hospital

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Amazon.DynamoDBv2;
 using Amazon.DynamoDBv2.DataModel;
 using Amazon.DynamoDBv2.DocumentModel;
-using Amazon.Runtime;
 using UnityEngine;
 using Text = UnityEngine.UI.Text;
 

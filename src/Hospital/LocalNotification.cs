@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using TMPro;
 using UnityEngine.SceneManagement;
 using System;
-using Firebase.Messaging;
 using Newtonsoft.Json;
 using I2.Loc;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
-using UI;
 using UnityEngine;
 
 namespace Hospital
@@ -201,7 +200,7 @@ namespace Hospital
         public bool CanUpdateMastery()
         {
             int playerLevelForNextMastery = GetPlayerLevelForNextMastery();
-            if (Gameplay.GameState.Get().actualLevel >= playerLevelForNextMastery
+            if (GameState.Get().actualLevel >= playerLevelForNextMastery
                 && currentMasteryLevel < GetMaxMasteryLevelTreshold())
             {
                 return true;
@@ -218,10 +217,10 @@ namespace Hospital
         {
             int cost = CalcSpeedUpPrice();
 
-            if (Gameplay.GameState.Get().DiamondAmount >= cost)
+            if (GameState.Get().DiamondAmount >= cost)
             {
                 // Diamonds are removed before the level is added.
-                Gameplay.GameState.Get().RemoveDiamonds(cost, EconomySource.MastershipUpgrade, true);
+                GameState.Get().RemoveDiamonds(cost, EconomySource.MastershipUpgrade, true);
                 sendEventToDelta = false;
                 sendEventToDelta = true;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Amazon;
 using Amazon.CognitoIdentity;
-using Amazon.Runtime;
 using Amazon.DynamoDBv2.DataModel;
 using Amazon.DynamoDBv2.DocumentModel;
 

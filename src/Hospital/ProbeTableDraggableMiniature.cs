@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DG.Tweening;
 using IsoEngine;
 using SimpleUI;
 using UnityEngine;

@@ -4,9 +4,7 @@ using Hospital;
 using SimpleUI;
 using UnityEngine;
 using I2.Loc;
-using ModestTree.NotificationCenter;
 using MireTra;
-using TapticPlugin;
 
 namespace Hospital
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DataModel;
 using Hospital;
 using Hospital.Story.Actions;
 using UnityEngine;

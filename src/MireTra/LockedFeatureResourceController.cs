@@ -1,4 +1,3 @@
-using Hospital.UI;
 using UnityEngine;
 
 namespace MireTra

@@ -1,7 +1,6 @@
 using SmartUI;
 using UnityEngine;
 using UnityEngine.Events;
-using DG.Tweening;
 using I2.Loc;
 
 namespace MyBeautyFactory {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using TMPro;
-using UiViewControllerPanels;
 using ScriptableObjectArchitecture;
 using I2.Loc;
 

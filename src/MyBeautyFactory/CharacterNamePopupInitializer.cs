@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Hospital.HelperClasses;
 using Hospital.Story.Actions;
 using I2.Loc;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Model;
 using UnityEngine;
 using UnityEngine.Events;
 

@@ -1,5 +1,4 @@
 using System;
-using Model;
 using UnityEngine;
 using UnityEngine.Events;
 

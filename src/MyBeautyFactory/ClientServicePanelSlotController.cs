@@ -1,11 +1,9 @@
 using System.Text;
-using Model;
 using ScriptableObjectArchitecture;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Utils;
 
 namespace MyBeautyFactory
 {

@@ -1,6 +1,4 @@
 using I2.Loc;
-using ME;
-using Modules.Economy.Configuration;
 using UnityEngine;
 using UnityEngine.Events;
 

@@ -1,5 +1,4 @@
 using System.Linq;
-using Model;
 using ScriptableObjectArchitecture;
 using UnityEngine;
 using UnityEngine.Events;

@@ -1,5 +1,4 @@
 using I2.Loc;
-using Net.Utilities;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -1,15 +1,4 @@
-using AudioManager;
-using extOSC.Core.Events;
 using Facebook.Unity;
-using FRG.Core;
-using Muflihun;
-using MyBeautyFactory.AppTutorials;
-using MyBeautyFactory.DateWheelSelectorUI;
-using MyBeautyFactory.Explore;
-using MyBeautyFactory.Localization;
-using MyBeautyFactory.Quest;
-using MyBeautyFactory.ServerCommunication;
-using MyBeautyFactory.UI;
 using SmartUI;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -1,8 +1,6 @@
-using Security;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.Networking;
 using UnityEngine.UI;
 
 namespace MyBeautyFactory

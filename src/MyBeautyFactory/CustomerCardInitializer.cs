@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Tutorials;
 using BadgeSystem;
 using System.Linq;
 using ScriptableObjectArchitecture;

@@ -1,4 +1,3 @@
-using UiViewControllerPanels;
 
 namespace MyBeautyFactory
 {

@@ -5,7 +5,6 @@ using Hospital;
 using Hospital.Story;
 using Hospital.Story.Dialogue;
 using Hospital.Story.States;
-using VelvaZo;
 using MyBeautyFactory.BoxOpening;
 using MyBeautyFactory.BoxOpening.UI;
 using ScriptableObjectArchitecture;

@@ -1,8 +1,3 @@
-using Core;
-using Core.App;
-using Core.Scene;
-using Core.UI;
-using Core.UI.UIResources;
 using Hospital;
 using I2.Loc;
 using System;

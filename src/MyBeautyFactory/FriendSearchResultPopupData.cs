@@ -1,4 +1,3 @@
-using Services.Log;
 using UnityEngine;
 
 

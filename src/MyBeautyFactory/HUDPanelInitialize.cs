@@ -8,9 +8,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
-using Assets._Scripts.Hospital.ServerCommunicator;
-using Assets._Scripts.Hospital.ServerCommunicator.Services;
-using Assets._Scripts.Hospital.ServerCommunicator.Structures;
 
 namespace MyBeautyFactory {
 	/// <summary>

@@ -1,5 +1,4 @@
 using Hospital;
-using Hospital.LevelUpGifts;
 using I2.Loc;
 using IsoEngine;
 using MyBeautyFactory;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
 using UnityEngine.UI;
 using ScriptableObjectArchitecture;
 using SimpleUI;

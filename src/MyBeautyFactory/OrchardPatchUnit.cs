@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using Hospital;
 using I2.Loc;
-using IndoorAssets.IndoorScripts;
-using IndoorAssets.IndoorScripts.MBF;
-using IngameDebugConsole;
 using MovementEffects;
 using UnityEngine;
 

@@ -3,15 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using Hospital;
 using I2.Loc;
-using balanceConfigurations;
-using Facebook.MiniJSON;
 using IsoEngine;
 using MovementEffects;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using System.Text;
-using ModelConstants;
 using Json = Newtonsoft.Json.Linq;
 
 namespace MyBeautyFactory

@@ -4,17 +4,14 @@ using ScriptableObjectArchitecture;
 using UnityEngine;
 using UnityEngine.Events;
 using Hospital.Story.States;
-using Hospital.Story.StoryCharacter;
-using Hospital.Story.Actions.Callbacks;
+using static Hospital.Story.StoryCharacter;
 using Hospital.Story;
 using MyBeautyFactory.BoxOpening.UI;
-using Hospital.Story.Actions.Checkers;
 using Hospital.Story.Actions.Items;
 using Hospital.Story.Dialogue;
 using I2.Loc;
 using TMPro;
 using Hospital;
-using MyBeautyFactory.Scripts.Meta.Tutorial;
 using UnityEngine.UI;
 using SmartUI;
 

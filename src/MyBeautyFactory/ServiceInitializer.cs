@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
-using DarkTonic.MasterAudio;
 using Hospital;
-using Hospital.AnaliticsExtensions;
-using Hospital.Idle;
-using Hospital.Idle.Actions;
 using I2.Loc;
 using IsoEngine;
 using MovementEffects;

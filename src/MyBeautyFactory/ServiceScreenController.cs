@@ -1,5 +1,4 @@
 using Hospital;
-using Hospital.Idle;
 using I2.Loc;
 using SmartUI;
 using UnityEngine;

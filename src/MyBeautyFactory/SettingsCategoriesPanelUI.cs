@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Assertions;
 using UnityEngine.Events;
-using Michsky.UI.MB;
 using I2.Loc;
 
 namespace MyBeautyFactory

@@ -1,6 +1,5 @@
 using UnityEngine;
 using SmartUI;
-using DG.Tweening;
 using I2.Loc;
 
 namespace MyBeautyFactory

@@ -2,7 +2,6 @@ using UnityEngine;
 using TMPro;
 using ScriptableObjectArchitecture;
 using UnityEngine.UI;
-using DG.Tweening;
 using I2.Loc;
 
 namespace MyBeautyFactory {

@@ -1,4 +1,3 @@
-using Zenject;
 using UnityEngine;
 using UnityEngine.UI;
 

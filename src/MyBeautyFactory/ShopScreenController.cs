@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using SimpleTabs;
 using SmartUI;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using TMPro;
 using UnityEngine.Events;
 using UnityEngine;
-using SimpleTabs;
 
 namespace MyBeautyFactory
 {

@@ -1,6 +1,5 @@
 using Hospital.Story.Dialogue;
 using Hospital.Story.States;
-using Hospital.LevelProgress;
 using Hospital.SmallTalks;
 using System;
 using System.Collections.Generic;

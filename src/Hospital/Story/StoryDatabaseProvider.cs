@@ -1,7 +1,6 @@
 using I2.Loc;
 using Newtonsoft.Json;
 using UnityEngine;
-using UnityEngine.Bindings;
 using UnityEngine.Events;
 
 namespace Hospital.Story

@@ -1,4 +1,3 @@
-using PolyAndCode.UI;
 
 namespace MyBeautyFactory.BoxOpening
 {

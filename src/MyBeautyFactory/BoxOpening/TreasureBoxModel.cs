@@ -1,4 +1,3 @@
-using PolyAndCode.UI;
 using System.Collections.Generic;
 
 namespace MyBeautyFactory.BoxOpening
