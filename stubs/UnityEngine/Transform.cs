@@ -33,6 +33,13 @@ namespace UnityEngine
             }
         }
 
+        internal virtual void CopyPoseTo(Transform copy)
+        {
+            copy.localPosition = localPosition;
+            copy.localRotation = localRotation;
+            copy.localScale = localScale;
+        }
+
         public Transform parent
         {
             get { return parentTransform; }

@@ -1,0 +1,22 @@
+// The start: a console program that plays the Unity player's part for the game and nothing more.
+using System;
+using System.IO;
+using UnityEngine;
+
+namespace GameHost
+{
+    public static class Program
+    {
+        /// <summary>Frames to run when no count is given: two minutes of game time at thirty frames a second.</summary>
+        const int DefaultFrames = 3600;
+
+        public static int Main(string[] args)
+        {
+            int frames = args.Length > 0 ? int.Parse(args[0]) : DefaultFrames;
+            Player.Prepare(Directory.GetCurrentDirectory());
+            int ran = Player.Run(frames);
+            Console.WriteLine("Host: ran " + ran + " frames" + (Application.quitRequested ? ", the game quit." : "."));
+            return 0;
+        }
+    }
+}
