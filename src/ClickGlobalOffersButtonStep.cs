@@ -1,4 +1,5 @@
 using MyBeautyFactory;
+using MireTra;
 
 /// <summary>
 /// Step that points at the global offers button inside the market screen and advances when it is

@@ -1,4 +1,5 @@
 using MireTra;
+using MyBeautyFactory;
 
 /// <summary>
 /// Scrolling list of tooltip rows; all behaviour comes from the base class.

@@ -1,4 +1,5 @@
 using MireTra;
+using MyBeautyFactory;
 
 /// <summary>
 /// Scroll list of resource slots built from LockedFeatureResourceData.

@@ -3,6 +3,7 @@ using MyBeautyFactory;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using MireTra;
 
 /// <summary>
 /// Scene-wide access point to the main popups and HUD.

@@ -1,10 +1,11 @@
 using MireTra;
 using UnityEngine.Events;
+using MyBeautyFactory;
 
 public class VipYaht : StaticInteractableObject {
     public VipYaht() {}
 
-    protected override LockedFeature GetLockedFeatureType() {
+    public override LockedFeature GetLockedFeatureType() {
         return LockedFeature.vip; 
     }
 

@@ -4,6 +4,7 @@ using I2.Loc;
 using UnityEngine.UI;
 using MyBeautyFactory;
 using UnityEngine.Events;
+using MireTra;
 
 namespace Hospital
 {

@@ -1,4 +1,5 @@
 using I2.Loc;
+using MyBeautyFactory;
 namespace MireTra
 {
 	/// <summary>

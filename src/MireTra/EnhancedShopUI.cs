@@ -1,6 +1,7 @@
 using UnityEngine.Events;
 using UnityEngine;
 using TMPro;
+using MyBeautyFactory;
 
 namespace MireTra
 {

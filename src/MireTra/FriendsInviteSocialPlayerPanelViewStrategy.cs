@@ -1,4 +1,5 @@
 using UnityEngine;
+using MyBeautyFactory;
 
 namespace MireTra
 {

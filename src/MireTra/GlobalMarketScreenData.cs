@@ -1,4 +1,5 @@
 using UnityEngine.Events;
+using MyBeautyFactory;
 
 namespace MireTra
 {

@@ -3,6 +3,7 @@ using I2.Loc;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using MyBeautyFactory;
 
 namespace MireTra
 {

@@ -3,6 +3,7 @@ using Hospital;
 using Hospital.Story.Actions;
 using UnityEngine;
 using UnityEngine.Events;
+using MyBeautyFactory;
 
 namespace MireTra
 {

@@ -3,6 +3,7 @@ using ScriptableObjectArchitecture;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using MyBeautyFactory;
 
 namespace MireTra
 {

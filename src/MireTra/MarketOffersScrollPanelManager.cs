@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using MyBeautyFactory;
 
 namespace MireTra
 {

@@ -3,6 +3,7 @@ using SmartUI;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
+using MyBeautyFactory;
 
 namespace MireTra
 {

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.Events;
 using Hospital;
+using MyBeautyFactory;
 
 namespace MireTra
 {

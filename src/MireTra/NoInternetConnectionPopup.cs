@@ -3,6 +3,7 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using TMPro;
 using I2.Loc;
+using MyBeautyFactory;
 
 namespace MireTra
 {

@@ -3,6 +3,7 @@ using Hospital;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
+using MyBeautyFactory;
 
 namespace MireTra
 {

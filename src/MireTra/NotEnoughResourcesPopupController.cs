@@ -1,5 +1,6 @@
 using SmartUI;
 using UnityEngine;
+using MyBeautyFactory;
 
 namespace MireTra
 {

@@ -4,6 +4,7 @@ using TMPro;
 using System.Collections.Generic;
 using Hospital;
 using IsoEngine;
+using MyBeautyFactory;
 
 namespace MireTra
 {

@@ -6,6 +6,7 @@ using Hospital;
 using I2.Loc;
 using UnityEngine.Events;
 using SmartUI;
+using MyBeautyFactory;
 
 namespace MireTra
 {

@@ -3,6 +3,7 @@ using ScriptableObjectArchitecture;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using MyBeautyFactory;
 
 namespace MireTra
 {

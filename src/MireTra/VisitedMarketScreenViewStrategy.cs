@@ -1,3 +1,4 @@
+using MyBeautyFactory;
 namespace MireTra
 {
     /// <summary>

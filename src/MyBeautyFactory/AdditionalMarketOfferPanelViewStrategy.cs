@@ -1,4 +1,5 @@
 using Hospital;
+using MireTra;
 
 namespace MyBeautyFactory {
 	public class AdditionalMarketOfferPanelViewStrategy : MarketOfferPanelViewStrategy {

@@ -9,6 +9,7 @@ using MovementEffects;
 using SimpleUI;
 using SmartUI;
 using UnityEngine;
+using MireTra;
 
 namespace MyBeautyFactory
 {

@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 using SimpleUI;
 using SmartUI;
+using MireTra;
 
 namespace MyBeautyFactory
 {

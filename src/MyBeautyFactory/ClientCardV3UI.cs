@@ -2,6 +2,7 @@ using I2.Loc;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using MireTra;
 
 namespace MyBeautyFactory
 {

@@ -1,6 +1,7 @@
 using I2.Loc;
 using UnityEngine;
 using UnityEngine.Events;
+using MireTra;
 
 namespace MyBeautyFactory
 {

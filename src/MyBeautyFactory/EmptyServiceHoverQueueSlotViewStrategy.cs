@@ -1,3 +1,4 @@
+using MireTra;
 namespace MyBeautyFactory {
 
 public class EmptyServiceHoverQueueSlotViewStrategy : ServiceHoverQueueSlotViewStrategy

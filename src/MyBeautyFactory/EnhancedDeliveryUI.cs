@@ -3,6 +3,7 @@ using System;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using MireTra;
 namespace MyBeautyFactory
 {
     /// <summary>

@@ -1,3 +1,4 @@
+using MireTra;
 namespace MyBeautyFactory
 {
     /// <summary>

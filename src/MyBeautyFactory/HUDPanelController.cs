@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using SmartUI;
 using UnityEngine;
+using MireTra;
 
 namespace MyBeautyFactory
 {

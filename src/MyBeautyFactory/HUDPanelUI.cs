@@ -2,6 +2,7 @@ using System.Collections;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
+using MireTra;
 
 namespace MyBeautyFactory
 {

@@ -1,4 +1,5 @@
 using UnityEngine.Events;
+using MireTra;
 
 namespace MyBeautyFactory
 {

@@ -1,5 +1,6 @@
 using SmartUI;
 using UnityEngine;
+using MireTra;
 
 namespace MyBeautyFactory {
     /// <summary>

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using ScriptableObjectArchitecture;
 using SimpleUI;
+using MireTra;
 
 namespace MyBeautyFactory
 {

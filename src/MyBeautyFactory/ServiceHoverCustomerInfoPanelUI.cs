@@ -5,6 +5,7 @@ using UnityEngine.UI;
 using TMPro;
 using SimpleUI;
 using System.Collections.Generic;
+using MireTra;
 
 namespace MyBeautyFactory {
 

@@ -13,6 +13,7 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Hospital.Story;
+using MireTra;
 
 namespace MyBeautyFactory
 {

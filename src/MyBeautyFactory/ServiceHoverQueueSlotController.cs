@@ -1,4 +1,5 @@
 using SmartUI;
+using MireTra;
 
 namespace MyBeautyFactory {
 

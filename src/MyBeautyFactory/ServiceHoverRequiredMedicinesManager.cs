@@ -1,5 +1,6 @@
 using UnityEngine;
 using SimpleUI;
+using MireTra;
 
 namespace MyBeautyFactory {
 /// <summary>

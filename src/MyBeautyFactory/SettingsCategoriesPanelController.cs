@@ -1,6 +1,7 @@
 using UnityEngine;
 using SmartUI;
 using UnityEngine.Events;
+using MireTra;
 
 namespace MyBeautyFactory
 {

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using I2.Loc;
+using MireTra;
 
 namespace MyBeautyFactory
 {

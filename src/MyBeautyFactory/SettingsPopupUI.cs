@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using MireTra;
 
 namespace MyBeautyFactory
 {

@@ -8,6 +8,7 @@ using SmartUI;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using MireTra;
 using Debug = UnityEngine.Debug;
 
 namespace MyBeautyFactory

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using SmartUI;
 using UnityEngine;
+using MireTra;
 
 namespace MyBeautyFactory
 {

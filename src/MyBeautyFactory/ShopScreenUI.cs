@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
+using MireTra;
 
 namespace MyBeautyFactory
 {

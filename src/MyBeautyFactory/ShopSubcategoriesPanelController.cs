@@ -1,5 +1,6 @@
 using UnityEngine;
 using SmartUI;
+using MireTra;
 
 namespace MyBeautyFactory
 {

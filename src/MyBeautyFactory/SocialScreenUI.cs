@@ -4,6 +4,7 @@ using TMPro;
 using I2.Loc;
 using UnityEngine.Events;
 using UnityEngine.Serialization;
+using MireTra;
 
 namespace MyBeautyFactory {
 	/// <summary>

@@ -1,4 +1,5 @@
 using ScriptableObjectArchitecture;
+using MireTra;
 
 namespace MyBeautyFactory {
 	/// <summary>

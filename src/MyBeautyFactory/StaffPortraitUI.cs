@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Hospital.Story;
+using MireTra;
 
 namespace MyBeautyFactory
 {

@@ -98,6 +98,13 @@ namespace UnityEngine
                 ownTransform = replacement;
                 return replacement;
             }
+            foreach (RequireComponent required in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+            {
+                foreach (Type requiredType in new[] { required.m_Type0, required.m_Type1, required.m_Type2 })
+                {
+                    if (requiredType != null && GetComponent(requiredType) == null) AddComponent(requiredType);
+                }
+            }
             Component component = (Component)Activator.CreateInstance(componentType, true);
             component.attachedTo = this;
             components.Add(component);

@@ -1,0 +1,28 @@
+// Stand-in for UnityEngine.UI.LayoutElement (Unity UI): size preferences a layout group reads; nothing is laid out.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    [RequireComponent(typeof(RectTransform))]
+    public class LayoutElement : UIBehaviour
+    {
+        [SerializeField] bool m_IgnoreLayout;
+        [SerializeField] float m_MinWidth = -1f;
+        [SerializeField] float m_MinHeight = -1f;
+        [SerializeField] float m_PreferredWidth = -1f;
+        [SerializeField] float m_PreferredHeight = -1f;
+        [SerializeField] float m_FlexibleWidth = -1f;
+        [SerializeField] float m_FlexibleHeight = -1f;
+
+        /// <summary>Whether layout groups skip this element.</summary>
+        public virtual bool ignoreLayout { get { return m_IgnoreLayout; } set { m_IgnoreLayout = value; } }
+
+        // Sizes are in pixels; -1 means "not set".
+        public virtual float minWidth { get { return m_MinWidth; } set { m_MinWidth = value; } }
+        public virtual float minHeight { get { return m_MinHeight; } set { m_MinHeight = value; } }
+        public virtual float preferredWidth { get { return m_PreferredWidth; } set { m_PreferredWidth = value; } }
+        public virtual float preferredHeight { get { return m_PreferredHeight; } set { m_PreferredHeight = value; } }
+        public virtual float flexibleWidth { get { return m_FlexibleWidth; } set { m_FlexibleWidth = value; } }
+        public virtual float flexibleHeight { get { return m_FlexibleHeight; } set { m_FlexibleHeight = value; } }
+    }
+}
