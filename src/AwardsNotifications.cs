@@ -20,7 +20,7 @@ public class PlantPickedEventArgs : BaseNotificationEventArgs
         Debug.Log("Plant Picked");
         // Building this object reports one picked plant to achievements, so each construction
         // counts as exactly one pick.
-        AchievementNotificationCenter.Instance.MedicalPlantsPicked(new AchievementProgressEventArgs(1));
+        AchievementNotificationCenter.Instance.MedicalPlantsPicked.Invoke(new AchievementProgressEventArgs(1));
     }
 }
 

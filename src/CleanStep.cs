@@ -63,7 +63,7 @@ public class CleanStep : BaseTutorialStep {
 		}
 	}
 
-	private void OnObjectCleaned_Notification(Hospital.RotationNotificationEventArgs eventArgs)
+	private void OnObjectCleaned_Notification(RotationNotificationEventArgs eventArgs)
 	{
 		// The hand is hidden on any cleaned object, even when the tag does not match the target.
 		UpdateDragAnim(false);

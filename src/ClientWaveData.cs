@@ -193,7 +193,7 @@ public class ClientWaveData
 
                     // The timer notification is sent for every open, unblocked room, whether or
                     // not that room is due.
-                    NotificationCenter.Instance.NextWaveTimer(new NextWaveEventArgs(wave.Key, currentTime - wave.Value.Timer, clientWaveInterval));
+                    NotificationCenter.Instance.NextWaveTimer.Invoke(new NextWaveEventArgs(wave.Key, currentTime - wave.Value.Timer, clientWaveInterval));
                 }
             }
 
@@ -215,7 +215,7 @@ public class ClientWaveData
             if (!wave.Closed && HospitalDataHolder.Instance.IsDiagRoomExist(wave.RoomType) && !IsBlockedByTutorial(wave.RoomType, wave.NumberPerCurrentLevel))
             {
                 int clientWaveInterval = AlgorithmHolder.GetClientWaveInterval(wave.RoomType, wave.Number);
-                NotificationCenter.Instance.NextWaveTimer(new NextWaveEventArgs(wave.RoomType, currentTime - wave.Timer, clientWaveInterval));
+                NotificationCenter.Instance.NextWaveTimer.Invoke(new NextWaveEventArgs(wave.RoomType, currentTime - wave.Timer, clientWaveInterval));
             }
         }
     }

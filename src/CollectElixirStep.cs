@@ -65,7 +65,7 @@ public class CollectElixirStep : BaseTutorialStep
         {
             if (table.flag == stepInfo.probeTableFlag)
             {
-                if (table.GetTableState() == TableState.waitingForCollect)
+                if (table.GetTableState() == TableState.waitingForUser)
                 {
                     AmountToCollect--;
                     continue;

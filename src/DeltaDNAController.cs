@@ -477,7 +477,7 @@ public class DeltaDNAController : MonoBehaviour
             pushReceiveLog = "register";
             Singleton<DDNA>.Instance.IosNotifications.OnDidRegisterForPushNotifications += delegate
             {
-                NotificationCenter.Instance.SuccessRegisterToNotifications(new BaseNotificationEventArgs(null));
+                NotificationCenter.Instance.SuccessRegisterToNotifications.Invoke(new BaseNotificationEventArgs(null));
             };
             Singleton<DDNA>.Instance.IosNotifications.OnDidReceivePushNotification += delegate
             {
@@ -485,7 +485,7 @@ public class DeltaDNAController : MonoBehaviour
             Singleton<DDNA>.Instance.IosNotifications.OnDidFailToRegisterForPushNotifications += delegate(string n)
             {
                 Debug.LogWarning("Failed getting an IOS registration token: " + n);
-                NotificationCenter.Instance.FailureRegisterToNotifications(new BaseNotificationEventArgs(null));
+                NotificationCenter.Instance.FailureRegisterToNotifications.Invoke(new BaseNotificationEventArgs(null));
             };
             // iOS registration is requested only after all iOS handlers are attached, so the
             // result callback always has a listener. Android below follows the same order.
@@ -494,13 +494,13 @@ public class DeltaDNAController : MonoBehaviour
             {
                 Debug.LogWarning("Got an Android registration token: " + n);
                 pushReceiveLog = "Success: " + n;
-                NotificationCenter.Instance.SuccessRegisterToNotifications(new BaseNotificationEventArgs(null));
+                NotificationCenter.Instance.SuccessRegisterToNotifications.Invoke(new BaseNotificationEventArgs(null));
             };
             Singleton<DDNA>.Instance.AndroidNotifications.OnDidFailToRegisterForPushNotifications += delegate(string n)
             {
                 Debug.LogWarning("Failed getting an Android registration token: " + n);
                 pushReceiveLog = "Failed: " + n;
-                NotificationCenter.Instance.FailureRegisterToNotifications(new BaseNotificationEventArgs(null));
+                NotificationCenter.Instance.FailureRegisterToNotifications.Invoke(new BaseNotificationEventArgs(null));
             };
             Singleton<DDNA>.Instance.AndroidNotifications.OnDidReceivePushNotification += delegate(string n)
             {

@@ -47,7 +47,7 @@ public class DynamicQuestsConnector : AWSConnector
 
     #region public interface
 
-	public void GetDynamicQuestsConnector(IConnectionHeader header, OnDynamicQuestsConnector onSucces, OnFailure onFailure)
+	public void GetDynamicQuestsConnector(IConnectionHeader header, OnDynamicQuestsConnector onSucces, Hospital.OnFailure onFailure)
 	{
 		StartCoroutine(WaitForResponse(header, onSucces, onFailure));
 	}
@@ -56,7 +56,7 @@ public class DynamicQuestsConnector : AWSConnector
 
     #region private methods
 
-	private System.Collections.IEnumerator WaitForResponse(IConnectionHeader header, OnDynamicQuestsConnector onSucces, OnFailure onFailure)
+	private System.Collections.IEnumerator WaitForResponse(IConnectionHeader header, OnDynamicQuestsConnector onSucces, Hospital.OnFailure onFailure)
 	{
         // The query string comes from header.Parse() and already ends with '&'.
         WWW storyDataRequest = new WWW(BundleManager.DynamicQuestDatabaseURL() + header.Parse());

@@ -35,7 +35,7 @@ public class HospitalBed
         }
         set {
             _bedStatus = value;
-            BadgeSystem.BadgeNotificationCenter.onBadgeRefreshDemand();
+            BadgeNotificationCenter.onBadgeRefreshDemand();
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using Newtonsoft.Json;
+using Hospital;
 
 /// <summary>
 /// Mono base class for api connection component.

@@ -601,8 +601,8 @@ namespace BadgeSystem
                 {
                     // Coins are reported twice: once under the generic treatment-room tag and once
                     // under the specific room's tag.
-                    StoryNotificationCenter.Instance.currencyActionEvent(new ActionEventTagArgs(Hospital.Story.Actions.StoryAction.StoryActionType.EARN, Hospital.Story.Actions.StoryAction.StoryActionSubject.CURRENCY, coinsToAdd, "ANY_TREATMENT_ROOM"));
-                    StoryNotificationCenter.Instance.currencyActionEvent(new ActionEventTagArgs(Hospital.Story.Actions.StoryAction.StoryActionType.EARN, Hospital.Story.Actions.StoryAction.StoryActionSubject.CURRENCY, coinsToAdd, diagRoomInfo.Tag));
+                    StoryNotificationCenter.Instance.currencyActionEvent.Invoke(new ActionEventTagArgs(Hospital.Story.Actions.StoryAction.StoryActionType.EARN, Hospital.Story.Actions.StoryAction.StoryActionSubject.CURRENCY, coinsToAdd, "ANY_TREATMENT_ROOM"));
+                    StoryNotificationCenter.Instance.currencyActionEvent.Invoke(new ActionEventTagArgs(Hospital.Story.Actions.StoryAction.StoryActionType.EARN, Hospital.Story.Actions.StoryAction.StoryActionSubject.CURRENCY, coinsToAdd, diagRoomInfo.Tag));
                 }
 
                 // The panel is shown before its controller is initialized.

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Hospital;
 using MovementEffects;
+using IsoEngine;
 
 namespace Hospital
 {

@@ -100,7 +100,7 @@ namespace Hospital
             if (_resetStateAtEnd)
             {
                 NotificationCenter.Instance.FakePatientReachedDestiantion.Invoke(
-                    new NotificationCenter.PatientCardOpenedEventArgs(parent.GetHospitalCharacterInfo(), null));
+                    new PatientCardOpenedEventArgs(parent.GetHospitalCharacterInfo(), null));
                 
                 // The teleport comes after the arrival event is raised, so listeners receive the
                 // character info before the patient moves.

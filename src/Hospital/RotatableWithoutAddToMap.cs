@@ -1,5 +1,6 @@
 using Hospital;
 using UnityEngine;
+using IsoEngine;
 
 namespace Hospital
 {

@@ -110,7 +110,7 @@ namespace MireTra
             popupController.Initialize(lockedFeaturePopupData);
             
             // Reports the interaction to the story system with the feature name as the tag.
-            StoryNotificationCenter.Instance.interactActionEvent.Invoke(new ActionEventTagArgs(StoryAction.StoryActionType.INTERACT, StoryAction.StoryActionSubject.LOCKED_FEATURE, howMuch: 1, targetTag: lockedFeature.ToString()));
+            StoryNotificationCenter.Instance.interactActionEvent.Invoke(new ActionEventTagArgs(StoryAction.StoryActionType.INTERACT, StoryAction.StoryActionSubject.LOCKED_FEATURE, Amount: 1, Tag: lockedFeature.ToString()));
         }
 
         private LockedFeaturePopupStrategy GetProperStrategy(LockedFeature lockedFeature)

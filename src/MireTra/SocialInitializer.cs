@@ -503,7 +503,7 @@ namespace MireTra
 
             UnityAction act = () =>
             {
-                NotificationCenter.Instance.SocialCardClicked(new BaseNotificationEventArgs(save.ID));
+                NotificationCenter.Instance.SocialCardClicked.Invoke(new BaseNotificationEventArgs(save.ID));
                 HideFriendsDrawer();
                 VisitingController.Instance.VisitWiseHospital();
             };

@@ -268,7 +268,7 @@ namespace MyBeautyFactory
 
             if (lastEpologueChapter != null)
             {
-                NotificationCenter.Instance.ChapterIntroShowed(new ChapterStoryEventArgs(lastEpologueChapter));
+                NotificationCenter.Instance.ChapterIntroShowed.Invoke(new ChapterStoryEventArgs(lastEpologueChapter));
             }
             
             return true;
@@ -389,7 +389,7 @@ namespace MyBeautyFactory
                             // Starting a chapter turns on dialogue mode and refreshes its state;
                             // the refresh is expected to call Story_Refresh, which then switches
                             // the screen to the dialogue view.
-                            NotificationCenter.Instance.ChapterIntoStartAction(new ChapterStoryEventArgs(tempChapter));
+                            NotificationCenter.Instance.ChapterIntoStartAction.Invoke(new ChapterStoryEventArgs(tempChapter));
                             tempChapter.SetDialogueMode(true);
                             tempChapter.RefreshCurrentState();
                             AnalyticsController.instance.SaveChapterStartLevel(tempChapter);
@@ -413,8 +413,8 @@ namespace MyBeautyFactory
                 // The loop continues only past chapters in the Epilogue state.
                 chapterNode = tempChapter.GetCurrentChapterState() == StoryChapterState.StoryChapterStateType.Epilogue ? chapterNode.Next : null;
                 questScreenController.SetChaptersScrollRectScrollVerticalPosition(0f);
-                NotificationCenter.Instance.CharacterHistoryOpened(new ChapterStoryCharacterEventArgs(lastCharacterTag));
-                NotificationCenter.Instance.ChapterSummaryDialogueOpened(new ChapterStoryEventArgs(tempChapter, -1, true, -1));
+                NotificationCenter.Instance.CharacterHistoryOpened.Invoke(new ChapterStoryCharacterEventArgs(lastCharacterTag));
+                NotificationCenter.Instance.ChapterSummaryDialogueOpened.Invoke(new ChapterStoryEventArgs(tempChapter, -1, true, -1));
                 
                 if (tempChapter.GetCurrentChapterState() ==
                             StoryChapterState.StoryChapterStateType.Intro)
@@ -451,11 +451,11 @@ namespace MyBeautyFactory
 
             if (introChapter != null)
             {
-                NotificationCenter.Instance.ChapterIntroShowed(new ChapterStoryEventArgs(introChapter));
+                NotificationCenter.Instance.ChapterIntroShowed.Invoke(new ChapterStoryEventArgs(introChapter));
             }
             // Sent even when no chapter is in Claim, in which case the chapter in the event args
             // is null.
-            NotificationCenter.Instance.ChapterBacklogRendered(new ChapterStoryEventArgs(thxChapter));
+            NotificationCenter.Instance.ChapterBacklogRendered.Invoke(new ChapterStoryEventArgs(thxChapter));
         }
 
         /// <summary>
@@ -558,12 +558,12 @@ namespace MyBeautyFactory
                         storyChapter.SetDialogueMode(false);
                         storyChapter.RefreshCurrentState();
                         Exit();
-                        NotificationCenter.Instance.ChapterQuestTutorialStarted(new ChapterStoryEventArgs(storyChapter));
+                        NotificationCenter.Instance.ChapterQuestTutorialStarted.Invoke(new ChapterStoryEventArgs(storyChapter));
                     
                     }) : null,
                     isGrayscale = !isTutorialButtonActive
                 };
-                NotificationCenter.Instance.ChapterSummaryDialogueOpened(new ChapterStoryEventArgs(storyChapter));
+                NotificationCenter.Instance.ChapterSummaryDialogueOpened.Invoke(new ChapterStoryEventArgs(storyChapter));
                 
             }
             else
@@ -605,7 +605,7 @@ namespace MyBeautyFactory
                                                     switch (acceptChapter.GetCurrentChapterState())
                                                     {
                                                         case StoryChapterState.StoryChapterStateType.Intro:
-                                                            NotificationCenter.Instance.ChapterAccepted(new ChapterStoryEventArgs(storyChapter));
+                                                            NotificationCenter.Instance.ChapterAccepted.Invoke(new ChapterStoryEventArgs(storyChapter));
                                                             ReferenceHolder.Get().storyController.OpenChapter(acceptChapter);
                                                             break;
                                                         case StoryChapterState.StoryChapterStateType.Thx:
@@ -692,7 +692,7 @@ namespace MyBeautyFactory
                             // Sent when the last dialogue of the state is shown.
                             if (i == chapterDialogues.Count -1)
                             {
-                                NotificationCenter.Instance.ChapterConfirmQuestScreenOpened(new ChapterStoryEventArgs(storyChapter));
+                                NotificationCenter.Instance.ChapterConfirmQuestScreenOpened.Invoke(new ChapterStoryEventArgs(storyChapter));
                             }
                             break;
                         }
@@ -703,7 +703,7 @@ namespace MyBeautyFactory
 
             questScreenController.Initialize(questScreenData);
             
-            NotificationCenter.Instance.ChapterBacklogRendered(new ChapterStoryEventArgs());
+            NotificationCenter.Instance.ChapterBacklogRendered.Invoke(new ChapterStoryEventArgs());
             
             
         }
@@ -722,7 +722,7 @@ namespace MyBeautyFactory
                 switch (chapter.GetCurrentChapterState())
                 {
                     case StoryChapterState.StoryChapterStateType.Intro:
-                        NotificationCenter.Instance.ChapterAccepted(new ChapterStoryEventArgs(chapter));
+                        NotificationCenter.Instance.ChapterAccepted.Invoke(new ChapterStoryEventArgs(chapter));
                         ReferenceHolder.Get().storyController.OpenChapter(chapter);
                         break;
                     case StoryChapterState.StoryChapterStateType.Thx:
@@ -1188,7 +1188,7 @@ namespace MyBeautyFactory
             // after the reward has been handed out.
             boxOpeningUI.Open(chapter.GetReward(() =>
             {
-                NotificationCenter.Instance.ChapterRewardCollected(new ChapterStoryEventArgs(chapter));
+                NotificationCenter.Instance.ChapterRewardCollected.Invoke(new ChapterStoryEventArgs(chapter));
                 onSaveAction?.Invoke();
             }));
             UIManager.onShowPanel(UiPanel.OpenBoxPopupNew);

@@ -512,7 +512,7 @@ namespace MyBeautyFactory
                 onClickAction =
                     () =>
                     {
-                        UIComponent lockedRoomUi = UIManager.onGetPanelReference.Invoke(UiPanel.LockedRelaxRoom);
+                        GameObject lockedRoomUi = UIManager.onGetPanelReference.Invoke(UiPanel.LockedRelaxRoom);
                         lockedRoomUi.GetComponent<LockedRelaxRoomInitializer>().Open();
                         DeltaDNAController.instance.ReportEvent("platinumSuiteCTR");
                     },

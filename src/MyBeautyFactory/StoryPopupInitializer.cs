@@ -321,7 +321,7 @@ namespace MyBeautyFactory
 
                 if (cachedStoryChapter != null)
                 {
-                    NotificationCenter.Instance.ChapterIntroShowed(new ChapterStoryEventArgs(cachedStoryChapter));
+                    NotificationCenter.Instance.ChapterIntroShowed.Invoke(new ChapterStoryEventArgs(cachedStoryChapter));
                 }
 
                 return true;
@@ -570,7 +570,7 @@ namespace MyBeautyFactory
                     {
                         // The start notification is sent before this popup closes and the dialogue
                         // popup opens.
-                        NotificationCenter.Instance.ChapterIntoStartAction(new ChapterStoryEventArgs(chapter));
+                        NotificationCenter.Instance.ChapterIntoStartAction.Invoke(new ChapterStoryEventArgs(chapter));
 
                         Exit();
                         UIManager.onShowPanel(UiPanel.DialoguePopup);
@@ -601,16 +601,16 @@ namespace MyBeautyFactory
 
             // These notifications are sent for each chapter added. In backlog mode, that means one
             // set per listed chapter.
-            NotificationCenter.Instance.CharacterHistoryOpened(new ChapterStoryCharacterEventArgs(storyChapterTag));
-            NotificationCenter.Instance.ChapterSummaryDialogueOpened(new ChapterStoryEventArgs(chapter, -1, true, -1));
+            NotificationCenter.Instance.CharacterHistoryOpened.Invoke(new ChapterStoryCharacterEventArgs(storyChapterTag));
+            NotificationCenter.Instance.ChapterSummaryDialogueOpened.Invoke(new ChapterStoryEventArgs(chapter, -1, true, -1));
 
             if (chapter.GetCurrentChapterState() == StoryChapterStateType.Intro)
             {
-                NotificationCenter.Instance.ChapterIntroShowed(new ChapterStoryEventArgs(chapter));
+                NotificationCenter.Instance.ChapterIntroShowed.Invoke(new ChapterStoryEventArgs(chapter));
             }
             if (chapter.GetCurrentChapterState() == StoryChapterStateType.Claim)
             {
-                NotificationCenter.Instance.ChapterBacklogRendered(new ChapterStoryEventArgs(chapter));
+                NotificationCenter.Instance.ChapterBacklogRendered.Invoke(new ChapterStoryEventArgs(chapter));
 
             }
 
@@ -974,7 +974,7 @@ namespace MyBeautyFactory
                     {
                         GameState.Get().GetCure(resourceToDonate, cachedGoal1, EconomySource.StoryDonate);
 
-                        StoryNotificationCenter.Instance.donateItemActionEvent(new ActionEventItemArgs(StoryActionType.DONATE, StoryActionSubject.RESOURCE, resourceToDonate, cachedGoal1));
+                        StoryNotificationCenter.Instance.donateItemActionEvent.Invoke(new ActionEventItemArgs(StoryActionType.DONATE, StoryActionSubject.RESOURCE, resourceToDonate, cachedGoal1));
 
                         //refresh strategy
                         var taskController = GetTaskController(taskData);
@@ -991,7 +991,7 @@ namespace MyBeautyFactory
                         {
                             GameState.Get().GetCure(resourceToDonate, cachedGoal1, EconomySource.StoryDonate);
 
-                            StoryNotificationCenter.Instance.donateItemActionEvent(new ActionEventItemArgs(StoryActionType.DONATE, StoryActionSubject.RESOURCE, resourceToDonate, cachedGoal1));
+                            StoryNotificationCenter.Instance.donateItemActionEvent.Invoke(new ActionEventItemArgs(StoryActionType.DONATE, StoryActionSubject.RESOURCE, resourceToDonate, cachedGoal1));
 
                             //refresh strategy
                             var taskController = GetTaskController(taskData);
@@ -1024,7 +1024,7 @@ namespace MyBeautyFactory
                         {
                             GameState.Get().RemoveCoins(cachedGoal1, EconomySource.StoryDonate, true);
 
-                            StoryNotificationCenter.Instance.donateCurrencyActionEvent(new ActionEventTagArgs(StoryActionType.DONATE, StoryActionSubject.CURRENCY, cachedGoal1, "ANY_COIN_SOURCE", null, storyChapter));
+                            StoryNotificationCenter.Instance.donateCurrencyActionEvent.Invoke(new ActionEventTagArgs(StoryActionType.DONATE, StoryActionSubject.CURRENCY, cachedGoal1, "ANY_COIN_SOURCE", null, storyChapter));
 
                             //refresh strategy
                             var taskController = GetTaskController(taskData);
@@ -1054,7 +1054,7 @@ namespace MyBeautyFactory
                         GameState.Get().RemoveDiamonds(cachedGoal1, EconomySource.StoryDonate, true);
 
                         // The diamond branch does not switch the row to the completed view.
-                        StoryNotificationCenter.Instance.donateCurrencyActionEvent(new ActionEventTagArgs(StoryActionType.DONATE, StoryActionSubject.CURRENCY, cachedGoal1, "ANY_COIN_SOURCE"));
+                        StoryNotificationCenter.Instance.donateCurrencyActionEvent.Invoke(new ActionEventTagArgs(StoryActionType.DONATE, StoryActionSubject.CURRENCY, cachedGoal1, "ANY_COIN_SOURCE"));
                     }
                     else
                     {

@@ -107,6 +107,7 @@ namespace UnityEngine
             }
             Component component = (Component)Activator.CreateInstance(componentType, true);
             component.attachedTo = this;
+            SerializationDefaults.Fill(component);
             components.Add(component);
             Lifetime.ComponentAdded(component);
             return component;

@@ -100,6 +100,7 @@ namespace UnityEngine
         {
             ScriptableObject instance = (ScriptableObject)Activator.CreateInstance(type, true);
             instance.name = "";
+            SerializationDefaults.Fill(instance);
             Lifetime.ScriptableCreated(instance);
             return instance;
         }

@@ -1,0 +1,13 @@
+namespace Hospital
+{
+    /// <summary>
+    /// How clients use a decoration when they pass it.
+    /// </summary>
+    public enum DecorationInteractionType
+    {
+        None,
+        Look,
+        Sit,
+        Stand
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Sent when a static object of the map has been upgraded.
+/// </summary>
+public class StaticObjectUpgradedEventArgs : BaseNotificationEventArgs
+{
+    public StaticObjectUpgradedEventArgs(string message = null) : base(message)
+    {
+    }
+}
