@@ -13,6 +13,30 @@ namespace GameHost
             SetDefault("UNITY_PERSISTENT_DATA_PATH", Path.Combine(workFolder, "run", "persistent"));
             SetDefault("AWS_STANDIN_DATA", Path.Combine(workFolder, "run", "dynamodb"));
             Resources.root = Path.Combine(AppContext.BaseDirectory, "Resources");
+            SeedServer(Path.Combine(AppContext.BaseDirectory, "ServerData"), Environment.GetEnvironmentVariable("AWS_STANDIN_DATA"));
+        }
+
+        /// <summary>
+        /// The rows the game's server holds before any player comes (the version row): copied into the table
+        /// stand-in's folder where they are not there yet.
+        /// </summary>
+        static void SeedServer(string from, string to)
+        {
+            if (!Directory.Exists(from)) return;
+            foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+            {
+                string target = Path.Combine(to, Path.GetRelativePath(from, file));
+                if (File.Exists(target)) continue;
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+        }
+
+        /// <summary>Registers the scenes and loads the first one, as the player does at launch.</summary>
+        public static void Launch()
+        {
+            Scenes.Register();
+            UnityEngine.SceneManagement.SceneManager.LoadScene(Scenes.LoadingScene);
         }
 
         static void SetDefault(string name, string value)

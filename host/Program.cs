@@ -14,6 +14,7 @@ namespace GameHost
         {
             int frames = args.Length > 0 ? int.Parse(args[0]) : DefaultFrames;
             Player.Prepare(Directory.GetCurrentDirectory());
+            Player.Launch();
             int ran = Player.Run(frames);
             Console.WriteLine("Host: ran " + ran + " frames" + (Application.quitRequested ? ", the game quit." : "."));
             return 0;

@@ -1,9 +1,6 @@
 // The host's part of the scene files: which root objects each scene holds, as the game's code expects to find them.
 using System;
-using Hospital;
 using UnityEngine;
-using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 
 namespace GameHost
 {
@@ -12,100 +9,118 @@ namespace GameHost
         public const string LoadingScene = "LoadingScene";
         public const string MainScene = "MainScene";
 
-        /// <summary>Registers both scenes; LoadingScene is the one the player starts with.</summary>
-        public static void Register()
-        {
-            SceneManager.Register(LoadingScene, BuildLoadingScene);
-            SceneManager.Register(MainScene, BuildMainScene);
-        }
-
         /// <summary>
         /// Sign-in, version check, remote configs, bundle config and the choice of save. The language
         /// object survives scene loads and carries the analytics controller with it, so the configs
         /// requested here are not requested again in the main scene.
         /// </summary>
-        static void BuildLoadingScene()
+        static readonly string[][] LoadingRoots =
         {
-            new GameObject("LanguageManager", typeof(LanguageManager), typeof(DeltaDNAController));
-            new GameObject("MasterySystemParser", typeof(MasterySystemParser));
-            new GameObject("BuildSettings", typeof(BuildSettings));
-            new GameObject("AWSSettings", GameType("Hospital.AWSSettings"));
-            new GameObject("TapjoyUnityInit", typeof(TapjoyUnity.Internal.TapjoyUnityInit));
-            new GameObject("SplashArtSetter", typeof(SplashArtSetter));
-            new GameObject("ConfigDynamoConnector", typeof(ConfigDynamoConnector));
-            new GameObject("AccountDynamoConnector", GameType("Hospital.AccountDynamoConnector"));
-            new GameObject("CognitoEntry", typeof(CognitoEntry));
-            new GameObject("BundleManager", typeof(BundleManager));
-            new GameObject("AccountManager", typeof(AccountManager));
-            new GameObject("GlobalDataHolder", typeof(GlobalDataHolder));
-            new GameObject("LoadingGame", typeof(LoadingGame));
-            new GameObject("EventSystem", typeof(EventSystem));
+            new[] { "LanguageManager", "DeltaDNAController" },
+            new[] { "MasterySystemParser" },
+            new[] { "BuildSettings" },
+            new[] { "Hospital.AWSSettings" },
+            new[] { "TapjoyUnity.Internal.TapjoyUnityInit" },
+            new[] { "SplashArtSetter" },
+            new[] { "Hospital.ConfigDynamoConnector" },
+            new[] { "Hospital.AccountDynamoConnector" },
+            new[] { "Hospital.CognitoEntry" },
+            new[] { "BundleManager" },
+            new[] { "Hospital.AccountManager" },
+            new[] { "GlobalDataHolder" },
+            new[] { "AnalyticsController" },
+            new[] { "AdsController" },
+            new[] { "Hospital.LoadingGame" },
+            new[] { "UnityEngine.EventSystems.EventSystem" },
+        };
+
+        /// <summary>
+        /// The game: the registries, the map, the game state, the UI controllers and the singletons the code
+        /// reaches through Get(), Instance or Map. The objects that survive from the loading scene are listed
+        /// too, so the scene also starts on its own; their copies remove themselves otherwise.
+        /// </summary>
+        static readonly string[][] MainRoots =
+        {
+            new[] { "Hospital.CognitoEntry" },
+            new[] { "BundleManager" },
+            new[] { "Hospital.AccountManager" },
+            new[] { "GlobalDataHolder" },
+            new[] { "AnalyticsController" },
+            new[] { "AdsController" },
+            new[] { "ReferenceHolder" },
+            new[] { "ResourcesHolder" },
+            new[] { "GameState" },
+            new[] { "Hospital.HospitalAreasMapController" },
+            new[] { "UIController" },
+            new[] { "UIController_MBF" },
+            new[] { "SoundsController" },
+            new[] { "TutorialController_MBF" },
+            new[] { "TutorialUIController_MBF" },
+            new[] { "TutorialDatabase_MBF" },
+            new[] { "Hospital.AWSSynchronizer" },
+            new[] { "Hospital.SaveLoadManager" },
+            new[] { "MessageController" },
+            new[] { "Hospital.LocalNotificationController" },
+            new[] { "CalendarController" },
+            new[] { "TimeOffersController" },
+            new[] { "TimeOfferBadgeController" },
+            new[] { "SellOffsSynchronizer" },
+            new[] { "ResourceManager" },
+            new[] { "MyBeautyFactory.ToolTipController" },
+            new[] { "HospitalBedSystem" },
+            new[] { "VIPDefinitionManager" },
+            new[] { "NewlyUnlockedManager" },
+            new[] { "TapjoyButtonManager" },
+            new[] { "FakePatientSpawner" },
+            new[] { "UnityEngine.EventSystems.EventSystem" },
+        };
+
+        /// <summary>The DynamoDB connectors of the main scene: they read with the credentials of CognitoEntry.</summary>
+        static readonly string[] MainConnectors =
+        {
+            "Hospital.AccountDynamoConnector",
+            "Hospital.SaveDynamoConnector",
+            "GiftsDynamoConnector",
+            "GlobalEventDynamoConnector",
+            "Hospital.InGameFriendsDynamoConnector",
+            "Hospital.FacebookFriendsDynamoConnector",
+            "DynamicQuestsConnector",
+            "StoryDatabaseConnector",
+            "PersonalFriendCodeConnector",
+            "Hospital.TreatmentRoomHelpRequest.Backend.TreatmentHelpDynamoConnector",
+        };
+
+        /// <summary>Registers both scenes; LoadingScene is the one the player starts with.</summary>
+        public static void Register()
+        {
+            UnityEngine.SceneManagement.SceneManager.Register(LoadingScene, () => Build(LoadingRoots, new string[0]));
+            UnityEngine.SceneManagement.SceneManager.Register(MainScene, () => Build(MainRoots, MainConnectors));
+        }
+
+        static void Build(string[][] roots, string[] connectors)
+        {
+            foreach (string[] components in roots)
+            {
+                Type[] types = Array.ConvertAll(components, Find);
+                if (Array.IndexOf(types, null) < 0) new GameObject(types[0].Name, types);
+            }
+            foreach (string name in connectors)
+            {
+                Type type = Find(name);
+                if (type == null) continue;
+                GameObject root = new GameObject(type.Name, type);
+                ((Hospital.AWSConnector)root.GetComponent(type)).IsOnMainScene = true;
+            }
         }
 
         /// <summary>
-        /// The game: the registries, the map, the game state, the UI controllers and the singletons
-        /// the code reaches through Get(), Instance or Map. The connectors read with the credentials
-        /// carried over from the loading scene. The objects that survive from the loading scene are
-        /// listed too, so the scene also starts on its own; their copies remove themselves otherwise.
+        /// A scene root by its full name (several are internal to the game's assembly). A root whose class is
+        /// not in the build is reported, as a scene with a missing script is in Unity.
         /// </summary>
-        static void BuildMainScene()
+        static Type Find(string fullName)
         {
-            new GameObject("CognitoEntry", typeof(CognitoEntry));
-            new GameObject("BundleManager", typeof(BundleManager));
-            new GameObject("AccountManager", typeof(AccountManager));
-            new GameObject("GlobalDataHolder", typeof(GlobalDataHolder));
-
-            new GameObject("ReferenceHolder", typeof(ReferenceHolder));
-            new GameObject("ResourcesHolder", typeof(ResourcesHolder));
-            new GameObject("UIController", typeof(UIController));
-            new GameObject("UIController_MBF", typeof(UIController_MBF));
-            new GameObject("SoundsController", typeof(SoundsController));
-            new GameObject("TutorialController_MBF", typeof(TutorialController_MBF));
-            new GameObject("TutorialUIController_MBF", typeof(TutorialUIController_MBF));
-            new GameObject("TutorialDatabase_MBF", typeof(TutorialDatabase_MBF));
-
-            Connector(GameType("Hospital.AccountDynamoConnector"));
-            Connector(typeof(SaveDynamoConnector));
-            Connector(typeof(GiftsDynamoConnector));
-            Connector(typeof(GlobalEventDynamoConnector));
-            Connector(typeof(InGameFriendsDynamoConnector));
-            Connector(typeof(FacebookFriendsDynamoConnector));
-            Connector(typeof(DynamicQuestsConnector));
-            Connector(typeof(StoryDatabaseConnector));
-            Connector(typeof(PersonalFriendCodeConnector));
-            Connector(typeof(Hospital.TreatmentRoomHelpRequest.Backend.TreatmentHelpDynamoConnector));
-            new GameObject("AWSSynchronizer", typeof(AWSSynchronizer));
-            new GameObject("SaveLoadManager", typeof(SaveLoadManager));
-
-            new GameObject("AnalyticsController", typeof(AnalyticsController));
-            new GameObject("AdsController", typeof(AdsController));
-            new GameObject("MessageController", typeof(MessageController));
-            new GameObject("LocalNotificationController", typeof(LocalNotificationController));
-            new GameObject("CalendarController", typeof(CalendarController));
-            new GameObject("TimeOffersController", typeof(TimeOffersController));
-            new GameObject("TimeOfferBadgeController", typeof(TimeOfferBadgeController));
-            new GameObject("SellOffsSynchronizer", typeof(SellOffsSynchronizer));
-            new GameObject("ResourceManager", typeof(ResourceManager));
-            new GameObject("ToolTipController", typeof(MyBeautyFactory.ToolTipController));
-            new GameObject("HospitalBedSystem", typeof(HospitalBedSystem));
-            new GameObject("VIPDefinitionManager", typeof(VIPDefinitionManager));
-            new GameObject("NewlyUnlockedManager", typeof(NewlyUnlockedManager));
-            new GameObject("TapjoyButtonManager", typeof(TapjoyButtonManager));
-            new GameObject("FakePatientSpawner", typeof(FakePatientSpawner));
-            new GameObject("EventSystem", typeof(EventSystem));
-        }
-
-        /// <summary>A DynamoDB connector of the main scene: it reads with the credentials of CognitoEntry.</summary>
-        static void Connector(Type type)
-        {
-            GameObject root = new GameObject(type.Name, type);
-            ((AWSConnector)root.GetComponent(type)).IsOnMainScene = true;
-        }
-
-        /// <summary>A game type the host cannot name because it is internal to the game's assembly.</summary>
-        static Type GameType(string fullName)
-        {
-            Type type = typeof(LoadingGame).Assembly.GetType(fullName, true);
+            Type type = typeof(Hospital.AWSConnector).Assembly.GetType(fullName) ?? typeof(GameObject).Assembly.GetType(fullName);
+            if (type == null) Debug.LogWarning("The referenced script (" + fullName + ") on this Behaviour is missing!");
             return type;
         }
     }
