@@ -17,6 +17,8 @@ namespace GameHost
             Player.Launch();
             int ran = Player.Run(frames);
             Console.WriteLine("Host: ran " + ran + " frames" + (Application.quitRequested ? ", the game quit." : "."));
+            // The player ends the process, threads the game started included, as Unity does on quit.
+            Environment.Exit(0);
             return 0;
         }
     }

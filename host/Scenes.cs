@@ -47,6 +47,8 @@ namespace GameHost
             new[] { "GlobalDataHolder" },
             new[] { "AnalyticsController" },
             new[] { "AdsController" },
+            new[] { "IAPController" },
+            new[] { "TapjoyManager" },
             new[] { "ReferenceHolder" },
             new[] { "ResourcesHolder" },
             new[] { "GameState" },
@@ -72,6 +74,10 @@ namespace GameHost
             new[] { "NewlyUnlockedManager" },
             new[] { "TapjoyButtonManager" },
             new[] { "FakePatientSpawner" },
+            new[] { "GiftsMailBoxStandController" },
+            new[] { "Hospital.TreatmentRoomHelpRequest.TreatmentHelpAPI" },
+            new[] { "Hospital.FriendsController" },
+            new[] { "Hospital.VisitingController" },
             new[] { "UnityEngine.EventSystems.EventSystem" },
         };
 
@@ -88,17 +94,26 @@ namespace GameHost
             "StoryDatabaseConnector",
             "PersonalFriendCodeConnector",
             "Hospital.TreatmentRoomHelpRequest.Backend.TreatmentHelpDynamoConnector",
+            "Hospital.HelpDynamoConnector",
+            "Hospital.PharmacyManager",
         };
 
         /// <summary>Registers both scenes; LoadingScene is the one the player starts with.</summary>
         public static void Register()
         {
-            UnityEngine.SceneManagement.SceneManager.Register(LoadingScene, () => Build(LoadingRoots, new string[0]));
-            UnityEngine.SceneManagement.SceneManager.Register(MainScene, () => Build(MainRoots, MainConnectors));
+            UnityEngine.SceneManagement.SceneManager.Register(LoadingScene, () => Build(LoadingRoots, new string[0], Panels.Loading), Finish);
+            UnityEngine.SceneManagement.SceneManager.Register(MainScene, () => Build(MainRoots, MainConnectors, Panels.Main), Finish);
         }
 
-        static void Build(string[][] roots, string[] connectors)
+        /// <summary>After the scene's references are wired, the prefabs' own child objects are put in.</summary>
+        static void Finish(GameObject[] roots)
         {
+            foreach (GameObject root in roots) Prefabs.Fill(root);
+        }
+
+        static void Build(string[][] roots, string[] connectors, string[][] panels)
+        {
+            BuildCanvas(panels);
             foreach (string[] components in roots)
             {
                 Type[] types = Array.ConvertAll(components, Find);
@@ -114,12 +129,44 @@ namespace GameHost
         }
 
         /// <summary>
+        /// The scene's canvas (the MainCanvas panel) with one child per panel: the panel's UIComponent and the
+        /// scripts the code takes from it. Panels start hidden, as in the scene file; the HUD and the hover layer show.
+        /// </summary>
+        static void BuildCanvas(string[][] panels)
+        {
+            GameObject canvas = Panel("MainCanvas", typeof(Canvas));
+            foreach (string[] row in panels)
+            {
+                Type[] scripts = new Type[row.Length - 1];
+                for (int i = 1; i < row.Length; i++) scripts[i - 1] = Find(row[i]);
+                GameObject panel = Panel(row[0], Array.FindAll(scripts, s => s != null && typeof(Component).IsAssignableFrom(s)));
+                panel.transform.SetParent(canvas.transform, false);
+                panel.SetActive(row[0] == "MainUI" || row[0] == "HoversPanel");
+            }
+        }
+
+        static GameObject Panel(string name, params Type[] scripts)
+        {
+            Type[] types = new Type[scripts.Length + 2];
+            types[0] = typeof(RectTransform);
+            types[1] = typeof(UIComponent);
+            scripts.CopyTo(types, 2);
+            GameObject panel = new GameObject(name, types);
+            panel.GetComponent<UIComponent>().panelType = (UiPanel)Enum.Parse(typeof(UiPanel), name);
+            return panel;
+        }
+
+        /// <summary>
         /// A scene root by its full name (several are internal to the game's assembly). A root whose class is
         /// not in the build is reported, as a scene with a missing script is in Unity.
         /// </summary>
         static Type Find(string fullName)
         {
             Type type = typeof(Hospital.AWSConnector).Assembly.GetType(fullName) ?? typeof(GameObject).Assembly.GetType(fullName);
+            foreach (string space in new[] { "MyBeautyFactory.", "MireTra.", "Hospital.", "SimpleUI." })
+            {
+                if (type == null && fullName.IndexOf('.') < 0) type = typeof(Hospital.AWSConnector).Assembly.GetType(space + fullName);
+            }
             if (type == null) Debug.LogWarning("The referenced script (" + fullName + ") on this Behaviour is missing!");
             return type;
         }

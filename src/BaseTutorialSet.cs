@@ -69,6 +69,7 @@ public abstract partial class BaseTutorialSet : ITutorialSet
         }
         else
         {
+            currentStep.GiveStepReward();
             HospitalTutorialStep nextStep = currentStep.GetStepInfo().NextStep;
 
             if (nextStep == null)

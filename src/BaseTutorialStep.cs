@@ -20,6 +20,24 @@ public abstract class BaseTutorialStep
         return stepInfo;
     }
 
+    /// <summary>
+    /// The set running this step, under the name the step classes use for it.
+    /// </summary>
+    protected BaseTutorialSet currentStep
+    {
+        get { return set; }
+    }
+
+    protected static T FindObjectOfType<T>() where T : Object
+    {
+        return Object.FindObjectOfType<T>();
+    }
+
+    protected static T[] FindObjectsOfType<T>() where T : Object
+    {
+        return Object.FindObjectsOfType<T>();
+    }
+
     public void SetData(HospitalTutorialStep stepInfo, BaseTutorialSet set)
     {
         this.set = set;
@@ -53,7 +71,7 @@ public abstract class BaseTutorialStep
             SubscribeToNotification();
             ShowStep();
 
-            if (stepInfo.CameraTargetingType != StepInfo.TutorialStepCameraTargetType.NoCameraTarget)
+            if (stepInfo.CameraTargetingType != Hospital.CameraTargetingType.NoCameraTarget)
             {
                 TutorialUIController_MBF.Instance.TargetCamera(stepInfo);
             }
@@ -253,6 +271,22 @@ public abstract class BaseTutorialStep
     public void CompleteStep()
     {
         OnStepCompleted();
+    }
+
+    /// <summary>
+    /// Gives the coins and experience the step definition grants for completing the step.
+    /// </summary>
+    public void GiveStepReward()
+    {
+        if (stepInfo.CoinsReward > 0)
+        {
+            GameState.Get().AddResource(ResourceType.Coin, stepInfo.CoinsReward, EconomySource.Tutorial);
+        }
+
+        if (stepInfo.ExperienceReward > 0)
+        {
+            GameState.Get().AddResource(ResourceType.Exp, stepInfo.ExperienceReward, EconomySource.Tutorial);
+        }
     }
 
     protected void SetConditionFulified()

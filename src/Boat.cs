@@ -12,7 +12,8 @@ public class Boat : MonoBehaviour
         boatDriveIn,
         boatDriveOut,
         boatWaitForClient,
-        boatFree
+        boatFree,
+        boatAtSea
     }
 
     public BoatStatus BoatCurrentStatus { get; private set; }

@@ -65,7 +65,7 @@ public class BuyRotatableFromUnlockedPopupStep : BaseTutorialStep
     /// </summary>
     private bool IsTargetingCorrectRotatable()
     {
-        LockedFeaturePopupInitializer popupURef = UIManager.onGetPanelReference(UiPanel.LockedFeature).GetComponent<LockedFeaturePopupInitializer>();
+        MireTra.LockedFeaturePopupInitializer popupURef = UIManager.onGetPanelReference(UiPanel.LockedFeature).GetComponent<MireTra.LockedFeaturePopupInitializer>();
         return popupURef != null && popupURef.additionalData != null && popupURef.additionalData.RotatableTag == stepInfo.CameraTargetRotatableObjectTag;
     }
 
@@ -73,7 +73,7 @@ public class BuyRotatableFromUnlockedPopupStep : BaseTutorialStep
     {
         if (show)
         {
-            LockedFeaturePopup popup = UIManager.onGetPanelReference(UiPanel.LockedFeature).GetComponent<LockedFeaturePopup>();
+            MireTra.LockedFeaturePopup popup = UIManager.onGetPanelReference(UiPanel.LockedFeature).GetComponent<MireTra.LockedFeaturePopup>();
             if (popup == null)
                 return;
             ButtonUI2 confirmButton = popup.GetConfirmButton();

@@ -38,7 +38,7 @@ public class BuyStaticFromUnlockedPopupStep : BaseTutorialStep
 
     private bool IsTargetingCorrectStaticObject()
     {
-        LockedFeaturePopupInitializer popupURef = UIManager.onGetPanelReference(UiPanel.LockedFeature).GetComponent<LockedFeaturePopupInitializer>();
+        MireTra.LockedFeaturePopupInitializer popupURef = UIManager.onGetPanelReference(UiPanel.LockedFeature).GetComponent<MireTra.LockedFeaturePopupInitializer>();
         return popupURef != null && popupURef.additionalData != null && popupURef.additionalData.LockedFeature == MapStaticObjectToLockedFeature();
     }
 
@@ -71,7 +71,7 @@ public class BuyStaticFromUnlockedPopupStep : BaseTutorialStep
     {
         if (show)
         {
-            LockedFeaturePopup popup = UIManager.onGetPanelReference(UiPanel.LockedFeature).GetComponent<LockedFeaturePopup>();
+            MireTra.LockedFeaturePopup popup = UIManager.onGetPanelReference(UiPanel.LockedFeature).GetComponent<MireTra.LockedFeaturePopup>();
             if (popup == null)
                 return;
             ButtonUI2 confirmButton = popup.GetConfirmButton();

@@ -85,6 +85,8 @@ public static class CalendarConfig
 
     public static int GIFT_REWARD_DATA_INDEX = 1;
 
+    private const string FALLBACK_RESOURCE = "calendar_config";
+
     #endregion
 
     #region PUBLIC METHODS
@@ -97,6 +99,29 @@ public static class CalendarConfig
         }
 
         return data[currentDay].nextDay;
+    }
+
+    /// <summary>
+    /// The bundled calendar (Resources/calendar_config.json: the day keys and values the remote
+    /// config sends), used when the remote config sends none. Empty when the file is missing.
+    /// </summary>
+    public static Dictionary<string, object> GetFallbackData()
+    {
+        Dictionary<string, object> fallback = new Dictionary<string, object>();
+        TextAsset asset = Resources.Load<TextAsset>(FALLBACK_RESOURCE);
+        if (asset != null && !string.IsNullOrEmpty(asset.text))
+        {
+            Dictionary<string, string> days = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, string>>(asset.text);
+            if (days != null)
+            {
+                foreach (KeyValuePair<string, string> day in days)
+                {
+                    fallback.Add(day.Key, day.Value);
+                }
+            }
+        }
+
+        return fallback;
     }
 
     public static void ClearData()

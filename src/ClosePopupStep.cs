@@ -23,7 +23,7 @@ public class ClosePopupStep: BaseTutorialStep {
 
     void SetGetGlobalOffersButtonAstive(bool isActive)
     {
-        MyBeautyFactory.MarketScreenUI marketScreenUI = UIManager.onGetPanelReference(UiPanel.MarketScreen).GetComponent<MyBeautyFactory.MarketScreenUI>();
+        MireTra.MarketScreenUI marketScreenUI = UIManager.onGetPanelReference(UiPanel.MarketScreen).GetComponent<MireTra.MarketScreenUI>();
         marketScreenUI.SetGlobalMarketButtonActive(isActive);
     }
     
@@ -43,7 +43,7 @@ public class ClosePopupStep: BaseTutorialStep {
     {
         if (show)
             TutorialUIController_MBF.Instance.ShowTutorialArrowUI(GetExitButton().gameObject.GetComponent<RectTransform>(), arrowPosition,
-                        stepInfo.uiArrowData.scale, degree: 135, animType: TutorialUIController_MBF.HandAnimType.point_down, animCount: -1);
+                        stepInfo.uiArrowData.scale, angle: 135, handAnimType: TutorialUIController_MBF.HandAnimType.point_down);
         else
             HideUiIndicator();
     }
@@ -103,7 +103,7 @@ public class ClosePopupStep: BaseTutorialStep {
 
 	ButtonUI GetExitButton()
 	{
-		MyBeautyFactory.MarketScreenUI marketScreenController = UIManager.onGetPanelReference(UiPanel.MarketScreen).GetComponent<MyBeautyFactory.MarketScreenUI>();
+		MireTra.MarketScreenUI marketScreenController = UIManager.onGetPanelReference(UiPanel.MarketScreen).GetComponent<MireTra.MarketScreenUI>();
 		return marketScreenController.closeButton;
 	}
 }

@@ -116,7 +116,7 @@ public class CollectChapterRewardStep: BaseTutorialStep
             ChapterPanelUI chapterPanelUI = UnityEngine.Object.FindObjectOfType<ChapterPanelUI>();
             if (chapterPanelUI != null) {
                 TutorialUIController_MBF.Instance.ShowTutorialArrowUIForScroll(chapterPanelUI.tasksCompletedButton.GetComponent<RectTransform>(), arrowPositionReward,
-                    stepInfo.uiArrowData.scale, 90f, false, true, animType: TutorialUIController_MBF.HandAnimType.point_down);
+                    stepInfo.uiArrowData.scale, 90f, false, true, handAnimType: TutorialUIController_MBF.HandAnimType.point_down);
             }
         } else {
             HideUiIndicator();
@@ -148,7 +148,7 @@ public class CollectChapterRewardStep: BaseTutorialStep
             GameObject characterTagGameObject = hudPanel.GetStaffScroll().GetCharacterGameObject(this.stepInfo.storyCharacterTag);
             if (characterTagGameObject != null) {
                 TutorialUIController_MBF.Instance.ShowTutorialArrowUI(characterTagGameObject.GetComponent<RectTransform>(), arrowPosition,
-                    stepInfo.uiArrowData.scale, degree: -90, animType: TutorialUIController_MBF.HandAnimType.point_down, animCount: -1);
+                    stepInfo.uiArrowData.scale, angle: -90, handAnimType: TutorialUIController_MBF.HandAnimType.point_down);
             }
         } else {
             HideUiIndicator();

@@ -804,7 +804,17 @@ public class DeltaDNAController : MonoBehaviour
             {
                 Dictionary<string, object> data = dictionary["parameters"] as Dictionary<string, object>;
                 CalendarConfig.Initialize(data);
-                CalendarController.Instance.OnConfigSynced(isConfigSuccessed: true);
+                CalendarController.Instance.OnConfigSynced(configDownloaded: true);
+            }
+            else
+            {
+                // No remote calendar: the bundled one is used.
+                Dictionary<string, object> fallback = CalendarConfig.GetFallbackData();
+                if (fallback.Count > 0)
+                {
+                    CalendarConfig.Initialize(fallback);
+                    CalendarController.Instance.OnConfigSynced(configDownloaded: true);
+                }
             }
             return;
         }

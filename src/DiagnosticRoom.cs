@@ -62,6 +62,15 @@ public class DiagnosticRoom : MasterableRotatableObject
     private float treatmentTimePassed;
     private bool queueSizeLoaded;
 
+    /// <summary>
+    /// Seconds the current treatment has run (a loaded client hands back what it had).
+    /// </summary>
+    public float TreatmentTimePassed
+    {
+        get { return treatmentTimePassed; }
+        set { treatmentTimePassed = Mathf.Max(0f, value); }
+    }
+
     public DiagRoomType RoomType
     {
         get

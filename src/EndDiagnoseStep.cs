@@ -305,7 +305,7 @@ public class EndDiagnoseStep : DelayedArrowTutorialStep
 			ButtonUI2 speedUpButton = GetSpeedUpButton();
 			if (speedUpButton != null)
 			{
-				speedUpButton.SetButtonActive(root: true);
+				speedUpButton.SetButtonActive(setActive: true);
 			}
 
 			return;

@@ -14,6 +14,16 @@ public class ExpAnalyticsController : MonoBehaviour
         {4, 5},
     };
 
+    private void OnEnable()
+    {
+        NotificationCenter.Instance.ExpAmountChanged.Notification += ExpAmountChanged_Notification;
+    }
+
+    private void OnDisable()
+    {
+        NotificationCenter.Instance.ExpAmountChanged.Notification -= ExpAmountChanged_Notification;
+    }
+
     public void ExpAmountChanged_Notification(ExpAmountChangedEventArgs eventArgs)
     {
         if(!targetLevels.ContainsKey(eventArgs.level))

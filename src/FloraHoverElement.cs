@@ -208,7 +208,7 @@ public class FloraHoverElement : BaseHoverElement
 			if (GameState.Get().actualLevel >= ResourcesHolder.Get().GetMedicineInfos(floraInfo.producedFlora).minimumLevel)
 			{
 				toolTipData.toolTipType = ToolTipType.SowingProductionDescription;
-				toolTipData.ToolTipTitleKey = floraInfo.floraType == FloraProductionMachine.ProductionType.Plants ?floraInfo.ShopTitle : ResourcesHolder.Get().GetMedicineInfos(floraInfo.producedFlora).Name;
+				toolTipData.ToolTipTitleKey = floraInfo.floraType == FloraType.Tree ?floraInfo.ShopTitle : ResourcesHolder.Get().GetMedicineInfos(floraInfo.producedFlora).Name;
 				toolTipData.SowingItemProductionCost = ResourcesHolder.Get().GetMedicineInfos(floraInfo.producedFlora).coinPrice;
 				toolTipData.ItemAmountInStorage = GameState.Get().CheckCureCount(floraInfo.producedFlora);
 				toolTipData.ItemProductionTimeText = UIController.GetFormattedShortTime((int)ResourcesHolder.Get().GetMedicineInfos(floraInfo.producedFlora).ProductionTime);

@@ -1,4 +1,5 @@
 using MyBeautyFactory;
+using Hospital;
 using UnityEngine;
 
 public class FullscreenPopupWhenNoPopupOnStackStep : DelayedArrowTutorialStep

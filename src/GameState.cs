@@ -65,6 +65,7 @@ public class GameState : MonoBehaviour
     private static readonly int[] RemovingToolIds = { 7, 8, 9 };
     private static readonly int[] UniversalToolIds = { 3 };
     private const float LEVEL_UP_POPUP_POLL_INTERVAL = 0.5f;
+    private const string LEVEL_CURVE_RESOURCE = "exp_for_levels";
     private const float GIFT_FLY_TIME = 1.75f;
 
     private readonly Dictionary<MedicineRef, int> medicines = new Dictionary<MedicineRef, int>();
@@ -197,6 +198,25 @@ public class GameState : MonoBehaviour
         }
 
         instance = this;
+        LoadLevelCurve();
+    }
+
+    /// <summary>
+    /// Without a level curve from the scene, the bundled one (Resources/exp_for_levels.json,
+    /// {"expForLevels": [...]}) is read into expForLevels.
+    /// </summary>
+    private void LoadLevelCurve()
+    {
+        if (expForLevels != null && expForLevels.Count > 0)
+        {
+            return;
+        }
+
+        TextAsset curve = Resources.Load<TextAsset>(LEVEL_CURVE_RESOURCE);
+        if (curve != null)
+        {
+            JsonUtility.FromJsonOverwrite(curve.text, this);
+        }
     }
 
     private void OnDestroy()

@@ -22,7 +22,8 @@ public class HospitalBed
         OccupiedBed,
         WaitForDiagnose,
         WaitForPatient,
-        NoExist
+        NoExist,
+        CouldNotResolve
     }
 
     /// <summary>

@@ -137,7 +137,7 @@ public class HospitalCharacterInfo : BaseCharacterInfo
     {
         if (diagRoomType != DiagRoomType.Default)
         {
-            return BeautyPack.GetTotalTreatTime(diagRoomType);
+            return BeautyPack.GetTotalTreatTime(diagRoomType, 1f);
         }
 
         return 0;

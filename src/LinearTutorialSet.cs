@@ -20,7 +20,7 @@ public class LinearTutorialSet : BaseTutorialSet {
             if (TutorialValues_MBF.AreLogsEnabled()) Debug.LogError($"Setting up first linear tutorial step");
             SetNextStep();
         } else {
-            for (int i = 0; i < steps.Length; i++) {
+            for (int i = 0; i < steps.Count; i++) {
                 if (steps[i] != null && steps[i].StepTag == stepTag) {
                     // Jumps straight to the matching step; if none matches, nothing is activated
                     // and only a log is written.

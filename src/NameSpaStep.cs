@@ -23,7 +23,7 @@ public class NameSpaStep : BaseTutorialStep
     {
         // The offset moves the camera target off the sign itself, by 1 on the x axis and -2 on the
         // z axis.
-        TutorialUIController_MBF.Instance.TargetCameraToPosition(ReferenceHolder.Get().BeautySpaNameSign.transform.position + _signPositionOffset, cameraOnIsoLayerRenderer: true);
+        TutorialUIController_MBF.Instance.TargetCameraToPosition(ReferenceHolder.Get().BeautySpaNameSign.transform.position + _signPositionOffset);
         ReferenceHolder.Get().BeautySpaNameSign.OnClick();
     }
     

@@ -2,9 +2,7 @@ using UnityEngine;
 using SimpleUI;
 using Hospital;
 using MyBeautyFactory;
-using ProductionFirstPhaseSelectableItem = MyBeautyFactory.ProductionFirstPhaseSelectableItem;
 using ProductionInitializer = MyBeautyFactory.ProductionInitializer;
-using Production = MyBeautyFactory.Production;
 using IsoEngine;
 
 /// <summary>

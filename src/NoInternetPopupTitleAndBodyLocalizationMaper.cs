@@ -12,7 +12,7 @@ public class NoInternetPopupTitleAndBodyLocalizationMaper : ScriptableObject
     /// <summary>
     /// First matching entry wins; no match returns an empty key.
     /// </summary>
-    public string GetLocalizationTitleKeyForPopupType(MireTra.NoInternetConnectionPoupType popupType)
+    public string GetLocalizationTitleKeyForPopupType(MyBeautyFactory.NoInternetConnectionPoupType popupType)
     {
         for (int i = 0; i < localizations.Count; i++)
         {
@@ -28,7 +28,7 @@ public class NoInternetPopupTitleAndBodyLocalizationMaper : ScriptableObject
     /// <summary>
     /// Same lookup as the title, returning the body key.
     /// </summary>
-    public string GetLocalizationBodyKeyForPopupType(MireTra.NoInternetConnectionPoupType popupType)
+    public string GetLocalizationBodyKeyForPopupType(MyBeautyFactory.NoInternetConnectionPoupType popupType)
     {
         for (int i = 0; i < localizations.Count; i++)
         {

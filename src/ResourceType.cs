@@ -11,4 +11,5 @@ public enum ResourceType
     Booster = 5,
     Medicine = 6,
     Decoration = 7,
+    Eperg = 8,
 }

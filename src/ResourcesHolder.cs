@@ -343,7 +343,7 @@ public class ResourcesHolder : MonoBehaviour
                 // empty; room-bound entries are left to the diag-room overload.
                 return y.minimumLevel <= GameState.Get().actualLevel 
                        && y.minimumLevel != -2 
-                       && (y.diagRooms == null || (y.diagRooms != null && y.diagRooms.Length == 0))
+                       && (y.diagRooms == null || (y.diagRooms != null && y.diagRooms.Count == 0))
                        && y.ProductionTime <= maxProductionTime
                        && y.ProductionTime <= tMax;
             });
@@ -353,9 +353,9 @@ public class ResourcesHolder : MonoBehaviour
     
     private bool CheckMedicineEntryIsInBeautyPack(MedicineDatabaseEntry medEntry, DiagRoomType diagRoomType)
     {
-        if (medEntry != null && medEntry.diagRooms != null && medEntry.diagRooms.Length > 0)
+        if (medEntry != null && medEntry.diagRooms != null && medEntry.diagRooms.Count > 0)
         {
-            for (int i = 0; i < medEntry.diagRooms.Length; i++)
+            for (int i = 0; i < medEntry.diagRooms.Count; i++)
             {
                 if (medEntry.diagRooms[i] == diagRoomType)
                 {

@@ -8,6 +8,8 @@ using Hospital;
 using I2.Loc;
 using MyBeautyFactory;
 using SimpleUI;
+using MireTra;
+using IsoEngine;
 
 /// <summary>
 /// Map object that starts locked and opens either by dragging a tool onto it or, for the bridge, by

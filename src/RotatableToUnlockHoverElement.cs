@@ -22,7 +22,7 @@ public class RotatableToUnlockHoverElement : BaseHoverElement
         toolType = rotatableToUnlockType;
         pref = prefab;
         neededIndicator.SetActive(false);
-        base.Initialize(prefab);
+        base.Initialize(prefab, null);
     }
 
     public override void OnPointerDown(PointerEventData eventData)

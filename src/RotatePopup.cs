@@ -8,7 +8,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class RotatePopup : UIElement_TORTAZO
+public class RotatePopup : UIElement_MBF
 {
 	[SerializeField]
 	private TextMeshProUGUI rotatableName;
@@ -259,7 +259,7 @@ public class RotatePopup : UIElement_TORTAZO
 			{
 				controller.GetRotatableObject().SendNotificationToStoryBackend(Hospital.Story.Actions.StoryAction.StoryActionType.MOVE);
 			}
-			bool flag2 = TutorialConditions_TORTAZO.IsFulfilled(new BuyingPalmTutorialCondition(StepTag.josh_c2_t1_build_palm, "palm3")) && TutorialValues_TORTAZO.IsTutorialEnabled();
+			bool flag2 = TutorialConditions_MBF.IsFulfilled(new BuyingPalmTutorialCondition(StepTag.josh_c2_t1_build_palm, "palm3")) && TutorialValues_MBF.IsTutorialEnabled();
 			// The popup stays open for repeated shop placement unless nothing more fits or the
 			// palm tutorial step is active.
 			if (!flag || !controller.CanPlaceAnother() || flag2)
@@ -285,7 +285,7 @@ public class RotatePopup : UIElement_TORTAZO
 	public void RejectPosition()
 	{
 		// A tutorial can disable declining.
-		if (!TutorialConditions_TORTAZO.IsFulfilled(new RotatePopupDeclineEnabledtutorialCondition()))
+		if (!TutorialConditions_MBF.IsFulfilled(new RotatePopupDeclineEnabledtutorialCondition()))
 		{
 			return;
 		}

@@ -310,7 +310,7 @@ public class SmalltalkPanelInitializer : MonoBehaviour
                         {
                             HospitalCharacterInfo patientInfo = room.currentPatient.GetHospitalCharacterInfo();
                             bubbleData.customerAvatarData = patientInfo.GetCustomerAvatarData(onlyUnlockedClothes: false);
-                            if (patientInfo.Sex == (int)Sex.FEMALE)
+                            if (patientInfo.Sex == (int)CharacterGenerator.Sex.Female)
                             {
                                 bubbleData.customerAvatarPrefab = ResourcesHolder.Get().FemaleCustomerAvatar;
                             }

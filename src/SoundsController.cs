@@ -945,9 +945,9 @@ public class SoundsController : MonoBehaviour
     {
         switch (patient.GetBaseCharacterInfo().Sex)
         {
-            case Character.Sex.Female:
+            case (int)CharacterGenerator.Sex.Female:
                 break;
-            case Character.Sex.Male:
+            case (int)CharacterGenerator.Sex.Male:
                 break;
             default:
                 break;
@@ -1091,10 +1091,10 @@ public class SoundsController : MonoBehaviour
             {
                 switch (hospitalRoom.patientList.First.Value.GetHospitalCharacterInfo().Sex)
                 {
-                    case HospitalCharacterInfo.Sex.Female:
+                    case (int)CharacterGenerator.Sex.Female:
                         Playfemale_select();
                         break;
-                    case HospitalCharacterInfo.Sex.Male:
+                    case (int)CharacterGenerator.Sex.Male:
                         Playmale_select();
                         break;
                     default:

@@ -184,7 +184,7 @@ public class SpeedUpAllTreatmentsStep : DelayedArrowTutorialStep {
         ServiceCustomerPortraitData data = GetCustomerPortrait().data;
         // The step is skipped when there is no visible speed-up button, no customer data, or the
         // customer belongs to an easy wave.
-        if (speedUpButton == null || speedUpButton.gameObject.activeSelf == false || data == null || data.customerInfo.GetClientWaveType() == CharacterWaveType.EasyWave) {
+        if (speedUpButton == null || speedUpButton.gameObject.activeSelf == false || data == null || data.customerInfo.GetClientWaveType() == ClientWaveType.EasyWave) {
             set.SetNextStep ();
             return;
         }

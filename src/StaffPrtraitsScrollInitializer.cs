@@ -3,6 +3,7 @@ using System.Linq;
 using Hospital;
 using Hospital.Story;
 using Hospital.Story.States;
+using MireTra;
 using MyBeautyFactory;
 using SmartUI;
 using UnityEngine;
@@ -230,7 +231,7 @@ public class StaffPrtraitsScrollInitializer : UIInitializer
 			avatarPrefab = characterInfo.AvatarPrab,
 			avatarData = new StaffAvatarData
 			{
-				bgType = (toOpen ? StaffAvatarUI.BgType.Blue : StaffAvatarUI.BgType.Gray)
+				bgType = (toOpen ? MireTra.StaffAvatarUI.BgType.Blue : MireTra.StaffAvatarUI.BgType.Gray)
 			},
 			chapterNo = singleChapter.ChapterNumber,
 			taskBadgesData = badgesData,

@@ -1,4 +1,5 @@
 using MyBeautyFactory;
+using MireTra;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -9,4 +9,6 @@ public enum StepInfoType
     None = 3,
     Newspaper = 4,
     Infographic = 5,
+    FullscreenDialog = 6,
+    INTERACTION = FullScreenPopup,
 }

@@ -253,4 +253,14 @@ public enum StepTag
     premium_reward_indicator1 = 200105,
     premium_reward_indicator2 = 200110,
     open_bridge = 200200,
+    /// <summary>
+    /// Thresholds the tutorial conditions compare the current step with; no step carries them.
+    /// Massage rooms stay untappable from the chapter 1 start until its first task points at them;
+    /// boats spawn once the relax hut is unpacked; the concierge hut and button follow its unlock.
+    /// </summary>
+    diah_chapter_1_task_1_hand_relax_1 = 2350,
+    diah_chapter_1_complete = 2550,
+    correct_machine_slot_pups = 10170,
+    hospital_questlines_01 = 10684,
+    disable_recipedoor = 10684,
 }

@@ -110,7 +110,7 @@ public class TutorialController_MBF : MonoBehaviour
 		// throw.
 		StepTag tag =
 			string.IsNullOrEmpty(save.LinearTutorialStepTag)
-				? StepTag.none
+				? StepTag.None
 				: (StepTag) Enum.Parse(typeof(StepTag), save.LinearTutorialStepTag);
 
 		// A StartingStep set in the inspector overrides the saved progress.

@@ -36,6 +36,71 @@ public class TutorialDatabase_MBF : MonoBehaviour
 
 	#region LifeCycle
 
+	private const string BUNDLED_STEPS_RESOURCE = "tutorial_steps";
+
+	private void Awake()
+	{
+		LoadBundledSteps();
+	}
+
+	/// <summary>
+	/// Without steps from the scene, the bundled step database (Resources/tutorial_steps.json) is
+	/// read: "linearSteps", and "steps" of each entry of "sets" (with its "questType"), list step
+	/// definitions in order, and each step's NextStep is the one listed after it.
+	/// </summary>
+	private void LoadBundledSteps()
+	{
+		if ((linearSteps != null && linearSteps.Count > 0) || (setsList != null && setsList.Count > 0))
+		{
+			return;
+		}
+
+		TextAsset asset = Resources.Load<TextAsset>(BUNDLED_STEPS_RESOURCE);
+		if (asset == null)
+		{
+			return;
+		}
+
+		Newtonsoft.Json.Linq.JObject database = Newtonsoft.Json.Linq.JObject.Parse(asset.text);
+		linearSteps = CreateSteps(database["linearSteps"] as Newtonsoft.Json.Linq.JArray);
+		setsList = new List<DataHolder>();
+		Newtonsoft.Json.Linq.JArray sets = database["sets"] as Newtonsoft.Json.Linq.JArray;
+		if (sets != null)
+		{
+			foreach (Newtonsoft.Json.Linq.JToken set in sets)
+			{
+				setsList.Add(new DataHolder
+				{
+					questType = (QuestType)Enum.Parse(typeof(QuestType), (string)set["questType"]),
+					steps = CreateSteps(set["steps"] as Newtonsoft.Json.Linq.JArray)
+				});
+			}
+		}
+	}
+
+	private List<HospitalTutorialStep> CreateSteps(Newtonsoft.Json.Linq.JArray definitions)
+	{
+		List<HospitalTutorialStep> steps = new List<HospitalTutorialStep>();
+		if (definitions == null)
+		{
+			return steps;
+		}
+
+		foreach (Newtonsoft.Json.Linq.JToken definition in definitions)
+		{
+			HospitalTutorialStep step = ScriptableObject.CreateInstance<HospitalTutorialStep>();
+			JsonUtility.FromJsonOverwrite(definition.ToString(), step);
+			step.name = step.StepTag.ToString();
+			if (steps.Count > 0)
+			{
+				steps[steps.Count - 1].NextStep = step;
+			}
+			steps.Add(step);
+		}
+
+		return steps;
+	}
+
 	private void Start()
 	{
 		SetUpMap();

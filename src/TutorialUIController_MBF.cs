@@ -202,7 +202,7 @@ public class TutorialUIController_MBF : MonoBehaviour
 		}
 		UIManager.onShowPanel(UiPanel.UIBlocker);
 		_currentNewspaper = (Object.Instantiate(newspaperResourceRequest.asset, mainUICanvas) as GameObject);
-		MyBeautyFactory.NewspaperInitializer newspaper = _currentNewspaper.GetComponent<MyBeautyFactory.NewspaperInitializer>();
+		MireTra.NewspaperInitializer newspaper = _currentNewspaper.GetComponent<MireTra.NewspaperInitializer>();
 		UIManager.addPanelReference(UiPanel.Newspaper, _currentNewspaper.GetComponent<UIComponent>());
 		// The handler is removed before it is added, so repeated newspaper steps never subscribe
 		// it twice and the blocker is closed only once per showing.
@@ -389,7 +389,7 @@ public class TutorialUIController_MBF : MonoBehaviour
 			};
 			fullScreenTutorial.GetTalkButtonsPanelManager().ClearScroll();
 			fullScreenTutorial.GetTalkButtonsPanelManager().AddView(item);
-			fullScreenTutorial.GetComponent<MyBeautyFactory.DialoguePopupUI>().SetCharacterAvatar(characterObject, showWhole: true);
+			fullScreenTutorial.GetComponent<MyBeautyFactory.DialoguePopupUI>().SetCharacterAvatar(characterObject);
 			fullScreenTutorial.Initialize(dialoguePopupData);
 			UIManager.onShowPanel(UiPanel.DialoguePopup);
 			fullScreenTutorial.GetStaffSpeechBubble().SetSpeechBubbleAnimated(ScriptLocalization.Get(storyCharInfo.introductionTextTerm));
@@ -477,7 +477,7 @@ public class TutorialUIController_MBF : MonoBehaviour
 			fullScreenTutorial.GetTalkButtonsPanelManager().ClearScroll();
 			fullScreenTutorial.GetTalkButtonsPanelManager().AddView(item);
 			MyBeautyFactory.DialoguePopupUI component = fullScreenTutorial.GetComponent<MyBeautyFactory.DialoguePopupUI>();
-			component.SetCharacterAvatar(characterObject, showWhole: true);
+			component.SetCharacterAvatar(characterObject);
 			fullScreenTutorial.Initialize(dialoguePopupData);
 			UIManager.onShowPanel(UiPanel.DialoguePopup);
 			fullScreenTutorial.GetStaffSpeechBubble().SetSpeechBubbleAnimated(GetFullscreenBubbleText(step));
@@ -851,7 +851,7 @@ public class TutorialUIController_MBF : MonoBehaviour
 		blinkImageCoroutine = null;
 	}
 
-	public void ShowTutorialArrowUI(RectTransform rect, Vector2 pos, Vector3 localScale, float angle, HandAnimType handAnimType = HandAnimType.point_down, int sortingOrder = -1)
+	public void ShowTutorialArrowUI(RectTransform rect, Vector2 pos, Vector3 localScale, float angle = 0f, HandAnimType handAnimType = HandAnimType.point_down, int sortingOrder = -1)
 	{
 		tutorialArrowUI.Show(rect, localScale, pos, angle, handAnimType, true, false, sortingOrder);
 	}

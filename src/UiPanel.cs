@@ -83,4 +83,6 @@ public enum UiPanel
     BuyIAPThankYouPopup = 73,
     EnhancedConciergePopup = 74,
     EnhancedDeliveryPopup = 75,
+    BottomInfoCloudInGame = 76,
+    TutorialInGameCloud = 77,
 }

@@ -74,7 +74,7 @@ public class VisitMarthaStep : BaseTutorialStep {
 
     void UpdateAvatarState(bool showIndicator) {
         if (showIndicator) {
-            SocialInitializer socialInitializer = UIManager.onGetPanelReference(UiPanel.SocialScreen).GetComponent<SocialInitializer>();
+            MireTra.SocialInitializer socialInitializer = UIManager.onGetPanelReference(UiPanel.SocialScreen).GetComponent<MireTra.SocialInitializer>();
             GameObject o = socialInitializer.GetAvatarGameObject(CognitoEntry.wiseID);
             // The card may not be laid out yet; the arrow is hidden rather than left on a stale
             // object.

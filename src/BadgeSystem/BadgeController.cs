@@ -234,7 +234,7 @@ namespace BadgeSystem
             BadgeImageData newState = _badge.GetCurrentBadgeToShow();
             // An unchanged badge is not re-shown, except the stars badge, whose star count can
             // change while the type stays the same.
-            if (newState.badgeType != BadgeType.None && newState.badgeType == currentBadge &&
+            if (newState.badgeType != BadgeType.Empty && newState.badgeType == currentBadge &&
                 newState.badgeType != BadgeType.TreatmentShowStars)
             {
                 return;
@@ -283,7 +283,7 @@ namespace BadgeSystem
         {
             if (badgeImageData == _currentBadgeImageData)
             {
-                if (badgeImageData.badgeType == BadgeType.None)
+                if (badgeImageData.badgeType == BadgeType.Empty)
                     DeactivateChildrens();
                 return;
             }

@@ -464,7 +464,7 @@ namespace BadgeSystem
         {
             if (isInVisitingMode) return false;
             int bedID = HospitalAreasMapController.Map.hospitalBedSystem.GetBedIdForPatient(_patient.GetHospitalCharacterInfo());
-            if (HospitalAreasMapController.Map.hospitalBedSystem.GetBedStatusForID(bedID) != (int)Hospital.HospitalBedSystem.BedStatus.REGISTER)
+            if (HospitalAreasMapController.Map.hospitalBedSystem.GetBedStatusForID(bedID) != (int)HospitalBed.BedStatus.WaitForPatient)
             {
                 return true;
             }

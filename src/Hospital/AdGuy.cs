@@ -149,7 +149,7 @@ namespace Hospital
                     // for the same reward.
                     isAvailable = false;
                     AdGuyPopupInitializer initter = UIManager.onGetPanelReference(UiPanel.AdGuyPopup).GetComponent<AdGuyPopupInitializer>();
-                    initter.Initialize(AdGuyPopupType.show, rew);
+                    initter.Initialize(MyBeautyFactory.AdGuyPopupType.show, rew);
                     UIManager.onShowPanel(UiPanel.AdGuyPopup);
                 }
                 

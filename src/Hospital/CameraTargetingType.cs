@@ -7,6 +7,7 @@ namespace Hospital
     public enum CameraTargetingType
     {
         TargetVector3Position,
-        TargetRotatableObject
+        TargetRotatableObject,
+        NoCameraTarget
     }
 }

@@ -6,6 +6,7 @@ using MyBeautyFactory;
 using SimpleUI;
 using UnityEngine;
 using UnityEngine.UI;
+using MireTra;
 
 namespace Hospital
 {
@@ -169,7 +170,7 @@ namespace Hospital
 					
 					// Plants are destroyed and recreated on the same tile facing North. Building
 					// then starts on the new object, which floraMachine refers to from here on.
-					if (floraMachine && floraInfo.floraType == FloraProductionMachine.ProductionType.Plants)
+					if (floraMachine && floraInfo.floraType == FloraType.Tree)
 					{
 						Vector2i pos = floraMachine.position;
 						floraMachine.CloseHover();
@@ -195,7 +196,7 @@ namespace Hospital
 				{
 					var initializer = UIManager.onGetPanelReference(UiPanel.NotEnoughResourcesPopup).GetComponent<NotEnoughResourcesInitializer>();
 					UIManager.onShowPanel(UiPanel.NotEnoughResourcesPopup);
-					initializer.Open(new List<IMissingResource> {new MissingCoin(floraInfo.Cost, MissingResoucesCategory.Seeding.ToString(), floraInfo.Tag)}, onAction: () =>
+					initializer.Open(new List<IMissingResource> {new MissingCoin(floraInfo.Cost, MissingResoucesCategory.Seeding.ToString(), floraInfo.Tag)}, onBought: () =>
 					{
 						buy.Invoke();
 					});

@@ -9,6 +9,7 @@ using System.Text;
 using MyBeautyFactory;
 using System.Globalization;
 using Hospital.Story.Actions;
+using MireTra;
 
 namespace Hospital
 {
@@ -582,17 +583,19 @@ namespace Hospital
 
 				StoryNotificationCenter.Instance.itemActionEvent.Invoke(
 					new ActionEventItemArgs(
-						actionType:StoryAction.StoryActionType.COLLECT,
-						storyActionSubject: StoryAction.StoryActionSubject.RESOURCE,
-						itemType:GrowingPlant
+						ActionType:StoryAction.StoryActionType.COLLECT,
+						ActionSubject: StoryAction.StoryActionSubject.RESOURCE,
+						Item:GrowingPlant,
+						Amount: 1
 					)
 				);
 
 				StoryNotificationCenter.Instance.itemActionEvent.Invoke(
 					new ActionEventItemArgs(
-						actionType:StoryAction.StoryActionType.HARVEST,
-						storyActionSubject: StoryAction.StoryActionSubject.FLORA,
-						itemType:GrowingPlant
+						ActionType:StoryAction.StoryActionType.HARVEST,
+						ActionSubject: StoryAction.StoryActionSubject.FLORA,
+						Item:GrowingPlant,
+						Amount: 1
 					)
 				);
 
@@ -695,10 +698,10 @@ namespace Hospital
 
 				StoryNotificationCenter.Instance.helpActionEvent.Invoke(
 					new ActionEventHelpArgs(
-						actionType: StoryAction.StoryActionType.ASK,
-						storyActionSubject: StoryAction.StoryActionSubject.PLAYER,
+						ActionType: StoryAction.StoryActionType.ASK,
+						ActionSubject: StoryAction.StoryActionSubject.PLAYER,
 						helpRequestType: HelpRequestType.PLANT_HELP_REQUEST,
-						value: 1
+						Amount: 1
 					)
 				);
 			}, null);
@@ -759,10 +762,10 @@ namespace Hospital
 
 					StoryNotificationCenter.Instance.helpActionEvent.Invoke(
 						new ActionEventHelpArgs(
-							actionType: StoryAction.StoryActionType.HELP,
-							storyActionSubject: StoryAction.StoryActionSubject.PLAYER,
+							ActionType: StoryAction.StoryActionType.HELP,
+							ActionSubject: StoryAction.StoryActionSubject.PLAYER,
 							helpRequestType: HelpRequestType.PLANT_HELP_REQUEST,
-							value: 1
+							Amount: 1
 						)
 					);
 

@@ -550,7 +550,7 @@ namespace Hospital
         /// Whether every tile of rect is open ground (an open area of a terrain or a static area)
         /// outside the blocked places of the map configuration.
         /// </summary>
-        private bool IsOpenGround(Rectangle rect)
+        public bool IsOpenGround(Rectangle rect)
         {
             for (int x = rect.x; x < rect.x + rect.xSize; x++)
             {
@@ -1216,9 +1216,16 @@ namespace Hospital
             StorySynchronizer.Instance.LoadFromString(save.Story, VisitingMode);
             ClientWaveSynchronizer.Instance.LoadFromString(save.ClientWaves, VisitingMode);
             AdGuyOfferSynchronizer.Instance.LoadFromString(save.AdGuyOffer, (int)timePassed, VisitingMode);
+            ReferenceHolder holderForHelp = ReferenceHolder.Get(true);
+            if (holderForHelp != null && holderForHelp.floraHelpController != null)
+            {
+                // Reads the help requests of the spa shown: the player's own at home, the host's while visiting.
+                holderForHelp.floraHelpController.Init();
+            }
             if (!VisitingMode)
             {
                 UnlockableStaticFeaturesSynchronizer.Instance.LoadFromString(save.UnlockableFeatures);
+                InitializeLockedFeatures();
                 ConciergeServiceSynchronizer.Instance.LoadFromString(save.ConciergeService);
                 if (TutorialController_MBF.Instance != null)
                 {
@@ -1242,10 +1249,37 @@ namespace Hospital
                     // Sets the home bar up for the loaded player; it announces HomeInitilalized.
                     new HUDPanelInitialize().InitializeHome(!TutorialValues_MBF.IsTutorialEnabled() || GameState.Get().actualLevel > 1);
                 }
+                // The story content (cached, else the bundled copy) is read once the story
+                // progress is in; content that cannot be read must not stop the game loading.
+                try
+                {
+                    ReferenceHolder.Get().storyDatabaseProvider.SynchronizeStoryDatabase();
+                }
+                catch (Exception ex)
+                {
+                    Debug.LogError("Story content could not be read: " + ex);
+                }
             }
             else if (save.ID == CognitoEntry.wiseID)
             {
                 NotificationCenter.Instance.WiseHospitalLoaded.Invoke(new BaseNotificationEventArgs());
+            }
+        }
+
+        /// <summary>
+        /// The locked features of the scene (zones, huts, the bridge's fog) take the statuses just
+        /// loaded: each shows its state, resumes an unlocking timer and waits for its level.
+        /// </summary>
+        private void InitializeLockedFeatures()
+        {
+            foreach (StaticInteractableObject feature in FindObjectsOfType<StaticInteractableObject>())
+            {
+                feature.Initialize();
+            }
+            ReferenceHolder holder = ReferenceHolder.Get(true);
+            if (holder != null && holder.fogController != null)
+            {
+                holder.fogController.Initialize();
             }
         }
 

@@ -104,7 +104,7 @@ namespace Hospital
                 
                 // The teleport comes after the arrival event is raised, so listeners receive the
                 // character info before the patient moves.
-                parent.TeleportTo(Hospital.FakePatientSpawner.getSpawnPos.Invoke());
+                parent.TeleportTo(FakePatientSpawner.getSpawnPos.Invoke());
                 parent.GetAI().GetComponent<BasePatientAI>().StopMovement();
                 parent.GetAI().GetComponent<BasePatientAI>().abortPath();
             }

@@ -1112,5 +1112,43 @@ namespace Hospital
         void OnDestroy()
         {
         }
+
+        void OnEnable()
+        {
+            Application.quitting += ScheduleOnLeavingGame;
+        }
+
+        void OnDisable()
+        {
+            Application.quitting -= ScheduleOnLeavingGame;
+        }
+
+        /// <summary>
+        /// Leaving the game schedules the reminders; coming back cancels them, as the player is
+        /// in the game again.
+        /// </summary>
+        void OnApplicationPause(bool paused)
+        {
+            if (paused)
+            {
+                ScheduleOnLeavingGame();
+            }
+            else
+            {
+                RemoveNotifications();
+            }
+        }
+
+        private void ScheduleOnLeavingGame()
+        {
+            try
+            {
+                SetAllNotifications();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
+        }
     }
 }

@@ -4,7 +4,7 @@ namespace Hospital
 {
     /// <summary>
     /// The part of a player's save that other players may read: name, level, linked Facebook id
-    /// and whether the plantation waits for help.
+    /// and whether the plantation, a treatment room or the epidemic building waits for help.
     /// </summary>
     [DynamoDBTable("PublicSaves")]
     public class PublicSaveModel
@@ -23,5 +23,11 @@ namespace Hospital
 
         [DynamoDBProperty]
         public bool PlantationHelpRequest;
+
+        [DynamoDBProperty]
+        public bool TreatmentHelpRequest;
+
+        [DynamoDBProperty]
+        public bool EpidemyHelpRequest;
     }
 }

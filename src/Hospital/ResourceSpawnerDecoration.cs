@@ -8,6 +8,7 @@ using System.Linq;
 using SimpleUI;
 using Hospital.Story;
 using Hospital.Story.Actions;
+using MireTra;
 
 namespace Hospital
 {

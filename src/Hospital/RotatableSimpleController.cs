@@ -60,15 +60,19 @@ namespace Hospital
                 rotatable.SetAnchored(false);
                 NotificationCenter.Instance.RotatableObjectEnterEditMode.Invoke(new SetCurrentlyPointedMachineEventArgs(rotatable));
             }
-            rotatable.SetBorderColor(rotatable);
             if (HospitalAreasMapController.Map != null)
             {
                 HospitalAreasMapController.Map.ChangeOnTouchType(controller.MoveTo);
             }
-            if (UIController_MBF.get != null && UIController_MBF.get.RotatePopup != null)
+            RotatePopup popup = GetRotatePopup();
+            if (popup != null)
             {
-                UIController_MBF.get.RotatePopup.Open(rotatable, controller);
+                // The panel is shown first so the popup is active when it opens.
+                UIManager.onShowPanel(UiPanel.RotateUI);
+                popup.Open(rotatable, controller);
             }
+            // Coloured after the popup opened, as opening a popup hides the map's outlines.
+            controller.ShowFit();
             return controller;
         }
 
@@ -92,7 +96,21 @@ namespace Hospital
                 return;
             }
             rotatable.MoveTo(tile.x, tile.y);
+            ShowFit();
+        }
+
+        /// <summary>
+        /// Colours the outline by whether the object fits where it stands: free of other objects
+        /// and on open ground.
+        /// </summary>
+        private void ShowFit()
+        {
             rotatable.SetBorderColor(rotatable);
+            if ((!rotatable.IsAnchored() || rotatable.state == RotatableObject.State.fresh) && !IsOnOpenGround())
+            {
+                // Off the open ground the outline takes the collision colour too.
+                rotatable.SetBorderActive(true, true);
+            }
         }
 
         /// <summary>
@@ -156,6 +174,15 @@ namespace Hospital
             }
 
             Rectangle rect = rotatable.GetRect();
+            if (!IsOnOpenGround())
+            {
+                // Only open ground (bought land, the spa's own areas) can be built on.
+                if (onFailure != null)
+                {
+                    onFailure();
+                }
+                return;
+            }
             List<RotatableObject> colliding = RotatableObject.map.GetColliding(rect, rotatable);
             if (colliding.Count == 0)
             {
@@ -204,6 +231,7 @@ namespace Hospital
             }
 
             RemoveObstaclePopup popup = UIManager.onGetPanelReference(UiPanel.RemoveObstacleUI).GetComponent<RemoveObstaclePopup>();
+            UIManager.onShowPanel(UiPanel.RemoveObstacleUI);
             popup.Open(rotatable, this, obstacles, () =>
             {
                 // The tools (and any diamonds) were taken by the popup; the obstacles go and the
@@ -244,6 +272,28 @@ namespace Hospital
             {
                 rotatable.ToStored(false);
             }
+        }
+
+        /// <summary>
+        /// Whether every tile the object covers where it stands is open ground of the map.
+        /// </summary>
+        private bool IsOnOpenGround()
+        {
+            return HospitalAreasMapController.Map != null && HospitalAreasMapController.Map.IsOpenGround(rotatable.GetRect());
+        }
+
+        /// <summary>
+        /// The rotate popup: the RotateUI panel's, else the one the main UI controller holds.
+        /// </summary>
+        private static RotatePopup GetRotatePopup()
+        {
+            GameObject panel = UIManager.onGetPanelReference(UiPanel.RotateUI);
+            RotatePopup popup = panel != null ? panel.GetComponent<RotatePopup>() : null;
+            if (popup == null && UIController_MBF.get != null)
+            {
+                popup = UIController_MBF.get.RotatePopup;
+            }
+            return popup;
         }
 
         private void Place()

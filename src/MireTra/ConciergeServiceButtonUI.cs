@@ -1,6 +1,7 @@
 using Hospital;
 using UnityEngine;
 using UnityEngine.Events;
+using MyBeautyFactory;
 
 namespace MireTra
 {

@@ -4,6 +4,7 @@ using UnityEngine.UI;
 using I2.Loc;
 using TMPro;
 using ScriptableObjectArchitecture;
+using MyBeautyFactory;
 
 namespace MireTra
 {

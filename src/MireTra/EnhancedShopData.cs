@@ -30,5 +30,15 @@ namespace MireTra
 		/// A null value leaves nothing to run when the voucher tooltip is released.
 		/// </summary>
 		public UnityAction touchVouchersToolTipHandlerUp;
+
+		public string ScreenTitle { get { return screenTitle; } set { screenTitle = value; } }
+
+		public string currencyAmount { get { return diamontsAmount; } set { diamontsAmount = value; } }
+
+		public UnityAction OnButtonExit { get { return onExitButton; } set { onExitButton = value; } }
+
+		public UnityAction onInfoPointerDownAction { get { return touchVouchersToolTipHandlerDownAction; } set { touchVouchersToolTipHandlerDownAction = value; } }
+
+		public UnityAction onInfoPointerUpAction { get { return touchVouchersToolTipHandlerUp; } set { touchVouchersToolTipHandlerUp = value; } }
     }
 }

@@ -3,6 +3,7 @@ using Hospital;
 using I2.Loc;
 using UnityEngine;
 using UnityEngine.Events;
+using MyBeautyFactory;
 
 namespace MireTra
 {

@@ -91,6 +91,26 @@ namespace MireTra
 	        _touchVouchersToolTipHandler.SetOnPointerUpHandler(action);
         }
 
+        public void ClearTouchHandlers()
+        {
+            _touchVouchersToolTipHandler.ClearHanlders();
+        }
+
+        public void SetOnPointerDown(UnityAction action)
+        {
+            SetTouchVouchersToolTipHandlerDownAction(action);
+        }
+
+        public void SetOnPointerUp(UnityAction action)
+        {
+            SetTouchVouchersToolTipHandlerUpAction(action);
+        }
+
+        public void SetCurrencyAmount(string amount)
+        {
+            SetDiamontsAmount(amount);
+        }
+
         public EnhancedOffersScrollPanelManager GetOffersScroll()
         {
             return offersPanel;

@@ -188,7 +188,7 @@ namespace MireTra
                             {
                                 onDefaultAction.Invoke();
                                 Exit();
-                            });
+                            }, null, null);
                             UIManager.onShowPanel(UiPanel.NotEnoughResourcesPopup);
                             Exit();
                         };

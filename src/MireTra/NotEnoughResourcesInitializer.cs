@@ -2,6 +2,7 @@ using Hospital;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
+using MyBeautyFactory;
 
 namespace MireTra
 {
@@ -23,7 +24,7 @@ namespace MireTra
         /// canRequestHelp, onHelpRequested, modifier and showAskFriendsButton are accepted but not
         /// used in this method.
         /// </summary>
-        public void Open(List<IMissingResource> missingResources, bool canRequestHelp, SimpleUI.OnEvent onBought, SimpleUI.OnEvent onResigned, UnityAction onHelpRequested, float modifier = 1f, bool showAskFriendsButton = false)
+        public void Open(List<IMissingResource> missingResources, bool canRequestHelp = false, SimpleUI.OnEvent onBought = null, SimpleUI.OnEvent onResigned = null, UnityAction onHelpRequested = null, float modifier = 1f, bool showAskFriendsButton = false)
         {
             this.onBought = onBought;
             this.onResigned = onResigned;

@@ -47,7 +47,8 @@ namespace MireTra
             landIntoQueue,
             removeFromQueue,
             idleEmpty,
-            idleTaken
+            idleTaken,
+            selectedIdleTaken
         }
 
         [System.Serializable]

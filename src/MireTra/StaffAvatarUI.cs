@@ -17,7 +17,13 @@ namespace MireTra
         {
             common,
             canStart,
-            grayscale
+            grayscale,
+            colored = common,
+            colorless = grayscale,
+            active = common,
+            inactiveMask = grayscale,
+            Blue = canStart,
+            Gray = common
         }
         
         [SerializeField] private SpriteReference unlockedFrameSprite;

@@ -77,7 +77,7 @@ namespace MireTra
 
             data.storage0ToggleAction = null;
             data.storageIconSprite = ResourcesHolder.Get().warehauseIcon;
-            data.isUpgradeAvailable = StorageUpgradePossibleChecker.IsUpgradePossible();
+            data.isUpgradeAvailable = StorageUpgradePossibleChecker.IsUpgradePossible(false);
             data.isPlantStorage = false;
             
             // false picks out items that are not tank medicine.
@@ -146,7 +146,7 @@ namespace MireTra
                         item1.toolTipData.toolTipType = ToolTipType.PlantItemDescription;
                         item1.toolTipData.PlantSourceKey = ResourcesHolder.Get().GetMedicineInfos(item.Key).producedIn.ShopTitle;
                     }
-                    else if (item.Key.type == MedicineType.BasicMedicine)
+                    else if (item.Key.type == MedicineType.BaseElixir)
                     {
                         item1.toolTipData.toolTipType = ToolTipType.BaseElixirDescription;
                     }

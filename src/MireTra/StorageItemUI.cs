@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using ScriptableObjectArchitecture;
 using UnityEngine.Events;
 using TMPro;
+using MyBeautyFactory;
 
 namespace MireTra
 {

@@ -14,8 +14,8 @@ public class AvailableSmalltalkPanelViewStrategy : SmalltalkPanelViewStrategy
 		smalltalkPanelUI.SetStartSmalltalkButton(smalltalkPanelData.startButtonData);
 		smalltalkPanelUI.SetChitChatIcon(smalltalkPanelData.isLastChitchat);
 		smalltalkPanelUI.SetCounterText(smalltalkPanelData.currentNumber, smalltalkPanelData.totalNumber);
-		smalltalkPanelUI.SetChitchatIconActive(isActive: true);
-		smalltalkPanelUI.SetInfoPanelActive(isActive: true);
+		smalltalkPanelUI.SetChitchatIconActive(setActive: true);
+		smalltalkPanelUI.SetInfoPanelActive(setActive: true);
 		smalltalkPanelUI.SetTitle(smalltalkPanelData.title);
 	}
 }

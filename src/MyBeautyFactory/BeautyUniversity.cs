@@ -1,5 +1,6 @@
 using UnityEngine.Events;
 using MyBeautyFactory;
+using MireTra;
 
 namespace MyBeautyFactory
 {

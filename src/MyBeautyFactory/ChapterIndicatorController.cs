@@ -12,7 +12,9 @@ namespace MyBeautyFactory
 			locked,
 			inProgress,
 			completed,
-			canStart
+			canStart,
+			win = completed,
+			done = completed
 		}
 
 		[SerializeField] private GameObject startChapterObject;

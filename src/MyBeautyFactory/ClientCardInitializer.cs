@@ -156,7 +156,7 @@ namespace MyBeautyFactory
 					customerAvatarPrefab = customerAvatarPrefab,
 					giftIconSprite = selectedPackElementsCount > 1 ?
 						ResourcesHolder.Get().badgeSystemData.GetBadgeIcon(selectedPackElementsCount == 2 ?
-						BadgeSystem.BadgeIconTypes.giftBox2Star : BadgeSystem.BadgeIconTypes.giftBox3Star) : null,
+						BadgeSystem.BadgeIconTypes.BoxTier2 : BadgeSystem.BadgeIconTypes.BoxTier3) : null,
 					onPreviousCustomerButtonClicked = null,
 					onNextCustomerButtonClicked = null,
 					currentServicesCount = info.BeautyPack.RewardCollected,
@@ -245,10 +245,10 @@ namespace MyBeautyFactory
 				}
 				// Any nonzero wave type counts as VIP. VIP and regular guests have separate caps
 				// on how many services a package may hold at the current level.
-				var treatmentType = info.GetClientWaveType() != 0 ? BeautyPackConfig.TreatmentType.Vip : BeautyPackConfig.TreatmentType.Regular;
+				var treatmentType = info.GetClientWaveType() != 0 ? BeautyPackConfig.TreatmentType.Wave : BeautyPackConfig.TreatmentType.Relax;
 
 				var beautyPackElements = info.BeautyPack.GetAllBeautyPackElements();
-				IClientCardViewStrategy clientCardViewStrategy;
+				ClientCardViewStrategy clientCardViewStrategy;
 				// With more than one element the card uses the multi-service layout, so a package
 				// with one element or none gets the single layout.
 				if (beautyPackElements.Count > 1)

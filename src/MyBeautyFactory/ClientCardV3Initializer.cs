@@ -10,6 +10,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using MireTra;
 
 namespace MyBeautyFactory
 {
@@ -178,7 +179,7 @@ namespace MyBeautyFactory
                     {
                         viewStrategy = new PresentCustomerClientCardV3ViewStrategy(),
 
-                        rewardPackageIcon = (count > 1) ? ResourcesHolder.Get().badgeSystemData.GetBadgeIcon(count == 2 ? BadgeSystem.BadgeIconTypes.GoldPackage : BadgeSystem.BadgeIconTypes.DiamondPackage) : null,
+                        rewardPackageIcon = (count > 1) ? ResourcesHolder.Get().badgeSystemData.GetBadgeIcon(count == 2 ? BadgeSystem.BadgeIconTypes.BoxTier2 : BadgeSystem.BadgeIconTypes.BoxTier3) : null,
                         rewardPackageNameTerm = info.BeautyPack.Name,
 
                         onPreviousCustomerButtonClick = null,

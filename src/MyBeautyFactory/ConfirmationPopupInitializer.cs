@@ -2,6 +2,7 @@ using System.Linq;
 using ScriptableObjectArchitecture;
 using UnityEngine;
 using UnityEngine.Events;
+using MireTra;
 
 namespace MyBeautyFactory
 {

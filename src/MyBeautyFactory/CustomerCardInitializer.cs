@@ -10,6 +10,7 @@ using UnityEngine.UI;
 using BadgeSystem;
 using System.Linq;
 using ScriptableObjectArchitecture;
+using MireTra;
 
 namespace MyBeautyFactory
 {
@@ -169,7 +170,7 @@ namespace MyBeautyFactory
                     customerInfo = info.GetOccupationString(),
                     customerAvatarData = patient.GetHospitalCharacterInfo().GetCustomerAvatarData(false),
                     customerAvatarPrefab = clientAvatarPrefab,
-                    giftIconSprite = badgeCounter > 1 ? ResourcesHolder.Get().badgeSystemData.GetBadgeIcon(badgeCounter == 2 ? BadgeIconTypes.Double : BadgeIconTypes.Triple) : null,
+                    giftIconSprite = badgeCounter > 1 ? ResourcesHolder.Get().badgeSystemData.GetBadgeIcon(badgeCounter == 2 ? BadgeIconTypes.BoxTier2 : BadgeIconTypes.BoxTier3) : null,
                     onPreviousCustomerButtonClicked = null,
                     onNextCustomerButtonClicked = null,
                     onCloseButtonClicked = () =>
@@ -240,7 +241,7 @@ namespace MyBeautyFactory
                     };
                 }
 
-                var treatmentType = info.GetClientWaveType() == ClientWaveType.LevelUpServices ? BeautyPackConfig.TreatmentType.LevelUp : BeautyPackConfig.TreatmentType.Default;
+                var treatmentType = info.GetClientWaveType() == ClientWaveType.LevelUpServices ? BeautyPackConfig.TreatmentType.Wave : BeautyPackConfig.TreatmentType.Relax;
                 var beautyPackElements = info.BeautyPack.GetAllBeautyPackElements();
 
                 customerCardData.viewStrategy = new CustomerCardViewStrategy();

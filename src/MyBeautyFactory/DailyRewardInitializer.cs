@@ -237,7 +237,7 @@ namespace MyBeautyFactory
                     rewardSlots[j].onPointerDown = new UnityEngine.Events.UnityAction(() =>
                     {
 
-                        MyBeautyFactory.ToolTipData data = new MyBeautyFactory.ToolTipData(UIManager.onGetPanelReference(UiPanel.MainCanvas).GetComponent<Transform>().localScale)
+                        ToolTipData data = new ToolTipData(UIManager.onGetPanelReference(UiPanel.MainCanvas).GetComponent<Transform>().localScale)
                         {
                             toolTipType = ToolTipType.PlainTextDescription,
                             ToolTipTitleKey = ResourcesHolder.Get().LocHolder.Diamond,
@@ -251,7 +251,7 @@ namespace MyBeautyFactory
                     rewardSlots[j].viewStrategy = new CoinLootboxRewardSlotViewStrategy();
                     rewardSlots[j].onPointerDown = new UnityEngine.Events.UnityAction(() =>
                     {
-                        MyBeautyFactory.ToolTipData data = new MyBeautyFactory.ToolTipData(UIManager.onGetPanelReference(UiPanel.MainCanvas).GetComponent<Transform>().localScale)
+                        ToolTipData data = new ToolTipData(UIManager.onGetPanelReference(UiPanel.MainCanvas).GetComponent<Transform>().localScale)
                         {
                             toolTipType = ToolTipType.PlainTextDescription,
                             ToolTipTitleKey = ResourcesHolder.Get().LocHolder.Coin,
@@ -269,7 +269,7 @@ namespace MyBeautyFactory
                     MedicineRef medicine = rewardSlots[j].medicineRef;
                     rewardSlots[j].onPointerDown = new UnityEngine.Events.UnityAction(() =>
                     {
-                        MyBeautyFactory.ToolTipData data = ToolTipController.Instance.GetProperToolTip(medicine);
+                        ToolTipData data = ToolTipController.Instance.GetProperToolTip(medicine);
                         ToolTipController.Instance.ShowToolTip(data);
                     });
                 }

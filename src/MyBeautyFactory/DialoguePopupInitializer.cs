@@ -241,7 +241,7 @@ namespace MyBeautyFactory
                             // completion callback. That callback repeats the donation steps, so
                             // the task still completes once the shortfall is covered from that
                             // popup.
-                            var notEnoughResourcesInitializer = UIManager.onGetPanelReference(UiPanel.NotEnoughResourcesPopup).GetComponent<NotEnoughResourcesInitializer>();
+                            var notEnoughResourcesInitializer = UIManager.onGetPanelReference(UiPanel.NotEnoughResourcesPopup).GetComponent<MireTra.NotEnoughResourcesInitializer>();
                             notEnoughResourcesInitializer.Open(resources, true,
                                 () =>
                                 {
@@ -291,7 +291,7 @@ namespace MyBeautyFactory
                             // Only the shortfall is requested. For example, a goal of 500 with 320
                             // coins asks for 180.
                             missing.Add(new MissingCoin(tmpGoal - GameState.Get().CoinAmount, MissingResoucesCategory.QuestDonation.ToString(), string.Empty));
-                            var notEnoughResourcesInitializer = UIManager.onGetPanelReference(UiPanel.NotEnoughResourcesPopup).GetComponent<NotEnoughResourcesInitializer>();
+                            var notEnoughResourcesInitializer = UIManager.onGetPanelReference(UiPanel.NotEnoughResourcesPopup).GetComponent<MireTra.NotEnoughResourcesInitializer>();
                             notEnoughResourcesInitializer.Open(missing, false,
                                 () => {});
                             UIManager.onShowPanel(UiPanel.NotEnoughResourcesPopup);
@@ -320,8 +320,8 @@ namespace MyBeautyFactory
                             AnalyticsController.currentIAPFunnel = CurrentIAPFunnel.MissingDiamonds; 
                             UIManager.onGetPanelReference(UiPanel.IAPShopPopup).GetComponent<IAPShopUI>().Open(
                                 section: IAPShopSection.sectionDiamonds,
-                                onClose: () => { },
-                                updateIAPGoal: true);
+                                onExit: () => { },
+                                refreshCounter: true);
                             UIManager.onShowPanel(UiPanel.IAPShopPopup);
                         }
                     }

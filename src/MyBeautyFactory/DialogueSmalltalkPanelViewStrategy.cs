@@ -13,7 +13,7 @@ public class DialogueSmalltalkPanelViewStrategy : SmalltalkPanelViewStrategy
 		smalltalkPanelUI.SetTalkCloseButton2Data(smalltalkPanelData.talkCloseButtonAction);
 		smalltalkPanelUI.SetTalkCounterParamManager(smalltalkPanelData.currentNumber, smalltalkPanelData.totalNumber);
 		smalltalkPanelUI.InitializeHover(smalltalkPanelData.worldPosition);
-		smalltalkPanelUI.SetTalkPanelActive(isActive: true);
+		smalltalkPanelUI.SetTalkPanelActive(setActive: true);
 	}
 }
 }

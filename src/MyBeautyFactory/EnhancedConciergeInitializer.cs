@@ -1,6 +1,7 @@
 namespace MyBeautyFactory
 {
     using I2.Loc;
+    using MireTra;
     using Newtonsoft.Json;
     using SimpleUI;
     using SmartUI;
@@ -68,7 +69,7 @@ namespace MyBeautyFactory
             _data.diamontsAmount = GameState.Get().DiamondAmount.ToString();
             _data.ticketsAmount = GameState.Get().VoucherAmount.ToString();
             _data.speechBubbleText = ScriptLocalization.Get("TUTORIAL_V2/COLLECT_ORDER_VOUCHERS");
-            _data.InfoButtonAction = delegate { Exit(); UIManager.onGetPanelReference(UiPanel.EnhancedShopPopup).GetComponent<EnhancedShopInitializer>().Open(shopViewType: EnhancedShopInitializer.ShopViewType.Basic); };
+            _data.InfoButtonAction = delegate { Exit(); UIManager.onGetPanelReference(UiPanel.EnhancedShopPopup).GetComponent<EnhancedShopInitializer>().Open(shopView: EnhancedShopInitializer.ShopViewType.Basic); };
             _data.CloseButtonAction = delegate { Exit(); };
             
             // The order view is built before the vouchers are granted, so the count animation
@@ -115,7 +116,7 @@ namespace MyBeautyFactory
             
             _data.CloseButtonAction = delegate { Exit(); };
             _data.BackButtonAction = delegate { TakePlayerOrderView(); };
-            _data.InfoButtonAction = delegate { Exit(); UIManager.onGetPanelReference(UiPanel.EnhancedShopPopup).GetComponent<EnhancedShopInitializer>().Open(shopViewType: EnhancedShopInitializer.ShopViewType.Basic); };
+            _data.InfoButtonAction = delegate { Exit(); UIManager.onGetPanelReference(UiPanel.EnhancedShopPopup).GetComponent<EnhancedShopInitializer>().Open(shopView: EnhancedShopInitializer.ShopViewType.Basic); };
 
             SetOffers(_data);
             //Initialize base offer popup

@@ -7,6 +7,7 @@ using MyBeautyFactory.BoxOpening.UI;
 
 using UnityEngine;
 using UnityEngine.Events;
+using MireTra;
 namespace MyBeautyFactory
 {
     /// <summary>

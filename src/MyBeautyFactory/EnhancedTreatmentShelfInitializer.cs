@@ -5,6 +5,7 @@ using UnityEngine.Events;
 using System.Collections.Generic;
 using Hospital;
 using SimpleUI;
+using MireTra;
 
 namespace MyBeautyFactory
 {

@@ -1,5 +1,6 @@
 using Hospital;
 using I2.Loc;
+using MireTra;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,6 +1,7 @@
 using Hospital;
 using Hospital.Story;
 using MovementEffects;
+using MireTra;
 using MyBeautyFactory;
 using System;
 using System.Collections;

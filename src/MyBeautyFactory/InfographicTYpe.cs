@@ -10,6 +10,8 @@ namespace MyBeautyFactory
         Universal,
         Treating,
         RelaxHut,
-        Voucher
+        Voucher,
+        Leather,
+        Basic
     }
 }

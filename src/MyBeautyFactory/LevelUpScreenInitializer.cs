@@ -362,7 +362,7 @@ namespace MyBeautyFactory
                 data.toolTipData.toolTipType = ToolTipType.PlantItemDescription;
                 data.toolTipData.SpecialItemSourceKey = ResourcesHolder.Get().GetMedicineInfos(med).producedIn.ShopTitle;
             }
-            else if (med.type==MedicineType.Base)
+            else if (med.type==MedicineType.BaseElixir)
             {
                 data.toolTipData.toolTipType = ToolTipType.BaseElixirDescription;
             }

@@ -202,7 +202,7 @@ namespace MyBeautyFactory
             SetGiftWrapperActive(false);
             if (giftRewardType == GiftRewardType.Coin)
             {
-                ReferenceHolder.Get().giftSystem.CreateGiftParticleUI(isShopAd ? GiftType.ShopAdCoins : GiftType.Coins, itemIcon.gameObject, giftAmount, 0, 1.75f, Vector3.one, 
+                ReferenceHolder.Get().giftSystem.CreateGiftParticleUI(isShopAd ? GiftType.ShopAdCoins : GiftType.Coin, itemIcon.gameObject, giftAmount, 0, 1.75f, Vector3.one, 
                     Vector3.one, null, 
                     () =>
                     {
@@ -218,7 +218,7 @@ namespace MyBeautyFactory
             }
             else if (giftRewardType == GiftRewardType.Diamond)
             {
-                ReferenceHolder.Get().giftSystem.CreateGiftParticleUI(isShopAd ? GiftType.ShopAdDiamonds : GiftType.Diamonds, itemIcon.gameObject, giftAmount, 0, 1.75f, Vector3.one, 
+                ReferenceHolder.Get().giftSystem.CreateGiftParticleUI(isShopAd ? GiftType.ShopAdDiamonds : GiftType.Diamond, itemIcon.gameObject, giftAmount, 0, 1.75f, Vector3.one, 
                     Vector3.one, null, 
                     () =>
                     {

@@ -126,7 +126,7 @@ namespace MyBeautyFactory
                 return;
             }
             
-            TutorialUIController_MBF.Instance.BlinkImage(medicineElement, tutorialBlinkingXPaddingScale: 1.15f, flipY: true);
+            TutorialUIController_MBF.Instance.BlinkImage(medicineElement, 1.15f, true, 0f);
         }
 
         public GameObject GetMedicineElementGO(MedicineRef medicine)
@@ -431,7 +431,7 @@ namespace MyBeautyFactory
                 speedUpButtonData = new ButtonUI2Data
                 {
                     buttonText = TutorialValues_MBF.IsSpeedUpProductionForFree(machine.GetActualMedicine()) ? ScriptLocalization.Get("FREE") : machine.GetSpeedUpProductionCost().ToString(),
-                    buttonType = TutorialValues_MBF.IsSpeedUpProductionForFree(machine.GetActualMedicine()) ?  ButtonUI2.ButtonType.Free : ButtonUI2.ButtonType.Default,
+                    buttonType = TutorialValues_MBF.IsSpeedUpProductionForFree(machine.GetActualMedicine()) ?  ButtonUI2.ButtonType.label : ButtonUI2.ButtonType.iconLabelIcon,
                     leftIconSprite = ResourcesHolder.Get().diamondSprite,
                     rightIconSprite = ResourcesHolder.Get().speedupIconSprite,
                     onClick = () =>

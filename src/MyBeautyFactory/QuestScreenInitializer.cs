@@ -6,6 +6,7 @@ using UnityEngine.Events;
 using Hospital.Story.States;
 using static Hospital.Story.StoryCharacter;
 using Hospital.Story;
+using Hospital.Story.Actions;
 using MyBeautyFactory.BoxOpening.UI;
 using Hospital.Story.Actions.Items;
 using Hospital.Story.Dialogue;
@@ -233,8 +234,8 @@ namespace MyBeautyFactory
                 {
                     avatarPrefab = characterData.AvatarPrab,
                     avatarData = new StaffAvatarData{bgType = (isCharacterEnabled
-                        ? StaffAvatarUI.BgType.colored
-                        : StaffAvatarUI.BgType.colorless)},
+                        ? MireTra.StaffAvatarUI.BgType.colored
+                        : MireTra.StaffAvatarUI.BgType.colorless)},
                     chapterNo = lastChapterId,
                     taskBadgesData = taskBadgesDataList,
                     chapterBadgeType = chapterBadgeType,
@@ -1069,7 +1070,7 @@ namespace MyBeautyFactory
                             // whose confirm callback does the same two steps.
                             GameState.Get().GetCure(resourceToDonate, mGoal,
                                 EconomySource.StoryDonate);
-                            StoryNotificationCenter.Instance.donateItemActionEvent
+                            StoryNotificationCenter.Instance.donateItemActionEvent.Invoke
                                 (new ActionEventItemArgs(StoryAction.StoryActionType.DONATE,
                                     StoryAction.StoryActionSubject.RESOURCE, resourceToDonate, mGoal));
                         },
@@ -1077,12 +1078,12 @@ namespace MyBeautyFactory
                         {
                             var controller = UIManager.onGetPanelReference(
                                     UiPanel.NotEnoughResourcesPopup)
-                                .GetComponent<NotEnoughResourcesInitializer>();
+                                .GetComponent<MireTra.NotEnoughResourcesInitializer>();
                             controller.Open(missing, true, () =>
                                 {
                                     GameState.Get().GetCure(resourceToDonate, mGoal,
                                         EconomySource.StoryDonate);
-                                    StoryNotificationCenter.Instance.donateItemActionEvent
+                                    StoryNotificationCenter.Instance.donateItemActionEvent.Invoke
                                         (new ActionEventItemArgs(StoryAction.StoryActionType.DONATE,
                                             StoryAction.StoryActionSubject.RESOURCE, resourceToDonate, mGoal));
                                     
@@ -1111,7 +1112,7 @@ namespace MyBeautyFactory
                         if (GameState.Get().CoinAmount >= mGoal)
                         {
                             GameState.Get().RemoveCoins(mGoal, EconomySource.StoryDonate, true);
-                            StoryNotificationCenter.Instance.donateCurrencyActionEvent
+                            StoryNotificationCenter.Instance.donateCurrencyActionEvent.Invoke
                                 (new ActionEventTagArgs(StoryAction.StoryActionType.DONATE, 
                                     StoryAction.StoryActionSubject.CURRENCY,
                                     mGoal, "ANY_COIN_SOURCE"));
@@ -1125,7 +1126,7 @@ namespace MyBeautyFactory
                                 MissingResoucesCategory.QuestDonation.ToString(), string.Empty));
                             var controller = UIManager.onGetPanelReference(
                                     UiPanel.NotEnoughResourcesPopup)
-                                .GetComponent<NotEnoughResourcesInitializer>();
+                                .GetComponent<MireTra.NotEnoughResourcesInitializer>();
                             controller.Open(missing, false, () =>
                                 {
                                 },
@@ -1138,7 +1139,7 @@ namespace MyBeautyFactory
                     else if (GameState.Get().DiamondAmount >= mGoal)
                     {
                         GameState.Get().RemoveDiamonds(mGoal, EconomySource.StoryDonate, true);
-                        StoryNotificationCenter.Instance.donateCurrencyActionEvent
+                        StoryNotificationCenter.Instance.donateCurrencyActionEvent.Invoke
                             (new ActionEventTagArgs(StoryAction.StoryActionType.DONATE, 
                                 StoryAction.StoryActionSubject.CURRENCY,
                                 mGoal, "ANY_COIN_SOURCE"));

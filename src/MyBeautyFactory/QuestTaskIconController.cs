@@ -12,7 +12,13 @@ namespace MyBeautyFactory
         {
             invisible,
             facility,
-            product
+            product,
+            sprite = product,
+            none = invisible,
+            CharacterAvatar = product,
+            ProgressionIcon = invisible,
+            UniqueCharacterTask = product,
+            NormalPatientTask = invisible
         };
 
         [SerializeField] private Image facilityIcon;

@@ -12,7 +12,7 @@ namespace MyBeautyFactory
     {
         public enum SlotAnimationTag
         {
-            none, addToQueue, landIntoQueue, removeFromQueue, idleEmpty, idleTaken, reset
+            none, addToQueue, landIntoQueue, removeFromQueue, idleEmpty, idleTaken, reset, selectedIdleTaken
         }
 
 

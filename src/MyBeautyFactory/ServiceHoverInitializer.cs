@@ -61,7 +61,7 @@ namespace MyBeautyFactory
         private IDiagnosePatient singleBouncePatient = null;
         private List<IDiagnosePatient> availableClients = null;
         private DiagnosticRoom room;
-        private StoryCharacter.StoryCharacterTag characterTag = StoryCharacter.StoryCharacterTag.None;
+        private StoryCharacter.StoryCharacterTag characterTag = StoryCharacter.StoryCharacterTag.Default;
 
         private ProgressBarUI progressBar;
         private ServiceHoverUI hoverUI;
@@ -956,7 +956,7 @@ namespace MyBeautyFactory
                                 room.HealNow(false, isSpeedUpForFree);
                             }
                         },
-                        buttonType = isSpeedUpForFree ? ButtonUI2.ButtonType.iconFree : ButtonUI2.ButtonType.labelIcon,
+                        buttonType = isSpeedUpForFree ? ButtonUI2.ButtonType.label : ButtonUI2.ButtonType.labelIcon,
                         buttonText = isSpeedUpForFree ? ScriptLocalization.Get("FREE") : room.GetSpeedUpDiagnoseCost().ToString(),
                         leftIconSprite = isSpeedUpForFree ? null : ResourcesHolder.Get().diamondSprite
                     },
@@ -1149,7 +1149,7 @@ namespace MyBeautyFactory
                 {
                     bool allCompleted = false;
 
-                    if(selectedDialogueChapter.GetCurrentChapterState() == States.StoryChapterState.StoryChapterStateType.Intro)
+                    if(selectedDialogueChapter.GetCurrentChapterState() == Hospital.Story.States.StoryChapterState.StoryChapterStateType.Intro)
                     {
                         chapterBadgeType = ChapterIndicatorController.BadgeType.canStart;
                     }
@@ -1175,7 +1175,7 @@ namespace MyBeautyFactory
                 }
                 else
                 {
-                    if(selectedDialogueChapter.GetCurrentChapterState() == States.StoryChapterState.StoryChapterStateType.Intro)
+                    if(selectedDialogueChapter.GetCurrentChapterState() == Hospital.Story.States.StoryChapterState.StoryChapterStateType.Intro)
                     {
                         chapterBadgeType = ChapterIndicatorController.BadgeType.inProgress;
                     }
@@ -1210,7 +1210,7 @@ namespace MyBeautyFactory
                     // switched into dialogue mode and marked seen before the story popup opens.
                     if(openChapters != null && openChapters.Count < 3)
                     {
-                        if (selectedDialogueChapter != null && selectedDialogueChapter.GetCurrentChapterState() == States.StoryChapterState.StoryChapterStateType.Intro)
+                        if (selectedDialogueChapter != null && selectedDialogueChapter.GetCurrentChapterState() == Hospital.Story.States.StoryChapterState.StoryChapterStateType.Intro)
                         {
                             selectedDialogueChapter.SetDialogueMode(true);
                             selectedDialogueChapter.RefreshCurrentState(true);
@@ -2165,7 +2165,7 @@ namespace MyBeautyFactory
                             {
                                 onCancel();
                             }
-                        });
+                        }, null);
                         UIManager.onShowPanel(UiPanel.NotEnoughResourcesPopup);
                     }
                     );

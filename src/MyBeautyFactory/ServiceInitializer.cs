@@ -285,7 +285,7 @@ namespace MyBeautyFactory
 			{
 				if (item.IsRequireDiagnosisForType(room.RoomType) && !item.IsCompleteDiagnosisForType(room.RoomType))
 				{
-					if (item.GetCurrentDiagRoomQueueForPatient() == DiagRoomQueue.Served)
+					if (item.GetCurrentDiagRoomQueueForPatient() == room.RoomType)
 					{
 						Exit();
 						OpenClientCard(item);
@@ -348,10 +348,10 @@ namespace MyBeautyFactory
 			if (patient != null)
 			{
 				int currentValue = (int)patient.GetCurrentDiagnoseTime();
-				int totalValue = patient.GetHospitalCharacterInfo().GetTotalTreatTime(room);
+				int totalValue = (int)patient.GetHospitalCharacterInfo().GetTotalTreatTime(room);
 				ProgressBarUI.progressBarType type = ProgressBarUI.progressBarType.time;
 				// The bar is drawn in reverse fill mode only on the first call from Initialize.
-				bool? reverseFillMode = onInit;
+				bool reverseFillMode = onInit;
 				ServiceScreen.GetCustomerPanel().GetProgressBar().SetBar(currentValue, totalValue, type, 0, reverseFillMode);
 			}
 			// The button is rebound every tick so label and cost follow the current free state and

@@ -113,7 +113,7 @@ namespace MyBeautyFactory
 
         public void SetTalkCloseButton2Data(UnityEngine.Events.UnityAction onClick)
         {
-            talkButton.SetButton(onClick: onClick, isPeacefull: true);
+            talkButton.SetButton(action: onClick);
         }
 
         public void SetCounterText(int currentNumber, int totalNumber)

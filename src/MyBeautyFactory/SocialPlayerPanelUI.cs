@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using TMPro;
 using I2.Loc;
 using UnityEngine.Events;
+using MireTra;
 
 namespace MyBeautyFactory {
 	/// <summary>

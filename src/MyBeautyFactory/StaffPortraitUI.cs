@@ -90,7 +90,7 @@ namespace MyBeautyFactory
 		}
 
 
-		public void SetStaffPortraitButton(UnityEngine.Events.UnityAction onClickAction, bool isInteractable, bool isBouncing)
+		public void SetStaffPortraitButton(UnityEngine.Events.UnityAction onClickAction, bool isInteractable = true, bool isBouncing = false)
 		{
 			staffPortraitButton.SetButton(onClickAction);
 			staffPortraitButton.SetButtonInteractable(isInteractable);

@@ -2,6 +2,7 @@ using I2.Loc;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using MireTra;
 
 namespace MyBeautyFactory
 {
@@ -57,7 +58,7 @@ namespace MyBeautyFactory
 
         public void SetStaffButton(UnityEngine.Events.UnityAction onClick)
         {
-            staffButton.SetButton(onClick: onClick, isPeacefull: true);
+            staffButton.SetButton(action: onClick);
         }
 
         public void SetStaffCountry(string countryTerm)

@@ -270,7 +270,7 @@ namespace MyBeautyFactory
                         avatarPrefab = chapterCharacterInfo.AvatarPrab,
                         avatarData = new StaffAvatarData
                         {
-                            bgType = isDiagRoomAvailable ? StaffAvatarUI.BgType.active : StaffAvatarUI.BgType.inactiveMask
+                            bgType = isDiagRoomAvailable ? MireTra.StaffAvatarUI.BgType.active : MireTra.StaffAvatarUI.BgType.inactiveMask
                         },
                         chapterNo = lastChapterID,
                         taskBadgesData = taskBadgesData,
@@ -986,7 +986,7 @@ namespace MyBeautyFactory
                     }, (List<IMissingResource> missing) =>
                     {
                         var notEnoughResourcesInitializer = UIManager.onGetPanelReference(UiPanel.NotEnoughResourcesPopup)
-                                                                                          .GetComponent<NotEnoughResourcesInitializer>();
+                                                                                          .GetComponent<MireTra.NotEnoughResourcesInitializer>();
                         notEnoughResourcesInitializer.Open(missing, true, () =>
                         {
                             GameState.Get().GetCure(resourceToDonate, cachedGoal1, EconomySource.StoryDonate);
@@ -1041,7 +1041,7 @@ namespace MyBeautyFactory
                             missing.Add(new MissingCoin(cachedGoal1 - GameState.Get().CoinAmount, MissingResoucesCategory.QuestDonation.ToString(), string.Empty));
 
                             var notEnoughResourcesInitializer = UIManager.onGetPanelReference(UiPanel.NotEnoughResourcesPopup)
-                                                                                          .GetComponent<NotEnoughResourcesInitializer>();
+                                                                                          .GetComponent<MireTra.NotEnoughResourcesInitializer>();
                             notEnoughResourcesInitializer.Open(missing, false, () =>
                             {
 

@@ -83,7 +83,7 @@ namespace MyBeautyFactory
             currentTutorialAvatar.transform.localScale = Vector3.one;
 
             // The prefab must carry a StaffAvatarUI, or GetComponent returns null and this throws.
-            currentTutorialAvatar.GetComponent<StaffAvatarUI>().SetOnClick(onAvatarClick);
+            currentTutorialAvatar.GetComponent<MireTra.StaffAvatarUI>().SetOnClick(onAvatarClick);
         }
 
         public void SetBubbleText(string textTerm)

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using I2.Loc;
 using UnityEngine;
+using MireTra;
 
 namespace MyBeautyFactory
 {

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.Events;
 using MyBeautyFactory;
+using MireTra;
 
 namespace MyBeautyFactory
 {

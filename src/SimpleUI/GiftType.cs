@@ -22,6 +22,8 @@ namespace SimpleUI
         DiamondIap,
         NonStoragableItem,
         QueueFlower,
-        VoucherMainUI
+        VoucherMainUI,
+        ShopAdCoins,
+        ShopAdDiamonds
     }
 }

@@ -182,7 +182,7 @@ namespace Hospital.AdGuyModule
 						var adGuyPopup = adGuyPopupRef.GetComponent<AdGuyPopupInitializer>();
 						if (adGuyPopup != null)
 						{
-							adGuyPopup.Initialize(AdGuyPopupType.claim,
+							adGuyPopup.Initialize(MyBeautyFactory.AdGuyPopupType.claim,
 								reward, () =>
 								{
 									if (onRewardCollected != null)

@@ -382,9 +382,9 @@ namespace Hospital.Story
         /// Each call builds a new box with freshly rolled random rewards, so calling it twice gives
         /// different contents.
         /// </summary>
-        public MireTra.BoxOpening.BaseBoxModel GetReward(System.Action onSaveAction, System.Action onCloseAction = null)
+        public MyBeautyFactory.BoxOpening.BaseBoxModel GetReward(System.Action onSaveAction, System.Action onCloseAction = null)
         {
-            return new MireTra.BoxOpening.StandardBoxModel(
+            return new MyBeautyFactory.BoxOpening.StandardBoxModel(
                 BoxAssetsDatabase.BoxAssetsType.Story,
                 I2.Loc.ScriptLocalization.Get("GIFT_SYSTEM/GIFT_CHAPTER_NAME"),
                 null,

@@ -220,7 +220,7 @@ namespace Hospital.Story
 			}
         }
 
-        public Sprite GeTaskSprite(int index)
+        public Sprite GeTaskSprite(int index = 0)
         {
             // Every index getter returns a default when the index is past the end. A negative
             // index still throws.
@@ -231,7 +231,7 @@ namespace Hospital.Story
             return null;
         }
 
-        public StoryAction GetStoryAction(int index)
+        public StoryAction GetStoryAction(int index = 0)
         {
             if (storyQuestActions != null && storyQuestActions.Count > index)
             {
@@ -240,7 +240,7 @@ namespace Hospital.Story
             return null;
         }
 
-        public int GetTaskProgress(int index)
+        public int GetTaskProgress(int index = 0)
         {
             if (storyQuestActions != null && storyQuestActions.Count > index)
             {
@@ -249,7 +249,7 @@ namespace Hospital.Story
             return 0;
         }
 
-        public int GetTaskGoal(int index)
+        public int GetTaskGoal(int index = 0)
         {
             if (storyQuestActions != null && storyQuestActions.Count > index)
             {
@@ -258,7 +258,7 @@ namespace Hospital.Story
             return 0;
         }
 
-        public StoryAction.StoryActionType GetActionType(int index)
+        public StoryAction.StoryActionType GetActionType(int index = 0)
         {
             if (storyQuestActions != null && storyQuestActions.Count > index)
             {
@@ -276,7 +276,7 @@ namespace Hospital.Story
             return StoryAction.StoryActionSubject.DEFAULT;
         }
 
-		public StoryActionItem GetActionItem(int index)
+		public StoryActionItem GetActionItem(int index = 0)
 		{
 			if (storyQuestActions != null && storyQuestActions.Count > index)
 			{

@@ -44,6 +44,7 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         static readonly List<KeyValuePair<string, Action>> registered = new List<KeyValuePair<string, Action>>();
+        static readonly Dictionary<string, Action<GameObject[]>> finishers = new Dictionary<string, Action<GameObject[]>>();
         static Scene active;
         static int nextHandle = 1;
         static string pendingLoad;
@@ -60,8 +61,15 @@ namespace UnityEngine.SceneManagement
         /// </summary>
         public static void Register(string sceneName, Action build)
         {
+            Register(sceneName, build, null);
+        }
+
+        /// <summary>As Register(name, build); finish then completes the objects after the scene's references are wired.</summary>
+        public static void Register(string sceneName, Action build, Action<GameObject[]> finish)
+        {
             registered.RemoveAll(r => r.Key == sceneName);
             registered.Add(new KeyValuePair<string, Action>(sceneName, build));
+            finishers[sceneName] = finish;
         }
 
         /// <summary>Called by the host: a scene whose roots are one GameObject for each component type given.</summary>
@@ -177,6 +185,19 @@ namespace UnityEngine.SceneManagement
             List<GameObject> created = Lifetime.Roots().Where(go => !before.Contains(go)).ToList();
             foreach (GameObject go in created) go.ownerScene = active;
             Wire(created);
+            Action<GameObject[]> finish;
+            if (finishers.TryGetValue(sceneName, out finish) && finish != null)
+            {
+                Lifetime.holdMessages = true;
+                try
+                {
+                    finish(created.ToArray());
+                }
+                finally
+                {
+                    Lifetime.holdMessages = false;
+                }
+            }
             foreach (GameObject go in created) Lifetime.WakeTree(go);
             if (activeSceneChanged != null) activeSceneChanged(previous, active);
             if (sceneLoaded != null) sceneLoaded(active, LoadSceneMode.Single);

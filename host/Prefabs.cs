@@ -1,0 +1,102 @@
+// The host's part of the prefab files: a blank object for each serialized reference that a prefab would have filled.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+namespace GameHost
+{
+    /// <summary>
+    /// Unity builds each panel and object from a prefab whose references point at its own child objects
+    /// (texts, images, buttons, sub-views). No prefab files exist here, so each still-empty reference of a
+    /// component gets a blank child object carrying the referenced component, as a prefab with no art would.
+    /// Singletons (classes that keep a static instance of themselves) are never made twice: they are the
+    /// scene's roots. Missing art stays blank: a sprite reference gets one blank placeholder sprite.
+    /// </summary>
+    public static class Prefabs
+    {
+        const int MaxDepth = 4;
+        const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        static Sprite blankSprite;
+
+        /// <summary>Fills the empty references of every component on the object and on its children.</summary>
+        public static void Fill(GameObject root)
+        {
+            foreach (Component component in root.GetComponentsInChildren<Component>(true))
+            {
+                Fill(component, 0, new HashSet<Type>());
+            }
+        }
+
+        static void Fill(Component component, int depth, HashSet<Type> path)
+        {
+            if (depth >= MaxDepth || component is Transform) return;
+            Type own = component.GetType();
+            if (!IsFromGameOrStandIn(own) || !path.Add(own)) return;
+            for (Type t = own; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+            {
+                foreach (FieldInfo field in t.GetFields(Fields))
+                {
+                    if (field.IsInitOnly || field.IsNotSerialized) continue;
+                    if (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null) continue;
+                    if (field.GetValue(component) as UnityEngine.Object != null) continue;
+                    object value = Blank(field, component, depth, path);
+                    if (value != null) field.SetValue(component, value);
+                }
+            }
+            path.Remove(own);
+        }
+
+        static object Blank(FieldInfo field, Component owner, int depth, HashSet<Type> path)
+        {
+            Type type = field.FieldType;
+            if (type == typeof(Sprite)) return BlankSprite();
+            if (type == typeof(GameObject)) return Child(owner, field.Name).gameObject;
+            if (type == typeof(Transform)) return Child(owner, field.Name);
+            if (type == typeof(RectTransform)) return Child(owner, field.Name).gameObject.AddComponent<RectTransform>();
+            if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface || IsSingleton(type)) return null;
+            if (typeof(Transform).IsAssignableFrom(type)) return null;
+            Transform child = Child(owner, field.Name);
+            Component made = child.gameObject.AddComponent(type);
+            Fill(made, depth + 1, path);
+            return made;
+        }
+
+        static Transform Child(Component owner, string name)
+        {
+            GameObject child = new GameObject(name, typeof(RectTransform));
+            child.transform.SetParent(owner.transform, false);
+            return child.transform;
+        }
+
+        static Sprite BlankSprite()
+        {
+            if (blankSprite == null)
+            {
+                blankSprite = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
+                blankSprite.name = "blank";
+            }
+            return blankSprite;
+        }
+
+        static bool IsFromGameOrStandIn(Type type)
+        {
+            string assembly = type.Assembly.GetName().Name;
+            return assembly == "Game" || assembly == "Stubs";
+        }
+
+        /// <summary>A class that keeps a static field of its own type is a singleton: the scene holds the one.</summary>
+        static bool IsSingleton(Type type)
+        {
+            foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (f.FieldType == type) return true;
+            }
+            foreach (PropertyInfo p in type.GetProperties(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (p.PropertyType == type) return true;
+            }
+            return false;
+        }
+    }
+}

@@ -1,0 +1,63 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using GameHost;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Starts the game as the host does, each test in a fresh folder of its own (preferences, tables), and steps
+    /// the frame loop until what the test waits for has happened.
+    /// </summary>
+    public static class TestGame
+    {
+        public static readonly List<string> Log = new List<string>();
+        static bool listening;
+
+        /// <summary>A fresh player: no objects, clocks at zero, empty folders.</summary>
+        public static string Fresh()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(folder, "persistent"));
+            Environment.SetEnvironmentVariable("AWS_STANDIN_DATA", Path.Combine(folder, "dynamodb"));
+            PlayerLoop.Reset();
+            Application.quitRequested = false;
+            Log.Clear();
+            if (!listening)
+            {
+                Debug.logged += (type, message) => Log.Add(type + ": " + message);
+                listening = true;
+            }
+            Player.Prepare(folder);
+            Scenes.Register();
+            return folder;
+        }
+
+        /// <summary>Launches the game as the host does and steps frames until the main scene is loaded and played a while.</summary>
+        public static void StartToMainScene()
+        {
+            Fresh();
+            Player.Launch();
+            Until(() => SceneManager.GetActiveScene().name == Scenes.MainScene, 3000);
+            Step(30);
+        }
+
+        public static void Step(int frames)
+        {
+            PlayerLoop.Step(frames);
+        }
+
+        /// <summary>Steps frames until the condition holds; fails the test when it never does.</summary>
+        public static void Until(Func<bool> condition, int maxFrames)
+        {
+            for (int i = 0; i < maxFrames; i++)
+            {
+                if (condition()) return;
+                PlayerLoop.Step();
+            }
+            if (!condition()) throw new TimeoutException("Not reached after " + maxFrames + " frames. Log tail:\n" + string.Join("\n", Log.GetRange(Math.Max(0, Log.Count - 30), Math.Min(30, Log.Count))));
+        }
+    }
+}
