@@ -51,6 +51,7 @@ namespace GameHost
         {
             Type type = field.FieldType;
             if (type == typeof(Sprite)) return BlankSprite();
+            if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract) return DataAsset(type);
             if (type == typeof(GameObject)) return Child(owner, field.Name).gameObject;
             if (type == typeof(Transform)) return Child(owner, field.Name);
             if (type == typeof(RectTransform)) return Child(owner, field.Name).gameObject.AddComponent<RectTransform>();
@@ -60,6 +61,19 @@ namespace GameHost
             Component made = child.gameObject.AddComponent(type);
             Fill(made, depth + 1, path);
             return made;
+        }
+
+        /// <summary>
+        /// A data asset (a ScriptableObject database or config): the JSON file Resources/Data/TypeName where the
+        /// game ships one, else an empty asset of that type, as a new asset made in the editor is.
+        /// </summary>
+        static object DataAsset(Type type)
+        {
+            UnityEngine.Object shipped = Resources.Load("Data/" + type.Name, type);
+            if (shipped != null) return shipped;
+            ScriptableObject blank = ScriptableObject.CreateInstance(type);
+            blank.name = type.Name;
+            return blank;
         }
 
         static Transform Child(Component owner, string name)
