@@ -69,7 +69,7 @@ namespace GameHost
         /// </summary>
         static object DataAsset(Type type)
         {
-            UnityEngine.Object shipped = Resources.Load("Data/" + type.Name, type);
+            ScriptableObject shipped = DataAssets.Load(type);
             if (shipped != null) return shipped;
             ScriptableObject blank = ScriptableObject.CreateInstance(type);
             blank.name = type.Name;

@@ -1,5 +1,7 @@
 // The host's part of the scene files: which root objects each scene holds, as the game's code expects to find them.
 using System;
+using System.Reflection;
+using ScriptableObjectArchitecture;
 using UnityEngine;
 
 namespace GameHost
@@ -105,10 +107,39 @@ namespace GameHost
             UnityEngine.SceneManagement.SceneManager.Register(MainScene, () => Build(MainRoots, MainConnectors, Panels.Main), Finish);
         }
 
+        /// <summary>
+        /// Prefab references whose prefab carries a script the code takes from it: the class holding the reference,
+        /// the field, the prefab's scripts. The rest of such a prefab is filled blank as any other.
+        /// </summary>
+        static readonly string[][] PrefabScripts =
+        {
+            new[] { "MyBeautyFactory.IAPShopUI", "DiamondLayoutModulePrefab", "DiamondIAPShopLayoutModule" },
+            new[] { "MyBeautyFactory.IAPShopUI", "CoinLayoutModulePrefab", "CoinIAPShopLayoutModule" },
+        };
+
         /// <summary>After the scene's references are wired, the prefabs' own child objects are put in.</summary>
         static void Finish(GameObject[] roots)
         {
+            foreach (GameObject root in roots) PutPrefabs(root);
             foreach (GameObject root in roots) Prefabs.Fill(root);
+        }
+
+        static void PutPrefabs(GameObject root)
+        {
+            foreach (string[] row in PrefabScripts)
+            {
+                Type owner = Find(row[0]);
+                FieldInfo field = owner == null ? null : owner.GetField(row[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (field == null) continue;
+                foreach (Component component in root.GetComponentsInChildren<Component>(true))
+                {
+                    if (!owner.IsInstanceOfType(component) || field.GetValue(component) as UnityEngine.Object != null) continue;
+                    GameObject prefab = new GameObject(row[1], typeof(RectTransform));
+                    prefab.transform.SetParent(component.transform, false);
+                    for (int i = 2; i < row.Length; i++) prefab.AddComponent(Find(row[i]));
+                    field.SetValue(component, prefab);
+                }
+            }
         }
 
         static void Build(string[][] roots, string[] connectors, string[][] panels)
@@ -153,7 +184,24 @@ namespace GameHost
             scripts.CopyTo(types, 2);
             GameObject panel = new GameObject(name, types);
             panel.GetComponent<UIComponent>().panelType = (UiPanel)Enum.Parse(typeof(UiPanel), name);
+            SetFade(panel.GetComponent<UIComponent>(), "uiOpeningAlphaCurve", 0.25f);
+            SetFade(panel.GetComponent<UIComponent>(), "uiClosingAlphaCurve", 0.15f);
             return panel;
+        }
+
+        /// <summary>
+        /// The fade a panel's prefab sets: the share of the alpha change, 0 to 1, over as long as UIManager's
+        /// opening or closing scale takes.
+        /// </summary>
+        static void SetFade(UIComponent component, string fieldName, float seconds)
+        {
+            FieldInfo field = typeof(UIComponent).GetField(fieldName, BindingFlags.Instance | BindingFlags.NonPublic);
+            AnimationCurveReference fade = (AnimationCurveReference)field.GetValue(component) ?? new AnimationCurveReference();
+            if (fade.UseConstant && (fade.ConstantValue == null || fade.ConstantValue.length == 0))
+            {
+                fade.ConstantValue = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(seconds, 1f));
+            }
+            field.SetValue(component, fade);
         }
 
         /// <summary>

@@ -29,7 +29,7 @@ public static class AnalyticsGeneralParameters
         {
             return;
         }
-        GameState gameState = GameState.Get();
+        GameState gameState = GameState.Get(true);
         if (gameState != null)
         {
             gameEvent.AddParam(USER_LEVEL, gameState.actualLevel);
@@ -50,7 +50,7 @@ public static class AnalyticsGeneralParameters
         {
             return;
         }
-        GameState gameState = GameState.Get();
+        GameState gameState = GameState.Get(true);
         if (gameState != null)
         {
             engagement.AddParam(USER_LEVEL, gameState.actualLevel);

@@ -14,11 +14,11 @@ public class GiftSystem : MonoBehaviour
 {
     /// <summary>
     /// Icons of the currencies and tools, indexed as the callers use them (0 coin, 1 diamond,
-    /// 2 experience, ...).
+    /// 2 experience, ...); one slot per ResourceType value, empty until the scene gives the art.
     /// </summary>
-    public Sprite[] particleSprites = new Sprite[0];
+    public Sprite[] particleSprites = new Sprite[9];
 
-    [SerializeField] private GameObject collectablePrefab = null;
+    [SerializeField] private CollectablePrefab collectablePrefab = null;
     [SerializeField] private GameObject pickUpParticlePrefab = null;
     [SerializeField] private GameObject enoughResourcesNormalPrefab = null;
     [SerializeField] private GameObject enoughResourcesPremiumPrefab = null;
@@ -113,11 +113,10 @@ public class GiftSystem : MonoBehaviour
             return null;
         }
 
-        GameObject instance = Instantiate(collectablePrefab);
-        CollectablePrefab collectable = instance.GetComponent<CollectablePrefab>();
-        if (collectable == null || !collectable.Init(data))
+        CollectablePrefab collectable = Instantiate(collectablePrefab);
+        if (!collectable.Init(data))
         {
-            Destroy(instance);
+            Destroy(collectable.gameObject);
             return null;
         }
 

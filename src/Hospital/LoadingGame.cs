@@ -33,6 +33,7 @@ namespace Hospital
 
         private bool signedIn;
         private bool mainSceneRequested;
+        private bool loaderShown;
 
         private void Awake()
         {
@@ -46,10 +47,7 @@ namespace Hospital
 
         private void Start()
         {
-            if (UIManager.onShowPanel != null)
-            {
-                LoaderController.ShowLoader();
-            }
+            ShowLoader();
             if (!string.IsNullOrEmpty(AWSSettings.Cognito))
             {
                 OnCognitoRetrieval(AWSSettings.Cognito);
@@ -205,7 +203,7 @@ namespace Hospital
                 return;
             }
             mainSceneRequested = true;
-            LoaderController.CloseLoader();
+            CloseLoader();
             Debug.Log("Loading " + MAIN_SCENE + " with save " + CognitoEntry.saveID);
             SceneManager.LoadScene(MAIN_SCENE);
         }
@@ -232,7 +230,7 @@ namespace Hospital
                 return false;
             }
 
-            LoaderController.CloseLoader();
+            CloseLoader();
             popup.Initlialize(alertType, () =>
             {
                 CloseAlert();
@@ -257,10 +255,7 @@ namespace Hospital
             {
                 UIManager.onClosePanel(UiPanel.AlertPopup);
             }
-            if (UIManager.onShowPanel != null)
-            {
-                LoaderController.ShowLoader();
-            }
+            ShowLoader();
         }
 
         /// <summary>
@@ -277,12 +272,34 @@ namespace Hospital
                 StartCoroutine(RunLater(retryDelay, () => SceneManager.LoadScene(SceneManager.GetActiveScene().name)));
                 return;
             }
-            LoaderController.CloseLoader();
+            CloseLoader();
             popup.Initialize(type);
             if (UIManager.onShowPanel != null)
             {
                 UIManager.onShowPanel(UiPanel.ConnectionLost);
             }
+        }
+
+        /// <summary>
+        /// The loader panel of this scene. LoaderController is not used here: its timeout runs on
+        /// GameState, which only the main scene has.
+        /// </summary>
+        private void ShowLoader()
+        {
+            if (!loaderShown && UIManager.onShowPanel != null)
+            {
+                UIManager.onShowPanel(UiPanel.Loader);
+                loaderShown = true;
+            }
+        }
+
+        private void CloseLoader()
+        {
+            if (loaderShown && UIManager.onClosePanel != null)
+            {
+                UIManager.onClosePanel(UiPanel.Loader);
+            }
+            loaderShown = false;
         }
 
         private IEnumerator RunLater(float seconds, Action action)

@@ -112,6 +112,7 @@ namespace Hospital
                 }
                 else
                 {
+                    Debug.Log("Loaded the stored save " + saveID + " (game version " + result.Result.GameVersion + ")");
                     save = SaveUpgrader.Upgrade(result.Result, false);
                 }
                 save.ID = saveID;

@@ -1,0 +1,147 @@
+// The host's part of Unity's asset database: a data asset shipped as JSON, with the assets it points at written inline.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+
+namespace GameHost
+{
+    /// <summary>
+    /// Reads Resources/Data/TypeName.json into a data asset. JsonUtility fills the plain fields; a field that in
+    /// Unity points at another asset is written inline and linked here, as the asset database would link it:
+    /// a ScriptableObject (or a list of them) is an object read the same way, its class named by "class" when it
+    /// is a subclass of the field's type; a component is {"class": "..."} on a blank inactive object (as a prefab's
+    /// component is, never woken); a GameObject is a blank inactive prefab carrying the "components" listed.
+    /// </summary>
+    public static class DataAssets
+    {
+        const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        static GameObject holder;
+        static readonly Dictionary<Type, ScriptableObject> loaded = new Dictionary<Type, ScriptableObject>();
+
+        /// <summary>The shipped asset of that type (one for all that point at it), or null when no JSON file ships for it.</summary>
+        public static ScriptableObject Load(Type type)
+        {
+            if (holder == null)
+            {
+                // A fresh start of the player (or the first load): the assets are read anew.
+                loaded.Clear();
+                holder = new GameObject("Data assets");
+                holder.SetActive(false);
+                UnityEngine.Object.DontDestroyOnLoad(holder);
+            }
+            ScriptableObject known;
+            if (loaded.TryGetValue(type, out known) && known != null) return known;
+            TextAsset text = Resources.Load<TextAsset>("Data/" + type.Name);
+            if (text == null || string.IsNullOrEmpty(text.text)) return null;
+            ScriptableObject asset = ReadAsset(type, JObject.Parse(text.text));
+            asset.name = type.Name;
+            loaded[type] = asset;
+            return asset;
+        }
+
+        static ScriptableObject ReadAsset(Type type, JObject json)
+        {
+            ScriptableObject asset = ScriptableObject.CreateInstance(ClassOf(type, json));
+            Populate(asset, json);
+            return asset;
+        }
+
+        static void Populate(object target, JObject json)
+        {
+            JsonUtility.FromJsonOverwrite(json.ToString(), target);
+            for (Type t = target.GetType(); t != null && t != typeof(ScriptableObject) && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+            {
+                foreach (FieldInfo field in t.GetFields(Fields))
+                {
+                    if (field.IsInitOnly || (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null)) continue;
+                    JToken value;
+                    if (!json.TryGetValue(field.Name, out value) || !IsReference(ElementOf(field.FieldType))) continue;
+                    field.SetValue(target, Make(field.FieldType, value));
+                }
+            }
+        }
+
+        static object Make(Type type, JToken value)
+        {
+            if (value.Type == JTokenType.Null) return null;
+            Type element = ElementOf(type);
+            if (element != type)
+            {
+                List<object> items = value.Select(v => Make(element, v)).ToList();
+                if (type.IsArray)
+                {
+                    Array array = Array.CreateInstance(element, items.Count);
+                    for (int i = 0; i < items.Count; i++) array.SetValue(items[i], i);
+                    return array;
+                }
+                IList list = (IList)Activator.CreateInstance(type);
+                foreach (object item in items) list.Add(item);
+                return list;
+            }
+            JObject json = (JObject)value;
+            if (typeof(ScriptableObject).IsAssignableFrom(type)) return ReadAsset(type, json);
+            if (type == typeof(GameObject)) return Prefab(json);
+            GameObject owner = Blank(type.Name);
+            return AddComponent(owner, ClassOf(type, json), json);
+        }
+
+        /// <summary>A blank prefab: an inactive object with the components listed, each with its fields.</summary>
+        static GameObject Prefab(JObject json)
+        {
+            GameObject prefab = Blank((string)json["name"] ?? "prefab");
+            JArray components = json["components"] as JArray;
+            if (components != null)
+            {
+                foreach (JObject component in components)
+                {
+                    AddComponent(prefab, ClassOf(typeof(Component), component), component);
+                }
+            }
+            return prefab;
+        }
+
+        static Component AddComponent(GameObject owner, Type type, JObject json)
+        {
+            Component component = owner.AddComponent(type);
+            Populate(component, json);
+            return component;
+        }
+
+        /// <summary>An object of the asset database: inactive (so nothing on it runs) and kept across scenes.</summary>
+        static GameObject Blank(string name)
+        {
+            GameObject made = new GameObject(name);
+            made.transform.SetParent(holder.transform, false);
+            return made;
+        }
+
+        static bool IsReference(Type type)
+        {
+            return typeof(ScriptableObject).IsAssignableFrom(type) || typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject);
+        }
+
+        static Type ElementOf(Type type)
+        {
+            if (type.IsArray) return type.GetElementType();
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return type.GetGenericArguments()[0];
+            return type;
+        }
+
+        /// <summary>The class named by "class" (a game or stand-in class deriving from the field's type), else the field's type.</summary>
+        static Type ClassOf(Type declared, JObject json)
+        {
+            string name = (string)json["class"];
+            if (string.IsNullOrEmpty(name)) return declared;
+            foreach (Assembly assembly in new[] { typeof(Hospital.RotatableObject).Assembly, typeof(GameObject).Assembly })
+            {
+                Type found = assembly.GetTypes().FirstOrDefault(t => (t.FullName == name || t.Name == name) && declared.IsAssignableFrom(t) && !t.IsAbstract);
+                if (found != null) return found;
+            }
+            throw new InvalidOperationException("Data asset: no class " + name + " deriving from " + declared.Name);
+        }
+    }
+}
