@@ -52,14 +52,16 @@ namespace GameHost
             Type type = field.FieldType;
             if (type == typeof(Sprite)) return BlankSprite();
             if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract) return DataAsset(type);
-            if (type == typeof(GameObject)) return Child(owner, field.Name).gameObject;
+            if (type == typeof(GameObject)) return ListElement(owner, field, depth, path) ?? Child(owner, field.Name).gameObject;
             if (type == typeof(Transform)) return Child(owner, field.Name);
             if (type == typeof(RectTransform)) return Child(owner, field.Name).gameObject.AddComponent<RectTransform>();
             if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface || IsSingleton(type)) return null;
             if (typeof(Transform).IsAssignableFrom(type)) return null;
             Transform child = Child(owner, field.Name);
             Component made = child.gameObject.AddComponent(type);
+            Component ui = AddViewHolderUI(type, child.gameObject);
             Fill(made, depth + 1, path);
+            if (ui != null) Fill(ui, depth + 1, path);
             return made;
         }
 
@@ -74,6 +76,44 @@ namespace GameHost
             ScriptableObject blank = ScriptableObject.CreateInstance(type);
             blank.name = type.Name;
             return blank;
+        }
+
+        /// <summary>
+        /// The list element of a scroll manager (MyBeautyFactory.AbstractScrollUIManager&lt;T, P&gt;) is the prefab of one row:
+        /// it carries the game's one view holder for T and P, with its popup UI, which the manager takes after instantiating it.
+        /// </summary>
+        static GameObject ListElement(Component owner, FieldInfo field, int depth, HashSet<Type> path)
+        {
+            if (field.Name != "listElement") return null;
+            for (Type t = owner.GetType(); t != null; t = t.BaseType)
+            {
+                if (!t.IsGenericType || t.GetGenericTypeDefinition().FullName != "MyBeautyFactory.AbstractScrollUIManager`2") continue;
+                Type holderBase = t.Assembly.GetType("SmartUI.IItemViewHolder`2")?.MakeGenericType(t.GetGenericArguments());
+                Type[] holders = Array.FindAll(t.Assembly.GetTypes(), h => !h.IsAbstract && holderBase != null && holderBase.IsAssignableFrom(h));
+                if (holders.Length != 1) return null;
+                GameObject row = Child(owner, field.Name).gameObject;
+                Component made = row.AddComponent(holders[0]);
+                Component ui = AddViewHolderUI(holders[0], row);
+                Fill(made, depth + 1, path);
+                if (ui != null) Fill(ui, depth + 1, path);
+                return row;
+            }
+            return null;
+        }
+
+        /// <summary>A view holder (SmartUI.IItemViewHolder) finds its popup UI on its own object, as its prefab carries both.</summary>
+        static Component AddViewHolderUI(Type type, GameObject holder)
+        {
+            for (Type t = type; t != null; t = t.BaseType)
+            {
+                if (t.IsGenericType && t.GetGenericTypeDefinition().FullName == "SmartUI.IItemViewHolder`2")
+                {
+                    Type ui = t.GetGenericArguments()[1];
+                    if (typeof(Component).IsAssignableFrom(ui) && !ui.IsAbstract && holder.GetComponent(ui) == null) return holder.AddComponent(ui);
+                    return null;
+                }
+            }
+            return null;
         }
 
         static Transform Child(Component owner, string name)

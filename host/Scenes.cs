@@ -80,6 +80,7 @@ namespace GameHost
             new[] { "Hospital.TreatmentRoomHelpRequest.TreatmentHelpAPI" },
             new[] { "Hospital.FriendsController" },
             new[] { "Hospital.VisitingController" },
+            new[] { "BackButtonController" },
             new[] { "UnityEngine.EventSystems.EventSystem" },
         };
 

@@ -12,6 +12,7 @@ namespace Game.Tests
         public void ClosingTheLevelUpScreenMakesTheTimedOffersRefresh()
         {
             TestGame.StartToMainScene();
+            TestGame.AnswerTheTutorialDialogue();
             int refreshes = 0;
             TimeOffersController.Instance.onTimedOffersCountUpdated += () => refreshes++;
             GameState.Get().AddResource(ResourceType.Exp, GameState.Get().GetExpForLevel(1), EconomySource.ProductionMachine);

@@ -44,6 +44,14 @@ namespace Game.Tests
             Step(30);
         }
 
+        /// <summary>Answers the new player's first tutorial dialogue, which holds the screen until answered.</summary>
+        public static void AnswerTheTutorialDialogue()
+        {
+            MyBeautyFactory.DialoguePopupController dialogue = UIManager.onGetPanelReference(UiPanel.DialoguePopup).GetComponent<MyBeautyFactory.DialoguePopupController>();
+            Until(() => dialogue.GetTalkButtonsPanelManager().GetViews().Count > 0, 300);
+            System.Linq.Enumerable.First(dialogue.GetTalkButtonsPanelManager().GetViews()).data.buttonData.onClick.Invoke();
+        }
+
         public static void Step(int frames)
         {
             PlayerLoop.Step(frames);

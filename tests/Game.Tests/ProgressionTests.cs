@@ -1,0 +1,88 @@
+using System.Linq;
+using Hospital.Story;
+using MyBeautyFactory;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Progression through the game's own paths in the started game: the bundled story, the daily reward,
+    /// the level-up screen and the linear tutorial.
+    /// </summary>
+    public class ProgressionTests
+    {
+        [Fact]
+        public void TheBundledStoryLoadsItsCharactersAndChapters()
+        {
+            TestGame.StartToMainScene();
+
+            StoryController story = ReferenceHolder.Get().storyController;
+            Assert.True(story.HasChapterLoaded());
+            Assert.NotEmpty(story.GetStoryCharacter(StoryCharacter.StoryCharacterTag.massage_character).GetChapters());
+        }
+
+        [Fact]
+        public void CollectingTheDailyRewardAddsTheDaysCoinsAndMovesToTheNextDay()
+        {
+            TestGame.StartToMainScene();
+            GameState state = GameState.Get();
+            state.LevelTo(3, EconomySource.Compromised); // the calendar unlocks at level 3
+            CalendarController.Instance.Initialize(new Hospital.Save());
+            TestGame.Until(() => CalendarController.Instance.IsRewardToClaim(), 300);
+            int coins = state.CoinAmount;
+
+            DailyRewardPopupData day = UIManager.onGetPanelReference(UiPanel.DailyRewardPopup).GetComponentInChildren<DailyRewardPopupController>(true).data;
+            Assert.True(day.coinsAmount > 0); // day1 of src/Resources/calendar_config.json: a part of the small coin package
+
+            day.onCollectClicked.Invoke();
+            UIManager.onGetPanelReference(UiPanel.LootboxSummaryScreen).GetComponent<LootboxSummaryScreenController>().data.collectButtonData.onClick.Invoke();
+
+            Assert.Equal(coins + day.coinsAmount, state.CoinAmount);
+            Assert.Equal(CalendarConfig.Days.day2, CalendarController.Instance.synchronizer.data.CurrentDayClaimKey);
+            Assert.False(CalendarController.Instance.IsRewardToClaim());
+        }
+
+        [Fact]
+        public void ClosingTheLevelUpScreenRaisesTheCloseEvent()
+        {
+            TestGame.StartToMainScene();
+            TestGame.AnswerTheTutorialDialogue(); // the level-up screen waits for a free screen
+            int closedAt = 0;
+            System.Action<int> onClose = level => closedAt = level;
+            LevelUpScreenInitializer.OnLevelUpPopupClose += onClose;
+            try
+            {
+                GameState.Get().LevelTo(2, EconomySource.Compromised);
+                TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.LevelUpScreen), 300);
+
+                UIManager.onGetPanelReference(UiPanel.LevelUpScreen).GetComponent<LevelUpScreenController>().data.onContinueClick.Invoke();
+
+                Assert.Equal(2, closedAt);
+                Assert.False(UIManager.isPanelOnStack(UiPanel.LevelUpScreen));
+            }
+            finally
+            {
+                LevelUpScreenInitializer.OnLevelUpPopupClose -= onClose;
+            }
+        }
+
+        [Fact]
+        public void AnsweringTheWelcomeStepGivesItsRewardAndSavesTheNextStep()
+        {
+            TestGame.StartToMainScene();
+            TutorialController_MBF tutorial = TutorialController_MBF.Instance;
+            Assert.Equal(StepTag.welcome, tutorial.CurrentStep.StepTag);
+            int coins = GameState.Get().CoinAmount;
+
+            TestGame.AnswerTheTutorialDialogue();
+            TestGame.Until(() => tutorial.CurrentStep.StepTag != StepTag.welcome, 300);
+
+            Assert.Equal(StepTag.level_2, tutorial.CurrentStep.StepTag);
+            Assert.Equal(coins + 100, GameState.Get().CoinAmount); // CoinsReward of src/Resources/tutorial_steps.json
+            Hospital.Save save = new Hospital.Save();
+            tutorial.Save(save);
+            Assert.Equal("level_2", save.LinearTutorialStepTag);
+        }
+    }
+}

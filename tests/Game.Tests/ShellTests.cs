@@ -1,0 +1,86 @@
+using System.Linq;
+using System.Reflection;
+using DeltaDNA;
+using MyBeautyFactory;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The app shell: the HUD, the back key, the settings and the analytics events, each through the game's own
+    /// code in the running main scene.
+    /// </summary>
+    public class ShellTests
+    {
+        [Fact]
+        public void HomeHudShowsTheCoinsOfTheGameState()
+        {
+            TestGame.StartToMainScene();
+            CurrencyPanelUI coins = UIManager.onGetPanelReference(UiPanel.MainUI).GetComponent<HUDPanelUI>().GetSoftCurrencyPanel();
+            Field<TextMeshProUGUI>(coins, "amountText").text = "";
+
+            new HUDPanelInitialize().InitializeHome();
+
+            Assert.Equal(GameState.Get().CoinAmount.ToString(), Field<TextMeshProUGUI>(coins, "amountText").text);
+        }
+
+        [Fact]
+        public void BackKeyClosesTheTopPanelThenAsksToQuit()
+        {
+            TestGame.StartToMainScene();
+            UIManager.onShowPanel(UiPanel.CreditsPopup);
+            TestGame.Step(10);
+
+            // The new player's tutorial dialogue is on the stack: the back key is ignored meanwhile.
+            Input.PressKey(KeyCode.Escape);
+            TestGame.Step(10);
+            Assert.True(UIManager.isPanelOnStack(UiPanel.CreditsPopup));
+
+            UIManager.onClosePanel(UiPanel.DialoguePopup);
+            TestGame.Step(10);
+            Input.PressKey(KeyCode.Escape);
+            TestGame.Step(10);
+            Assert.False(UIManager.isPanelOnStack(UiPanel.CreditsPopup));
+            Assert.False(UIManager.isPanelOnStack(UiPanel.QuitGamePopup));
+
+            Input.PressKey(KeyCode.Escape);
+            TestGame.Step(10);
+            Assert.True(UIManager.isPanelOnStack(UiPanel.QuitGamePopup));
+        }
+
+        [Fact]
+        public void SoundToggleInSettingsMutesAndIsKeptInPlayerPrefs()
+        {
+            TestGame.StartToMainScene();
+            SettingsPopupInitializer settings = UIManager.onGetPanelReference(UiPanel.SettingsScreen).GetComponent<SettingsPopupInitializer>();
+            settings.InitializeCategory(SettingsTab.settings);
+            SettingsCategoriesPanelUI panel = (SettingsCategoriesPanelUI)Field<SettingsPopupController>(settings, "settingsPopup").GetSettingsCategoriesPanel().GetPopup();
+
+            Field<ToggleUI>(panel, "settingsSoundToggleButton").OnToggle(false);
+
+            Assert.Equal(1, PlayerPrefs.GetInt("sound_muted"));
+            Assert.Equal(0, PlayerPrefs.GetInt("music_muted"));
+        }
+
+        [Fact]
+        public void ButtonClickLoggerEventReachesDeltaDna()
+        {
+            TestGame.StartToMainScene();
+            int before = DDNA.RecordedEvents.Count;
+            DeltaButtonOnClickLogger logger = new GameObject("logger").AddComponent<DeltaButtonOnClickLogger>();
+            logger.PopupName = PopupNames.IntroPopup;
+            logger.ButtonName = ButtonNames.Close;
+
+            logger.ReportClick();
+
+            Assert.Contains(DDNA.RecordedEvents.Skip(before), e => e.Parameters.ContainsKey("buttonName") && (string)e.Parameters["buttonName"] == ButtonNames.Close.ToString());
+        }
+
+        static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+        }
+    }
+}
