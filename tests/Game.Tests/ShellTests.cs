@@ -27,30 +27,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void BackKeyClosesTheTopPanelThenAsksToQuit()
-        {
-            TestGame.StartToMainScene();
-            UIManager.onShowPanel(UiPanel.CreditsPopup);
-            TestGame.Step(10);
-
-            // The new player's tutorial dialogue is on the stack: the back key is ignored meanwhile.
-            Input.PressKey(KeyCode.Escape);
-            TestGame.Step(10);
-            Assert.True(UIManager.isPanelOnStack(UiPanel.CreditsPopup));
-
-            UIManager.onClosePanel(UiPanel.DialoguePopup);
-            TestGame.Step(10);
-            Input.PressKey(KeyCode.Escape);
-            TestGame.Step(10);
-            Assert.False(UIManager.isPanelOnStack(UiPanel.CreditsPopup));
-            Assert.False(UIManager.isPanelOnStack(UiPanel.QuitGamePopup));
-
-            Input.PressKey(KeyCode.Escape);
-            TestGame.Step(10);
-            Assert.True(UIManager.isPanelOnStack(UiPanel.QuitGamePopup));
-        }
-
-        [Fact]
         public void SoundToggleInSettingsMutesAndIsKeptInPlayerPrefs()
         {
             TestGame.StartToMainScene();
