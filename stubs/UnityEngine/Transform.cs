@@ -182,10 +182,6 @@ namespace UnityEngine
             localRotation = localRotation * Quaternion.Euler(eulers);
         }
 
-        public void LookAt(Transform target)
-        {
-        }
-
         public int GetSiblingIndex()
         {
             return parentTransform == null ? Lifetime.RootIndex(gameObject) : parentTransform.children.IndexOf(this);

@@ -72,15 +72,6 @@ namespace UnityEngine.SceneManagement
             finishers[sceneName] = finish;
         }
 
-        /// <summary>Called by the host: a scene whose roots are one GameObject for each component type given.</summary>
-        public static void Register(string sceneName, params Type[] rootComponents)
-        {
-            Register(sceneName, () =>
-            {
-                foreach (Type type in rootComponents) new GameObject(type.Name, type);
-            });
-        }
-
         public static int sceneCount
         {
             get { return active.IsValid() ? 1 : 0; }
