@@ -21,6 +21,8 @@ namespace GameHost
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         static GameObject holder;
         static readonly Dictionary<Type, ScriptableObject> loaded = new Dictionary<Type, ScriptableObject>();
+        // Within one asset file, an object given "$id" is the one a later {"$ref": id} points at (one asset, many users).
+        static readonly Dictionary<string, ScriptableObject> named = new Dictionary<string, ScriptableObject>();
 
         /// <summary>The shipped asset of that type (one for all that point at it), or null when no JSON file ships for it.</summary>
         public static ScriptableObject Load(Type type)
@@ -37,6 +39,7 @@ namespace GameHost
             if (loaded.TryGetValue(type, out known) && known != null) return known;
             TextAsset text = Resources.Load<TextAsset>("Data/" + type.Name);
             if (text == null || string.IsNullOrEmpty(text.text)) return null;
+            named.Clear();
             ScriptableObject asset = ReadAsset(type, JObject.Parse(text.text));
             asset.name = type.Name;
             loaded[type] = asset;
@@ -45,7 +48,9 @@ namespace GameHost
 
         static ScriptableObject ReadAsset(Type type, JObject json)
         {
+            if (json["$ref"] != null) return named[(string)json["$ref"]];
             ScriptableObject asset = ScriptableObject.CreateInstance(ClassOf(type, json));
+            if (json["$id"] != null) named[(string)json["$id"]] = asset;
             Populate(asset, json);
             return asset;
         }
@@ -53,14 +58,28 @@ namespace GameHost
         static void Populate(object target, JObject json)
         {
             JsonUtility.FromJsonOverwrite(json.ToString(), target);
+            Link(target, json);
+        }
+
+        /// <summary>Links the asset references of the object's fields, and of the plain serializable objects it holds.</summary>
+        static void Link(object target, JObject json)
+        {
             for (Type t = target.GetType(); t != null && t != typeof(ScriptableObject) && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
             {
                 foreach (FieldInfo field in t.GetFields(Fields))
                 {
                     if (field.IsInitOnly || (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null)) continue;
                     JToken value;
-                    if (!json.TryGetValue(field.Name, out value) || !IsReference(ElementOf(field.FieldType))) continue;
-                    field.SetValue(target, Make(field.FieldType, value));
+                    if (!json.TryGetValue(field.Name, out value)) continue;
+                    if (IsReference(ElementOf(field.FieldType))) field.SetValue(target, Make(field.FieldType, value));
+                    else if (IsPlain(ElementOf(field.FieldType))) LinkPlain(field.GetValue(target), value);
+                    else if (IsPlainStruct(field.FieldType) && value is JObject)
+                    {
+                        // A [Serializable] struct is held by value: its references are linked in a copy put back.
+                        object held = field.GetValue(target);
+                        Link(held, (JObject)value);
+                        field.SetValue(target, held);
+                    }
                 }
             }
         }
@@ -82,6 +101,7 @@ namespace GameHost
                 foreach (object item in items) list.Add(item);
                 return list;
             }
+            if (type == typeof(Sprite)) return Prefabs.BlankSprite();
             JObject json = (JObject)value;
             if (typeof(ScriptableObject).IsAssignableFrom(type)) return ReadAsset(type, json);
             if (type == typeof(GameObject)) return Prefab(json);
@@ -119,9 +139,37 @@ namespace GameHost
             return made;
         }
 
+        static void LinkPlain(object held, JToken value)
+        {
+            IList list = held as IList;
+            JArray items = value as JArray;
+            if (list != null && items != null)
+            {
+                for (int i = 0; i < list.Count && i < items.Count; i++)
+                {
+                    if (list[i] != null && items[i] is JObject) Link(list[i], (JObject)items[i]);
+                }
+            }
+            else if (held != null && value is JObject)
+            {
+                Link(held, (JObject)value);
+            }
+        }
+
+        /// <summary>A plain [Serializable] class, which Unity serializes inline (its asset references linked in place).</summary>
+        static bool IsPlain(Type type)
+        {
+            return type.IsClass && type != typeof(string) && type.IsSerializable && !typeof(UnityEngine.Object).IsAssignableFrom(type);
+        }
+
+        static bool IsPlainStruct(Type type)
+        {
+            return type.IsValueType && !type.IsPrimitive && !type.IsEnum && type.IsSerializable && type.Assembly != typeof(GameObject).Assembly;
+        }
+
         static bool IsReference(Type type)
         {
-            return typeof(ScriptableObject).IsAssignableFrom(type) || typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject);
+            return typeof(ScriptableObject).IsAssignableFrom(type) || typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject) || type == typeof(Sprite);
         }
 
         static Type ElementOf(Type type)

@@ -1,6 +1,8 @@
 // The host's part of the Unity player: the folders the engine uses, the scenes, and the frame loop.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 
 namespace GameHost
@@ -14,6 +16,21 @@ namespace GameHost
             SetDefault("AWS_STANDIN_DATA", Path.Combine(workFolder, "run", "dynamodb"));
             Resources.root = Path.Combine(AppContext.BaseDirectory, "Resources");
             SeedServer(Path.Combine(AppContext.BaseDirectory, "ServerData"), Environment.GetEnvironmentVariable("AWS_STANDIN_DATA"));
+            LoadTerms(Path.Combine(Resources.root, "I2Languages.json"));
+        }
+
+        /// <summary>
+        /// The game's language source (I2's I2Languages asset): language, then term, then translation, as the
+        /// asset holds them; read into the localization stand-in.
+        /// </summary>
+        static void LoadTerms(string file)
+        {
+            if (!File.Exists(file)) return;
+            JObject languages = JObject.Parse(File.ReadAllText(file));
+            foreach (JProperty language in languages.Properties())
+            {
+                I2.Loc.LocalizationManager.AddTerms(language.Name, language.Value.ToObject<Dictionary<string, string>>());
+            }
         }
 
         /// <summary>

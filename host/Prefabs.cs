@@ -19,6 +19,29 @@ namespace GameHost
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         static Sprite blankSprite;
 
+        /// <summary>Component arrays whose prefab holds a set number of elements that the code relies on.</summary>
+        static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>
+        {
+            // The upgrade popup shows the three tools an upgrade takes.
+            { "UpgradeToolsPanelUI.toolPanels", 3 },
+            // The production popup's row of product slots (more products than slots would not show).
+            { "ProductionSlotsController.slotsUI", 8 },
+            // The concierge's three tier cards (basic, special, finest) and the item slots of a tier.
+            { "EnhancedConciergeUI._enhancedConciergeBaseOfferUI", 3 },
+            { "EnhancedConciergeTierOffersViewUI.enhancedConciergeTierOffer", 4 },
+            // A premium client's portrait and info panel in the service popup: two or three star slots.
+            { "ServiceCustomerPortraitUI.doubleStars", 2 },
+            { "ServiceCustomerPortraitUI.tripleStars", 3 },
+            { "ServiceHoverCustomerInfoPanelUI.doubleStars", 2 },
+            { "ServiceHoverCustomerInfoPanelUI.tripleStars", 3 },
+        };
+
+        /// <summary>Components a script's prefab carries beside it, which the script takes with GetComponent.</summary>
+        static readonly Dictionary<string, Type> CarriedBeside = new Dictionary<string, Type>
+        {
+            { "StaffSpeechBubbleController", typeof(UnityEngine.UI.LayoutElement) },
+        };
+
         /// <summary>Fills the empty references of every component on the object and on its children.</summary>
         public static void Fill(GameObject root)
         {
@@ -50,6 +73,10 @@ namespace GameHost
         static object Blank(FieldInfo field, Component owner, int depth, HashSet<Type> path)
         {
             Type type = field.FieldType;
+            int length;
+            if (ArrayLengths.TryGetValue(owner.GetType().Name + "." + field.Name, out length)) return BlankArray(type, owner, field.Name, length, depth, path);
+            if (field.Name == "scrollSettings" && RecycledList(owner.GetType()) != null) return ScrollSettings(owner, field, depth, path);
+            if (IsKeyedTable(type)) KeyedTable((System.Collections.IList)field.GetValue(owner), type.GetGenericArguments()[0]);
             if (type == typeof(Sprite)) return BlankSprite();
             if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract) return DataAsset(type);
             if (type == typeof(GameObject)) return ListElement(owner, field, depth, path) ?? Child(owner, field.Name).gameObject;
@@ -59,6 +86,8 @@ namespace GameHost
             if (typeof(Transform).IsAssignableFrom(type)) return null;
             Transform child = Child(owner, field.Name);
             Component made = child.gameObject.AddComponent(type);
+            Type beside;
+            if (CarriedBeside.TryGetValue(type.Name, out beside)) child.gameObject.AddComponent(beside);
             Component ui = AddViewHolderUI(type, child.gameObject);
             Fill(made, depth + 1, path);
             if (ui != null) Fill(ui, depth + 1, path);
@@ -94,11 +123,91 @@ namespace GameHost
                 GameObject row = Child(owner, field.Name).gameObject;
                 Component made = row.AddComponent(holders[0]);
                 Component ui = AddViewHolderUI(holders[0], row);
-                Fill(made, depth + 1, path);
-                if (ui != null) Fill(ui, depth + 1, path);
+                // A row is a prefab of its own: its references are filled as deep as a panel's.
+                Fill(made, 0, path);
+                if (ui != null) Fill(ui, 0, path);
                 return row;
             }
             return null;
+        }
+
+        /// <summary>An array or list of components, each on a blank child of its own.</summary>
+        static System.Collections.IList BlankArray(Type type, Component owner, string name, int length, int depth, HashSet<Type> path)
+        {
+            Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+            System.Collections.IList array = type.IsArray ? Array.CreateInstance(element, length) : (System.Collections.IList)Activator.CreateInstance(type);
+            for (int i = 0; i < length; i++)
+            {
+                Transform child = Child(owner, name + i);
+                Component made = child.gameObject.AddComponent(element);
+                Component ui = AddViewHolderUI(element, child.gameObject);
+                Fill(made, depth + 1, path);
+                if (ui != null) Fill(ui, depth + 1, path);
+                if (type.IsArray) array[i] = made;
+                else array.Add(made);
+            }
+            return array;
+        }
+
+        /// <summary>The SmartUI.RecycledViewManager&lt;T, P&gt; base of a recycled list, or null.</summary>
+        static Type RecycledList(Type type)
+        {
+            for (Type t = type; t != null; t = t.BaseType)
+            {
+                if (t.IsGenericType && t.GetGenericTypeDefinition().FullName == "SmartUI.RecycledViewManager`2") return t;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// A recycled list's settings: the prefab of one card, carrying the game's one view holder for T and P with its
+        /// popup UI, and the card's size as its layout gives it (the card's own rect).
+        /// </summary>
+        static object ScrollSettings(Component owner, FieldInfo field, int depth, HashSet<Type> path)
+        {
+            object settings = field.GetValue(owner) ?? Activator.CreateInstance(field.FieldType);
+            FieldInfo prefab = field.FieldType.GetField("prefab");
+            if (prefab.GetValue(settings) as GameObject != null) return settings;
+            Type list = RecycledList(owner.GetType());
+            Type holderBase = list.Assembly.GetType("SmartUI.IItemViewHolder`2")?.MakeGenericType(list.GetGenericArguments());
+            Type[] holders = Array.FindAll(list.Assembly.GetTypes(), h => !h.IsAbstract && holderBase != null && holderBase.IsAssignableFrom(h));
+            if (holders.Length != 1) return settings;
+            GameObject row = Child(owner, field.Name).gameObject;
+            Component made = row.AddComponent(holders[0]);
+            Component ui = AddViewHolderUI(holders[0], row);
+            Fill(made, 0, path);
+            if (ui != null) Fill(ui, 0, path);
+            prefab.SetValue(settings, row);
+            Vector2 size = row.GetComponent<RectTransform>().sizeDelta;
+            FieldInfo width = field.FieldType.GetField("itemWitdth"), height = field.FieldType.GetField("itemHeight");
+            if ((float)width.GetValue(settings) == 0f) width.SetValue(settings, size.x);
+            if ((float)height.GetValue(settings) == 0f) height.SetValue(settings, size.y);
+            return settings;
+        }
+
+        /// <summary>A prefab's keyed table: a list of serializable pairs whose Key is an enum.</summary>
+        static bool IsKeyedTable(Type type)
+        {
+            if (!type.IsGenericType || type.GetGenericTypeDefinition() != typeof(List<>)) return false;
+            FieldInfo key = type.GetGenericArguments()[0].GetField("Key");
+            return type.GetGenericArguments()[0].IsValueType && key != null && key.FieldType.IsEnum;
+        }
+
+        /// <summary>An empty keyed table gets one entry per key, its values blank, as the prefab lists a value for each key.</summary>
+        static void KeyedTable(System.Collections.IList list, Type pair)
+        {
+            if (list == null || list.Count > 0) return;
+            foreach (object key in Enum.GetValues(pair.GetField("Key").FieldType))
+            {
+                object entry = Activator.CreateInstance(pair);
+                foreach (FieldInfo f in pair.GetFields(BindingFlags.Instance | BindingFlags.Public))
+                {
+                    if (f.Name == "Key") f.SetValue(entry, key);
+                    else if (f.FieldType == typeof(Sprite)) f.SetValue(entry, BlankSprite());
+                    else if (f.FieldType.IsClass && !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && f.FieldType.GetConstructor(Type.EmptyTypes) != null) f.SetValue(entry, Activator.CreateInstance(f.FieldType));
+                }
+                list.Add(entry);
+            }
         }
 
         /// <summary>A view holder (SmartUI.IItemViewHolder) finds its popup UI on its own object, as its prefab carries both.</summary>
@@ -123,7 +232,7 @@ namespace GameHost
             return child.transform;
         }
 
-        static Sprite BlankSprite()
+        internal static Sprite BlankSprite()
         {
             if (blankSprite == null)
             {

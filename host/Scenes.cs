@@ -77,11 +77,13 @@ namespace GameHost
             new[] { "TapjoyButtonManager" },
             new[] { "FakePatientSpawner" },
             new[] { "GiftsMailBoxStandController" },
+            new[] { "GiftsMailBoxStandObject" },
             new[] { "Hospital.TreatmentRoomHelpRequest.TreatmentHelpAPI" },
             new[] { "Hospital.FriendsController" },
             new[] { "Hospital.VisitingController" },
             new[] { "BackButtonController" },
             new[] { "UnityEngine.EventSystems.EventSystem" },
+            new[] { "UnityEngine.Camera" },
         };
 
         /// <summary>The DynamoDB connectors of the main scene: they read with the credentials of CognitoEntry.</summary>
@@ -116,6 +118,11 @@ namespace GameHost
         {
             new[] { "MyBeautyFactory.IAPShopUI", "DiamondLayoutModulePrefab", "DiamondIAPShopLayoutModule" },
             new[] { "MyBeautyFactory.IAPShopUI", "CoinLayoutModulePrefab", "CoinIAPShopLayoutModule" },
+            new[] { "CharacterGenerator.NewCharacterCreator", "_femalePatientPrefab", "HospitalCharacterInfo", "CharacterGenerator.CharacterBodyPartsManager" },
+            new[] { "CharacterGenerator.NewCharacterCreator", "_malePatientPrefab", "HospitalCharacterInfo", "CharacterGenerator.CharacterBodyPartsManager" },
+            new[] { "ResourcesHolder", "FemaleCustomerAvatar", "CustomerAvatarController" },
+            new[] { "ResourcesHolder", "MaleCustomerAvatar", "CustomerAvatarController" },
+            new[] { "ResourcesHolder", "wisePrefab", "MireTra.StaffAvatarUI" },
         };
 
         /// <summary>After the scene's references are wired, the prefabs' own child objects are put in.</summary>
@@ -123,10 +130,17 @@ namespace GameHost
         {
             foreach (GameObject root in roots) PutPrefabs(root);
             foreach (GameObject root in roots) Prefabs.Fill(root);
+            // The filling made blank objects for references; those may hold such prefab references of their own.
+            foreach (GameObject root in roots)
+            {
+                foreach (GameObject prefab in PutPrefabs(root)) Prefabs.Fill(prefab);
+            }
         }
 
-        static void PutPrefabs(GameObject root)
+        /// <summary>Puts the scripts on each such prefab (a blank one made where the reference is empty); answers the prefabs that took scripts.</summary>
+        static System.Collections.Generic.List<GameObject> PutPrefabs(GameObject root)
         {
+            System.Collections.Generic.List<GameObject> changed = new System.Collections.Generic.List<GameObject>();
             foreach (string[] row in PrefabScripts)
             {
                 Type owner = Find(row[0]);
@@ -134,13 +148,25 @@ namespace GameHost
                 if (field == null) continue;
                 foreach (Component component in root.GetComponentsInChildren<Component>(true))
                 {
-                    if (!owner.IsInstanceOfType(component) || field.GetValue(component) as UnityEngine.Object != null) continue;
-                    GameObject prefab = new GameObject(row[1], typeof(RectTransform));
-                    prefab.transform.SetParent(component.transform, false);
-                    for (int i = 2; i < row.Length; i++) prefab.AddComponent(Find(row[i]));
-                    field.SetValue(component, prefab);
+                    if (!owner.IsInstanceOfType(component)) continue;
+                    GameObject prefab = field.GetValue(component) as GameObject;
+                    if (prefab == null)
+                    {
+                        prefab = new GameObject(row[1], typeof(RectTransform));
+                        prefab.transform.SetParent(component.transform, false);
+                        field.SetValue(component, prefab);
+                    }
+                    bool put = false;
+                    for (int i = 2; i < row.Length; i++)
+                    {
+                        if (prefab.GetComponent(Find(row[i])) != null) continue;
+                        prefab.AddComponent(Find(row[i]));
+                        put = true;
+                    }
+                    if (put) changed.Add(prefab);
                 }
             }
+            return changed;
         }
 
         static void Build(string[][] roots, string[] connectors, string[][] panels)

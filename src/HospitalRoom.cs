@@ -302,13 +302,31 @@ public class HospitalRoom : RotatableObject
 
     #region Save
 
+    /// <summary>
+    /// The bed's saved state is read before the hut goes on the map, where its bed is registered.
+    /// </summary>
+    public override void InitializeFromSave(string save, Rotations info, float timePassed)
+    {
+        ReadBedData(save);
+        base.InitializeFromSave(save, info, timePassed);
+    }
+
     protected override void LoadFromString(string save, float timePassed, int actionsDone = 0)
     {
         int firstSeparator = save.IndexOf(';');
         string rest = firstSeparator >= 0 ? save.Substring(firstSeparator + 1) : string.Empty;
         int secondSeparator = rest.IndexOf(';');
-        string bedData = secondSeparator >= 0 ? rest.Substring(0, secondSeparator) : rest;
         string patientData = secondSeparator >= 0 ? rest.Substring(secondSeparator + 1) : string.Empty;
+        LoadPatients(patientData);
+        base.LoadFromString(save, timePassed, actionsDone);
+    }
+
+    private void ReadBedData(string save)
+    {
+        int firstSeparator = save.IndexOf(';');
+        string rest = firstSeparator >= 0 ? save.Substring(firstSeparator + 1) : string.Empty;
+        int secondSeparator = rest.IndexOf(';');
+        string bedData = secondSeparator >= 0 ? rest.Substring(0, secondSeparator) : rest;
 
         if (!string.IsNullOrEmpty(bedData))
         {
@@ -328,12 +346,6 @@ public class HospitalRoom : RotatableObject
                 savedTimeTillNextSpawn = Mathf.Max(0f, value);
             }
         }
-        if (state == State.working)
-        {
-            RegisterBed();
-        }
-        LoadPatients(patientData);
-        base.LoadFromString(save, timePassed, actionsDone);
     }
 
     private void LoadPatients(string patientData)

@@ -35,7 +35,7 @@ namespace Hospital
         /// The bridge to the land beyond the river, in the lobby area: locked until bought, unlocked
         /// once land expansion is open.
         /// </summary>
-        public const string BRIDGE_LOCKED = "bridge$(46,98)/West/locked/null/@locked";
+        public const string BRIDGE_LOCKED = "bridge$(46,98)/West/working/null/@locked";
         public const string BRIDGE_UNLOCKED = "bridge$(46,98)/West/working/null/@unlocked";
 
         /// <summary>
@@ -252,6 +252,13 @@ namespace Hospital
             });
             Write("story", () => save.Story = StorySynchronizer.Instance.SaveToString());
             Write("client waves", () => save.ClientWaves = ClientWaveSynchronizer.Instance.SaveToString());
+            Write("lobby clients", () =>
+            {
+                if (ReferenceHolder.Get(true) != null && ReferenceHolder.Get().LobbySpawner != null)
+                {
+                    save.LobbyPatients = ReferenceHolder.Get().LobbySpawner.SaveToString();
+                }
+            });
             Write("unlockable features", () => save.UnlockableFeatures = UnlockableStaticFeaturesSynchronizer.Instance.SaveToString());
             Write("concierge", () => save.ConciergeService = ConciergeServiceSynchronizer.Instance.SaveToString());
             Write("ad guy offer", () => save.AdGuyOffer = AdGuyOfferSynchronizer.Instance.SaveToString());

@@ -1,6 +1,7 @@
 using System.Reflection;
 using Hospital;
 using IsoEngine;
+using MireTra;
 using MyBeautyFactory;
 using UnityEngine;
 using Xunit;
@@ -92,6 +93,179 @@ namespace Game.Tests
             TestGame.Step(5);
             Assert.Equal(UnlockableData.FeatureStatus.unlocked, ReferenceHolder.Get().unlockableStaticsController.GetFeatureUnlockingStatus(concierge.GetLockedFeatureType()));
             Assert.Contains(concierge.GetLockedFeatureType() + "@" + UnlockableData.FeatureStatus.unlocked, UnlockableStaticFeaturesSynchronizer.Instance.SaveToString());
+        }
+
+        [Fact]
+        public void AMasteryUpgradeRaisesTheLevelAndShortensTheTreatmentTime()
+        {
+            TestGame.StartToMainScene();
+            HospitalAreasMapController map = HospitalAreasMapController.Map;
+            GameState.Get().LevelTo(10, EconomySource.Compromised);
+            DiagnosticRoom room = (DiagnosticRoom)map.GenerateSimpleRotatableItem(map.GetPrefabInfo("Massage"), Rotation.North, new Vector2i(90, 70));
+            RotatableSimpleController.Active.StopDragging(StopDraggingType.AcceptPosition, null, null);
+            Assert.Equal(1, room.CurrentMasteryLevel);
+            float timeMultiplier = room.DiagnosisTimeMasteryMultiplier;
+            Assert.True(room.CanUpdateMastery());
+
+            bool notBought = true;
+            room.BuyUpgrade(ref notBought);
+
+            Assert.False(notBought);
+            Assert.Equal(2, room.CurrentMasteryLevel);
+            Assert.True(room.DiagnosisTimeMasteryMultiplier < timeMultiplier);
+            Assert.EndsWith(";2", room.ToString());
+        }
+
+        [Fact]
+        public void AShopItemIsPlacedAcceptedInTheRotatePopupAndPaidInCoins()
+        {
+            TestGame.StartToMainScene();
+            GameState state = GameState.Get();
+            state.LevelTo(5, EconomySource.Compromised);
+            state.AddResource(ResourceType.Coin, 100000, EconomySource.Compromised, false);
+            int coins = state.CoinAmount;
+            string added = null;
+            NotificationCenter.Instance.BuildingToMapAdded.Notification += e => added = e.Rotation.infos.Tag;
+            ShopInitializer shop = UIManager.onGetPanelReference(UiPanel.ShopScreen).GetComponent<ShopInitializer>();
+            UIManager.onShowPanel(UiPanel.ShopScreen);
+            shop.InitializeShop();
+            TestGame.Step(2);
+            ShopScreenController screen = (ShopScreenController)typeof(ShopInitializer).GetField("shop", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(shop);
+            System.Linq.Enumerable.First(screen.GetCategoriesScroll().GetViews(), v => v.data.ShopCategory == ShopCategory.Cat2).data.OnClick();
+            TestGame.Step(2);
+            System.Linq.Enumerable.First(screen.GetItemsScroll().GetViews(), v => v.data.buildingTag == "FootSpa").data.onClickAction();
+            TestGame.Step(2);
+
+            Assert.Equal("FootSpa", added);
+            RotatableSimpleController placing = RotatableSimpleController.Active;
+            Assert.Equal("FootSpa", placing.GetRotatableObject().Tag);
+            Assert.True(UIManager.isPanelOnStack(UiPanel.RotateUI));
+            placing.MoveTo(new Vector2i(90, 70));
+            UIManager.onGetPanelReference(UiPanel.RotateUI).GetComponent<RotatePopup>().AcceptPosition();
+            TestGame.Step(2);
+
+            Assert.Equal(coins - 300, state.CoinAmount);
+            Assert.Same(placing.GetRotatableObject(), HospitalAreasMapController.Map.FindRotatableObject("FootSpa"));
+            Assert.Equal(RotatableObject.State.building, placing.GetRotatableObject().state);
+            Assert.False(UIManager.isPanelOnStack(UiPanel.RotateUI));
+        }
+
+        [Fact]
+        public void AnExternalRoomIsRenovatedForItsPriceAndTimeAndOpensForItsExperience()
+        {
+            TestGame.StartToMainScene();
+            GameState state = GameState.Get();
+            state.LevelTo(5, EconomySource.Compromised);
+            state.AddResource(ResourceType.Coin, 100000, EconomySource.Compromised, false);
+            // The room's art, which the host does not carry.
+            Resources.Register("LockedFeatureGameObjects/Kids_Room_Art", new GameObject("Kids_Room_Art", typeof(RectTransform), typeof(UnityEngine.UI.Image)));
+            ExternalRoom room = (ExternalRoom)RotatableObjectGenerator.CreateRotatableObject("PlayRoom$(90,70)/North/working/null/;toRenew!0", 0f);
+            int coins = state.CoinAmount;
+            int exp = state.ExperienceAmount;
+
+            room.OnClick();
+            TestGame.Step(3);
+            Assert.True(UIManager.isPanelOnStack(UiPanel.RenovatePopup));
+            RenovateController screen = (RenovateController)typeof(RenovatePopupInitializer).GetField("renovateScreen", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(UIManager.onGetPanelReference(UiPanel.RenovatePopup).GetComponent<RenovatePopupInitializer>());
+            Assert.Equal(room.roomInfo.RenovationCost.ToString(), screen.data.amountNeeded);
+            screen.data.onRenovateButton();
+
+            Assert.Equal(coins - room.roomInfo.RenovationCost, state.CoinAmount);
+            Assert.Equal(ExternalRoom.EExternalHouseState.renewing, room.ExternalHouseState);
+            Assert.True(room.GetTimeToEndRenovation() > 0);
+            room.EmulateTime(room.roomInfo.RenovatingTimeSeconds);
+            Assert.Equal(ExternalRoom.EExternalHouseState.readyToOpen, room.ExternalHouseState);
+            room.OnClick();
+            Assert.Equal(ExternalRoom.EExternalHouseState.renewed, room.ExternalHouseState);
+            Assert.Equal(exp + room.roomInfo.ExpRecived, state.ExperienceAmount);
+        }
+
+        [Fact]
+        public void AnObstacleIsRemovedWithItsToolFromItsHoverAndFreesItsTiles()
+        {
+            TestGame.StartToMainScene();
+            GameState state = GameState.Get();
+            state.LevelTo(4, EconomySource.Compromised); // obstacles open their hover from level 4
+            MedicineRef saw = ObstacleType.tree.GetObstacleRemovalTool();
+            state.AddResource(saw, 2, false, EconomySource.Compromised);
+            RemovableDecoration tree = (RemovableDecoration)RotatableObjectGenerator.CreateRotatableObject("tree1$(90,70)/North/working/null/;Obst_90_70", 0f);
+            Assert.Same(tree, HospitalAreasMapController.Map.GetRotatableObject(new Vector2i(91, 71)));
+            // The hover prefab the scene carries in the game (the host leaves this one empty), with its tool element.
+            GameObject hoverPrefab = new GameObject("RemoveObstacleHover", typeof(RectTransform), typeof(RemoveObstacleHover));
+            GameHost.Prefabs.Fill(hoverPrefab);
+            GameObject element = new GameObject("RemoveHoverElement", typeof(RectTransform), typeof(RemoveHoverElement));
+            GameHost.Prefabs.Fill(element);
+            typeof(RemoveObstacleHover).GetField("removableHoverElementPrefab", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(hoverPrefab.GetComponent<RemoveObstacleHover>(), element);
+            UIController.get.removeObstacleHover = hoverPrefab;
+
+            tree.OnClick();
+            RemoveObstacleHover hover = RemoveObstacleHover.GetActive();
+            Assert.NotNull(hover);
+            RemoveHoverElement tool = hover.GetRemoveElement();
+            tool.OnPointerDown(new UnityEngine.EventSystems.PointerEventData(null));
+            tool.OnPointerUp(new UnityEngine.EventSystems.PointerEventData(null));
+            TestGame.Step(3);
+
+            Assert.Equal(1, state.GetCureCount(saw));
+            Assert.Null(HospitalAreasMapController.Map.FindRotatableObject("tree1"));
+            Assert.Null(HospitalAreasMapController.Map.GetRotatableObject(new Vector2i(91, 71)));
+        }
+
+        [Fact]
+        public void TheBridgeIsPaidBuiltOnItsTimerAndOpensTheLandForSale()
+        {
+            TestGame.StartToMainScene();
+            GameState state = GameState.Get();
+            state.LevelTo(HospitalAreasMapController.LAND_EXPAND_LEVEL_UNLOCK, EconomySource.Compromised);
+            state.AddResource(ResourceType.Coin, 100000, EconomySource.Compromised, false);
+            // Priced in coins only here: the medicine pictures of the other items are art the host does not carry.
+            ReferenceHolder.Get().unlockableStaticsController.GetNeededResources(LockedFeature.bridge).RemoveAll(r => r.resourceType != ResourceType.Coin);
+            RotatableToUnlock bridge = (RotatableToUnlock)HospitalAreasMapController.Map.FindRotatableObject("bridge");
+            Assert.Equal(RotatableToUnlock.UnlockableObjectState.locked, bridge.GetObjectState());
+            int coins = state.CoinAmount;
+
+            bridge.OnClick();
+            Assert.True(UIManager.isPanelOnStack(UiPanel.LockedFeature));
+            UIManager.onGetPanelReference(UiPanel.LockedFeature).GetComponentInChildren<MireTra.LockedFeaturePopupController>(true).data.onConfirmButtonAction();
+
+            Assert.True(state.CoinAmount < coins);
+            Assert.Equal(RotatableObject.State.building, bridge.state);
+            float left = bridge.BuildStartTime;
+            Assert.True(left > 0);
+            PlayerLoop.Advance(left + 60, Mathf.Max(60f, left / 50));
+            Assert.Equal(RotatableObject.State.waitingForUser, bridge.state);
+            bridge.OnClick();
+            TestGame.Step(60);
+
+            Assert.Equal(RotatableToUnlock.UnlockableObjectState.unlocked, bridge.GetObjectState());
+            Assert.True(HospitalAreasMapController.Map.AreasToBuyAvailable);
+            Assert.EndsWith("@unlocked", bridge.ToString());
+        }
+
+        [Fact]
+        public void PlacingOverAnObstacleSpendsItsToolClearsItAndPlacesTheItem()
+        {
+            TestGame.StartToMainScene();
+            GameState state = GameState.Get();
+            state.AddResource(ResourceType.Coin, 100000, EconomySource.Compromised, false);
+            MedicineRef saw = ObstacleType.tree.GetObstacleRemovalTool();
+            state.AddResource(saw, 1, false, EconomySource.Compromised);
+            RotatableObjectGenerator.CreateRotatableObject("tree1$(92,72)/North/working/null/;Obst_92_72", 0f);
+            HospitalAreasMapController map = HospitalAreasMapController.Map;
+            RotatableObject room = map.GenerateSimpleRotatableItem(map.GetPrefabInfo("FootSpa"), Rotation.North, new Vector2i(90, 70));
+            int coins = state.CoinAmount;
+            bool placed = false;
+
+            RotatableSimpleController.Active.StopDragging(StopDraggingType.AcceptPosition, () => placed = true, null);
+            Assert.True(UIManager.isPanelOnStack(UiPanel.RemoveObstacleUI));
+            UIManager.onGetPanelReference(UiPanel.RemoveObstacleUI).GetComponent<RemoveObstaclePopup>().AcceptPosition();
+            TestGame.Step(3);
+
+            Assert.True(placed);
+            Assert.Equal(0, state.GetCureCount(saw));
+            Assert.Equal(coins - 300, state.CoinAmount);
+            Assert.Null(map.FindRotatableObject("tree1"));
+            Assert.Same(room, map.GetRotatableObject(new Vector2i(92, 72)));
         }
     }
 }

@@ -6,7 +6,8 @@ namespace Game.Tests
 {
     /// <summary>
     /// Clients and treatments in the started game: a service room treats the client it takes on the frame
-    /// loop and pays the reward of the client's package.
+    /// loop and pays the reward of the client's package; a room's wave of clients joins the lobby queue;
+    /// an empty relax hut bed calls a premium client.
     /// </summary>
     public class ClientsTests
     {
@@ -34,6 +35,73 @@ namespace Game.Tests
             Assert.Equal(DiagnoseStage.Healed, patient.GetHospitalCharacterInfo().GetDiagnosisStateForDiagRoomType(DiagRoomType.Massage));
             room.CollectAllCollectableOfType(CollectableData.CollectableType.Coin, true);
             Assert.Equal(coins + 40, GameState.Get().CoinAmount);
+        }
+
+        [Fact]
+        public void ARoomsWaveOfClientsJoinsTheLobbyQueueAndTheClosedWaveIsSaved()
+        {
+            TestGame.StartToMainScene();
+            LobbyAISpawner lobby = ReferenceHolder.Get().LobbySpawner;
+            Assert.Empty(lobby.Clients);
+
+            RotatableObjectGenerator.CreateRotatableObject("Massage$(82,62)/North/working/null/", 0f);
+            PlayerLoop.Advance(2, 1f);
+
+            HospitalCharacterInfo info = Assert.Single(lobby.Clients).patient.GetHospitalCharacterInfo();
+            Assert.Equal(DiagRoomType.Massage, info.GetClientWaveType());
+            Assert.Equal(DiagnoseStage.Diagnose, info.GetDiagnosisStateForDiagRoomType(DiagRoomType.Massage));
+            Save save = SaveLoadController.Get().CollectSave();
+            Assert.StartsWith("Massage^0^0^True^", save.ClientWaves);
+            Assert.Equal(lobby.SaveToString(), save.LobbyPatients);
+            Assert.False(string.IsNullOrEmpty(save.LobbyPatients));
+        }
+
+        [Fact]
+        public void AnEmptyRelaxHutBedCallsAPremiumClientWhoWalksToIt()
+        {
+            TestGame.StartToMainScene();
+            // A player past the tutorial step from which clients come by boat.
+            TutorialController_MBF.Instance.Load(new Save { LinearTutorialStepTag = StepTag.tut_end_1.ToString() });
+            HospitalAreasMapController.Map.FindRotatableObject("RelaxRoom3").IsoDestroy();
+            HospitalRoom hut = (HospitalRoom)RotatableObjectGenerator.CreateRotatableObject("RelaxRoom3$(53,111)/East/working/null/;WaitForPatientSpawn!3!3;", 0f);
+            HospitalBed bed = HospitalAreasMapController.Map.hospitalBedSystem.GetBedWithIDFromRoom(hut);
+            Assert.Equal(HospitalBed.BedStatus.WaitForPatientSpawn, bed.BedState);
+
+            PlayerLoop.Advance(5, 1f);
+
+            Assert.Equal(HospitalBed.BedStatus.OccupiedBed, bed.BedState);
+            IHospitalPatient client = Assert.Single(hut.patientList);
+            Assert.Same(client, bed.patient.GetAI().GetComponent<IHospitalPatient>());
+            Assert.Same(hut, client.GetRoom());
+            Assert.IsType<HospitalPatientGoToRoomsState>(client.GetState());
+            Assert.NotNull(client.GetHospitalCharacterInfo().BeautyPack);
+        }
+
+        [Fact]
+        public void ARelaxHutClientWhoseTimeRunsOutIsDeclinedAndItsShelvedEnhancementsComeBack()
+        {
+            TestGame.StartToMainScene();
+            TutorialController_MBF.Instance.Load(new Save { LinearTutorialStepTag = StepTag.tut_end_1.ToString() });
+            HospitalAreasMapController.Map.FindRotatableObject("RelaxRoom3").IsoDestroy();
+            HospitalRoom hut = (HospitalRoom)RotatableObjectGenerator.CreateRotatableObject("RelaxRoom3$(53,111)/East/working/null/;WaitForPatientSpawn!1!1;", 0f);
+            PlayerLoop.Advance(3, 1f);
+            HospitalBed bed = HospitalAreasMapController.Map.hospitalBedSystem.GetBedWithIDFromRoom(hut);
+            IDiagnosePatient client = bed.patient;
+            HospitalCharacterInfo info = client.GetHospitalCharacterInfo();
+            BeautyPackDataInfo pack = ScriptableObject.CreateInstance<BeautyPackDataInfo>();
+            pack.TreatmentType = DiagRoomType.Massage;
+            info.SetBeautyPack(pack, 0, 0);
+            Hospital.MedicineDatabaseEntry enhancement = ResourcesHolder.Get().GetAllMedicinesOfType(MedicineType.Syrop)[0];
+            info.BeautyPack.GetFirstNotCompletedBeautyPackElement().requiredEnhancements.Add(new BeautyPackElementRequiredCure(enhancement, 2) { IsEnhancementAddToShelf = true });
+            int stock = GameState.Get().GetCureCount(enhancement.GetMedicineRef());
+
+            client.EmulateAutoDiscardTime(info.AutoDiscardTimeLeft);
+            PlayerLoop.Advance(2, 1f);
+
+            Assert.Null(bed.patient);
+            Assert.Empty(hut.patientList);
+            Assert.Equal(stock + 2, GameState.Get().GetCureCount(enhancement.GetMedicineRef()));
+            Assert.Contains(hut.collectables, c => c.data.collectableType == CollectableData.CollectableType.ClientNotes);
         }
     }
 }

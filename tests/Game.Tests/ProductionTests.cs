@@ -18,6 +18,11 @@ namespace Game.Tests
             return (ButtonUI)typeof(NotEnoughResourcesPopupUI).GetField("buyButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ui);
         }
 
+        static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+        }
+
         [Fact]
         public void IncomeStationFillsOnTheTimerAndItsCoinsAreCollected()
         {
@@ -79,6 +84,182 @@ namespace Game.Tests
 
             Assert.Equal(coins, state.CoinAmount);
             Assert.True(UIManager.isPanelOnStack(UiPanel.IAPShopPopup));
+        }
+
+        [Fact]
+        public void StorageShowsTheStockAndIsUpgradedWithToolsAMissingOneBoughtWithDiamonds()
+        {
+            TestGame.StartToMainScene();
+            GameState state = GameState.Get();
+            var storage = (ElixirStorage)RotatableObjectGenerator.CreateRotatableObject("ProductStorage$(82,62)/North/working/null/;1", 0f);
+            Assert.Same(storage, state.ElixirStore);
+            state.AddResource(new MedicineRef(MedicineType.Special, 0), 1, false, EconomySource.Compromised);
+            state.AddResource(new MedicineRef(MedicineType.Special, 1), 1, false, EconomySource.Compromised);
+            state.AddResource(ResourceType.Diamonds, 5, EconomySource.Compromised);
+            StorageInitializer storageScreen = UIController_MBF.get.StorageInitializer;
+
+            storageScreen.Initialize(StorageType.storage, storage);
+            UIManager.onShowPanel(UiPanel.StorageScreen);
+            Assert.Equal(2, storageScreen.StorageScreenUI.GetItemsScroll().GetViews().Count);
+
+            Field<ButtonUI>(storageScreen.StorageScreenUI.GetPopup(), "upgradeButton").OnClick();
+            UpgradeInitializer upgrade = UIManager.onGetPanelReference(UiPanel.UpgradePopup).GetComponent<UpgradeInitializer>();
+            UpgradeToolsPanelUI tools = upgrade.UpgradePopUpUI.GetUpgradeToolsPanelUI();
+            var panels = Field<UpgradeToolPanelController[]>(tools, "toolPanels");
+            Field<ButtonUI>(panels[2].GetPopup(), "buyToolsButton").OnClick(); // Special 2 is missing: 1 for 5 diamonds
+            Assert.Equal(0, state.DiamondAmount);
+            Field<ButtonUI>(upgrade.UpgradePopUpUI.GetPopup(), "upgradeButton").OnClick();
+
+            Assert.Equal(2, storage.actualLevel);
+            Assert.Equal(0, state.GetCureCount(new MedicineRef(MedicineType.Special, 2)));
+            Assert.Equal(0, state.GetCureCount(new MedicineRef(MedicineType.Special, 0)));
+            Assert.EndsWith(";2", storage.ToString());
+        }
+
+        [Fact]
+        public void AFullStorageLeadsToTheMarket()
+        {
+            TestGame.StartToMainScene();
+            GameState.Get().LevelTo(7, EconomySource.Compromised); // selling opens at level 7
+            RotatableObjectGenerator.CreateRotatableObject("ProductStorage$(82,62)/North/working/null/;1", 0f);
+            StorageFullInitializer full = UIManager.onGetPanelReference(UiPanel.StorageFullPopup).GetComponent<StorageFullInitializer>();
+
+            full.Open(false);
+            Assert.True(UIManager.isPanelOnStack(UiPanel.StorageFullPopup));
+            Field<ButtonUI>(Field<StorageFullPopupController>(full, "StorageFull").GetPopup(), "SellButton").OnClick();
+
+            Assert.False(UIManager.isPanelOnStack(UiPanel.StorageFullPopup));
+            Assert.True(UIManager.isPanelOnStack(UiPanel.MarketScreen));
+        }
+
+        [Fact]
+        public void AProductTakesItsIngredientsIsMadeOnTheFrameLoopAndCollectedIntoStorage()
+        {
+            TestGame.StartToMainScene();
+            TestGame.AnswerTheTutorialDialogue();
+            GameState state = GameState.Get();
+            var plant = new MedicineRef(MedicineType.BasePlant, 0);
+            var product = new MedicineRef(MedicineType.Syrop, 0); // made of 2 plants in 60 s (MedicineDatabase.json)
+            state.AddResource(plant, 2, false, EconomySource.Compromised);
+            var machine = (MedicineProductionMachine)RotatableObjectGenerator.CreateRotatableObject("FacialCareProductMaker$(82,62)/North/working/null/", 0f);
+
+            machine.OnClick();
+            ProductionInitializer production = UIManager.onGetPanelReference(UiPanel.ProductionPopup).GetComponent<ProductionInitializer>();
+            Assert.Same(machine, production.GetCurrentMachine());
+            Assert.True(machine.AddMedicineToQueue(product)); // as the product's miniature dropped on the queue does
+            Assert.Equal(0, state.GetCureCount(plant));
+            Assert.Equal(product.ToString(), machine.GetActualMedicine().ToString());
+
+            PlayerLoop.Advance(61, 1f);
+            Assert.Null(machine.GetActualMedicine());
+            machine.OnClick();
+            Assert.Equal(1, state.GetCureCount(product));
+        }
+
+        [Fact]
+        public void AProductIsSpedUpWithDiamondsAndAQueueSlotIsBought()
+        {
+            TestGame.StartToMainScene();
+            TestGame.AnswerTheTutorialDialogue();
+            GameState state = GameState.Get();
+            var product = new MedicineRef(MedicineType.Syrop, 0);
+            state.AddResource(new MedicineRef(MedicineType.BasePlant, 0), 2, false, EconomySource.Compromised);
+            var machine = (MedicineProductionMachine)RotatableObjectGenerator.CreateRotatableObject("FacialCareProductMaker$(82,62)/North/working/null/", 0f);
+            machine.OnClick();
+            ProductionInitializer production = UIManager.onGetPanelReference(UiPanel.ProductionPopup).GetComponent<ProductionInitializer>();
+            machine.AddMedicineToQueue(product);
+            int speedUp = machine.GetSpeedUpProductionCost();
+            int slot = DiamondCostCalculator.GetQueueSlotCost(machine.QueueSize);
+            Assert.True(speedUp > 0 && slot > 0);
+            state.AddResource(ResourceType.Diamonds, speedUp + slot, EconomySource.Compromised);
+            ProductionScreenUI screen = Field<Component>(production, "productionScreen").GetComponent<ProductionScreenUI>();
+            ProductionQueuePanelUI panelUI = screen.GetQueuePanel().GetComponent<ProductionQueuePanelUI>();
+
+            Field<ButtonUI2>(panelUI.GetInProductionController().GetPopup(), "speedUpButton").OnClick();
+            Assert.Null(machine.GetActualMedicine());
+            Assert.Equal(slot, state.DiamondAmount);
+            Field<ButtonUI2>(Field<ProductionExpandController>(panelUI, "expand").GetPopup(), "expandButton").OnClick();
+
+            Assert.Equal(3, machine.QueueSize);
+            Assert.Equal(0, state.DiamondAmount);
+            machine.OnClick();
+            Assert.Equal(1, state.GetCureCount(product));
+        }
+
+        static FloraProductionMachine SeededPatch()
+        {
+            RotatableObjectGenerator.CreateRotatableObject("PlantStorage$(86,62)/North/working/null/;1", 0f);
+            // A plant patch just seeded: the plant (BasePlant 0) grows 120 s (MedicineDatabase.json).
+            return (FloraProductionMachine)RotatableObjectGenerator.CreateRotatableObject("plant_patch$(82,62)/North/working/null/;producing;BasePlant(0);120;1;2;1", 0f);
+        }
+
+        [Fact]
+        public void APlantGrowsOnTheFrameLoopIsHarvestedIntoTheTankAndHelpIsAskedForTheSpentPatch()
+        {
+            TestGame.StartToMainScene();
+            TestGame.AnswerTheTutorialDialogue();
+            GameState state = GameState.Get();
+            FloraProductionMachine patch = SeededPatch();
+            var plant = new MedicineRef(MedicineType.BasePlant, 0);
+
+            PlayerLoop.Advance(121, 1f);
+            Assert.Equal(FloraProductionState.waitingForUser, patch.FloraState);
+            Assert.True(patch.Collect(patch.position));
+
+            Assert.Equal(3, state.GetCureCount(plant));
+            Assert.Equal(3, state.elixirTankAmount);
+            Assert.Equal(FloraProductionState.waitingForRenew, patch.FloraState);
+            Assert.True(patch.HelpAsk());
+            TestGame.Until(() => patch.FloraState == FloraProductionState.waitingForHelp, 300);
+            Assert.Equal(1, patch.HelpLeft);
+        }
+
+        [Fact]
+        public void APlantSpedUpWithDiamondsIsNotHarvestedIntoAFullTankWhichOpensTheFullPopup()
+        {
+            TestGame.StartToMainScene();
+            TestGame.AnswerTheTutorialDialogue();
+            GameState state = GameState.Get();
+            FloraProductionMachine patch = SeededPatch();
+            var plant = new MedicineRef(MedicineType.BasePlant, 0);
+            state.AddResource(plant, state.maximimElixirTankAmount, false, EconomySource.Compromised);
+            int cost = DiamondCostCalculator.GetCostForAction(patch.ProductionTimeLeft, 120f);
+            state.AddResource(ResourceType.Diamonds, cost, EconomySource.Compromised);
+
+            Assert.True(patch.SpeedUpWithDiamonds());
+            Assert.Equal(0, state.DiamondAmount);
+            Assert.Equal(FloraProductionState.waitingForUser, patch.FloraState);
+            Assert.False(patch.Collect(patch.position));
+
+            Assert.Equal(state.maximimElixirTankAmount, state.GetCureCount(plant));
+            Assert.True(UIManager.isPanelOnStack(UiPanel.StorageFullPopup));
+            Assert.Equal(FloraProductionState.waitingForUser, patch.FloraState);
+        }
+
+        [Fact]
+        public void AnOrchardPatchOpensOnATapOnceItsLevelIsReached()
+        {
+            TestGame.StartToMainScene();
+            var patchObject = new GameObject("orchard_patch");
+            patchObject.SetActive(false);
+            Collider collider = patchObject.AddComponent<Collider>();
+            OrchardPatchUnit patch = patchObject.AddComponent<OrchardPatchUnit>();
+            typeof(OrchardPatchUnit).GetField("unlockLevel", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(patch, 2);
+            GameHost.Prefabs.Fill(patchObject); // its open and closed looks, as its prefab has them
+            patchObject.SetActive(true);
+            bool unlocked = false;
+            NotificationCenter.Instance.OrchardPatchUnitUnlocked.Notification += e => unlocked = true;
+
+            patchObject.SendMessage("OnMouseDown");
+            Assert.False(unlocked);
+            Assert.True(collider.enabled);
+            GameState.Get().LevelTo(2, EconomySource.Compromised);
+            patchObject.SendMessage("OnMouseDown");
+
+            Assert.True(unlocked);
+            Assert.False(collider.enabled);
+            Assert.True(Field<GameObject>(patch, "openSprite").activeSelf);
+            Assert.False(Field<GameObject>(patch, "closeSprite").activeSelf);
         }
     }
 }

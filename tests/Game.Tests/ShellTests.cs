@@ -27,6 +27,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void BackKeyClosesTheTopPanelThenAsksToQuit()
+        {
+            TestGame.StartToMainScene();
+            TestGame.AnswerTheTutorialDialogue(); // the dialogue holds the screen and makes the back key do nothing
+            TestGame.Until(() => !UIManager.isPanelOnStack(UiPanel.DialoguePopup), 300);
+            UIManager.onShowPanel(UiPanel.CreditsPopup);
+            TestGame.Step(2);
+
+            Input.PressKey(KeyCode.Escape);
+            TestGame.Until(() => !UIManager.isPanelOnStack(UiPanel.CreditsPopup), 10);
+            Assert.False(UIManager.isPanelOnStack(UiPanel.QuitGamePopup));
+
+            Input.PressKey(KeyCode.Escape);
+            TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.QuitGamePopup), 10);
+            UIManager.onGetPanelReference(UiPanel.QuitGamePopup).GetComponentInChildren<QuitGamePopupController>(true).data.onCancelClicked.Invoke();
+            Assert.False(UIManager.isPanelOnStack(UiPanel.QuitGamePopup));
+        }
+
+        [Fact]
         public void SoundToggleInSettingsMutesAndIsKeptInPlayerPrefs()
         {
             TestGame.StartToMainScene();

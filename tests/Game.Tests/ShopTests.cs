@@ -69,5 +69,70 @@ namespace Game.Tests
             UIManager.onGetPanelReference(UiPanel.LootboxSummaryScreen).GetComponent<LootboxSummaryScreenController>().CollectAndClose();
             TestGame.Until(() => !UIManager.isPanelOnStack(UiPanel.LootboxSummaryScreen), 600);
         }
+
+        [Fact]
+        public void BuyingAnEnhancementPackInTheShopSpendsDiamondsAndAddsTheItems()
+        {
+            TestGame.StartToMainScene();
+            GameState state = GameState.Get();
+            Hospital.MedicineDatabaseEntry scrub = ResourcesHolder.Get().GetAllMedicinesOfType(MedicineType.Enhanced)[0];
+            state.AddResource(ResourceType.Diamonds, 30, EconomySource.Compromised);
+            int diamonds = state.DiamondAmount;
+            EnhancedShopInitializer shop = UIManager.onGetPanelReference(UiPanel.EnhancedShopPopup).GetComponent<EnhancedShopInitializer>();
+
+            shop.Open();
+            shop.GetOffer(scrub.GetMedicineRef()).data.onClick();
+            Assert.True(UIManager.isPanelOnStack(UiPanel.ConfirmationPopup));
+            var packs = UIManager.onGetPanelReference(UiPanel.ConfirmationPopup).GetComponentInChildren<ConfirmationPopupController>(true).GetOffersPanel().GetViews();
+            System.Linq.Enumerable.First(packs).data.onClick(); // the smallest pack: one item at the item's price
+
+            Assert.Equal(diamonds - scrub.DiamondPrice, state.DiamondAmount);
+            Assert.Equal(1, state.GetCureCount(scrub.GetMedicineRef()));
+            Assert.Equal("1", shop.GetOffer(scrub.GetMedicineRef()).data.offerAmount);
+        }
+
+        [Fact]
+        public void AConciergeOrderSpendsVouchersIsSavedAndIsCollectedAsABoxOfEnhancements()
+        {
+            TestGame.StartToMainScene();
+            GameState state = GameState.Get();
+            state.LevelTo(10, EconomySource.Compromised);
+            TutorialController_MBF.Instance.Load(new Hospital.Save { LinearTutorialStepTag = "tut_end_1" }); // past the concierge's tutorial
+            Concierge concierge = Object.FindObjectOfType<Concierge>();
+            ReferenceHolder.Get().unlockableStaticsController.SetFeatureStatus(concierge.GetLockedFeatureType(), UnlockableData.FeatureStatus.unlocked);
+            concierge.Initialize(); // shows the open hut, as a loaded save with the concierge unlocked does
+            state.AddResource(ResourceType.Voucher, 8, EconomySource.Compromised);
+            GameObject panel = UIManager.onGetPanelReference(UiPanel.EnhancedConciergePopup);
+            EnhancedConciergeUI popup = panel.GetComponentInChildren<EnhancedConciergeController>(true).GetPopup();
+            for (int i = 0; i < 3; i++) // the tier each card of the prefab carries: basic, special, finest
+            {
+                typeof(EnhancedConciergeBaseOfferUI).GetField("_tierType", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(popup.GetEnhancedConciergeBaseOfferUI[i], (EnhancedConciergeInitializer.TierType)(i + 1));
+            }
+
+            concierge.OnClick();
+            Assert.True(UIManager.isPanelOnStack(UiPanel.EnhancedConciergePopup));
+            Click(popup.GetEnhancedConciergeBaseOfferUI[1].gameObject, "_baseOfferButton"); // special: 5 vouchers
+            popup.GetEnhancedConciergeTierOffersViewUI.GetEnhancedConciergeTierOfferController()[0].data.OfferActionClick();
+            System.Array.Find(popup.GetEnhancedConciergeTierOffersViewUI.GetComponentsInChildren<ButtonUI2>(true), b => b.name == "_ticketButton").OnClick();
+
+            Assert.Equal(3, state.VoucherAmount);
+            Assert.Equal(ConciergeServiceController.ConciergeServiceOrderState.InProgress, ReferenceHolder.Get().conciergeServiceController.GetCurreServiceOrderState());
+            string[] saved = Hospital.SaveLoadController.Get().CollectSave().ConciergeService.Split('!'); // start time, orders per tier, the order
+            Assert.InRange(ServerTime.getTime() - int.Parse(saved[0]), 0, 2);
+            Assert.Equal("0@1@0", saved[1]);
+            EnhancedDeliveryData delivery = UIManager.onGetPanelReference(UiPanel.EnhancedDeliveryPopup).GetComponentInChildren<EnhancedDeliveryController>(true).data;
+            delivery.collectOrderButtonAction(); // the first order's free speed-up
+            UIManager.onGetPanelReference(UiPanel.EnhancedDeliveryPopup).GetComponentInChildren<EnhancedDeliveryController>(true).data.collectOrderButtonAction();
+            Assert.True(UIManager.isPanelOnStack(UiPanel.OpenBoxPopupNew));
+            UIManager.onGetPanelReference(UiPanel.OpenBoxPopupNew).GetComponentInChildren<BoxOpeningScreenController>(true).data.onOpenBoxAnimationFinished();
+
+            Assert.True(state.GetCureCount(ResourcesHolder.Get().GetAllMedicinesOfType(MedicineType.Enhanced)[1].GetMedicineRef()) >= 1);
+            Assert.Equal(ConciergeServiceController.ConciergeServiceOrderState.WaitingForPlayerOrder, ReferenceHolder.Get().conciergeServiceController.GetCurreServiceOrderState());
+        }
+
+        static void Click(GameObject holder, string button)
+        {
+            System.Array.Find(holder.GetComponentsInChildren<ButtonUI>(true), b => b.name == button).OnClick();
+        }
     }
 }

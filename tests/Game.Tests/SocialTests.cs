@@ -1,7 +1,9 @@
+using System.Collections.Generic;
 using Amazon;
 using Amazon.DynamoDBv2;
 using Amazon.DynamoDBv2.DataModel;
 using Hospital;
+using MireTra;
 using MyBeautyFactory;
 using UnityEngine;
 using Xunit;
@@ -70,6 +72,125 @@ namespace Game.Tests
             Assert.False(VisitingController.Instance.IsVisiting);
             Assert.False(HospitalAreasMapController.Map.VisitingMode);
             Assert.Equal(CognitoEntry.saveID, SaveLoadController.SaveState.ID);
+        }
+
+        /// <summary>The gifts waiting in this save's mailbox, read from the gift table.</summary>
+        static List<GiftModel> Mailbox(string saveID)
+        {
+            List<GiftModel> gifts = null;
+            GiftsDynamoConnector.Instance.GetGifts(saveID, result => gifts = result, ex => gifts = new List<GiftModel>());
+            TestGame.Until(() => gifts != null, 60);
+            return gifts;
+        }
+
+        [Fact]
+        public void MailboxGiftFromAFriendIsOpenedIntoCoinsAndThanked()
+        {
+            TestGame.StartToMainScene();
+            GameState.Get().LevelTo(GiftsAPI.Instance.GiftsFeatureMinLevel, EconomySource.LevelUpGift);
+            Put(new GiftModel { SaveID = CognitoEntry.saveID, ID = "other_1", SenderSaveID = "other", Timestamp = 1 });
+            GiftsMailBoxStandObject mailbox = Object.FindObjectOfType<GiftsMailBoxStandObject>();
+            TestGame.Step(60); // the stand controller shows the mailbox full
+            int coins = GameState.Get().CoinAmount;
+
+            mailbox.OnClick();
+            SocialScreenController[] screens = UIManager.onGetPanelReference(UiPanel.SocialScreen).GetComponentsInChildren<SocialScreenController>(true);
+            SocialScreenController screen = null; // the mailbox's view of the screen, once its gifts are read
+            TestGame.Until(() => (screen = System.Array.Find(screens, s => s.data != null && s.data.openGiftsButtonData != null)) != null, 300);
+            screen.data.openGiftsButtonData.onClick.Invoke();
+            TestGame.Until(() => GiftsAPI.Instance.GetGifts().Count == 0, 300);
+            TestGame.Step(30);
+
+            Assert.Equal(coins + GiftsAPI.Instance.CreateReward().amount, GameState.Get().CoinAmount);
+            Assert.Empty(Mailbox(CognitoEntry.saveID));
+            Assert.True(Assert.Single(Mailbox("other")).IsThankYouGift);
+        }
+
+        [Fact]
+        public void GiftSentToAFriendReachesTheirMailboxAndCountsAgainstTheLimits()
+        {
+            TestGame.StartToMainScene();
+            GameState.Get().LevelTo(GiftsAPI.Instance.GiftsFeatureMinLevel, EconomySource.LevelUpGift);
+            Put(new PublicSaveModel { SaveID = "other", Name = "Other Spa", Level = 9 });
+            Put(new InGameFriendModel { MeSaveID = CognitoEntry.saveID, SaveID = "other", InvitingSaveID = "other", InvitationTimestamp = 1 });
+            bool read = false;
+            ReferenceHolder.Get().inGameFriendsProvider.RefreshFriends(() => read = true);
+            TestGame.Until(() => read, 300);
+
+            SocialInitializer social = UIManager.onGetPanelReference(UiPanel.SocialScreen).GetComponent<SocialInitializer>();
+            GameHost.Prefabs.Fill(social.gameObject); // the tab buttons sit deeper in the prefab than the scene fill reaches
+            UIManager.onShowPanel(UiPanel.SocialScreen); // as the HUD's friends button does
+            social.InitializeSocial();
+            SocialPlayerPanelData card = FriendCard(social);
+            card.onButtonClick.Invoke();
+            TestGame.Until(() => Mailbox("other").Count == 1, 300);
+
+            Assert.Equal(CognitoEntry.saveID, Mailbox("other")[0].SenderSaveID);
+            Assert.Equal(GiftsSendController.Instance.GetAmountOfGiftsToSend() - 1, GiftsSendController.Instance.GetAvailableGifts());
+            social.InitializeSocial();
+            Assert.IsType<FriendsGiftSentSocialPlayerPanelViewStrategy>(FriendCard(social).viewStrategy); // no second gift this period
+        }
+
+        /// <summary>The friend's card on the social screen, scrolled to (friends come after the fixed cards).</summary>
+        static SocialPlayerPanelData FriendCard(SocialInitializer social)
+        {
+            foreach (RecycledViewMenagerFriendsSimple list in social.GetComponentsInChildren<RecycledViewMenagerFriendsSimple>(true))
+            {
+                if (list.GetViewSize() == 0) continue;
+                list.scrollRect.horizontalNormalizedPosition = 1f;
+                foreach (SmartUI.IItemViewHolder<SocialPlayerPanelData, SocialPlayerPanelUI> view in list.GetViews())
+                {
+                    if (view.data != null && view.data.playerName == "Other Spa") return view.data;
+                }
+            }
+            return null;
+        }
+
+        [Fact]
+        public void OfferCreatedFromStorageTakesTheItemsAndStandsOnTheStall()
+        {
+            TestGame.StartToMainScene();
+            MedicineRef product = new MedicineRef(MedicineType.Syrop, 0);
+            GameState.Get().AddResource(product, 3, true, EconomySource.PharmacyRefund);
+            CreateOfferInitializer create = UIManager.onGetPanelReference(UiPanel.CreateOfferScreen).GetComponent<CreateOfferInitializer>();
+            GameHost.Prefabs.Fill(create.gameObject);
+
+            create.Open();
+            StorageItemsScrollPanelManager items = create.GetComponentInChildren<StorageItemsScrollPanelManager>(true);
+            System.Linq.Enumerable.Single(items.GetViews()).data.OnClick.Invoke();
+            create.GetComponent<CreateOfferScreenController>().data.onPutOnSaleButton.Invoke();
+            TestGame.Until(() => PharmacyManager.Instance.UserOrders.Count == 1, 300);
+
+            Assert.Equal(2, GameState.Get().GetCureCount(product));
+            PharmacyOrder offer = PharmacyManager.Instance.UserOrders[0];
+            Assert.Equal(1, offer.amount);
+            Assert.Equal(8, offer.pricePerUnit); // the default price of one piece
+        }
+
+        [Fact]
+        public void AnotherPlayersOfferBoughtMovesItemsAndCoins()
+        {
+            TestGame.StartToMainScene();
+            MedicineRef product = new MedicineRef(MedicineType.Syrop, 0);
+            Put(new PublicSaveModel { SaveID = "other", Name = "Other Spa", Level = 5 });
+            Put(new PharmacyOrderStandard(ServerTime.getTime() + 3600) { UserID = "other", ID = "offer1", medicine = product, amount = 2, pricePerUnit = 20, requiredLevel = 1 });
+            GameState.Get().AddCoins(50, EconomySource.PharmacyRefund);
+            System.Collections.Generic.List<PharmacyOrder> stall = null;
+            PharmacyManager.Instance.GetVisitedOrders("other", orders => stall = orders, ex => { });
+            TestGame.Until(() => stall != null, 300);
+            int coins = GameState.Get().CoinAmount;
+
+            bool bought = false;
+            UIManager.onGetPanelReference(UiPanel.MarketScreen).GetComponent<GlobalOfferInitializer>().BuyOffer(Assert.Single(stall), () => bought = true);
+            TestGame.Until(() => bought, 300);
+
+            Assert.Equal(coins - 20, GameState.Get().CoinAmount);
+            Assert.Equal(2, GameState.Get().GetCureCount(product));
+            PharmacyOrderStandard row = null;
+            Table().LoadAsync<PharmacyOrderStandard>("other", "offer1", result => row = result.Result);
+            TestGame.Until(() => row != null, 60);
+            Assert.True(row.bought);
+            Assert.Equal(CognitoEntry.saveID, row.buyerSaveID);
         }
     }
 }

@@ -23,6 +23,7 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(folder, "persistent"));
             Environment.SetEnvironmentVariable("AWS_STANDIN_DATA", Path.Combine(folder, "dynamodb"));
             PlayerLoop.Reset();
+            MovementEffects.Timing.KillAllCoroutines();
             Application.quitRequested = false;
             Log.Clear();
             if (!listening)

@@ -34,7 +34,8 @@ namespace MyBeautyFactory.BoxOpening
         /// </summary>
         protected BaseBoxModel(List<GiftReward> rewards, Action onSaveCallback, Action onCloseCallback, bool instantSave)
         {
-            Rewards = rewards != null ? rewards : new List<GiftReward>();
+            // A list of its own: a caller may clear its list once the box is handed over (the concierge does).
+            Rewards = rewards != null ? new List<GiftReward>(rewards) : new List<GiftReward>();
             Rewards.RemoveAll(reward => reward == null);
             this.onSaveCallback = onSaveCallback;
             this.onCloseCallback = onCloseCallback;

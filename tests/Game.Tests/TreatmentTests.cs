@@ -1,0 +1,69 @@
+using System.Reflection;
+using Hospital;
+using MyBeautyFactory;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Premium clients in the started game: the client card of a relax hut speeds up the wait for the next client
+    /// for diamonds; a small talk in a service room shows its bubbles and starts the room's timer.
+    /// </summary>
+    public class TreatmentTests
+    {
+        static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+        }
+
+        [Fact]
+        public void ClientCardSpeedsUpTheWaitForTheNextClientForDiamonds()
+        {
+            TestGame.StartToMainScene();
+            RotatableObjectGenerator.CreateRotatableObject("RelaxRoom3$(70,62)/North/working/null/;WaitForPatientSpawn!600!600;", 0f);
+            HospitalBedSystem beds = HospitalAreasMapController.Map.hospitalBedSystem;
+            ClientCardV3Initializer card = UIManager.onGetPanelReference(UiPanel.ClientCardNew).GetComponent<ClientCardV3Initializer>();
+            card.InitializeWaitingForClientSpawnUI(0, beds.GetBedSForID(0));
+            UIManager.onShowPanel(UiPanel.ClientCardNew);
+            ButtonUI2Data speedUp = Field<ClientCardV3Controller>(card, "clientCardV3Controller").data.unknownCustomerPanelData.speedupButtonData;
+            int cost = int.Parse(speedUp.buttonText);
+            GameState.Get().AddDiamonds(cost, EconomySource.Compromised);
+
+            speedUp.onClick.Invoke();
+
+            Assert.True(cost > 0);
+            Assert.Equal(0, GameState.Get().DiamondAmount);
+            Assert.Equal(HospitalBed.BedStatus.WaitForPatient, beds.GetBedSForID(0).BedState);
+        }
+
+        [Fact]
+        public void SmallTalkShowsItsBubblesAndStartsTheRoomTimer()
+        {
+            TestGame.StartToMainScene();
+            SmallTalkConfig.Initialize(new System.Collections.Generic.Dictionary<string, object>
+            {
+                { "smallTalkBuffor", 0 }, { "smallTalkInterval0", 60 }, { "smallTalkInterval1", 120 }, { "smallTalkInterval2", 240 },
+                { "smallTalkIntervalChangeValue", 1 }, { "smallTalkUnlockLevel", 1 },
+            });
+            DiagnosticRoom room = (DiagnosticRoom)RotatableObjectGenerator.CreateRotatableObject("Massage$(82,62)/North/working/null/", 0f);
+            GameObject client = new GameObject("client", typeof(HospitalCharacterInfo), typeof(HospitalRoomPatientAI));
+            BeautyPackDataInfo pack = ScriptableObject.CreateInstance<BeautyPackDataInfo>();
+            pack.TreatmentType = DiagRoomType.Massage;
+            pack.TreatmentTime = 600;
+            client.GetComponent<HospitalCharacterInfo>().SetBeautyPack(pack, 0, 0);
+            room.SetPatient(client.GetComponent<HospitalRoomPatientAI>());
+            SmalltalkPanelInitializer talk = UIManager.onGetPanelReference(UiPanel.SmallTalkUI).GetComponent<SmalltalkPanelInitializer>();
+
+            talk.InitializeOnOpen(room.currentPatient, room);
+            TestGame.Step(120);
+
+            Assert.Equal(2, Field<SmalltalkPanelController>(talk, "smalltalkPanelController").GetSmalltalkBubblesManager().GetViewSize());
+            Assert.Equal(1, room.SmallTalkCounter);
+            float timer = room.TimeTillLastSmallTalk;
+            Assert.True(timer > 0);
+            PlayerLoop.Advance(10, 1f);
+            Assert.True(room.TimeTillLastSmallTalk < timer);
+        }
+    }
+}
