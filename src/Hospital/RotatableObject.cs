@@ -780,6 +780,7 @@ namespace Hospital
 
         private void OnDestroy()
         {
+            UnregisterBuilt();
             map.Remove(this);
         }
 

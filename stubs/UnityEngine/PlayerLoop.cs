@@ -90,6 +90,7 @@ namespace UnityEngine
             Action action;
             while (posted.TryDequeue(out action)) { }
             Time.Reset();
+            Input.Reset();
             SceneManagement.SceneManager.Reset();
         }
     }

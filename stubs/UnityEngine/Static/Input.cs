@@ -24,6 +24,12 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) { return false; }
         public static bool GetMouseButtonUp(int button) { return false; }
 
+        /// <summary>A new run of the player: no key pressed (the frame count starts again).</summary>
+        internal static void Reset()
+        {
+            pressedFrame = -1;
+        }
+
         static bool IsPressedThisFrame(KeyCode key)
         {
             return pressedFrame == Time.frameCount && pressedKey == key;
