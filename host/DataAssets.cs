@@ -46,6 +46,20 @@ namespace GameHost
             return asset;
         }
 
+        /// <summary>
+        /// An empty list field of data assets (array or List): the element type's JSON file when it holds an array,
+        /// one asset per item; null when none ships (the field stays as it is).
+        /// </summary>
+        public static object LoadList(Type listType)
+        {
+            Type element = ElementOf(listType);
+            if (element == listType || !typeof(ScriptableObject).IsAssignableFrom(element) || element.IsAbstract) return null;
+            TextAsset text = Resources.Load<TextAsset>("Data/" + element.Name);
+            if (text == null || string.IsNullOrEmpty(text.text) || !text.text.TrimStart().StartsWith("[")) return null;
+            named.Clear();
+            return Make(listType, JArray.Parse(text.text));
+        }
+
         static ScriptableObject ReadAsset(Type type, JObject json)
         {
             if (json["$ref"] != null) return named[(string)json["$ref"]];
@@ -120,6 +134,7 @@ namespace GameHost
                 {
                     AddComponent(prefab, ClassOf(typeof(Component), component), component);
                 }
+                Prefabs.Fill(prefab); // what the components reference sits on the prefab's own children
             }
             return prefab;
         }

@@ -34,6 +34,8 @@ namespace GameHost
             { "ServiceCustomerPortraitUI.tripleStars", 3 },
             { "ServiceHoverCustomerInfoPanelUI.doubleStars", 2 },
             { "ServiceHoverCustomerInfoPanelUI.tripleStars", 3 },
+            // The settings popup's four tab icons (settings, community, notifications, languages).
+            { "ResourcesHolder.settingsCategoryIcon", 4 },
         };
 
         /// <summary>Components a script's prefab carries beside it, which the script takes with GetComponent.</summary>
@@ -79,6 +81,7 @@ namespace GameHost
             if (IsKeyedTable(type)) KeyedTable((System.Collections.IList)field.GetValue(owner), type.GetGenericArguments()[0]);
             if (type == typeof(Sprite)) return BlankSprite();
             if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract) return DataAsset(type);
+            if (field.GetValue(owner) is System.Collections.IList held && held.Count == 0) return DataAssets.LoadList(type);
             if (type == typeof(GameObject)) return ListElement(owner, field, depth, path) ?? Child(owner, field.Name).gameObject;
             if (type == typeof(Transform)) return Child(owner, field.Name);
             if (type == typeof(RectTransform)) return Child(owner, field.Name).gameObject.AddComponent<RectTransform>();
@@ -138,6 +141,12 @@ namespace GameHost
             System.Collections.IList array = type.IsArray ? Array.CreateInstance(element, length) : (System.Collections.IList)Activator.CreateInstance(type);
             for (int i = 0; i < length; i++)
             {
+                if (element == typeof(Sprite))
+                {
+                    if (type.IsArray) array[i] = BlankSprite();
+                    else array.Add(BlankSprite());
+                    continue;
+                }
                 Transform child = Child(owner, name + i);
                 Component made = child.gameObject.AddComponent(element);
                 Component ui = AddViewHolderUI(element, child.gameObject);

@@ -135,6 +135,7 @@ namespace GameHost
             {
                 foreach (GameObject prefab in PutPrefabs(root)) Prefabs.Fill(prefab);
             }
+            foreach (GameObject root in roots) Harbour.Place(root);
         }
 
         /// <summary>Puts the scripts on each such prefab (a blank one made where the reference is empty); answers the prefabs that took scripts.</summary>

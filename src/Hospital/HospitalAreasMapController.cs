@@ -1120,6 +1120,8 @@ namespace Hospital
             if (!VisitingMode && Reconstructed)
             {
                 RefreshBadges();
+                // A chapter waiting for its level leaves its teaser on a refresh of the chapters.
+                ReferenceHolder.Get().storyController.RefreshAllChapters();
             }
         }
 
@@ -1215,7 +1217,10 @@ namespace Hospital
         {
             StorySynchronizer.Instance.LoadFromString(save.Story, VisitingMode);
             ClientWaveSynchronizer.Instance.LoadFromString(save.ClientWaves, VisitingMode);
+            ReferenceHolder.Get().boatsController.Initailize();
             AdGuyOfferSynchronizer.Instance.LoadFromString(save.AdGuyOffer, (int)timePassed, VisitingMode);
+            adGuy.Initialize();
+            ReferenceHolder.Get().adGuyOfferController.Initialize(VisitingMode);
             ReferenceHolder holderForHelp = ReferenceHolder.Get(true);
             if (holderForHelp != null && holderForHelp.floraHelpController != null)
             {
@@ -1227,6 +1232,7 @@ namespace Hospital
                 UnlockableStaticFeaturesSynchronizer.Instance.LoadFromString(save.UnlockableFeatures);
                 InitializeLockedFeatures();
                 ConciergeServiceSynchronizer.Instance.LoadFromString(save.ConciergeService);
+                ReferenceHolder.Get().conciergeServiceController.Initialize(VisitingMode);
                 if (TutorialController_MBF.Instance != null)
                 {
                     TutorialController_MBF.Instance.Load(save);

@@ -1,4 +1,4 @@
-// Stand-in for DeltaDNA.DDNA (DeltaDNA SDK): no servers; events go to the log and a list, engagements answer with no parameters a frame later.
+// Stand-in for DeltaDNA.DDNA (DeltaDNA SDK): no servers; events go to the log and a list, engagements answer a frame later with no parameters, or with the answer set for the decision point.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -13,6 +13,8 @@ namespace DeltaDNA
         private static readonly List<RecordedEvent> recordedEvents = new List<RecordedEvent>();
 
         private static readonly ReadOnlyCollection<RecordedEvent> recordedEventsView = recordedEvents.AsReadOnly();
+
+        private static readonly Dictionary<string, Dictionary<string, object>> engageAnswers = new Dictionary<string, Dictionary<string, object>>();
 
         private readonly Queue<Action> pendingAnswers = new Queue<Action>();
 
@@ -51,6 +53,19 @@ namespace DeltaDNA
         public AndroidNotifications AndroidNotifications
         {
             get { return androidNotifications; }
+        }
+
+        /// <summary>Sets the engage server's answer for a decision point (its "parameters", "image"...); null answers with no parameters again.</summary>
+        public static void AnswerEngagement(string decisionPoint, Dictionary<string, object> response)
+        {
+            if (response == null)
+            {
+                engageAnswers.Remove(decisionPoint);
+            }
+            else
+            {
+                engageAnswers[decisionPoint] = response;
+            }
         }
 
         public void SetLoggingLevel(Logger.Level level)
@@ -118,10 +133,12 @@ namespace DeltaDNA
                 });
                 return;
             }
-            Logger.LogDebug("Engagement " + engagement.DecisionPoint + " " + EventParams.ToJson(engagement.Parameters) + ": no engage server, answered with no parameters");
+            Dictionary<string, object> answer;
+            engageAnswers.TryGetValue(engagement.DecisionPoint, out answer);
+            Logger.LogDebug("Engagement " + engagement.DecisionPoint + " " + EventParams.ToJson(engagement.Parameters) + ": no engage server, answered with " + (answer == null ? "no parameters" : "the answer set for it"));
             pendingAnswers.Enqueue(delegate
             {
-                engagement.SetResponse(new Dictionary<string, object>());
+                engagement.SetResponse(answer == null ? new Dictionary<string, object>() : EventParams.Copy(answer));
                 if (onCompleted != null)
                 {
                     onCompleted(engagement);

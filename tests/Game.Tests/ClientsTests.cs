@@ -57,24 +57,27 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnEmptyRelaxHutBedCallsAPremiumClientWhoWalksToIt()
+        public void AnEmptyRelaxHutBedCallsAPremiumClientByBoatWhoWalksToIt()
         {
             TestGame.StartToMainScene();
             // A player past the tutorial step from which clients come by boat.
             TutorialController_MBF.Instance.Load(new Save { LinearTutorialStepTag = StepTag.tut_end_1.ToString() });
             HospitalAreasMapController.Map.FindRotatableObject("RelaxRoom3").IsoDestroy();
-            HospitalRoom hut = (HospitalRoom)RotatableObjectGenerator.CreateRotatableObject("RelaxRoom3$(53,111)/East/working/null/;WaitForPatientSpawn!3!3;", 0f);
+            HospitalRoom hut = (HospitalRoom)RotatableObjectGenerator.CreateRotatableObject("RelaxRoom3$(53,111)/East/working/null/;WaitForPatientSpawn!1!1;", 0f);
             HospitalBed bed = HospitalAreasMapController.Map.hospitalBedSystem.GetBedWithIDFromRoom(hut);
-            Assert.Equal(HospitalBed.BedStatus.WaitForPatientSpawn, bed.BedState);
+            Boat boat = ReferenceHolder.Get().boatsController.GetBoatByType(((HospitalRoomInfo)hut.GetRoomInfo()).boatType);
+            Assert.Equal(Boat.BoatStatus.boatFree, boat.BoatCurrentStatus);
 
-            PlayerLoop.Advance(5, 1f);
+            TestGame.Until(() => boat.BoatCurrentStatus == Boat.BoatStatus.boatDriveIn, 6000);
+            Assert.Empty(hut.patientList);
+            TestGame.Until(() => boat.BoatCurrentStatus == Boat.BoatStatus.boatWaitForClient, 6000);
 
             Assert.Equal(HospitalBed.BedStatus.OccupiedBed, bed.BedState);
             IHospitalPatient client = Assert.Single(hut.patientList);
             Assert.Same(client, bed.patient.GetAI().GetComponent<IHospitalPatient>());
-            Assert.Same(hut, client.GetRoom());
             Assert.IsType<HospitalPatientGoToRoomsState>(client.GetState());
-            Assert.NotNull(client.GetHospitalCharacterInfo().BeautyPack);
+            TestGame.Until(() => client.GetState() is HospitalPatientInBedState, 6000);
+            Assert.Equal(BaseHospitalRoomPatientAI.GetCenterTile(hut), client.GetAI().GetComponent<BasePatientAI>().position);
         }
 
         [Fact]
@@ -84,8 +87,8 @@ namespace Game.Tests
             TutorialController_MBF.Instance.Load(new Save { LinearTutorialStepTag = StepTag.tut_end_1.ToString() });
             HospitalAreasMapController.Map.FindRotatableObject("RelaxRoom3").IsoDestroy();
             HospitalRoom hut = (HospitalRoom)RotatableObjectGenerator.CreateRotatableObject("RelaxRoom3$(53,111)/East/working/null/;WaitForPatientSpawn!1!1;", 0f);
-            PlayerLoop.Advance(3, 1f);
             HospitalBed bed = HospitalAreasMapController.Map.hospitalBedSystem.GetBedWithIDFromRoom(hut);
+            TestGame.Until(() => bed.patient != null, 6000);
             IDiagnosePatient client = bed.patient;
             HospitalCharacterInfo info = client.GetHospitalCharacterInfo();
             BeautyPackDataInfo pack = ScriptableObject.CreateInstance<BeautyPackDataInfo>();

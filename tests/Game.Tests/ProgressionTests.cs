@@ -1,4 +1,5 @@
 using System.Linq;
+using Hospital;
 using Hospital.Story;
 using MyBeautyFactory;
 using UnityEngine;
@@ -68,6 +69,39 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AChapterOpensCountsItsTasksGivesItsRewardAndIsSavedAsCompleted()
+        {
+            TestGame.StartToMainScene();
+            TestGame.AnswerTheTutorialDialogue();
+            GameState.Get().LevelTo(2, EconomySource.Compromised); // diah_c1_lvl2 of src/Resources/story_fallback.json waits for level 2
+            DiagnosticRoom room = (DiagnosticRoom)RotatableObjectGenerator.CreateRotatableObject("Massage$(82,62)/North/working/null/", 0f);
+            GiftConfig.Initialize(ChapterGiftOf30Coins());
+            try
+            {
+                new HUDPanelInitialize().ButtonQuests();
+                UIManager.onGetPanelReference(UiPanel.StoryPopup).GetComponentInChildren<ChapterPanelController>(true).data.startChapterButtonData.onClick.Invoke();
+                TestGame.AnswerTheTutorialDialogue(); // the Intro's "Of course!"
+                Treat(room);
+                Treat(room);
+                int coins = GameState.Get().CoinAmount;
+                DialogueTasks().GetView(1).data.onPanelButtonClick.Invoke(); // "Donate 50 coins"
+                new HUDPanelInitialize().ButtonQuests();
+                TestGame.AnswerTheTutorialDialogue(); // Claim
+                new HUDPanelInitialize().ButtonQuests();
+                TestGame.AnswerTheTutorialDialogue(); // Thx: the reward box opens
+                UIManager.onGetPanelReference(UiPanel.OpenBoxPopupNew).GetComponentInChildren<BoxOpeningScreenController>(true).data.onOpenBoxAnimationFinished();
+                UIManager.onGetPanelReference(UiPanel.LootboxSummaryScreen).GetComponent<LootboxSummaryScreenController>().data.collectButtonData.onClick.Invoke();
+
+                Assert.Equal(coins - 50 + 30, GameState.Get().CoinAmount);
+                Assert.StartsWith("diah_c1_lvl2@", SaveLoadController.Get().CollectSave().Story);
+            }
+            finally
+            {
+                GiftConfig.giftValues = null; // the engagement server's config of this run only
+            }
+        }
+
+        [Fact]
         public void AnsweringTheWelcomeStepGivesItsRewardAndSavesTheNextStep()
         {
             TestGame.StartToMainScene();
@@ -83,6 +117,37 @@ namespace Game.Tests
             Hospital.Save save = new Hospital.Save();
             tutorial.Save(save);
             Assert.Equal("level_2", save.LinearTutorialStepTag);
+        }
+
+        /// <summary>A client of the massage room, treated to the end.</summary>
+        static void Treat(DiagnosticRoom room)
+        {
+            GameObject client = new GameObject("client", typeof(HospitalCharacterInfo), typeof(HospitalRoomPatientAI));
+            BeautyPackDataInfo pack = ScriptableObject.CreateInstance<BeautyPackDataInfo>();
+            pack.TreatmentType = DiagRoomType.Massage;
+            pack.TreatmentTime = 5;
+            client.GetComponent<HospitalCharacterInfo>().SetBeautyPack(pack, 0, 0);
+            room.SetPatient(client.GetComponent<HospitalRoomPatientAI>());
+            PlayerLoop.Advance(10, 1f);
+        }
+
+        static TasksScrollPanelManager DialogueTasks()
+        {
+            return UIManager.onGetPanelReference(UiPanel.DialoguePopup).GetComponent<DialoguePopupController>().GetTasksScrollPanelManager();
+        }
+
+        /// <summary>The engagement server's gift_config with only a chapter box of 30 coins at every level (invented figures).</summary>
+        static System.Collections.Generic.Dictionary<string, object> ChapterGiftOf30Coins()
+        {
+            System.Collections.Generic.Dictionary<string, object> config = new System.Collections.Generic.Dictionary<string, object>();
+            foreach (string key in new[] { "giftChapterObstacleToolsParameters", "giftChapterStorageToolsParameters", "giftChapterDiamondsParameters",
+                "giftChapterUniversalToolsParameters", "treasureObstacleToolsParameters", "treasureStorageToolsParameters", "treasureUniversalToolsParameters",
+                "treasureDiamondsParameters", "treasureCoinsParameters", "treasureHCafterIAP", "treasureHCafterUsage", "treasureHCbonusParams", "treasureChestInterval" })
+            {
+                config[key] = "";
+            }
+            config["giftChapterCoinsParameters"] = "1;100/30/30";
+            return config;
         }
     }
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using DeltaDNA;
 using MireTra;
 using MyBeautyFactory;
 using UnityEngine;
@@ -128,6 +130,64 @@ namespace Game.Tests
 
             Assert.True(state.GetCureCount(ResourcesHolder.Get().GetAllMedicinesOfType(MedicineType.Enhanced)[1].GetMedicineRef()) >= 1);
             Assert.Equal(ConciergeServiceController.ConciergeServiceOrderState.WaitingForPlayerOrder, ReferenceHolder.Get().conciergeServiceController.GetCurreServiceOrderState());
+        }
+
+        [Fact]
+        public void TheAdGuysWatchedAdGrantsItsRewardAndSavesTheCooldown()
+        {
+            DDNA.AnswerEngagement("ad_guy_offer_config", new Dictionary<string, object> { { "parameters", new Dictionary<string, object> // the engage server's config
+            {
+                { "addGuyOfferTimeValue", 600 }, { "addGuyOfferCoolDownWhenPreviousNotUsed", 1 }, { "addGuyOfferCoolDownWhenPreviousUsed", 3600 },
+                { "addGuyOfferCoolDownWhenPreviousUsed_FirstValues", "900" }, { "addGuyOfferUnlockLevel", 1 }, { "addGuyOfferItemChance_Diamond", 100 },
+                { "addGuyOfferItemChance_NeedItem", 0 }, { "addGuyOfferItemChance_StorageItem", 0 }, { "addGuyOfferItemChance_LessStorageItem", 0 },
+                { "addGuyOfferItemChance_ObstacleItem", 0 }, { "addGuyOfferItemChance_EnhancedItem", 0 }, { "addGuyOfferMinMaxRange_Diamond", "3;4" },
+            } } });
+            TestGame.StartToMainScene();
+            GameState state = GameState.Get();
+            int diamonds = state.DiamondAmount, uses = AdGuyOfferSynchronizer.Instance.UsedOfferCounter;
+            PlayerLoop.Advance(3); // the offer loop checks once a second and rolls the reward
+
+            Hospital.HospitalAreasMapController.Map.adGuy.OnClick();
+            Assert.True(UIManager.isPanelOnStack(UiPanel.AdGuyPopup));
+            int reward = AdGuyOfferSynchronizer.Instance.Reward.amount;
+            Click(UIManager.onGetPanelReference(UiPanel.AdGuyPopup), "confirmButton"); // play the ad
+            TestGame.Step(5); // the ads stand-in answers finished a frame later
+
+            Assert.True(reward > 0);
+            Assert.Equal(diamonds + reward, state.DiamondAmount);
+            PlayerLoop.Advance(5);
+            string[] saved = Hospital.SaveLoadController.Get().CollectSave().AdGuyOffer.Split('@'); // uses, cooldown timer, offer timer, cooldown kind
+            Assert.Equal((uses + 1).ToString(), saved[0]);
+            Assert.InRange(float.Parse(saved[1], System.Globalization.CultureInfo.InvariantCulture), 4, 6);
+            Assert.Equal("OfferUsed", saved[3]);
+            DDNA.AnswerEngagement("ad_guy_offer_config", null);
+            AdGuyOfferConfig.AdGuyOfferValues = null; // later tests start without the ad guy's config
+        }
+
+        [Fact]
+        public void ATimedOfferShowsItsCountdownAndRunningOutUnboughtMovesItsCampaignOnInTheSave()
+        {
+            // The engage server's answers: a campaign tree (node 1 goes to 2 when bought, to 3 when not) and node 1's offer.
+            DDNA.AnswerEngagement("offers_carousel", new Dictionary<string, object> { { "parameters", new Dictionary<string, object> { { "totree_test", "1:2:3:test_offer_1#2:-1:-1:test_offer_2#3:-1:-1:test_offer_3" } } } });
+            DDNA.AnswerEngagement("test_offer_1", new Dictionary<string, object> { { "image", new Dictionary<string, object> { { "width", 4 }, { "height", 4 } } },
+                { "parameters", new Dictionary<string, object> { { "iapProduct", "diamonds_smallPackOfDiamonds" }, { "campaignDuration", 4 }, { "timedOfferType", "Immediately" } } } });
+            TestGame.StartToMainScene();
+            MyBeautyFactory.HUDPanelUI hud = UIManager.onGetPanelReference(UiPanel.MainUI).GetComponent<MyBeautyFactory.HUDPanelUI>();
+            Assert.True(hud.timed_offerButton.gameObject.activeSelf); // the badge shows the running offer
+
+            hud.timed_offerButton.OnClick();
+            TestGame.Step(1);
+            Assert.True(UIManager.isPanelOnStack(UiPanel.DDNAScreen));
+            string timer = UIManager.onGetPanelReference(UiPanel.DDNAScreen).GetComponentInChildren<DDNAOffersScreenController>(true).GetTimer().text;
+            Assert.Contains(timer, System.Linq.Enumerable.Select(new[] { 0, 1, 2, 3, 4 }, left => UIController.GetFormattedShortTime(left))); // seconds left of the 4
+
+            System.Threading.Thread.Sleep(4100); // the countdown runs on server time
+            TestGame.Step(2);
+            Assert.False(UIManager.isPanelOnStack(UiPanel.DDNAScreen));
+            Assert.Equal(new[] { "totree_test#3#test_offer_3#-1#-1#0#0#-1" }, Hospital.SaveLoadController.Get().CollectSave().TimedOffers);
+            DDNA.AnswerEngagement("offers_carousel", null);
+            DDNA.AnswerEngagement("test_offer_1", null);
+            TimeOffersCampaigns.InitializeTrees(new Dictionary<string, object>()); // later tests start without the campaign
         }
 
         static void Click(GameObject holder, string button)

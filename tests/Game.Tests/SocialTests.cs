@@ -146,6 +146,42 @@ namespace Game.Tests
             return null;
         }
 
+        /// <summary>The player's plant patch, first to find on the map shown.</summary>
+        static FloraProductionMachine Patch()
+        {
+            return Object.FindObjectOfType<FloraProductionMachine>();
+        }
+
+        [Fact]
+        public void AFriendVisitingHelpsTheSpentPatchAndTheOwnerFindsItSeededOnReturn()
+        {
+            TestGame.StartToMainScene();
+            TestGame.AnswerTheTutorialDialogue();
+            string owner = CognitoEntry.saveID;
+            RotatableObjectGenerator.CreateRotatableObject("PlantStorage$(86,62)/North/working/null/;1", 0f);
+            FloraProductionMachine patch = (FloraProductionMachine)RotatableObjectGenerator.CreateRotatableObject("plant_patch$(82,62)/North/working/null/;producing;BasePlant(0);120;1;2;1", 0f);
+            PlayerLoop.Advance(121, 1f);
+            patch.Collect(patch.position);
+            patch.HelpAsk();
+            TestGame.Until(() => patch.FloraState == FloraProductionState.waitingForHelp, 300);
+            SaveDynamoConnector.Instance.InstantSave();
+            TestGame.Step(30);
+
+            CognitoEntry.saveID = "other"; // this client now plays the friend, who visits the owner's spa
+            Put(new PublicSaveModel { SaveID = "other", Name = "Other Spa", Level = 5 });
+            VisitingController.Instance.Visit(owner, false);
+            TestGame.Until(() => VisitingController.Instance.IsVisiting && Patch() != null && Patch().FloraState == FloraProductionState.waitingForHelp, 300);
+            TestGame.Step(30); // the visited plots' help badges are read
+            Patch().OnClick();
+            TestGame.Until(() => Patch().FloraState == FloraProductionState.buildInitilizeHover, 300);
+
+            CognitoEntry.saveID = owner; // and back to the owner, coming home
+            new HUDPanelInitialize().ButtonReturn();
+            TestGame.Until(() => Patch() != null && Patch().FloraState == FloraProductionState.producing, 300);
+            Assert.Equal(0, Patch().HelpLeft);
+            TestGame.Until(() => LastHelpersProvider.Instance.Helpers.Exists(h => h.SaveID == "other"), 300);
+        }
+
         [Fact]
         public void OfferCreatedFromStorageTakesTheItemsAndStandsOnTheStall()
         {
@@ -191,6 +227,55 @@ namespace Game.Tests
             TestGame.Until(() => row != null, 60);
             Assert.True(row.bought);
             Assert.Equal(CognitoEntry.saveID, row.buyerSaveID);
+        }
+
+        /// <summary>The edit popup's advertise button pressed: free or paid, whichever it offers.</summary>
+        static void PressAdvertise(EditOfferInitializer edit)
+        {
+            edit.GetComponentInChildren<EditOfferAdvertiseButtonUI>(true).GetComponentInChildren<ButtonUI>(true).OnClick(); // as its button, wired to it in the prefab
+        }
+
+        [Fact]
+        public void AnOfferIsAdvertisedFreeOnceAndTheNextForDiamondsUntilTheFreeAdTimerRunsOut()
+        {
+            TestGame.StartToMainScene();
+            PharmacyManager market = PharmacyManager.Instance;
+            market.CreateOrder(new MedicineRef(MedicineType.Syrop, 0), 1, 8, false, o => { }, ex => { });
+            market.CreateOrder(new MedicineRef(MedicineType.Syrop, 0), 1, 8, false, o => { }, ex => { });
+            TestGame.Until(() => market.UserOrders.Count == 2, 300);
+            EditOfferInitializer edit = UIManager.onGetPanelReference(UiPanel.EditOfferPopup).GetComponent<EditOfferInitializer>();
+            GameHost.Prefabs.Fill(edit.gameObject);
+
+            edit.Open(market.UserOrders[0]);
+            PressAdvertise(edit);
+            TestGame.Until(() => market.UserOrders.FindAll(o => o is PharmacyOrderAdvertised).Count == 1, 300);
+            int cost = ReferenceHolder.Get().Pharmacy.SpeedUpCost;
+            Assert.True(cost > 0); // the free advert is used up for a while
+            GameState.Get().AddDiamonds(cost, EconomySource.PharmacyRefund);
+            int diamonds = GameState.Get().DiamondAmount;
+            edit.Open(market.UserOrders.Find(o => !(o is PharmacyOrderAdvertised)));
+            PressAdvertise(edit);
+            TestGame.Until(() => market.UserOrders.FindAll(o => o is PharmacyOrderAdvertised).Count == 2, 300);
+
+            Assert.Equal(diamonds - cost, GameState.Get().DiamondAmount);
+        }
+
+        [Fact]
+        public void AnOfferOfDrWisesStallBoughtTakesTheCoinsAndGivesTheItems()
+        {
+            TestGame.StartToMainScene();
+            GameState.Get().AddCoins(500, EconomySource.PharmacyRefund);
+            PharmacyOrder offer = PharmacyManager.Instance.GetWiseOrders()[0];
+            int coins = GameState.Get().CoinAmount;
+            int owned = GameState.Get().GetCureCount(offer.medicine);
+            bool bought = false;
+
+            UIManager.onGetPanelReference(UiPanel.MarketScreen).GetComponent<GlobalOfferInitializer>().BuyOffer(offer, () => bought = true);
+
+            Assert.True(bought);
+            Assert.Equal(coins - offer.pricePerUnit, GameState.Get().CoinAmount);
+            Assert.Equal(owned + offer.amount, GameState.Get().GetCureCount(offer.medicine));
+            Assert.True(offer.bought); // shown sold on the stall
         }
     }
 }

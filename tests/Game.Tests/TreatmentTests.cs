@@ -65,5 +65,40 @@ namespace Game.Tests
             PlayerLoop.Advance(10, 1f);
             Assert.True(room.TimeTillLastSmallTalk < timer);
         }
+
+        [Fact]
+        public void ServicePopupQueuesAClientWithItsCosmeticsSpeedsUpForDiamondsAndBuysAQueueSlot()
+        {
+            TestGame.StartToMainScene();
+            DiagnosticRoom room = (DiagnosticRoom)RotatableObjectGenerator.CreateRotatableObject("Massage$(82,62)/North/working/null/", 0f);
+            PlayerLoop.Advance(2, 1f);
+            IDiagnosePatient client = Assert.Single(ReferenceHolder.Get().clientController.GetAvailableClients(DiagRoomType.Massage));
+            BeautyPackElement service = client.GetHospitalCharacterInfo().BeautyPack.GetBeautyPackElement(DiagRoomType.Massage);
+            BeautyPackElementRequiredCure cosmetic = Assert.Single(service.requiredCures);
+            GameState.Get().AddResource(cosmetic.Med.GetMedicineRef(), cosmetic.Amount, true, EconomySource.Compromised);
+            ServiceHoverInitializer hover = UIManager.onGetPanelReference(UiPanel.ServicePopup).GetComponent<ServiceHoverInitializer>();
+
+            hover.Initialize(client, room);
+            // What a client dropped on the queue does (the drag itself needs a pointer).
+            hover.SendClientToBeautyRoom(service, client.GetHospitalCharacterInfo());
+            PlayerLoop.Advance(30, 1f);
+
+            Assert.Equal(0, GameState.Get().GetCureCount(cosmetic.Med.GetMedicineRef()));
+            Assert.Same(client, room.currentPatient);
+            ServiceHoverUI popup = Field<ServiceHoverUI>(hover, "hoverUI");
+            ButtonUI2Data speedUp = popup.GetCustomerPanelController().data.speedupButtonData;
+            GameState.Get().AddDiamonds(int.Parse(speedUp.buttonText) + 20, EconomySource.Compromised);
+            int exp = GameState.Get().ExperienceAmount;
+            speedUp.onClick.Invoke();
+            room.CollectAllCollectableOfType(CollectableData.CollectableType.Exp, true);
+            Assert.Equal(DiagnoseStage.Healed, service.diagnoseStage);
+            Assert.True(service.ExpReward > 0);
+            Assert.Equal(exp + (int)service.ExpReward, GameState.Get().ExperienceAmount);
+            // The second queue slot is free, the third costs 20 diamonds (the config's fallback table).
+            popup.GetServiceHoverQueuePanelController().data.enlargeButtonData.onClick.Invoke();
+            popup.GetServiceHoverQueuePanelController().data.enlargeButtonData.onClick.Invoke();
+            Assert.Equal(3, room.QueueSize);
+            Assert.Equal(0, GameState.Get().DiamondAmount);
+        }
     }
 }

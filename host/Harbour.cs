@@ -1,0 +1,103 @@
+// The host's part of the main scene's harbour: the boats that bring relax-hut clients, their clips' events, and where they land clients.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using Hospital;
+using IsoEngine;
+using UnityEngine;
+
+namespace GameHost
+{
+    /// <summary>
+    /// The scene holds one boat per boat type under the boats controller, each with its Animator on its own object
+    /// (the clips' events call the Boat there), and the reception spawner lists where each boat lands its client.
+    /// </summary>
+    public static class Harbour
+    {
+        // Invented (no config holds them): how long the drive-in and drive-out clips run, in seconds.
+        const float DriveInSeconds = 3f;
+        const float DriveOutSeconds = 3f;
+
+        /// <summary>Puts the boats and the landing spots into a scene whose controller and spawner still lack them.</summary>
+        public static void Place(GameObject root)
+        {
+            const BindingFlags Own = BindingFlags.Instance | BindingFlags.NonPublic;
+            foreach (BoatsController controller in root.GetComponentsInChildren<BoatsController>(true))
+            {
+                FieldInfo field = typeof(BoatsController).GetField("boats", Own);
+                BoatsController.BoatPrefabData[] boats = (BoatsController.BoatPrefabData[])field.GetValue(controller);
+                if (boats != null && boats.Length > 0) continue;
+                List<BoatsController.BoatPrefabData> made = new List<BoatsController.BoatPrefabData>();
+                foreach (BoatsController.BoatType type in Enum.GetValues(typeof(BoatsController.BoatType)))
+                {
+                    GameObject boat = new GameObject(type.ToString(), typeof(Boat), typeof(Animator), typeof(ClipEvents));
+                    boat.transform.SetParent(controller.transform, false);
+                    typeof(Boat).GetField("animator", Own).SetValue(boat.GetComponent<Boat>(), boat.GetComponent<Animator>());
+                    ClipEvents events = boat.GetComponent<ClipEvents>();
+                    events.Add(Boat.DRIVE_IN_TRIGGER, DriveInSeconds, "InvokeEndOfDriveInAction");
+                    events.Add(Boat.DRIVE_OUT_TRIGGER, DriveOutSeconds, "InvokeEndOfDriveOutAction");
+                    events.Add(Boat.DOCK_TRIGGER, 0f, null);
+                    events.Add(Boat.RESET_TRIGGER, 0f, null);
+                    made.Add(new BoatsController.BoatPrefabData { boat = boat.GetComponent<Boat>(), boatType = type });
+                }
+                field.SetValue(controller, made.ToArray());
+            }
+            foreach (ReceptionAISpawner spawner in root.GetComponentsInChildren<ReceptionAISpawner>(true))
+            {
+                FieldInfo field = typeof(ReceptionAISpawner).GetField("boatSpawnPositions", Own);
+                List<ReceptionAISpawner.BoatSpawnPosition> spots = (List<ReceptionAISpawner.BoatSpawnPosition>)field.GetValue(spawner);
+                if (spots != null && spots.Count > 0) continue;
+                spots = new List<ReceptionAISpawner.BoatSpawnPosition>();
+                // Every boat lands where the tutorial's boat lands its client, and the client heads for the entrance.
+                IsoObjectPrefabData.SpotData entrance = TutorialValues_MBF.GetEntranceSpot();
+                foreach (BoatsController.BoatType type in Enum.GetValues(typeof(BoatsController.BoatType)))
+                {
+                    spots.Add(new ReceptionAISpawner.BoatSpawnPosition { boatType = type, spawnPos = TutorialValues_MBF.GetSpawnPos(), destPos = new Vector2i(entrance.x, entrance.y) });
+                }
+                field.SetValue(spawner, spots);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The events of an Animator's clips (Unity's animation events). The Animator stand-in runs no state machine, so
+    /// this takes a set trigger as the state machine would (consumed, entering the trigger's state) and, at the end of
+    /// that state's clip, sends the clip's event to the object. Entering another state drops the pending event.
+    /// </summary>
+    public class ClipEvents : MonoBehaviour
+    {
+        sealed class Row
+        {
+            public string trigger;
+            public float length;
+            public string function;
+        }
+
+        readonly List<Row> rows = new List<Row>();
+        Row current;
+        float endsAt;
+
+        public void Add(string trigger, float length, string function)
+        {
+            rows.Add(new Row { trigger = trigger, length = length, function = function });
+        }
+
+        void Update()
+        {
+            Animator animator = GetComponent<Animator>();
+            foreach (Row row in rows)
+            {
+                if (!animator.GetBool(row.trigger)) continue;
+                animator.ResetTrigger(row.trigger);
+                current = row;
+                endsAt = Time.time + row.length;
+            }
+            if (current != null && Time.time >= endsAt)
+            {
+                Row ended = current;
+                current = null;
+                if (ended.function != null) SendMessage(ended.function);
+            }
+        }
+    }
+}
