@@ -18,7 +18,7 @@ namespace GameHost
             new[] { "BuyIAPThankYouPopup", "BuyIAPThankYouPopupInitializer" },
             new[] { "ChooseAccount", "ChoseAccountInitializer" },
             new[] { "CinemaPopup", "CinemaPopupController", "CinemaInitializer" },
-            new[] { "ClientCardNew", "ClientCardV3Initializer", "ClientCardV3UI", "CustomerCardInitializer" },
+            new[] { "ClientCardNew", "ClientCardV3Initializer", "ClientCardV3Controller", "ClientCardV3UI", "CustomerCardInitializer" },
             new[] { "ClientDismissPopup", "ClientDismissPopupInitializer" },
             new[] { "ConfirmationPopup", "ConfirmationPopupInitializer" },
             new[] { "ConnectionLost", "NoInternetConnectionPopupInitializer" },

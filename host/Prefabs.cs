@@ -42,6 +42,15 @@ namespace GameHost
         static readonly Dictionary<string, Type> CarriedBeside = new Dictionary<string, Type>
         {
             { "StaffSpeechBubbleController", typeof(UnityEngine.UI.LayoutElement) },
+            // The treatment shelf: its controller, with the shelf view the card takes from the initializer's object.
+            { "EnhancedTreatmentShelfInitializer", typeof(MyBeautyFactory.EnhancedTreatmentShelfController) },
+        };
+
+        /// <summary>References a view shares with the enclosing view holding a reference of the same name (one object in the prefab).</summary>
+        static readonly HashSet<string> SharedWithEnclosing = new HashSet<string>
+        {
+            // The shelf puts its products on the client card's tray.
+            "EnhancedTreatmentShelfUI.enhancedShelfSelectedProductManager",
         };
 
         /// <summary>Fills the empty references of every component on the object and on its children.</summary>
@@ -87,14 +96,51 @@ namespace GameHost
             if (type == typeof(RectTransform)) return Child(owner, field.Name).gameObject.AddComponent<RectTransform>();
             if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface || IsSingleton(type)) return null;
             if (typeof(Transform).IsAssignableFrom(type)) return null;
+            // A script on the same object is the one the prefab points at.
+            Component same = owner.GetComponent(type);
+            if (same != null && same != owner) return same;
+            object shared = SharedWithEnclosing.Contains(owner.GetType().Name + "." + field.Name) ? Shared(field, owner, depth, path) : null;
+            if (shared != null) return shared;
             Transform child = Child(owner, field.Name);
             Component made = child.gameObject.AddComponent(type);
             Type beside;
-            if (CarriedBeside.TryGetValue(type.Name, out beside)) child.gameObject.AddComponent(beside);
+            Component carried = null, carriedUI = null;
+            if (CarriedBeside.TryGetValue(type.Name, out beside))
+            {
+                carried = child.gameObject.AddComponent(beside);
+                carriedUI = AddViewHolderUI(beside, child.gameObject);
+            }
             Component ui = AddViewHolderUI(type, child.gameObject);
             Fill(made, depth + 1, path);
             if (ui != null) Fill(ui, depth + 1, path);
+            if (carried != null) Fill(carried, depth + 1, path);
+            if (carriedUI != null) Fill(carriedUI, depth + 1, path);
             return made;
+        }
+
+        /// <summary>
+        /// A reference shared with the nearest enclosing component holding a same-named reference of the same type:
+        /// the enclosing one's object, made under it when it is still empty.
+        /// </summary>
+        static object Shared(FieldInfo field, Component owner, int depth, HashSet<Type> path)
+        {
+            for (Transform up = owner.transform.parent; up != null; up = up.parent)
+            {
+                foreach (Component enclosing in up.GetComponents<Component>())
+                {
+                    FieldInfo same = enclosing.GetType().GetField(field.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                    if (same == null || same.FieldType != field.FieldType) continue;
+                    Component held = same.GetValue(enclosing) as Component;
+                    if (held != null) return held;
+                    Component made = Child(enclosing, field.Name).gameObject.AddComponent(field.FieldType);
+                    Component ui = AddViewHolderUI(field.FieldType, made.gameObject);
+                    same.SetValue(enclosing, made);
+                    Fill(made, depth + 1, path);
+                    if (ui != null) Fill(ui, depth + 1, path);
+                    return made;
+                }
+            }
+            return null;
         }
 
         /// <summary>
@@ -123,7 +169,10 @@ namespace GameHost
                 Type holderBase = t.Assembly.GetType("SmartUI.IItemViewHolder`2")?.MakeGenericType(t.GetGenericArguments());
                 Type[] holders = Array.FindAll(t.Assembly.GetTypes(), h => !h.IsAbstract && holderBase != null && holderBase.IsAssignableFrom(h));
                 if (holders.Length != 1) return null;
-                GameObject row = Child(owner, field.Name).gameObject;
+                // A row is a prefab asset: it never runs itself (kept under a hidden holder), only its copies do.
+                Transform asset = Child(owner, field.Name + "Prefab");
+                asset.gameObject.SetActive(false);
+                GameObject row = Child(asset, field.Name).gameObject;
                 Component made = row.AddComponent(holders[0]);
                 Component ui = AddViewHolderUI(holders[0], row);
                 // A row is a prefab of its own: its references are filled as deep as a panel's.

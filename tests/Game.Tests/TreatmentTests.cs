@@ -100,5 +100,89 @@ namespace Game.Tests
             Assert.Equal(3, room.QueueSize);
             Assert.Equal(0, GameState.Get().DiamondAmount);
         }
+
+        [Fact]
+        public void ClientCardDismissDeclinesTheHutClientAndFreesTheBed()
+        {
+            TestGame.StartToMainScene();
+            TutorialController_MBF.Instance.Load(new Save { LinearTutorialStepTag = StepTag.tut_end_1.ToString() });
+            HospitalAreasMapController.Map.FindRotatableObject("RelaxRoom3").IsoDestroy();
+            HospitalRoom hut = (HospitalRoom)RotatableObjectGenerator.CreateRotatableObject("RelaxRoom3$(53,111)/East/working/null/;WaitForPatientSpawn!1!1;", 0f);
+            HospitalBedSystem beds = HospitalAreasMapController.Map.hospitalBedSystem;
+            HospitalBed bed = beds.GetBedWithIDFromRoom(hut);
+            TestGame.Until(() => bed.patient != null, 6000);
+            HospitalCharacterInfo info = bed.patient.GetHospitalCharacterInfo();
+            ClientCardV3Initializer card = UIManager.onGetPanelReference(UiPanel.ClientCardNew).GetComponent<ClientCardV3Initializer>();
+
+            card.InitializeUI(info, beds.GetBedIdForPatient(info));
+            UIManager.onShowPanel(UiPanel.ClientCardNew);
+            Field<ClientCardV3Controller>(card, "clientCardV3Controller").data.customerInfoPanelData.onDismissButtonClick.Invoke();
+            ClientDismissPopupInitializer popup = UIManager.onGetPanelReference(UiPanel.ClientDismissPopup).GetComponent<ClientDismissPopupInitializer>();
+            Field<ButtonUI>(Field<ClientDismissPopupController>(popup, "popupController").GetPopup(), "confirmButton").OnClick();
+
+            Assert.Null(bed.patient);
+            Assert.Empty(hut.patientList);
+            Assert.Equal(-1, beds.GetBedIdForPatient(info));
+        }
+
+        [Fact]
+        public void ClientCardSendButtonOpensTheServicePopupWithTheHutClient()
+        {
+            TestGame.StartToMainScene();
+            TutorialController_MBF.Instance.Load(new Save { LinearTutorialStepTag = StepTag.tut_end_1.ToString() });
+            HospitalAreasMapController.Map.FindRotatableObject("RelaxRoom3").IsoDestroy();
+            HospitalRoom hut = (HospitalRoom)RotatableObjectGenerator.CreateRotatableObject("RelaxRoom3$(53,111)/East/working/null/;WaitForPatientSpawn!1!1;", 0f);
+            DiagnosticRoom room = (DiagnosticRoom)RotatableObjectGenerator.CreateRotatableObject("Massage$(82,62)/North/working/null/", 0f);
+            HospitalBed bed = HospitalAreasMapController.Map.hospitalBedSystem.GetBedWithIDFromRoom(hut);
+            TestGame.Until(() => bed.patient != null, 6000);
+            HospitalCharacterInfo info = bed.patient.GetHospitalCharacterInfo();
+            BeautyPackDataInfo pack = ScriptableObject.CreateInstance<BeautyPackDataInfo>();
+            pack.TreatmentType = DiagRoomType.Massage;
+            info.SetBeautyPack(pack, 0, 0);
+            ClientCardV3Initializer card = UIManager.onGetPanelReference(UiPanel.ClientCardNew).GetComponent<ClientCardV3Initializer>();
+            card.InitializeUI(info, HospitalAreasMapController.Map.hospitalBedSystem.GetBedIdForPatient(info));
+            UIManager.onShowPanel(UiPanel.ClientCardNew);
+
+            Field<ClientCardV3Controller>(card, "clientCardV3Controller").data.treatmentInfoPanelData.actionButtonSendData.onClick.Invoke();
+
+            ServiceHoverInitializer hover = UIManager.onGetPanelReference(UiPanel.ServicePopup).GetComponent<ServiceHoverInitializer>();
+            Assert.True(UIManager.isPanelOnStack(UiPanel.ServicePopup));
+            Assert.False(UIManager.isPanelOnStack(UiPanel.ClientCardNew));
+            Assert.Same(room, hover.GetCurrentRoom());
+            Assert.Same(bed.patient, Field<IDiagnosePatient>(hover, "selectedPatient"));
+        }
+
+        [Fact]
+        public void AnEnhancementPutOnTheShelfTrayIsSpentAndMarkedInTheClientsPack()
+        {
+            TestGame.StartToMainScene();
+            TutorialController_MBF.Instance.Load(new Save { LinearTutorialStepTag = StepTag.tut_end_1.ToString() });
+            HospitalAreasMapController.Map.FindRotatableObject("RelaxRoom3").IsoDestroy();
+            HospitalRoom hut = (HospitalRoom)RotatableObjectGenerator.CreateRotatableObject("RelaxRoom3$(53,111)/East/working/null/;WaitForPatientSpawn!1!1;", 0f);
+            HospitalBed bed = HospitalAreasMapController.Map.hospitalBedSystem.GetBedWithIDFromRoom(hut);
+            TestGame.Until(() => bed.patient != null, 6000);
+            HospitalCharacterInfo info = bed.patient.GetHospitalCharacterInfo();
+            BeautyPackDataInfo pack = ScriptableObject.CreateInstance<BeautyPackDataInfo>();
+            pack.TreatmentType = DiagRoomType.Massage;
+            info.SetBeautyPack(pack, 0, 0);
+            BeautyPackElement element = info.BeautyPack.GetFirstNotCompletedBeautyPackElement();
+            MedicineDatabaseEntry enhancement = ResourcesHolder.Get().GetAllMedicinesOfType(MedicineType.Enhanced)[0];
+            BeautyPackElementRequiredCure cure = new BeautyPackElementRequiredCure(enhancement, 2);
+            element.requiredEnhancements.Add(cure);
+            GameState.Get().AddResource(enhancement.GetMedicineRef(), 3, true, EconomySource.Compromised);
+            ClientCardV3Initializer card = UIManager.onGetPanelReference(UiPanel.ClientCardNew).GetComponent<ClientCardV3Initializer>();
+            card.InitializeUI(info, HospitalAreasMapController.Map.hospitalBedSystem.GetBedIdForPatient(info));
+            UIManager.onShowPanel(UiPanel.ClientCardNew);
+            EnhancedTreatmentShelfInitializer shelf = Field<ClientCardV3Controller>(card, "clientCardV3Controller").GetPopup().GetTreatmentInfoPanel().GetPopup().GetEnhancedTreatmentShelfInitializer();
+            EnhancedTreatmentShelfUI shelfUI = shelf.GetComponent<EnhancedTreatmentShelfUI>();
+            shelf.InitializeUI(shelfUI, info, element);
+
+            // What a miniature dropped on the tray ends in (the drag itself needs a pointer).
+            typeof(EnhancedTreatmentShelfInitializer).GetMethod("RefreshSelectedShelfView", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(shelf, new object[] { shelfUI, enhancement, info, element });
+
+            Assert.True(cure.IsEnhancementAddToShelf);
+            Assert.Equal(1, GameState.Get().GetCureCount(enhancement.GetMedicineRef()));
+            Assert.True(shelfUI.GetEnhancedShelfSelectedProductManager().GetView(0).data.isCheckMarkOn);
+        }
     }
 }
