@@ -8,7 +8,8 @@ namespace Game.Tests
 {
     /// <summary>
     /// Premium clients in the started game: the client card of a relax hut speeds up the wait for the next client
-    /// for diamonds; a small talk in a service room shows its bubbles and starts the room's timer.
+    /// for diamonds; a small talk in a service room shows its bubbles and starts the room's timer; a service room's
+    /// wave reward fills with treated clients, is collected, and the next wave is sped up for diamonds.
     /// </summary>
     public class TreatmentTests
     {
@@ -183,6 +184,51 @@ namespace Game.Tests
             Assert.True(cure.IsEnhancementAddToShelf);
             Assert.Equal(1, GameState.Get().GetCureCount(enhancement.GetMedicineRef()));
             Assert.True(shelfUI.GetEnhancedShelfSelectedProductManager().GetView(0).data.isCheckMarkOn);
+        }
+
+        [Fact]
+        public void WaveRewardStepRisesWithTreatedClientsIsCollectedAndTheNextWaveIsSpedUpForDiamonds()
+        {
+            TestGame.StartToMainScene();
+            DiagnosticRoom room = (DiagnosticRoom)RotatableObjectGenerator.CreateRotatableObject("Massage$(82,62)/North/working/null/", 0f);
+            PlayerLoop.Advance(2, 1f);
+            // Wave rewards unlock on level 3 (the config's fallback); on level 3 the tutorial still holds the massage waves.
+            GameState.Get().LevelTo(4, EconomySource.Compromised);
+            ClientWaveController waves = ReferenceHolder.Get().clientWaveController;
+            HospitalRoomPatientAI waveClient = (HospitalRoomPatientAI)Assert.Single(ReferenceHolder.Get().clientController.GetAvailableClients(DiagRoomType.Massage));
+            int goal = waves.GetMaxRewardStep(DiagRoomType.Massage);
+            for (int i = 1; i <= goal; i++)
+            {
+                HospitalRoomPatientAI client = i < goal ? new GameObject("client", typeof(HospitalCharacterInfo), typeof(HospitalRoomPatientAI)).GetComponent<HospitalRoomPatientAI>() : waveClient;
+                BeautyPackDataInfo pack = ScriptableObject.CreateInstance<BeautyPackDataInfo>();
+                pack.TreatmentType = DiagRoomType.Massage;
+                pack.TreatmentTime = 10;
+                client.GetHospitalCharacterInfo().SetBeautyPack(pack, 0, 0);
+                client.SetSentToRoom(room);
+                room.SetPatient(client);
+                PlayerLoop.Advance(20, 1f);
+                Assert.EndsWith("^" + i + "^0", SaveLoadController.Get().CollectSave().ClientWaves.Split('!')[0]);
+            }
+            ServiceHoverInitializer hover = UIManager.onGetPanelReference(UiPanel.ServicePopup).GetComponent<ServiceHoverInitializer>();
+            hover.Initialize(null, room);
+            ServiceHoverUI popup = Field<ServiceHoverUI>(hover, "hoverUI");
+
+            int diamonds = GameState.Get().DiamondAmount;
+            // The booking panel's gift opens the wave summary, which draws the reward into the game state.
+            popup.GetBookingPanel().data.onClick.Invoke();
+            UIManager.onGetPanelReference(UiPanel.LootboxSummaryScreen).GetComponent<LootboxSummaryScreenController>().data.collectButtonData.onClick.Invoke();
+            PlayerLoop.Advance(2, 1f);
+            Assert.Equal(diamonds + 1, GameState.Get().DiamondAmount);
+            Assert.EndsWith("^0^1", SaveLoadController.Get().CollectSave().ClientWaves.Split('!')[0]);
+            Assert.True(waves.GetTimeTillNextWaveWillBeAvailable(DiagRoomType.Massage) > 0);
+            ButtonUI2Data speedUp = popup.GetAvailableCustomerPanelController().data.speedupButtonData;
+            GameState.Get().AddDiamonds(int.Parse(speedUp.buttonText), EconomySource.Compromised);
+            speedUp.onClick.Invoke();
+            PlayerLoop.Advance(2, 1f);
+            Assert.Equal(diamonds + 1, GameState.Get().DiamondAmount);
+            Assert.NotSame(waveClient, Assert.Single(ReferenceHolder.Get().clientController.GetAvailableClients(DiagRoomType.Massage)));
+            Assert.StartsWith("Massage^1^", SaveLoadController.Get().CollectSave().ClientWaves);
+            Assert.Contains("^True^", SaveLoadController.Get().CollectSave().ClientWaves.Split('!')[0]);
         }
     }
 }
