@@ -357,6 +357,18 @@ public class BundleManager : MonoBehaviour
         return url.EndsWith("/", StringComparison.Ordinal) ? url : url + "/";
     }
 
+    /// <summary>
+    /// The API's path and query at the service address; null when no BundleManager or no address is set.
+    /// </summary>
+    public static string AtServiceAddress(string apiURL)
+    {
+        if (instance == null || string.IsNullOrEmpty(instance.serviceURL))
+        {
+            return null;
+        }
+        return instance.serviceURL.TrimEnd('/') + new Uri(apiURL).PathAndQuery;
+    }
+
     public static string GetMaintenancUrl()
     {
         return ServiceURL() + "maintenance";

@@ -60,7 +60,7 @@ namespace Hospital
 
         private IEnumerator WaitForResponse(OnSuccess onSuccess, OnFailure onFailure, bool forceUpdate)
         {
-            string url = AtServiceAddress(ConfigParams.RandomFriendsURL);
+            string url = BundleManager.AtServiceAddress(ConfigParams.RandomFriendsURL);
             if (url == null)
             {
                 GlobalDelegatCaller.CallOnFailure(onFailure, new Exception("No service address for random friends"));
@@ -85,19 +85,6 @@ namespace Hospital
             {
                 onSuccess(response.ids ?? new List<string>(), forceUpdate);
             }
-        }
-
-        /// <summary>
-        /// The API's path and query at the service address of BundleManager; null without one.
-        /// </summary>
-        private static string AtServiceAddress(string apiURL)
-        {
-            string service = BundleManager.Instance != null ? BundleManager.Instance.serviceURL : null;
-            if (string.IsNullOrEmpty(service))
-            {
-                return null;
-            }
-            return service.TrimEnd('/') + new Uri(apiURL).PathAndQuery;
         }
 
         [Serializable]

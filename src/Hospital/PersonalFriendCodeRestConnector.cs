@@ -56,7 +56,7 @@ namespace Hospital
 
         private IEnumerator WaitForResponse(OnSuccessPFC onSuccess, OnFailure onFailure)
         {
-            string url = AtServiceAddress(ConfigParams.FriendCodeURL);
+            string url = BundleManager.AtServiceAddress(ConfigParams.FriendCodeURL);
             if (url == null || string.IsNullOrEmpty(CognitoEntry.saveID))
             {
                 GlobalDelegatCaller.CallOnFailure(onFailure, new Exception("No service address or save for the friend code"));
@@ -81,19 +81,6 @@ namespace Hospital
             {
                 onSuccess(response.code);
             }
-        }
-
-        /// <summary>
-        /// The API's path and query at the service address of BundleManager; null without one.
-        /// </summary>
-        private static string AtServiceAddress(string apiURL)
-        {
-            string service = BundleManager.Instance != null ? BundleManager.Instance.serviceURL : null;
-            if (string.IsNullOrEmpty(service))
-            {
-                return null;
-            }
-            return service.TrimEnd('/') + new Uri(apiURL).PathAndQuery;
         }
 
         [Serializable]

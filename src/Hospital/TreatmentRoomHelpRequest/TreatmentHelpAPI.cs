@@ -56,31 +56,15 @@ namespace Hospital.TreatmentRoomHelpRequest
                 }
             }
 
-            int pending = cures.Count + 1;
-            Exception error = null;
-            Action<Exception> done = ex =>
+            Action<Exception> done = AfterAll(cures.Count + 1, () =>
             {
-                pending--;
-                if (error == null)
-                {
-                    error = ex;
-                }
-                if (pending > 0)
-                {
-                    return;
-                }
-                if (error != null)
-                {
-                    GlobalDelegatCaller.CallOnFailure(onFailure, error);
-                    return;
-                }
                 if (loadedRequests.TryGetValue(package.SaveID, out requests))
                 {
                     requests.RemoveAll(r => r.HelpID == package.HelpID);
                 }
                 OnRequestsChanged(package.SaveID);
                 GlobalDelegatCaller.CallSucces(onSuccess);
-            };
+            }, onFailure);
             connector.DeleteHelpRequest(package.SaveID, package.HelpID, () => done(null), ex => done(ex));
             foreach (TreatmentHelpCure cure in cures)
             {
@@ -104,31 +88,15 @@ namespace Hospital.TreatmentRoomHelpRequest
                 return;
             }
 
-            int pending = cures.Count;
-            Exception error = null;
             HashSet<string> saveIDs = new HashSet<string>();
-            Action<Exception> done = ex =>
+            Action<Exception> done = AfterAll(cures.Count, () =>
             {
-                pending--;
-                if (error == null)
-                {
-                    error = ex;
-                }
-                if (pending > 0)
-                {
-                    return;
-                }
-                if (error != null)
-                {
-                    GlobalDelegatCaller.CallOnFailure(onFailure, error);
-                    return;
-                }
                 foreach (string saveID in saveIDs)
                 {
                     Notify(saveID);
                 }
                 GlobalDelegatCaller.CallSucces(onSuccess);
-            };
+            }, onFailure);
             foreach (TreatmentHelpCure cure in cures)
             {
                 TreatmentHelpCure donated = cure;
@@ -145,6 +113,33 @@ namespace Hospital.TreatmentRoomHelpRequest
                     done(null);
                 }, ex => done(ex));
             }
+        }
+
+        /// <summary>
+        /// The answer of each of count writes; once all have answered, onFailure gets the first error, or onAllDone runs.
+        /// </summary>
+        private static Action<Exception> AfterAll(int count, Action onAllDone, OnFailure onFailure)
+        {
+            int pending = count;
+            Exception error = null;
+            return ex =>
+            {
+                pending--;
+                if (error == null)
+                {
+                    error = ex;
+                }
+                if (pending > 0)
+                {
+                    return;
+                }
+                if (error != null)
+                {
+                    GlobalDelegatCaller.CallOnFailure(onFailure, error);
+                    return;
+                }
+                onAllDone();
+            };
         }
 
         public override void GetRequests(string saveID, OnSuccess onSuccess, OnFailure onFailure)
