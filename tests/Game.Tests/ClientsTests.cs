@@ -60,10 +60,7 @@ namespace Game.Tests
         public void AnEmptyRelaxHutBedCallsAPremiumClientByBoatWhoWalksToIt()
         {
             TestGame.StartToMainScene();
-            // A player past the tutorial step from which clients come by boat.
-            TutorialController_MBF.Instance.Load(new Save { LinearTutorialStepTag = StepTag.tut_end_1.ToString() });
-            HospitalAreasMapController.Map.FindRotatableObject("RelaxRoom3").IsoDestroy();
-            HospitalRoom hut = (HospitalRoom)RotatableObjectGenerator.CreateRotatableObject("RelaxRoom3$(53,111)/East/working/null/;WaitForPatientSpawn!1!1;", 0f);
+            HospitalRoom hut = TestGame.WorkingRelaxHut();
             HospitalBed bed = HospitalAreasMapController.Map.hospitalBedSystem.GetBedWithIDFromRoom(hut);
             Boat boat = ReferenceHolder.Get().boatsController.GetBoatByType(((HospitalRoomInfo)hut.GetRoomInfo()).boatType);
             Assert.Equal(Boat.BoatStatus.boatFree, boat.BoatCurrentStatus);
@@ -84,16 +81,12 @@ namespace Game.Tests
         public void ARelaxHutClientWhoseTimeRunsOutIsDeclinedAndItsShelvedEnhancementsComeBack()
         {
             TestGame.StartToMainScene();
-            TutorialController_MBF.Instance.Load(new Save { LinearTutorialStepTag = StepTag.tut_end_1.ToString() });
-            HospitalAreasMapController.Map.FindRotatableObject("RelaxRoom3").IsoDestroy();
-            HospitalRoom hut = (HospitalRoom)RotatableObjectGenerator.CreateRotatableObject("RelaxRoom3$(53,111)/East/working/null/;WaitForPatientSpawn!1!1;", 0f);
+            HospitalRoom hut = TestGame.WorkingRelaxHut();
             HospitalBed bed = HospitalAreasMapController.Map.hospitalBedSystem.GetBedWithIDFromRoom(hut);
             TestGame.Until(() => bed.patient != null, 6000);
             IDiagnosePatient client = bed.patient;
             HospitalCharacterInfo info = client.GetHospitalCharacterInfo();
-            BeautyPackDataInfo pack = ScriptableObject.CreateInstance<BeautyPackDataInfo>();
-            pack.TreatmentType = DiagRoomType.Massage;
-            info.SetBeautyPack(pack, 0, 0);
+            TestGame.GiveMassagePack(info);
             Hospital.MedicineDatabaseEntry enhancement = ResourcesHolder.Get().GetAllMedicinesOfType(MedicineType.Syrop)[0];
             info.BeautyPack.GetFirstNotCompletedBeautyPackElement().requiredEnhancements.Add(new BeautyPackElementRequiredCure(enhancement, 2) { IsEnhancementAddToShelf = true });
             int stock = GameState.Get().GetCureCount(enhancement.GetMedicineRef());

@@ -53,6 +53,25 @@ namespace Game.Tests
             System.Linq.Enumerable.First(dialogue.GetTalkButtonsPanelManager().GetViews()).data.buttonData.onClick.Invoke();
         }
 
+        /// <summary>
+        /// A player past the tutorial step from which clients come by boat, with a working relax hut in place of the
+        /// locked one; its bed waits a second for its client.
+        /// </summary>
+        public static HospitalRoom WorkingRelaxHut()
+        {
+            TutorialController_MBF.Instance.Load(new Hospital.Save { LinearTutorialStepTag = StepTag.tut_end_1.ToString() });
+            Hospital.HospitalAreasMapController.Map.FindRotatableObject("RelaxRoom3").IsoDestroy();
+            return (HospitalRoom)Hospital.RotatableObjectGenerator.CreateRotatableObject("RelaxRoom3$(53,111)/East/working/null/;WaitForPatientSpawn!1!1;", 0f);
+        }
+
+        /// <summary>Gives the client a pack of one massage, whatever pack its looks drew.</summary>
+        public static void GiveMassagePack(HospitalCharacterInfo info)
+        {
+            BeautyPackDataInfo pack = ScriptableObject.CreateInstance<BeautyPackDataInfo>();
+            pack.TreatmentType = Hospital.DiagRoomType.Massage;
+            info.SetBeautyPack(pack, 0, 0);
+        }
+
         public static void Step(int frames)
         {
             PlayerLoop.Step(frames);

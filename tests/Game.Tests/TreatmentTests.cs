@@ -106,9 +106,7 @@ namespace Game.Tests
         public void ClientCardDismissDeclinesTheHutClientAndFreesTheBed()
         {
             TestGame.StartToMainScene();
-            TutorialController_MBF.Instance.Load(new Save { LinearTutorialStepTag = StepTag.tut_end_1.ToString() });
-            HospitalAreasMapController.Map.FindRotatableObject("RelaxRoom3").IsoDestroy();
-            HospitalRoom hut = (HospitalRoom)RotatableObjectGenerator.CreateRotatableObject("RelaxRoom3$(53,111)/East/working/null/;WaitForPatientSpawn!1!1;", 0f);
+            HospitalRoom hut = TestGame.WorkingRelaxHut();
             HospitalBedSystem beds = HospitalAreasMapController.Map.hospitalBedSystem;
             HospitalBed bed = beds.GetBedWithIDFromRoom(hut);
             TestGame.Until(() => bed.patient != null, 6000);
@@ -130,16 +128,12 @@ namespace Game.Tests
         public void ClientCardSendButtonOpensTheServicePopupWithTheHutClient()
         {
             TestGame.StartToMainScene();
-            TutorialController_MBF.Instance.Load(new Save { LinearTutorialStepTag = StepTag.tut_end_1.ToString() });
-            HospitalAreasMapController.Map.FindRotatableObject("RelaxRoom3").IsoDestroy();
-            HospitalRoom hut = (HospitalRoom)RotatableObjectGenerator.CreateRotatableObject("RelaxRoom3$(53,111)/East/working/null/;WaitForPatientSpawn!1!1;", 0f);
+            HospitalRoom hut = TestGame.WorkingRelaxHut();
             DiagnosticRoom room = (DiagnosticRoom)RotatableObjectGenerator.CreateRotatableObject("Massage$(82,62)/North/working/null/", 0f);
             HospitalBed bed = HospitalAreasMapController.Map.hospitalBedSystem.GetBedWithIDFromRoom(hut);
             TestGame.Until(() => bed.patient != null, 6000);
             HospitalCharacterInfo info = bed.patient.GetHospitalCharacterInfo();
-            BeautyPackDataInfo pack = ScriptableObject.CreateInstance<BeautyPackDataInfo>();
-            pack.TreatmentType = DiagRoomType.Massage;
-            info.SetBeautyPack(pack, 0, 0);
+            TestGame.GiveMassagePack(info);
             ClientCardV3Initializer card = UIManager.onGetPanelReference(UiPanel.ClientCardNew).GetComponent<ClientCardV3Initializer>();
             card.InitializeUI(info, HospitalAreasMapController.Map.hospitalBedSystem.GetBedIdForPatient(info));
             UIManager.onShowPanel(UiPanel.ClientCardNew);
@@ -157,15 +151,11 @@ namespace Game.Tests
         public void AnEnhancementPutOnTheShelfTrayIsSpentAndMarkedInTheClientsPack()
         {
             TestGame.StartToMainScene();
-            TutorialController_MBF.Instance.Load(new Save { LinearTutorialStepTag = StepTag.tut_end_1.ToString() });
-            HospitalAreasMapController.Map.FindRotatableObject("RelaxRoom3").IsoDestroy();
-            HospitalRoom hut = (HospitalRoom)RotatableObjectGenerator.CreateRotatableObject("RelaxRoom3$(53,111)/East/working/null/;WaitForPatientSpawn!1!1;", 0f);
+            HospitalRoom hut = TestGame.WorkingRelaxHut();
             HospitalBed bed = HospitalAreasMapController.Map.hospitalBedSystem.GetBedWithIDFromRoom(hut);
             TestGame.Until(() => bed.patient != null, 6000);
             HospitalCharacterInfo info = bed.patient.GetHospitalCharacterInfo();
-            BeautyPackDataInfo pack = ScriptableObject.CreateInstance<BeautyPackDataInfo>();
-            pack.TreatmentType = DiagRoomType.Massage;
-            info.SetBeautyPack(pack, 0, 0);
+            TestGame.GiveMassagePack(info);
             BeautyPackElement element = info.BeautyPack.GetFirstNotCompletedBeautyPackElement();
             MedicineDatabaseEntry enhancement = ResourcesHolder.Get().GetAllMedicinesOfType(MedicineType.Enhanced)[0];
             BeautyPackElementRequiredCure cure = new BeautyPackElementRequiredCure(enhancement, 2);
