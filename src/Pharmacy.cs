@@ -84,6 +84,19 @@ public class Pharmacy : StaticInteractableObject
         }
     }
 
+    /// <summary>
+    /// In another player's spa a tap opens that player's stall.
+    /// </summary>
+    public override void OnClick()
+    {
+        if (Hospital.VisitingController.Instance.IsVisiting)
+        {
+            UIManager.onShowPanel(UiPanel.MarketScreen);
+            return;
+        }
+        base.OnClick();
+    }
+
     public override LockedFeature GetLockedFeatureType()
     {
         return LockedFeature.beautique;

@@ -166,8 +166,9 @@ namespace Hospital
         }
 
         /// <summary>
-        /// Brings the player home: their own game, as it was when the visit began, goes back on the
-        /// map (the time spent away counts, as after a load) with the home bar.
+        /// Brings the player home: their own game, as it was when the visit began with what the
+        /// player earned or spent while away, goes back on the map (the time spent away counts, as
+        /// after a load) with the home bar.
         /// </summary>
         public void Restore()
         {
@@ -185,6 +186,7 @@ namespace Hospital
             homeSave = null;
             if (save != null)
             {
+                GameState.Get().Save(save);
                 HospitalAreasMapController.Map.ReloadGame(save);
             }
             else if (SaveDynamoConnector.Instance != null)

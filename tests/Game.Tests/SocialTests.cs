@@ -204,22 +204,31 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnotherPlayersOfferBoughtMovesItemsAndCoins()
+        public void AnOfferBoughtAtAVisitedFriendsBoutiqueIsKeptOnComingHome()
         {
             TestGame.StartToMainScene();
             MedicineRef product = new MedicineRef(MedicineType.Syrop, 0);
+            Save own = null;
+            Table().LoadAsync<Save>(CognitoEntry.saveID, result => own = result.Result);
+            TestGame.Until(() => own != null, 10);
+            own.ID = "other";
+            Put(own);
             Put(new PublicSaveModel { SaveID = "other", Name = "Other Spa", Level = 5 });
             Put(new PharmacyOrderStandard(ServerTime.getTime() + 3600) { UserID = "other", ID = "offer1", medicine = product, amount = 2, pricePerUnit = 20, requiredLevel = 1 });
             GameState.Get().AddCoins(50, EconomySource.PharmacyRefund);
-            System.Collections.Generic.List<PharmacyOrder> stall = null;
-            PharmacyManager.Instance.GetVisitedOrders("other", orders => stall = orders, ex => { });
-            TestGame.Until(() => stall != null, 300);
             int coins = GameState.Get().CoinAmount;
+            VisitingController.Instance.Visit("other", false);
+            TestGame.Until(() => VisitingController.Instance.IsVisiting, 300);
 
-            bool bought = false;
-            UIManager.onGetPanelReference(UiPanel.MarketScreen).GetComponent<GlobalOfferInitializer>().BuyOffer(Assert.Single(stall), () => bought = true);
-            TestGame.Until(() => bought, 300);
+            ReferenceHolder.Get().Pharmacy.OnClick(); // the tap on the friend's boutique
+            MarketOffersScrollPanelManager stall = UIManager.onGetPanelReference(UiPanel.MarketScreen).GetComponentInChildren<MarketOffersScrollPanelManager>(true);
+            TestGame.Until(() => stall.GetViewSize() == 1, 300);
+            System.Linq.Enumerable.Single(stall.GetViews()).data.buttonData.onClick.Invoke();
+            TestGame.Until(() => GameState.Get().GetCureCount(product) == 2, 300);
+            new HUDPanelInitialize().ButtonReturn();
+            TestGame.Step(30);
 
+            Assert.False(VisitingController.Instance.IsVisiting);
             Assert.Equal(coins - 20, GameState.Get().CoinAmount);
             Assert.Equal(2, GameState.Get().GetCureCount(product));
             PharmacyOrderStandard row = null;
