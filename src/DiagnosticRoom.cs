@@ -392,6 +392,8 @@ public class DiagnosticRoom : MasterableRotatableObject
             patientInfo.SetDiagnosisStateForDiagRoomType(RoomType, DiagnoseStage.Healed);
         }
 
+        // Raised while the room still holds the client: the service popup finds the client's room.
+        NotificationCenter.Instance.DiagnoseEneded.Invoke(new PatientCardOpenedEventArgs(patientInfo, null));
         currentPatient = null;
         isTaken = false;
         treatmentTimePassed = 0f;
@@ -400,7 +402,6 @@ public class DiagnosticRoom : MasterableRotatableObject
 
         SoundsController.Instance.PlayOnExitTreatmentRoom(patient);
         StoryNotificationCenter.Instance.clientActionEvent.Invoke(new ActionEventTagArgs(StoryAction.StoryActionType.TREAT, StoryAction.StoryActionSubject.TREATMENT_ROOM, 1, Tag));
-        NotificationCenter.Instance.DiagnoseEneded.Invoke(new PatientCardOpenedEventArgs(patientInfo, null));
         if (DeltaDNAController.instance != null)
         {
             DeltaDNAController.instance.ReportTreatmentCompleated(this);
@@ -477,6 +478,14 @@ public class DiagnosticRoom : MasterableRotatableObject
     {
         if (visitingMode)
         {
+            return;
+        }
+        if (collectables != null && collectables.Count > 0)
+        {
+            while (collectables.Count > 0 && CollectCollectable(false))
+            {
+            }
+            BadgeNotificationCenter.onBadgeRefreshDemand();
             return;
         }
         ServiceHoverInitializer serviceHover = UIManager.onGetPanelReference(UiPanel.ServicePopup).GetComponent<ServiceHoverInitializer>();

@@ -9,7 +9,8 @@ namespace Game.Tests
     /// <summary>
     /// Premium clients in the started game: the client card of a relax hut speeds up the wait for the next client
     /// for diamonds; a small talk in a service room shows its bubbles and starts the room's timer; a service room's
-    /// wave reward fills with treated clients, is collected, and the next wave is sped up for diamonds.
+    /// wave reward fills with treated clients, is collected, and the next wave is sped up for diamonds; a tap on a
+    /// service room collects the rewards waiting on it.
     /// </summary>
     public class TreatmentTests
     {
@@ -100,6 +101,39 @@ namespace Game.Tests
             popup.GetServiceHoverQueuePanelController().data.enlargeButtonData.onClick.Invoke();
             Assert.Equal(3, room.QueueSize);
             Assert.Equal(0, GameState.Get().DiamondAmount);
+        }
+
+        [Fact]
+        public void ATreatmentEndsUnderTheReopenedPopupWhichClosesMidFlightAndATapCollectsTheRoomsReward()
+        {
+            TestGame.StartToMainScene();
+            DiagnosticRoom room = (DiagnosticRoom)RotatableObjectGenerator.CreateRotatableObject("Massage$(82,62)/North/working/null/", 0f);
+            PlayerLoop.Advance(2, 1f);
+            GameState.Get().LevelTo(4, EconomySource.Compromised); // a treated client's flower flies to the wave reward from level 3
+            IDiagnosePatient client = Assert.Single(ReferenceHolder.Get().clientController.GetAvailableClients(DiagRoomType.Massage));
+            BeautyPackElement service = client.GetHospitalCharacterInfo().BeautyPack.GetBeautyPackElement(DiagRoomType.Massage);
+            BeautyPackElementRequiredCure cosmetic = Assert.Single(service.requiredCures);
+            GameState.Get().AddResource(cosmetic.Med.GetMedicineRef(), cosmetic.Amount, true, EconomySource.Compromised);
+            ServiceHoverInitializer hover = UIManager.onGetPanelReference(UiPanel.ServicePopup).GetComponent<ServiceHoverInitializer>();
+            MireTra.ServiceHoverController popup = Field<MireTra.ServiceHoverController>(hover, "serviceHoverController");
+            room.OnClick();
+            hover.SendClientToBeautyRoom(service, client.GetHospitalCharacterInfo()); // what a client dropped on the queue does
+            PlayerLoop.Advance(2, 1f);
+            popup.data.onCloseButtonClicked();
+            room.OnClick(); // opened again while the client is treated
+            TestGame.Step(30); // its opening animation
+            ButtonUI2Data speedUp = popup.GetPopup().GetCustomerPanelController().data.speedupButtonData;
+            GameState.Get().AddDiamonds(int.Parse(speedUp.buttonText), EconomySource.Compromised);
+            int exp = GameState.Get().ExperienceAmount;
+
+            speedUp.onClick.Invoke();
+            popup.data.onCloseButtonClicked(); // while the flower flies
+            room.OnClick();
+
+            Assert.False(UIManager.isPanelOnStack(UiPanel.ServicePopup)); // the tap collected rather than opened the popup
+            Assert.Empty(room.collectables);
+            Assert.Equal(exp + (int)service.ExpReward, GameState.Get().ExperienceAmount);
+            Assert.DoesNotContain(TestGame.Log, l => l.StartsWith("Exception"));
         }
 
         [Fact]
