@@ -1221,6 +1221,7 @@ namespace Hospital
             AdGuyOfferSynchronizer.Instance.LoadFromString(save.AdGuyOffer, (int)timePassed, VisitingMode);
             adGuy.Initialize();
             ReferenceHolder.Get().adGuyOfferController.Initialize(VisitingMode);
+            ReferenceHolder.Get().nextWaveAdController.Initialize(VisitingMode);
             ReferenceHolder holderForHelp = ReferenceHolder.Get(true);
             if (holderForHelp != null && holderForHelp.floraHelpController != null)
             {

@@ -9,8 +9,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The shop for real money, the enhancement shop, lootboxes, concierge, rewarded ads, rate-us and timed offers,
-    /// driven through the game's own entry points in the started game.
+    /// The shop for real money, the enhancement shop, lootboxes, concierge, rewarded ads (the ad guy's, the next
+    /// wave's), rate-us and timed offers, driven through the game's own entry points in the started game.
     /// </summary>
     public class ShopTests
     {
@@ -162,6 +162,36 @@ namespace Game.Tests
             Assert.Equal("OfferUsed", saved[3]);
             DDNA.AnswerEngagement("ad_guy_offer_config", null);
             AdGuyOfferConfig.AdGuyOfferValues = null; // later tests start without the ad guy's config
+        }
+
+        [Fact]
+        public void TheNextWaveAdOfferedInTheServicePopupBringsTheWaveAtOnce()
+        {
+            // The engage server's configs: a massage wave every ten minutes after the first, its ad offered all along.
+            DDNA.AnswerEngagement("clients_wave_config", new Dictionary<string, object> { { "parameters", new Dictionary<string, object> { { "waveIntervalValue_Massage", "1;0/600" } } } });
+            DDNA.AnswerEngagement("premium_huts_config", new Dictionary<string, object> { { "parameters", new Dictionary<string, object> { { "nextWaveAdDuration", 900 } } } });
+            TestGame.StartToMainScene();
+            DiagnosticRoom room = (DiagnosticRoom)Hospital.RotatableObjectGenerator.CreateRotatableObject("Massage$(82,62)/North/working/null/", 0f);
+            PlayerLoop.Advance(2, 1f);
+            Hospital.HospitalRoomPatientAI client = (Hospital.HospitalRoomPatientAI)Assert.Single(ReferenceHolder.Get().clientController.GetAvailableClients(Hospital.DiagRoomType.Massage));
+            TestGame.GiveMassagePack(client.GetHospitalCharacterInfo());
+            client.SetSentToRoom(room);
+            room.SetPatient(client);
+            TestGame.Until(() => room.currentPatient == null, 3000); // treated: the next wave waits its ten minutes
+            PlayerLoop.Advance(2, 1f);
+
+            room.OnClick();
+            ServiceHoverController popup = (ServiceHoverController)typeof(ServiceHoverInitializer).GetField("serviceHoverController", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(UIManager.onGetPanelReference(UiPanel.ServicePopup).GetComponent<ServiceHoverInitializer>());
+            popup.GetPopup().GetAvailableCustomerPanelController().data.speedupButtonData.onClick.Invoke(); // the ad button in place of the diamonds
+            TestGame.Step(5); // the ads stand-in answers finished a frame later
+            PlayerLoop.Advance(2, 1f);
+
+            Assert.Equal(0, ReferenceHolder.Get().clientWaveController.GetTimeTillNextWaveWillBeAvailable(Hospital.DiagRoomType.Massage));
+            Assert.NotSame(client, Assert.Single(ReferenceHolder.Get().clientController.GetAvailableClients(Hospital.DiagRoomType.Massage)));
+            DDNA.AnswerEngagement("clients_wave_config", null);
+            DDNA.AnswerEngagement("premium_huts_config", null);
+            ClientWavesConfig.clientWavesConfigValues = null; // later tests start without these configs
+            RelaxHutTimersConfig.timersValues = null;
         }
 
         [Fact]
