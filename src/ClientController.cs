@@ -338,7 +338,7 @@ public class ClientController : MonoBehaviour
     /// <summary>
     /// The client leaves the spa. A premium client frees its hut's bed: as discharged (the
     /// longer wait before the next client) when it leaves with treatments left, as served
-    /// otherwise. A client still waiting in a queue leaves it.
+    /// otherwise; the boat docked for it drives out. A client still waiting in a queue leaves it.
     /// </summary>
     public void DeclineClient(HospitalCharacterInfo info, bool isDischarge = true, bool removeFromBed = true, bool isAutoDiscard = false)
     {
@@ -362,6 +362,7 @@ public class ClientController : MonoBehaviour
         if (hut != null && removeFromBed)
         {
             patient.FreePatient(discharged);
+            ReferenceHolder.Get().boatsController.DeclineClientByBoat(((HospitalRoomInfo)hut.GetRoomInfo()).boatType);
         }
         else
         {

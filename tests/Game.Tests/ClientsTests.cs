@@ -78,11 +78,12 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ARelaxHutClientWhoseTimeRunsOutIsDeclinedAndItsShelvedEnhancementsComeBack()
+        public void ARelaxHutClientWhoseTimeRunsOutIsDeclinedItsShelvedEnhancementsComeBackAndTheBoatBringsTheNext()
         {
             TestGame.StartToMainScene();
             HospitalRoom hut = TestGame.WorkingRelaxHut();
             HospitalBed bed = HospitalAreasMapController.Map.hospitalBedSystem.GetBedWithIDFromRoom(hut);
+            Boat boat = ReferenceHolder.Get().boatsController.GetBoatByType(((HospitalRoomInfo)hut.GetRoomInfo()).boatType);
             TestGame.Until(() => bed.patient != null, 6000);
             IDiagnosePatient client = bed.patient;
             HospitalCharacterInfo info = client.GetHospitalCharacterInfo();
@@ -98,6 +99,11 @@ namespace Game.Tests
             Assert.Empty(hut.patientList);
             Assert.Equal(stock + 2, GameState.Get().GetCureCount(enhancement.GetMedicineRef()));
             Assert.Contains(hut.collectables, c => c.data.collectableType == CollectableData.CollectableType.ClientNotes);
+            Assert.Equal(Boat.BoatStatus.boatDriveOut, boat.BoatCurrentStatus);
+            hut.OnClick(); // the notes collected, the bed calls its next client
+            TestGame.Until(() => bed.patient != null, 6000);
+            Assert.NotSame(client, bed.patient);
+            Assert.Equal(Boat.BoatStatus.boatWaitForClient, boat.BoatCurrentStatus);
         }
     }
 }
