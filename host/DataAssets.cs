@@ -14,7 +14,8 @@ namespace GameHost
     /// Unity points at another asset is written inline and linked here, as the asset database would link it:
     /// a ScriptableObject (or a list of them) is an object read the same way, its class named by "class" when it
     /// is a subclass of the field's type; a component is {"class": "..."} on a blank inactive object (as a prefab's
-    /// component is, never woken); a GameObject is a blank inactive prefab carrying the "components" listed.
+    /// component is, never woken); a GameObject is a blank inactive prefab carrying the "components" listed, with its
+    /// "children" (prefabs written the same way) under it.
     /// </summary>
     public static class DataAssets
     {
@@ -123,10 +124,18 @@ namespace GameHost
             return AddComponent(owner, ClassOf(type, json), json);
         }
 
-        /// <summary>A blank prefab: an inactive object with the components listed, each with its fields.</summary>
+        /// <summary>A blank prefab: an inactive object with its child prefabs and the components listed, each with its fields.</summary>
         static GameObject Prefab(JObject json)
         {
             GameObject prefab = Blank((string)json["name"] ?? "prefab");
+            JArray children = json["children"] as JArray;
+            if (children != null)
+            {
+                foreach (JObject child in children)
+                {
+                    Prefab(child).transform.SetParent(prefab.transform, false);
+                }
+            }
             JArray components = json["components"] as JArray;
             if (components != null)
             {

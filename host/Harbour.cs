@@ -60,7 +60,7 @@ namespace GameHost
     }
 
     /// <summary>
-    /// The events of an Animator's clips (Unity's animation events). The Animator stand-in runs no state machine, so
+    /// The events of an Animator's clips (Unity's animation events). The Animator stand-in runs no trigger transitions, so
     /// this takes a set trigger as the state machine would (consumed, entering the trigger's state) and, at the end of
     /// that state's clip, sends the clip's event to the object. Entering another state drops the pending event.
     /// </summary>
@@ -73,7 +73,8 @@ namespace GameHost
             public string function;
         }
 
-        readonly List<Row> rows = new List<Row>();
+        // Not read-only, so a copy made by Instantiate takes the rows of its prefab.
+        List<Row> rows = new List<Row>();
         Row current;
         float endsAt;
 

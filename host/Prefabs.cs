@@ -46,6 +46,33 @@ namespace GameHost
             { "EnhancedTreatmentShelfInitializer", typeof(MyBeautyFactory.EnhancedTreatmentShelfController) },
         };
 
+        /// <summary>Components an object that a prefab references carries, which the code takes with GetComponent.</summary>
+        static readonly Dictionary<string, Type> CarriedByObject = new Dictionary<string, Type>
+        {
+            // The locked-feature popup's miniature of the building (its picture).
+            { "LockedFeaturePopup.buildingMiniature", typeof(UnityEngine.UI.Image) },
+        };
+
+        /// <summary>
+        /// The controller asset an Animator beside a script holds: its states, the first the default, each with its
+        /// clip's length in seconds (invented: no art ships; 0 for none) and the state its exit-time transition leads to.
+        /// </summary>
+        static readonly Dictionary<string, (string state, float seconds, string next)[]> AnimatorControllers = new Dictionary<string, (string, float, string)[]>
+        {
+            // A client: a treated client's cheer ends in the waiting stance.
+            { "HospitalCharacterInfo", new[] { ("CLIENT_WAITING_MAIN", 0f, (string)null), ("HURRAY", 2f, "CLIENT_WAITING_MAIN") } },
+        };
+
+        /// <summary>
+        /// The clip events of the Animator beside a script (played by ClipEvents): the trigger starting the clip, the
+        /// seconds to its event (invented: no art ships) and the script's function the event calls.
+        /// </summary>
+        static readonly Dictionary<string, (string trigger, float seconds, string function)[]> AnimatorClipEvents = new Dictionary<string, (string, float, string)[]>
+        {
+            // A room's badge takes its new picture and tap midway through its open animations.
+            { "BadgeController", new[] { ("Open", 0.2f, "AnimationChangeStateTrigger"), ("OpenClose", 0.2f, "AnimationChangeStateTrigger") } },
+        };
+
         /// <summary>References a view shares with the enclosing view holding a reference of the same name (one object in the prefab).</summary>
         static readonly HashSet<string> SharedWithEnclosing = new HashSet<string>
         {
@@ -59,6 +86,28 @@ namespace GameHost
             foreach (Component component in root.GetComponentsInChildren<Component>(true))
             {
                 Fill(component, 0, new HashSet<Type>());
+                Animate(component);
+            }
+        }
+
+        /// <summary>The Animator beside a script gets the controller and the clip events the script's prefab gives it.</summary>
+        static void Animate(Component script)
+        {
+            Animator animator = script.GetComponent<Animator>();
+            if (animator == null) return;
+            (string state, float seconds, string next)[] states;
+            if (animator.runtimeAnimatorController == null && AnimatorControllers.TryGetValue(script.GetType().Name, out states))
+            {
+                RuntimeAnimatorController controller = new RuntimeAnimatorController { name = script.GetType().Name };
+                foreach (var state in states) controller.AddState(state.state, state.seconds > 0f ? new AnimationClip { name = state.state, length = state.seconds } : null);
+                foreach (var state in states) if (state.next != null) controller.AddTransition(state.state, state.next);
+                animator.runtimeAnimatorController = controller;
+            }
+            (string trigger, float seconds, string function)[] events;
+            if (script.GetComponent<ClipEvents>() == null && AnimatorClipEvents.TryGetValue(script.GetType().Name, out events))
+            {
+                ClipEvents clipEvents = script.gameObject.AddComponent<ClipEvents>();
+                foreach (var row in events) clipEvents.Add(row.trigger, row.seconds, row.function);
             }
         }
 
@@ -91,7 +140,7 @@ namespace GameHost
             if (type == typeof(Sprite)) return BlankSprite();
             if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract) return DataAsset(type);
             if (field.GetValue(owner) is System.Collections.IList held && held.Count == 0) return DataAssets.LoadList(type);
-            if (type == typeof(GameObject)) return ListElement(owner, field, depth, path) ?? Child(owner, field.Name).gameObject;
+            if (type == typeof(GameObject)) return ListElement(owner, field, depth, path) ?? ObjectCarrying(Child(owner, field.Name).gameObject, owner.GetType().Name + "." + field.Name);
             if (type == typeof(Transform)) return Child(owner, field.Name);
             if (type == typeof(RectTransform)) return Child(owner, field.Name).gameObject.AddComponent<RectTransform>();
             if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface || IsSingleton(type)) return null;
@@ -115,6 +164,14 @@ namespace GameHost
             if (ui != null) Fill(ui, depth + 1, path);
             if (carried != null) Fill(carried, depth + 1, path);
             if (carriedUI != null) Fill(carriedUI, depth + 1, path);
+            return made;
+        }
+
+        /// <summary>A referenced object, with what its prefab carries on it.</summary>
+        static GameObject ObjectCarrying(GameObject made, string reference)
+        {
+            Type carried;
+            if (CarriedByObject.TryGetValue(reference, out carried)) made.AddComponent(carried);
             return made;
         }
 

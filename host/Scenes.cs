@@ -118,8 +118,8 @@ namespace GameHost
         {
             new[] { "MyBeautyFactory.IAPShopUI", "DiamondLayoutModulePrefab", "DiamondIAPShopLayoutModule" },
             new[] { "MyBeautyFactory.IAPShopUI", "CoinLayoutModulePrefab", "CoinIAPShopLayoutModule" },
-            new[] { "CharacterGenerator.NewCharacterCreator", "_femalePatientPrefab", "HospitalCharacterInfo", "CharacterGenerator.CharacterBodyPartsManager" },
-            new[] { "CharacterGenerator.NewCharacterCreator", "_malePatientPrefab", "HospitalCharacterInfo", "CharacterGenerator.CharacterBodyPartsManager" },
+            new[] { "CharacterGenerator.NewCharacterCreator", "_femalePatientPrefab", "HospitalCharacterInfo", "CharacterGenerator.CharacterBodyPartsManager", "UnityEngine.Animator" },
+            new[] { "CharacterGenerator.NewCharacterCreator", "_malePatientPrefab", "HospitalCharacterInfo", "CharacterGenerator.CharacterBodyPartsManager", "UnityEngine.Animator" },
             new[] { "ResourcesHolder", "FemaleCustomerAvatar", "CustomerAvatarController" },
             new[] { "ResourcesHolder", "MaleCustomerAvatar", "CustomerAvatarController" },
             new[] { "ResourcesHolder", "wisePrefab", "MireTra.StaffAvatarUI" },

@@ -304,6 +304,10 @@ public class DiagnosticRoom : MasterableRotatableObject
             if (TimeTillLastSmallTalk > 0)
             {
                 TimeTillLastSmallTalk = Mathf.Max(0f, TimeTillLastSmallTalk - Time.deltaTime);
+                if (TimeTillLastSmallTalk <= 0)
+                {
+                    BadgeNotificationCenter.onBadgeRefreshDemand();
+                }
             }
             if (treatmentTimePassed >= GetTreatmentTime() && !CheckIsDiagnoseForTutorial())
             {
@@ -452,11 +456,12 @@ public class DiagnosticRoom : MasterableRotatableObject
     }
 
     /// <summary>
-    /// The small talk that may start is the client's last one.
+    /// The small talk that may start is the client's last one: a client holds one small talk (as
+    /// the small talk panel counts them), so its first is its last.
     /// </summary>
     public bool IsLastSmallTalkReadyToStart()
     {
-        return IsSmallTalkReadyToStart() && SmallTalkCounter == TutorialValues_MBF.ONE_SMALLTALK_COUNTER - 1;
+        return IsSmallTalkReadyToStart() && SmallTalkCounter == 0;
     }
 
     /// <summary>

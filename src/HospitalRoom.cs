@@ -188,7 +188,6 @@ public class HospitalRoom : RotatableObject
     {
         base.OnClickWaitForUser();
         GrantBuildExperience();
-        RegisterBed();
     }
 
     /// <summary>
@@ -286,6 +285,35 @@ public class HospitalRoom : RotatableObject
             clientCard.InitializeWaitingForClientSpawnUI(bedSystem.GetBedIdFromRoom(this), bed);
             UIManager.onShowPanel(UiPanel.ClientCardNew);
         }
+    }
+
+    /// <summary>
+    /// A tap on a locked hut opens the locked-feature popup; from the hut's unlock level on, its
+    /// confirm pays the hut's resources and starts building it.
+    /// </summary>
+    protected override void OnClickLocked()
+    {
+        base.OnClickLocked();
+        if (visitingMode)
+        {
+            return;
+        }
+        bool isEnoughLVL = GameState.Get().actualLevel >= GetRoomInfo().unlockLVL;
+        List<NeededResource> resources = ReferenceHolder.Get().unlockableStaticsController.GetRelaxResources(Tag);
+        UIManager.onGetPanelReference(UiPanel.LockedFeature).GetComponent<MireTra.LockedFeaturePopupInitializer>().Initialize(
+            MyBeautyFactory.LockedFeature.relaxRoom,
+            GetRoomInfo().unlockLVL,
+            isEnoughLVL ? () =>
+            {
+                GameState.Get().RemoveResourcesForFeatures(resources, new Vector3(position.x, 0, position.y));
+                StartBuilding();
+                UIManager.onClosePanel(UiPanel.LockedFeature);
+            } : (UnityEngine.Events.UnityAction)null,
+            isEnoughLVL,
+            isEnoughLVL ? resources.ToArray() : null,
+            null,
+            (HospitalRoomInfo)GetRoomInfo());
+        UIManager.onShowPanel(UiPanel.LockedFeature);
     }
 
     protected override BadgeParent GetBadgeParent()

@@ -1108,11 +1108,14 @@ namespace Hospital
         }
 
         /// <summary>
-        /// The unwrap tap: the object starts working and the experience of building it is due.
+        /// The unwrap tap: the object is put back on the map working, and the experience of
+        /// building it is due.
         /// </summary>
         protected virtual void OnClickWaitForUser()
         {
+            RemoveFromMap();
             state = State.working;
+            AddToMap(true);
             ReferenceHolder holder = ReferenceHolder.Get(true);
             if (holder != null && ResourcesHolder.Get() != null && ResourcesHolder.Get().ParticleUnpack != null)
             {

@@ -96,6 +96,46 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ALockedRelaxHutIsUnlockedFromItsTapAndUnpackedWaitsForItsClient()
+        {
+            TestGame.StartToMainScene();
+            HospitalRoom hut = (HospitalRoom)HospitalAreasMapController.Map.FindRotatableObject("RelaxRoom3");
+            Assert.Equal(RotatableObject.State.locked, hut.state);
+
+            hut.OnClick();
+            Assert.True(UIManager.isPanelOnStack(UiPanel.LockedFeature));
+            UIManager.onGetPanelReference(UiPanel.LockedFeature).GetComponentInChildren<MireTra.LockedFeaturePopupController>(true).data.onConfirmButtonAction();
+            Assert.Equal(RotatableObject.State.waitingForUser, hut.state); // built at once while the tutorial runs
+            hut.OnClick();
+
+            Assert.Equal(RotatableObject.State.working, hut.state);
+            Assert.Equal(HospitalBed.BedStatus.WaitForPatient, HospitalAreasMapController.Map.hospitalBedSystem.GetBedWithIDFromRoom(hut).BedState);
+        }
+
+        [Fact]
+        public void ALockedIncomeStationIsBoughtBuiltAndUnpackedIntoItsCoinTimer()
+        {
+            TestGame.StartToMainScene();
+            GameState state = GameState.Get();
+            state.LevelTo(2, EconomySource.Compromised); // the coffee kiosk's level (DrawerDatabase.json)
+            state.AddDiamonds(27, EconomySource.Compromised); // its price (LockedFeaturesDataHolder)
+            ResourceSpawnerDecoration station = (ResourceSpawnerDecoration)HospitalAreasMapController.Map.FindRotatableObject("coffee_kiosk");
+
+            station.OnClick();
+            UIManager.onGetPanelReference(UiPanel.LockedFeature).GetComponentInChildren<MireTra.LockedFeaturePopupController>(true).data.onConfirmButtonAction();
+            Assert.Equal(0, state.DiamondAmount);
+            PlayerLoop.Advance(station.BuildStartTime + 60, 600f);
+            Assert.Equal(RotatableObject.State.waitingForUser, station.state);
+            station.OnClick();
+            TestGame.Step(60); // the unwrap animation, then frames of the working station
+
+            // Its coins come one interval on (600 s, DrawerDatabase.json); from there ProductionTests collects them.
+            Assert.IsType<ResourceSpawnerDecorationGeneratingState>(station.GetResourceSpawnerDecorationState());
+            Assert.InRange(long.Parse(station.ToString().Split(';')[1]) - ServerTime.getTime(), 597, 600);
+            Assert.DoesNotContain(TestGame.Log, line => line.Contains("ResourceSpawnerDecoration.IsoUpdate"));
+        }
+
+        [Fact]
         public void AMasteryUpgradeRaisesTheLevelAndShortensTheTreatmentTime()
         {
             TestGame.StartToMainScene();

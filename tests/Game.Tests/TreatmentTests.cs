@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Reflection;
+using DeltaDNA;
 using Hospital;
 using MyBeautyFactory;
 using UnityEngine;
@@ -8,8 +10,9 @@ namespace Game.Tests
 {
     /// <summary>
     /// Premium clients in the started game: the client card of a relax hut speeds up the wait for the next client
-    /// for diamonds; a small talk in a service room shows its bubbles and starts the room's timer; a service room's
-    /// wave reward fills with treated clients, is collected, and the next wave is sped up for diamonds.
+    /// for diamonds; a service room's badge offers a small talk whose tap shows its bubbles; a treated hut client
+    /// cheers and walks back to its bed; a service room's wave reward fills with treated clients, is collected, and
+    /// the next wave is sped up for diamonds.
     /// </summary>
     public class TreatmentTests
     {
@@ -39,14 +42,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SmallTalkShowsItsBubblesAndStartsTheRoomTimer()
+        public void SmallTalkIsOfferedOnTheRoomsBadgeAndItsTapShowsTheBubbles()
         {
-            TestGame.StartToMainScene();
-            SmallTalkConfig.Initialize(new System.Collections.Generic.Dictionary<string, object>
+            DDNA.AnswerEngagement("small_talk_config", new Dictionary<string, object> { { "parameters", new Dictionary<string, object> // the engage server's config
             {
-                { "smallTalkBuffor", 0 }, { "smallTalkInterval0", 60 }, { "smallTalkInterval1", 120 }, { "smallTalkInterval2", 240 },
+                { "smallTalkBuffor", 0 }, { "smallTalkInterval0", 10 }, { "smallTalkInterval1", 120 }, { "smallTalkInterval2", 240 },
                 { "smallTalkIntervalChangeValue", 1 }, { "smallTalkUnlockLevel", 1 },
-            });
+            } } });
+            TestGame.StartToMainScene();
             DiagnosticRoom room = (DiagnosticRoom)RotatableObjectGenerator.CreateRotatableObject("Massage$(82,62)/North/working/null/", 0f);
             GameObject client = new GameObject("client", typeof(HospitalCharacterInfo), typeof(HospitalRoomPatientAI));
             BeautyPackDataInfo pack = ScriptableObject.CreateInstance<BeautyPackDataInfo>();
@@ -54,17 +57,42 @@ namespace Game.Tests
             pack.TreatmentTime = 600;
             client.GetComponent<HospitalCharacterInfo>().SetBeautyPack(pack, 0, 0);
             room.SetPatient(client.GetComponent<HospitalRoomPatientAI>());
-            SmalltalkPanelInitializer talk = UIManager.onGetPanelReference(UiPanel.SmallTalkUI).GetComponent<SmalltalkPanelInitializer>();
+            BadgeSystem.BadgeController badge = room.GetBadgeController();
+            PlayerLoop.Advance(15, 1f); // the first interval, then the badge's open animation
 
-            talk.InitializeOnOpen(room.currentPatient, room);
+            Assert.Equal(BadgeSystem.BadgeType.LastSmallTalk, badge.currentBadge);
+            badge.SendMessage("OnMouseUp"); // the tap on the badge
             TestGame.Step(120);
 
+            SmalltalkPanelInitializer talk = UIManager.onGetPanelReference(UiPanel.SmallTalkUI).GetComponent<SmalltalkPanelInitializer>();
             Assert.Equal(2, Field<SmalltalkPanelController>(talk, "smalltalkPanelController").GetSmalltalkBubblesManager().GetViewSize());
             Assert.Equal(1, room.SmallTalkCounter);
-            float timer = room.TimeTillLastSmallTalk;
-            Assert.True(timer > 0);
-            PlayerLoop.Advance(10, 1f);
-            Assert.True(room.TimeTillLastSmallTalk < timer);
+            Assert.False(room.IsLastSmallTalkReadyToStart());
+            DDNA.AnswerEngagement("small_talk_config", null);
+            SmallTalkConfig.smallTalkValueData = null; // later tests start without the small talk config
+        }
+
+        [Fact]
+        public void ATreatedHutClientCheersAndWalksBackToItsBed()
+        {
+            TestGame.StartToMainScene();
+            HospitalRoom hut = TestGame.WorkingRelaxHut();
+            DiagnosticRoom room = (DiagnosticRoom)RotatableObjectGenerator.CreateRotatableObject("Massage$(82,62)/North/working/null/", 0f);
+            HospitalBed bed = HospitalAreasMapController.Map.hospitalBedSystem.GetBedWithIDFromRoom(hut);
+            TestGame.Until(() => bed.patient != null, 6000);
+            IHospitalPatient client = bed.patient.GetAI().GetComponent<IHospitalPatient>();
+            HospitalCharacterInfo info = client.GetHospitalCharacterInfo();
+            TestGame.GiveMassagePack(info);
+            TestGame.Until(() => client.GetState() is HospitalPatientInBedState, 6000);
+            ServiceHoverInitializer hover = UIManager.onGetPanelReference(UiPanel.ServicePopup).GetComponent<ServiceHoverInitializer>();
+            hover.Initialize(bed.patient, room);
+            // What a client dropped on the queue does (the drag itself needs a pointer).
+            hover.SendClientToBeautyRoom(info.BeautyPack.GetBeautyPackElement(DiagRoomType.Massage), info);
+
+            TestGame.Until(() => client.GetState() is HospitalPatientHurrayState, 6000);
+            TestGame.Until(() => client.GetState() is HospitalPatientInBedState, 6000);
+            Assert.Equal(DiagnoseStage.Healed, info.GetDiagnosisStateForDiagRoomType(DiagRoomType.Massage));
+            Assert.Same(client, Assert.Single(hut.patientList));
         }
 
         [Fact]

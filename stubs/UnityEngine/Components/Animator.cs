@@ -7,9 +7,11 @@ using System.Text;
 namespace UnityEngine
 {
     /// <summary>
-    /// No state machine runs: triggers stay set until ResetTrigger, and a layer stays in the state
-    /// last played. Behaviours of the controller's states hear OnStateExit/OnStateEnter when Play
-    /// changes the state of an active animator.
+    /// Of the state machine only the exit-time transitions run: time passes in the state a layer
+    /// plays, over its clip's length, and a state whose transition's exit time is reached moves on;
+    /// otherwise a layer stays in the state last played, and triggers stay set until ResetTrigger.
+    /// Behaviours of the controller's states hear OnStateExit/OnStateEnter when the state of an
+    /// active animator changes.
     /// </summary>
     public class Animator : Behaviour
     {
@@ -152,6 +154,21 @@ namespace UnityEngine
                 return new AnimatorClipInfo[0];
             }
             return new[] { new AnimatorClipInfo(controller.MapClip(current.state.clip), 1f) };
+        }
+
+        // Time passes in each layer's state; at its transition's exit time the layer moves on.
+        void Update()
+        {
+            foreach (KeyValuePair<int, LayerState> layer in layers.ToArray())
+            {
+                RuntimeAnimatorController.State state = layer.Value.state;
+                AnimationClip clip = state == null || state.clip == null ? null : controller.MapClip(state.clip);
+                if (clip == null || clip.length <= 0f) continue;
+                AnimatorStateInfo info = layer.Value.info;
+                float time = info.normalizedTime + Time.deltaTime / clip.length;
+                layer.Value.info = new AnimatorStateInfo(info.fullPathHash, info.shortNameHash, info.tagHash, time);
+                if (state.exit != null && time >= state.exitTime) Play(state.exit.fullPathHash, layer.Key, 0f);
+            }
         }
 
         // A copy made by Instantiate starts from the controller's defaults, with stores of its own.

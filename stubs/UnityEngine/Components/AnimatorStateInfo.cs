@@ -20,7 +20,7 @@ namespace UnityEngine
         public int shortNameHash { get { return shortName; } }
         public int tagHash { get { return tag; } }
 
-        /// <summary>No time passes in the stand-in's animators: the value the state was played at.</summary>
+        /// <summary>The time in the state in lengths of its clip (the value it was played at, for a state without a clip).</summary>
         public float normalizedTime { get { return time; } }
 
         /// <summary>True for the state's full path ("Base Layer.Idle") or its short name ("Idle").</summary>

@@ -14,6 +14,8 @@ namespace UnityEngine
             public int tagHash;
             public AnimationClip clip;
             public StateMachineBehaviour[] behaviours;
+            public State exit;
+            public float exitTime;
         }
 
         readonly List<State> states = new List<State>();
@@ -45,6 +47,17 @@ namespace UnityEngine
                 clip = clip,
                 behaviours = behaviours ?? new StateMachineBehaviour[0]
             });
+        }
+
+        /// <summary>
+        /// Declares a transition with exit time and no condition (Unity builds these in the editor): once the
+        /// state's normalized time reaches exitTime (1 is the end of its clip), the layer moves to the other state.
+        /// </summary>
+        public void AddTransition(string from, string to, float exitTime = 1f)
+        {
+            State source = FindState(Animator.StringToHash(from));
+            source.exit = FindState(Animator.StringToHash(to));
+            source.exitTime = exitTime;
         }
 
         /// <summary>Declares a parameter (Unity builds these in the editor).</summary>
