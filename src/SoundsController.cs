@@ -55,6 +55,7 @@ public class SoundsController : MonoBehaviour
         RNGesus = new System.Random();
 
         SetSoundSoureState(false);
+        CheckSoundSettings();
     }
 
     /// <summary>

@@ -46,7 +46,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SoundToggleInSettingsMutesAndIsKeptInPlayerPrefs()
+        public void SoundAndMusicTogglesInSettingsMuteAndStayMutedAfterARestart()
         {
             TestGame.StartToMainScene();
             SettingsPopupInitializer settings = UIManager.onGetPanelReference(UiPanel.SettingsScreen).GetComponent<SettingsPopupInitializer>();
@@ -54,9 +54,12 @@ namespace Game.Tests
             SettingsCategoriesPanelUI panel = (SettingsCategoriesPanelUI)Field<SettingsPopupController>(settings, "settingsPopup").GetSettingsCategoriesPanel().GetPopup();
 
             Field<ToggleUI>(panel, "settingsSoundToggleButton").OnToggle(false);
-
+            Field<ToggleUI>(panel, "settingsMusicToggleButton").OnToggle(false);
             Assert.Equal(1, PlayerPrefs.GetInt("sound_muted"));
-            Assert.Equal(0, PlayerPrefs.GetInt("music_muted"));
+            Assert.Equal(1, PlayerPrefs.GetInt("music_muted"));
+            TestGame.Relaunch();
+
+            Assert.False(SoundsController.Instance.musicSource.enabled);
         }
 
         [Fact]

@@ -45,6 +45,18 @@ namespace Game.Tests
             Step(30);
         }
 
+        /// <summary>Launches the game again in the same folders, as the player restarting it, and steps to the main scene.</summary>
+        public static void Relaunch()
+        {
+            PlayerLoop.Reset();
+            MovementEffects.Timing.KillAllCoroutines();
+            Log.Clear();
+            Player.Prepare(Path.GetTempPath());
+            Player.Launch();
+            Until(() => SceneManager.GetActiveScene().name == Scenes.MainScene, 3000);
+            Step(30);
+        }
+
         /// <summary>Answers the new player's first tutorial dialogue, which holds the screen until answered.</summary>
         public static void AnswerTheTutorialDialogue()
         {
