@@ -1,5 +1,6 @@
-// Stand-in for I2.Loc.LocalizationManager (I2 Localization): terms per language in memory, the current language and its change event.
+// Stand-in for I2.Loc.LocalizationManager (I2 Localization): terms per language in memory, the current language (kept in PlayerPrefs between runs, as I2 keeps it) and its change event.
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace I2.Loc
 {
@@ -9,18 +10,21 @@ namespace I2.Loc
     {
         static readonly Dictionary<string, Dictionary<string, string>> languages = new Dictionary<string, Dictionary<string, string>>();
         static readonly List<Localize> liveLocalizers = new List<Localize>();
-        static string currentLanguage = "English";
+        const string LanguageKey = "I2 Language";
+
+        /// <summary>The device's language, which the game shows until a language is chosen (I2 takes it from Unity); a test may set it.</summary>
+        public static string DeviceLanguage = "English";
 
         /// <summary>Raised after every live Localize was refreshed for a new language or new terms.</summary>
         public static event OnLocalizeCallback OnLocalizeEvent;
 
         public static string CurrentLanguage
         {
-            get { return currentLanguage; }
+            get { return PlayerPrefs.GetString(LanguageKey, DeviceLanguage); }
             set
             {
-                if (string.IsNullOrEmpty(value) || value == currentLanguage) return;
-                currentLanguage = value;
+                if (string.IsNullOrEmpty(value) || value == CurrentLanguage) return;
+                PlayerPrefs.SetString(LanguageKey, value);
                 LocalizeAll();
             }
         }
@@ -38,7 +42,7 @@ namespace I2.Loc
             {
                 table[term.Key] = term.Value;
             }
-            if (language == currentLanguage)
+            if (language == CurrentLanguage)
             {
                 LocalizeAll();
             }
@@ -50,7 +54,7 @@ namespace I2.Loc
             if (string.IsNullOrEmpty(Term)) return Term;
             Dictionary<string, string> table;
             string translation;
-            if (languages.TryGetValue(currentLanguage, out table) && table.TryGetValue(Term, out translation) && !string.IsNullOrEmpty(translation))
+            if (languages.TryGetValue(CurrentLanguage, out table) && table.TryGetValue(Term, out translation) && !string.IsNullOrEmpty(translation))
             {
                 return translation;
             }

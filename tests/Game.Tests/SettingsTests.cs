@@ -13,9 +13,9 @@ namespace Game.Tests
     public class SettingsTests
     {
         [Fact]
-        public void LanguageButtonSwitchesI2AndReloadsTheStory()
+        public void LanguageButtonSwitchesI2ReloadsTheStoryAndIsKeptAfterARestart()
         {
-            I2.Loc.LocalizationManager.CurrentLanguage = "French"; // a French device: no French story, so the start ends at the bundled English one
+            I2.Loc.LocalizationManager.DeviceLanguage = "French"; // a French device: no French story, so the start ends at the bundled English one
             List<StoryDataModel.StoryData> reloaded = new List<StoryDataModel.StoryData>();
             StoryDatabaseProvider.OnDatabaseGet listener = reloaded.Add;
             try
@@ -35,11 +35,13 @@ namespace Game.Tests
                 Assert.Equal("English", I2.Loc.LocalizationManager.CurrentLanguage);
                 Assert.Equal("English", PlayerPrefs.GetString("userLanguage"));
                 Assert.NotEmpty(reloaded[0].characters);
+                TestGame.Relaunch();
+                Assert.Equal("English", I2.Loc.LocalizationManager.CurrentLanguage);
             }
             finally
             {
                 StoryDatabaseProvider.OnStoryDatabaseUpdate -= listener;
-                I2.Loc.LocalizationManager.CurrentLanguage = "English";
+                I2.Loc.LocalizationManager.DeviceLanguage = "English";
             }
         }
 
