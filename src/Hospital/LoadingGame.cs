@@ -96,7 +96,7 @@ namespace Hospital
             ConfigDynamoConnector.Instance.GetVersion(OnVersion, ex =>
             {
                 Debug.LogError("Version check failed: " + (ex != null ? ex.Message : "unknown error"));
-                ShowAlert(AlertType.SERVER_CONNECTION_PROBLEM, CheckVersion, null);
+                ShowAlert(AlertType.SERVER_CONNECTION_PROBLEM, CheckVersion, RequestConfigs);
             });
         }
 
@@ -109,13 +109,13 @@ namespace Hospital
             if (isInMaintenance)
             {
                 Debug.LogWarning(config == null ? "The server has no version row: maintenance." : "The server is in maintenance.");
-                ShowAlert(AlertType.MAINTENANCE, CheckVersion, null);
+                ShowAlert(AlertType.MAINTENANCE, CheckVersion, Application.Quit);
                 return;
             }
             if (IsOlder(version, value))
             {
                 Debug.LogWarning("Client " + version + " is older than the required " + value + ".");
-                ShowAlert(AlertType.NEW_VERSION, OpenUpdatePage, null);
+                ShowAlert(AlertType.NEW_VERSION, OpenUpdatePage, Application.Quit);
                 return;
             }
             RequestConfigs();

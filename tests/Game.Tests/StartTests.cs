@@ -34,6 +34,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheLoadingAlertsCloseButtonQuitsInMaintenanceAndGoesOnPastAFailedVersionCheck()
+        {
+            foreach (string row in new[] { "{ \"Key\": \"version\", \"Value\": \"1.0.0\", \"Maintenance\": true }", "not a row" })
+            {
+                string folder = TestGame.Fresh();
+                File.WriteAllText(Path.Combine(folder, "dynamodb", "Config", "version.json"), row);
+                Player.Launch();
+                TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.AlertPopup), 300);
+
+                UIManager.onGetPanelReference(UiPanel.AlertPopup).GetComponentInChildren<MyBeautyFactory.AlertPopupController>(true).data.onExtiButton.Invoke();
+
+                TestGame.Until(() => Application.quitRequested || SceneManager.GetActiveScene().name == Scenes.MainScene, 3000);
+                Assert.Equal(row != "not a row", Application.quitRequested);
+            }
+        }
+
+        [Fact]
         public void OldSaveIsUpgradedStepByStepToTheCurrentVersion()
         {
             TestGame.StartToMainScene();
