@@ -234,7 +234,7 @@ namespace Hospital
                 saving = false;
                 if (result.Exception != null)
                 {
-                    Debug.LogError("Save not written: " + result.Exception.Message);
+                    new SaveErrorException("Save not written: " + result.Exception.Message);
                 }
                 else
                 {

@@ -34,6 +34,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASaveTheTableRefusesOpensTheCriticalProblemPopup()
+        {
+            TestGame.StartToMainScene();
+            string saves = Path.Combine(Environment.GetEnvironmentVariable("AWS_STANDIN_DATA"), "Saves");
+            TestGame.Until(() => Directory.Exists(saves) && Directory.GetFiles(saves).Length == 1, 300);
+            File.WriteAllText(Directory.GetFiles(saves)[0], "damaged"); // the table refuses to write over a damaged item
+
+            TestGame.AnswerTheTutorialDialogue(); // the next tutorial step saves
+            TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.AlertPopup), 300);
+
+            Assert.True(GlobalDataHolder.instance.IsCriticalErrorOccured);
+        }
+
+        [Fact]
         public void TheLoadingAlertsCloseButtonQuitsInMaintenanceAndGoesOnPastAFailedVersionCheck()
         {
             foreach (string row in new[] { "{ \"Key\": \"version\", \"Value\": \"1.0.0\", \"Maintenance\": true }", "not a row" })
