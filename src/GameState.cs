@@ -788,8 +788,9 @@ public class GameState : MonoBehaviour
     }
 
     /// <summary>
-    /// Room left for the item in its storage (the tank for plants); the whole amount when the item
-    /// may overflow or does not take storage room. Zero or less means it does not fit.
+    /// Room left for the item in its storage (the tank for plants) when the whole amount fits,
+    /// else zero; the whole amount when the item may overflow or does not take storage room. Zero
+    /// or less means it does not fit.
     /// </summary>
     public int CanAddResource(MedicineRef medicine, int amount, bool canOverflow)
     {
@@ -803,12 +804,8 @@ public class GameState : MonoBehaviour
             return amount;
         }
 
-        if (medicine.IsMedicineForTankElixir())
-        {
-            return maximimElixirTankAmount - elixirTankAmount;
-        }
-
-        return maximimElixirStorageAmount - elixirStorageAmount;
+        int room = medicine.IsMedicineForTankElixir() ? maximimElixirTankAmount - elixirTankAmount : maximimElixirStorageAmount - elixirStorageAmount;
+        return room >= amount ? room : 0;
     }
 
     /// <summary>

@@ -1304,7 +1304,7 @@ namespace Hospital
             }
             bool collected = false;
             CollectableCollector.Collect(collectable, type => { collected = true; }, () => OnStorageFull(collectable), canOverFlow);
-            if (collected || collectable.prefab == null)
+            if (collected)
             {
                 collectables.Remove(collectable);
                 if (collectable.prefab != null)

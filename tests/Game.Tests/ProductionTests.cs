@@ -157,6 +157,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ThreeProductsWaitingOnAMakerDoNotOverfillAStorageWithRoomForOne()
+        {
+            TestGame.StartToMainScene();
+            TestGame.AnswerTheTutorialDialogue();
+            GameState state = GameState.Get();
+            var product = new MedicineRef(MedicineType.Syrop, 0);
+            state.AddResource(product, state.maximimElixirStorageAmount - state.elixirStorageAmount - 1, false, EconomySource.Compromised);
+            var machine = (MedicineProductionMachine)RotatableObjectGenerator.CreateRotatableObject("FacialCareProductMaker$(82,62)/North/working/null/MedicineItem!3!" + product, 0f);
+
+            machine.OnClick();
+
+            Assert.Equal(state.maximimElixirStorageAmount - 1, state.elixirStorageAmount);
+            Assert.True(UIManager.isPanelOnStack(UiPanel.StorageFullPopup));
+            Assert.Single(machine.collectables);
+        }
+
+        [Fact]
         public void AProductIsSpedUpWithDiamondsAndAQueueSlotIsBought()
         {
             TestGame.StartToMainScene();
