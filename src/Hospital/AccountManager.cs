@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Amazon.DynamoDBv2.DataModel;
+using Facebook.Unity;
 using MyBeautyFactory;
 using UnityEngine;
 
@@ -89,6 +90,7 @@ namespace Hospital
         public void ChooseSave(Action onChosen)
         {
             onSaveChosen = onChosen;
+            facebookID = FB.IsLoggedIn ? AccessToken.CurrentAccessToken.UserId : null;
             string identity = AWSSettings.Cognito;
             string chosen = PlayerPrefs.GetString(CHOSEN_SAVE_KEY, string.Empty);
             CognitoEntry.saveID = !string.IsNullOrEmpty(chosen) ? chosen : identity;
@@ -131,7 +133,8 @@ namespace Hospital
         }
 
         /// <summary>
-        /// A provider signed in on this device whose link points at another save offers that save.
+        /// A provider signed in on this device whose link points at another save offers that save,
+        /// once the main scene has loaded the local one that the chooser shows beside it.
         /// </summary>
         private void CheckProviderSaves()
         {
@@ -143,15 +146,18 @@ namespace Hospital
 
             FindProviderSave(UserModel.Providers.FACEBOOK, facebookID, item =>
             {
-                if (item == null || item.SaveID == CognitoEntry.saveID)
+                FinishChoice();
+                if (item != null && item.SaveID != CognitoEntry.saveID)
                 {
-                    FinishChoice();
-                }
-                else
-                {
-                    OfferCloudSave(item);
+                    StartCoroutine(OfferWhenHomeLoaded(item));
                 }
             });
+        }
+
+        private IEnumerator OfferWhenHomeLoaded(UserSaveItem item)
+        {
+            yield return new WaitUntil(() => HospitalAreasMapController.HomeMapLoaded);
+            OfferCloudSave(item);
         }
 
         private void FindProviderSave(UserModel.Providers provider, string providerID, Action<UserSaveItem> onFound)
@@ -183,8 +189,8 @@ namespace Hospital
         }
 
         /// <summary>
-        /// Shows the local-or-cloud choice; the start goes on once the popup is closed, with the
-        /// cloud save when it was chosen (ForceConnect...) and the local one otherwise.
+        /// Shows the local-or-cloud choice in the game; the cloud save is loaded when it is chosen
+        /// (ForceConnect...), and the local one plays on otherwise.
         /// </summary>
         private void OfferCloudSave(UserSaveItem item)
         {
@@ -193,7 +199,6 @@ namespace Hospital
             if (chooser == null)
             {
                 Debug.LogWarning("No account chooser; the local save is played.");
-                FinishChoice();
                 return;
             }
 
@@ -202,17 +207,6 @@ namespace Hospital
             {
                 UIManager.onShowPanel(UiPanel.ChooseAccount);
             }
-            StartCoroutine(WaitForChoice(panel));
-        }
-
-        private IEnumerator WaitForChoice(GameObject panel)
-        {
-            yield return null;
-            while (panel != null && panel.activeInHierarchy && onSaveChosen != null)
-            {
-                yield return null;
-            }
-            FinishChoice();
         }
 
         private void FinishChoice()
@@ -230,11 +224,32 @@ namespace Hospital
 
         #region providers
 
+        /// <summary>
+        /// Signs in to Facebook; a Facebook user linked to another save is offered that save, else
+        /// the user is linked to the save played here.
+        /// </summary>
         public void ConnectToFacebook(bool askForFriends, SocialEntryPoint entryPoint)
         {
-            // The Facebook SDK is not part of this build, so a login never completes.
-            Debug.LogWarning(string.Format("Facebook login from {0} is not available{1}.", entryPoint,
-                askForFriends ? " (friends list asked)" : string.Empty));
+            FB.LogInWithReadPermissions(askForFriends ? new[] { "public_profile", "user_friends" } : new[] { "public_profile" }, result =>
+            {
+                if (result.Cancelled || !string.IsNullOrEmpty(result.Error))
+                {
+                    Debug.LogWarning(string.Format("Facebook login from {0} not completed: {1}", entryPoint, result.Cancelled ? "cancelled" : result.Error));
+                    return;
+                }
+                facebookID = result.AccessToken.UserId;
+                FindProviderSave(UserModel.Providers.FACEBOOK, facebookID, item =>
+                {
+                    if (item != null && item.SaveID != CognitoEntry.saveID)
+                    {
+                        OfferCloudSave(item);
+                    }
+                    else
+                    {
+                        Link(UserModel.Providers.FACEBOOK, facebookID);
+                    }
+                });
+            });
         }
 
         public void ToggleFacebookStatus()
@@ -242,6 +257,7 @@ namespace Hospital
             if (IsFacebookConnected)
             {
                 Unlink(UserModel.Providers.FACEBOOK);
+                FB.LogOut();
                 facebookID = null;
                 FbFriends.Clear();
                 if (OnFacebookFriendsUpdate != null)
@@ -279,7 +295,7 @@ namespace Hospital
 
         /// <summary>
         /// The player chose the cloud save linked to a provider: this device and this identity play
-        /// it from now on. During the start the start goes on with it; in the game it is loaded.
+        /// it from now on, and it is loaded.
         /// </summary>
         private void SwitchToSave(UserSaveItem item)
         {
@@ -303,13 +319,20 @@ namespace Hospital
                 UIManager.onClosePanel(UiPanel.ChooseAccount);
             }
 
-            if (onSaveChosen != null)
-            {
-                FinishChoice();
-            }
-            else if (SaveDynamoConnector.Instance != null)
+            if (SaveDynamoConnector.Instance != null)
             {
                 SaveDynamoConnector.Instance.LoadGame(false);
+            }
+        }
+
+        private void Link(UserModel.Providers provider, string providerID)
+        {
+            AccountDynamoConnector.Instance.PostProvider(new ProviderModel() { ProviderID = providerID, SaveID = CognitoEntry.saveID }, null,
+                ex => Debug.LogWarning("Provider link not written: " + ex.Message));
+            if (userModel != null)
+            {
+                userModel.SetProviderID(provider, providerID);
+                PostUserModel();
             }
         }
 

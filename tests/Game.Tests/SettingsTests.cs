@@ -1,6 +1,10 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using GameHost;
+using Hospital;
 using Hospital.Story;
 using MireTra;
 using MyBeautyFactory;
@@ -9,7 +13,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The settings popup's language tab, through the game's own initializer in the running main scene.</summary>
+    /// <summary>The settings popup's language tab and Facebook toggle, through the game's own initializer in the running main scene.</summary>
     public class SettingsTests
     {
         [Fact]
@@ -43,6 +47,53 @@ namespace Game.Tests
                 StoryDatabaseProvider.OnStoryDatabaseUpdate -= listener;
                 I2.Loc.LocalizationManager.DeviceLanguage = "English";
             }
+        }
+
+        [Fact]
+        public void ASecondDeviceLinkingTheSameFacebookUserIsOfferedItsCloudSaveThenAndAtEachStartUntilTaken()
+        {
+            Environment.SetEnvironmentVariable(Facebook.Unity.FB.UserVariable, "fb-player");
+            try
+            {
+                string folder = TestGame.Fresh();
+                Player.Launch();
+                TestGame.Until(() => HospitalAreasMapController.HomeMapLoaded, 3000);
+                string saveID = SaveLoadController.SaveState.ID;
+                ToggleFacebook();
+                TestGame.Until(() => File.Exists(Path.Combine(folder, "dynamodb", "Providers", "fb-player.json")), 60);
+
+                // A second device: preferences and a sign-in identity of its own, the same tables.
+                File.Delete(Path.Combine(folder, "dynamodb", "cognito_identity.txt"));
+                Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(folder, "second device"));
+                TestGame.Relaunch();
+                Assert.NotEqual(saveID, SaveLoadController.SaveState.ID);
+                ToggleFacebook();
+                TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.ChooseAccount), 60);
+                Chooser().onChoseLocalSaveButtonButtonCliked.Invoke();
+                TestGame.Relaunch();
+                TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.ChooseAccount), 60);
+                Chooser().onChoseCloudSaveButtonButtonCliked.Invoke();
+
+                TestGame.Until(() => SaveLoadController.SaveState.ID == saveID, 300);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable(Facebook.Unity.FB.UserVariable, null);
+            }
+        }
+
+        static void ToggleFacebook()
+        {
+            SettingsPopupInitializer settings = UIManager.onGetPanelReference(UiPanel.SettingsScreen).GetComponent<SettingsPopupInitializer>();
+            GameHost.Prefabs.Fill(settings.gameObject); // the rows' toggles lie deeper than the host fills a panel
+            settings.InitializeCategory(SettingsTab.settings);
+            SettingsCategoriesPanelUI panel = (SettingsCategoriesPanelUI)Field<SettingsPopupController>(settings, "settingsPopup").GetSettingsCategoriesPanel().GetPopup();
+            Field<ToggleUI>(panel, "settingsFbButton").OnToggle(true);
+        }
+
+        static ChoseAccountPopupData Chooser()
+        {
+            return UIManager.onGetPanelReference(UiPanel.ChooseAccount).GetComponentInChildren<ChoseAccountPopupController>(true).data;
         }
 
         static T Field<T>(object owner, string name)
