@@ -1066,11 +1066,16 @@ public class GameState : MonoBehaviour
     /// <summary>
     /// The gifts of a box, rolled from GiftConfig for the player's level: coins, diamonds,
     /// storage tools, obstacle tools, universal tools and an enhancement, each entry a chance
-    /// (in percent, or as a fraction up to 1) with a min and max amount. Empty without GiftConfig.
+    /// (in percent, or as a fraction up to 1) with a min and max amount. Without GiftConfig it is
+    /// read from the database default; empty without either.
     /// </summary>
     public List<GiftReward> GetGiftRandomRewards(AlgorithmHolder.AlgorithmGiftPackType packType, EconomySource source, string tag)
     {
         List<GiftReward> rewards = new List<GiftReward>();
+        if (GiftConfig.giftValues == null)
+        {
+            GiftConfig.Initialize(ResourcesHolder.Get().algorithmHolderDatabase.GetDefaultGiftConfigFallback());
+        }
         GiftConfig.GiftConfigValueData values = GiftConfig.giftValues;
         if (values == null)
         {

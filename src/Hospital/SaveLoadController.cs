@@ -32,6 +32,12 @@ namespace Hospital
         public const string CHAMPAGNE_BAR = "champagne_bar$(98,68)/East/locked/null/";
 
         /// <summary>
+        /// The product storage and the plant tank, which the game takes as always there.
+        /// </summary>
+        public const string PRODUCT_STORAGE = "ProductStorage$(84,100)/East/working/null/;1";
+        public const string PLANT_STORAGE = "PlantStorage$(88,100)/East/working/null/;1";
+
+        /// <summary>
         /// The bridge to the land beyond the river, in the lobby area: locked until bought, unlocked
         /// once land expansion is open.
         /// </summary>
@@ -114,7 +120,7 @@ namespace Hospital
             save.Level = 1;
             save.UnlockedFieldsAreas.AddRange(DEFAULT_UNLOCKED_FIELD_AREAS);
             save.RelaxSpaceObjectsData.AddRange(new[] { RELAX_ROOM_3, RELAX_ROOM_9, RELAX_ROOM_7 });
-            save.FieldObjectsData.AddRange(new[] { COFFE_KIOSK, GREEN_BAR, JUICE_BAR, SNACK_BAR, CHAMPAGNE_BAR });
+            save.FieldObjectsData.AddRange(new[] { COFFE_KIOSK, GREEN_BAR, JUICE_BAR, SNACK_BAR, CHAMPAGNE_BAR, PRODUCT_STORAGE, PLANT_STORAGE });
             save.LobbyObjectsData.Add(BRIDGE_LOCKED);
             save.AreasToBuyAvailable = false;
             return save;
