@@ -133,6 +133,7 @@ namespace Game.Tests
             ShopScreenController screen = (ShopScreenController)typeof(ShopInitializer).GetField("shop", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(shop);
             System.Linq.Enumerable.First(screen.GetCategoriesScroll().GetViews(), v => v.data.ShopCategory == ShopCategory.Cat2).data.OnClick();
             TestGame.Step(2);
+            Assert.Contains(screen.GetItemsScroll().GetViews(), v => v.data.buildingTag == "FacialCareProductMaker"); // the production machines are sold beside the rooms
             System.Linq.Enumerable.First(screen.GetItemsScroll().GetViews(), v => v.data.buildingTag == "FootSpa").data.onClickAction();
             TestGame.Step(2);
 
@@ -266,6 +267,39 @@ namespace Game.Tests
             Assert.Equal(coins - 300, state.CoinAmount);
             Assert.Null(map.FindRotatableObject("tree1"));
             Assert.Same(room, map.GetRotatableObject(new Vector2i(92, 72)));
+        }
+
+        [Fact]
+        public void ADecorationIsBoughtInTheShopAndPutIntoStorageFromTheRotatePopup()
+        {
+            TestGame.StartToMainScene();
+            GameState state = GameState.Get();
+            state.LevelTo(4, EconomySource.Compromised); // the decorations open at level 4
+            state.AddResource(ResourceType.Coin, 1000, EconomySource.Compromised, false);
+            int coins = state.CoinAmount;
+            ShopInitializer shop = UIManager.onGetPanelReference(UiPanel.ShopScreen).GetComponent<ShopInitializer>();
+            UIManager.onShowPanel(UiPanel.ShopScreen);
+            shop.InitializeShop();
+            ShopScreenController screen = (ShopScreenController)typeof(ShopInitializer).GetField("shop", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(shop);
+            System.Linq.Enumerable.First(screen.GetCategoriesScroll().GetViews(), v => v.data.ShopCategory == ShopCategory.Cat3).data.OnClick();
+            System.Linq.Enumerable.First(screen.GetItemsScroll().GetViews(), v => v.data.buildingTag == "decoPath7").data.onClickAction();
+            RotatePopup popup = UIManager.onGetPanelReference(UiPanel.RotateUI).GetComponent<RotatePopup>();
+            RotatableSimpleController.Active.MoveTo(new Vector2i(90, 80));
+            popup.AcceptPosition();
+            popup.RejectPosition(); // no second one: the popup offers another path tile after the first
+            RotatableObject path = HospitalAreasMapController.Map.FindRotatableObject("decoPath7");
+            Assert.Equal(coins - 10, state.CoinAmount); // its price in DrawerDatabase.json
+
+            // Held long enough, the placed decoration opens the rotate popup, whose Store button puts it away.
+            path.OnMouseDown();
+            PlayerLoop.Advance(2, 1f);
+            path.OnMouseDrag();
+            Assert.True(((GameObject)typeof(RotatePopup).GetField("storeButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(popup)).activeSelf);
+            popup.StoreItem();
+            TestGame.Step(2);
+
+            Assert.Equal(1, GameState.StoredObjects["decoPath7"]);
+            Assert.Null(HospitalAreasMapController.Map.FindRotatableObject("decoPath7", false));
         }
     }
 }

@@ -5,36 +5,39 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Clients and treatments in the started game: a service room treats the client it takes on the frame
-    /// loop and pays the reward of the client's package; a room's wave of clients joins the lobby queue;
-    /// an empty relax hut bed calls a premium client.
+    /// Clients and treatments in the started game: a service room treats the wave client it takes on the frame
+    /// loop, pays the reward of the client's package and opens its next wave; a room's wave of clients joins the
+    /// lobby queue; an empty relax hut bed calls a premium client; the hut and the room show their badges.
     /// </summary>
     public class ClientsTests
     {
         [Fact]
-        public void ServiceRoomTreatsItsClientOnTheFrameLoopAndPaysTheReward()
+        public void ServiceRoomTreatsItsWaveClientOnTheFrameLoopPaysTheRewardAndOpensTheNextWave()
         {
             TestGame.StartToMainScene();
             DiagnosticRoom room = (DiagnosticRoom)RotatableObjectGenerator.CreateRotatableObject("Massage$(82,62)/North/working/null/", 0f);
-            Assert.Equal(DiagRoomType.Massage, room.RoomType);
-            GameObject client = new GameObject("client", typeof(HospitalCharacterInfo), typeof(HospitalRoomPatientAI));
-            BeautyPackDataInfo pack = ScriptableObject.CreateInstance<BeautyPackDataInfo>();
-            pack.TreatmentType = DiagRoomType.Massage;
-            pack.TreatmentTime = 60;
-            pack.CoinReward = 40;
-            client.GetComponent<HospitalCharacterInfo>().SetBeautyPack(pack, 0, 0);
-            HospitalRoomPatientAI patient = client.GetComponent<HospitalRoomPatientAI>();
+            PlayerLoop.Advance(2, 1f);
+            IDiagnosePatient client = Assert.Single(ReferenceHolder.Get().clientController.GetAvailableClients(DiagRoomType.Massage));
+            BeautyPackElement service = client.GetHospitalCharacterInfo().BeautyPack.GetBeautyPackElement(DiagRoomType.Massage);
+            Assert.True(service.CoinReward > 0); // the coin price of its cosmetics (MedicineDatabase.json)
+            foreach (BeautyPackElementRequiredCure cosmetic in service.requiredCures)
+            {
+                GameState.Get().AddResource(cosmetic.Med.GetMedicineRef(), cosmetic.Amount, true, EconomySource.Compromised);
+            }
             int coins = GameState.Get().CoinAmount;
 
-            room.SetPatient(patient);
+            // What a client dropped on the service popup's queue does (the drag itself needs a pointer).
+            UIManager.onGetPanelReference(UiPanel.ServicePopup).GetComponent<MyBeautyFactory.ServiceHoverInitializer>().SendClientToBeautyRoom(service, client.GetHospitalCharacterInfo());
+            // The next wave is on its way: due within the interval of DefaultClientWaveConfig.
+            Assert.InRange(ReferenceHolder.Get().clientWaveController.GetTimeTillNextWaveWillBeAvailable(DiagRoomType.Massage), 1, 120);
             PlayerLoop.Advance(30, 1f);
-            Assert.Same(patient, room.currentPatient);
+            Assert.Same(client, room.currentPatient);
             PlayerLoop.Advance(40, 1f);
 
             Assert.Null(room.currentPatient);
-            Assert.Equal(DiagnoseStage.Healed, patient.GetHospitalCharacterInfo().GetDiagnosisStateForDiagRoomType(DiagRoomType.Massage));
+            Assert.Equal(DiagnoseStage.Healed, service.diagnoseStage);
             room.CollectAllCollectableOfType(CollectableData.CollectableType.Coin, true);
-            Assert.Equal(coins + 40, GameState.Get().CoinAmount);
+            Assert.Equal(coins + (int)service.CoinReward, GameState.Get().CoinAmount);
         }
 
         [Fact]
@@ -98,6 +101,22 @@ namespace Game.Tests
             Assert.Empty(hut.patientList);
             Assert.Equal(stock + 2, GameState.Get().GetCureCount(enhancement.GetMedicineRef()));
             Assert.Contains(hut.collectables, c => c.data.collectableType == CollectableData.CollectableType.ClientNotes);
+        }
+
+        [Fact]
+        public void TheServiceRoomAndTheHutShowTheirClientsBadges()
+        {
+            TestGame.StartToMainScene();
+            HospitalRoom hut = TestGame.WorkingRelaxHut(); // past the tutorial steps that hide the badges
+            GameState.Get().AddResource(new MedicineRef(MedicineType.Syrop, 0), 1, true, EconomySource.Compromised); // what a massage client asks (MedicineDatabase.json)
+            DiagnosticRoom room = (DiagnosticRoom)RotatableObjectGenerator.CreateRotatableObject("Massage$(82,62)/North/working/null/", 0f);
+            PlayerLoop.Advance(2, 1f);
+            Assert.Equal(BadgeSystem.BadgeType.ClientsReadyToTreat, room.GetBadgeController().currentBadge);
+
+            HospitalBed bed = HospitalAreasMapController.Map.hospitalBedSystem.GetBedWithIDFromRoom(hut);
+            TestGame.Until(() => bed.patient != null, 6000);
+            TestGame.Step(2);
+            Assert.NotEqual(BadgeSystem.BadgeType.Empty, hut.GetBadgeController().currentBadge); // its client's state: new, or its treatment to start
         }
     }
 }

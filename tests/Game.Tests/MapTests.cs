@@ -28,11 +28,13 @@ namespace Game.Tests
         {
             TestGame.StartToMainScene();
             HospitalAreasMapController map = HospitalAreasMapController.Map;
-            foreach (string tag in new[] { "bridge", "coffee_kiosk", "green_bar", "juice_bar", "snack_bar", "champagne_bar", "RelaxRoom3", "RelaxRoom7", "RelaxRoom9" })
+            foreach (string tag in new[] { "bridge", "coffee_kiosk", "green_bar", "juice_bar", "snack_bar", "champagne_bar", "RelaxRoom3", "RelaxRoom7", "RelaxRoom9", "ProductStorage", "PlantStorage" })
             {
                 Assert.NotNull(map.FindRotatableObject(tag));
             }
             Assert.Equal(new Vector2i(46, 98), map.FindRotatableObject("bridge").position);
+            Assert.Same(GameState.Get().ElixirStore, map.FindRotatableObject("ProductStorage"));
+            Assert.Same(GameState.Get().ElixirTank, map.FindRotatableObject("PlantStorage"));
 
             bool placed;
             RotatableObject room = PlaceFromShop("RelaxRoom9", new Vector2i(82, 62), out placed).GetRotatableObject();

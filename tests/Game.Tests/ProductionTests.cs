@@ -91,8 +91,7 @@ namespace Game.Tests
         {
             TestGame.StartToMainScene();
             GameState state = GameState.Get();
-            var storage = (ElixirStorage)RotatableObjectGenerator.CreateRotatableObject("ProductStorage$(82,62)/North/working/null/;1", 0f);
-            Assert.Same(storage, state.ElixirStore);
+            var storage = (ElixirStorage)HospitalAreasMapController.Map.FindRotatableObject("ProductStorage"); // the default save's
             state.AddResource(new MedicineRef(MedicineType.Special, 0), 1, false, EconomySource.Compromised);
             state.AddResource(new MedicineRef(MedicineType.Special, 1), 1, false, EconomySource.Compromised);
             state.AddResource(ResourceType.Diamonds, 5, EconomySource.Compromised);
@@ -121,7 +120,6 @@ namespace Game.Tests
         {
             TestGame.StartToMainScene();
             GameState.Get().LevelTo(7, EconomySource.Compromised); // selling opens at level 7
-            RotatableObjectGenerator.CreateRotatableObject("ProductStorage$(82,62)/North/working/null/;1", 0f);
             StorageFullInitializer full = UIManager.onGetPanelReference(UiPanel.StorageFullPopup).GetComponent<StorageFullInitializer>();
 
             full.Open(false);
@@ -188,7 +186,6 @@ namespace Game.Tests
 
         static FloraProductionMachine SeededPatch()
         {
-            RotatableObjectGenerator.CreateRotatableObject("PlantStorage$(86,62)/North/working/null/;1", 0f);
             // A plant patch just seeded: the plant (BasePlant 0) grows 120 s (MedicineDatabase.json).
             return (FloraProductionMachine)RotatableObjectGenerator.CreateRotatableObject("plant_patch$(82,62)/North/working/null/;producing;BasePlant(0);120;1;2;1", 0f);
         }

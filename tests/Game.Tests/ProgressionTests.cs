@@ -75,30 +75,23 @@ namespace Game.Tests
             TestGame.AnswerTheTutorialDialogue();
             GameState.Get().LevelTo(2, EconomySource.Compromised); // diah_c1_lvl2 of src/Resources/story_fallback.json waits for level 2
             DiagnosticRoom room = (DiagnosticRoom)RotatableObjectGenerator.CreateRotatableObject("Massage$(82,62)/North/working/null/", 0f);
-            GiftConfig.Initialize(ChapterGiftOf30Coins());
-            try
-            {
-                new HUDPanelInitialize().ButtonQuests();
-                UIManager.onGetPanelReference(UiPanel.StoryPopup).GetComponentInChildren<ChapterPanelController>(true).data.startChapterButtonData.onClick.Invoke();
-                TestGame.AnswerTheTutorialDialogue(); // the Intro's "Of course!"
-                Treat(room);
-                Treat(room);
-                int coins = GameState.Get().CoinAmount;
-                DialogueTasks().GetView(1).data.onPanelButtonClick.Invoke(); // "Donate 50 coins"
-                new HUDPanelInitialize().ButtonQuests();
-                TestGame.AnswerTheTutorialDialogue(); // Claim
-                new HUDPanelInitialize().ButtonQuests();
-                TestGame.AnswerTheTutorialDialogue(); // Thx: the reward box opens
-                UIManager.onGetPanelReference(UiPanel.OpenBoxPopupNew).GetComponentInChildren<BoxOpeningScreenController>(true).data.onOpenBoxAnimationFinished();
-                UIManager.onGetPanelReference(UiPanel.LootboxSummaryScreen).GetComponent<LootboxSummaryScreenController>().data.collectButtonData.onClick.Invoke();
+            new HUDPanelInitialize().ButtonQuests();
+            UIManager.onGetPanelReference(UiPanel.StoryPopup).GetComponentInChildren<ChapterPanelController>(true).data.startChapterButtonData.onClick.Invoke();
+            TestGame.AnswerTheTutorialDialogue(); // the Intro's "Of course!"
+            Treat(room);
+            Treat(room);
+            int coins = GameState.Get().CoinAmount;
+            DialogueTasks().GetView(1).data.onPanelButtonClick.Invoke(); // "Donate 50 coins"
+            new HUDPanelInitialize().ButtonQuests();
+            TestGame.AnswerTheTutorialDialogue(); // Claim
+            new HUDPanelInitialize().ButtonQuests();
+            TestGame.AnswerTheTutorialDialogue(); // Thx: the reward box opens
+            UIManager.onGetPanelReference(UiPanel.OpenBoxPopupNew).GetComponentInChildren<BoxOpeningScreenController>(true).data.onOpenBoxAnimationFinished();
+            UIManager.onGetPanelReference(UiPanel.LootboxSummaryScreen).GetComponent<LootboxSummaryScreenController>().data.collectButtonData.onClick.Invoke();
 
-                Assert.Equal(coins - 50 + 30, GameState.Get().CoinAmount);
-                Assert.StartsWith("diah_c1_lvl2@", SaveLoadController.Get().CollectSave().Story);
-            }
-            finally
-            {
-                GiftConfig.giftValues = null; // the engagement server's config of this run only
-            }
+            // The chapter box's 30 coins of the database's gift fallback (AlgorithmHolderValuesDatabase.json).
+            Assert.Equal(coins - 50 + 30, GameState.Get().CoinAmount);
+            Assert.StartsWith("diah_c1_lvl2@", SaveLoadController.Get().CollectSave().Story);
         }
 
         [Fact]
@@ -134,20 +127,6 @@ namespace Game.Tests
         static TasksScrollPanelManager DialogueTasks()
         {
             return UIManager.onGetPanelReference(UiPanel.DialoguePopup).GetComponent<DialoguePopupController>().GetTasksScrollPanelManager();
-        }
-
-        /// <summary>The engagement server's gift_config with only a chapter box of 30 coins at every level (invented figures).</summary>
-        static System.Collections.Generic.Dictionary<string, object> ChapterGiftOf30Coins()
-        {
-            System.Collections.Generic.Dictionary<string, object> config = new System.Collections.Generic.Dictionary<string, object>();
-            foreach (string key in new[] { "giftChapterObstacleToolsParameters", "giftChapterStorageToolsParameters", "giftChapterDiamondsParameters",
-                "giftChapterUniversalToolsParameters", "treasureObstacleToolsParameters", "treasureStorageToolsParameters", "treasureUniversalToolsParameters",
-                "treasureDiamondsParameters", "treasureCoinsParameters", "treasureHCafterIAP", "treasureHCafterUsage", "treasureHCbonusParams", "treasureChestInterval" })
-            {
-                config[key] = "";
-            }
-            config["giftChapterCoinsParameters"] = "1;100/30/30";
-            return config;
         }
     }
 }

@@ -9,8 +9,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The app shell: the HUD, the back key, the settings and the analytics events, each through the game's own
-    /// code in the running main scene.
+    /// The app shell: the HUD, the back key, the settings and their credits, and the analytics events, each through
+    /// the game's own code in the running main scene.
     /// </summary>
     public class ShellTests
     {
@@ -71,6 +71,22 @@ namespace Game.Tests
             logger.ReportClick();
 
             Assert.Contains(DDNA.RecordedEvents.Skip(before), e => e.Parameters.ContainsKey("buttonName") && (string)e.Parameters["buttonName"] == ButtonNames.Close.ToString());
+        }
+
+        [Fact]
+        public void TheSettingsCreditsButtonShowsTheVersionAndBuildLines()
+        {
+            TestGame.StartToMainScene();
+            SettingsPopupInitializer settings = UIManager.onGetPanelReference(UiPanel.SettingsScreen).GetComponent<SettingsPopupInitializer>();
+            settings.InitializeCategory(SettingsTab.settings);
+            SettingsCategoriesPanelUI panel = (SettingsCategoriesPanelUI)Field<SettingsPopupController>(settings, "settingsPopup").GetSettingsCategoriesPanel().GetPopup();
+
+            Field<ButtonUI>(panel, "settingsCreditsButton").OnClick();
+
+            Assert.True(UIManager.isPanelOnStack(UiPanel.CreditsPopup));
+            CreditsPopupUI credits = UIManager.onGetPanelReference(UiPanel.CreditsPopup).GetComponentInChildren<CreditsPopupUI>(true);
+            Assert.EndsWith("ver. " + Application.version, Field<TextMeshProUGUI>(credits, "version").text);
+            Assert.Equal("local build", Field<TextMeshProUGUI>(credits, "buildVersion").text); // src/Resources/buildinfo.txt
         }
 
         static T Field<T>(object owner, string name)

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using GameHost;
+using Newtonsoft.Json.Linq;
 using Hospital;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -14,19 +15,12 @@ namespace Game.Tests
         [Fact]
         public void FirstStartWritesTheNewSaveAndTheSecondStartLoadsIt()
         {
-            TestGame.StartToMainScene();
-            string saves = Path.Combine(Environment.GetEnvironmentVariable("AWS_STANDIN_DATA"), "Saves");
-            TestGame.Until(() => Directory.Exists(saves) && Directory.GetFiles(saves).Length == 1, 300);
+            string save = StartAndStoreTheNewSave();
             string saveID = SaveLoadController.SaveState.ID;
             Assert.Contains(TestGame.Log, l => l.Contains("No save stored for " + saveID));
             Assert.DoesNotContain(TestGame.Log, l => l.Contains("GameState is not in the scene") || l.StartsWith("Exception: System.IndexOutOfRange"));
 
-            PlayerLoop.Reset();
-            TestGame.Log.Clear();
-            Player.Prepare(Path.GetDirectoryName(saves));
-            Scenes.Register();
-            Player.Launch();
-            TestGame.Until(() => SceneManager.GetActiveScene().name == Scenes.MainScene, 3000);
+            StartAgain(save);
             TestGame.Until(() => TestGame.Log.Exists(l => l.Contains("Loaded the stored save " + saveID)), 300);
 
             Assert.DoesNotContain(TestGame.Log, l => l.Contains("a new game starts"));
@@ -57,6 +51,74 @@ namespace Game.Tests
             // Without the snack and champagne bars of the old field the bridge stays locked, and 34 reads the flag from it.
             Assert.Contains(SaveLoadController.BRIDGE_LOCKED, upgraded.LobbyObjectsData);
             Assert.False(upgraded.AreasToBuyAvailable);
+        }
+
+        [Fact]
+        public void AnOldSaveWithEastFacingRoomsAndClaySaltAndOrchardPlotsIsUpgradedAndKeepsThem()
+        {
+            string file = StartAndStoreTheNewSave();
+            JObject old = JObject.Parse(File.ReadAllText(file)); // as an older version of the game stored it
+            old["GameVersion"] = 24;
+            old["Level"] = 20;
+            old["LinearTutorialStepTag"] = StepTag.tut_end_1.ToString();
+            old["FieldObjectsData"] = new JArray("Hairdresser$(90,70)/East/working/null/", "FootSpa$(84,70)/West/working/null/");
+            old["MudObjectsData"] = new JArray("MineralClay$(10,10)/North/working/null/;producing;BasePlant(0);50;0;0;1");
+            old["SeaObjectsData"] = new JArray("SeaSalt$(10,20)/North/working/null/;producing;BasePlant(5);50;0;0;2");
+            old["OrchardObjectsData"] = new JArray("TreePlaceHolder$(10,30)/North/working/null/;buildInitilizeHover;BasePlant(6);300;0;0;0");
+            File.WriteAllText(file, old.ToString());
+
+            StartAgain(file);
+            TestGame.Until(() => TestGame.Log.Exists(l => l.Contains("Loaded the stored save")), 300);
+            TestGame.Step(5);
+
+            Save save = SaveLoadController.Get().CollectSave();
+            Assert.Equal(SaveUpgrader.CurrentVersion, save.GameVersion);
+            Assert.Contains("Hairdresser$(90,70)/East/working/null/;1", save.FieldObjectsData[0]);
+            Assert.Contains("FootSpa$(84,70)/West/working/null/;1", save.FieldObjectsData[1]);
+            // The player's plots moved onto their areas, the rest of each area filled with locked ones (UpgradeUseCase_31).
+            Assert.StartsWith("MineralClay$(90,127)/East/working/null/;producing;BasePlant(0)", save.MudObjectsData[0]);
+            Assert.StartsWith("SeaSalt$(96,122)/East/working/null/;producing;BasePlant(5)", save.SeaObjectsData[0]);
+            Assert.Equal(new[] { 8, 8, 40 }, new[] { save.MudObjectsData.Count, save.SeaObjectsData.Count, save.OrchardObjectsData.Count });
+            Assert.Empty(GameState.StoredObjects);
+        }
+
+        [Fact]
+        public void AStoredSaveThatCannotBeReadShowsTheServerProblemPopupWithItsTexts()
+        {
+            string file = StartAndStoreTheNewSave();
+            File.WriteAllText(file, "{");
+
+            StartAgain(file);
+            TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.ConnectionLost), 300);
+
+            MireTra.NoInternetConnectionPopup popup = UIManager.onGetPanelReference(UiPanel.ConnectionLost).GetComponentInChildren<MireTra.NoInternetConnectionPopup>(true);
+            Assert.Equal("TITLE_SERVER_CONNECTION_PROBLEM", Field<I2.Loc.Localize>(popup, "TitleLocalize").Term);
+            Assert.Equal("SERVER_CONNECTION_PROBLEM", Field<I2.Loc.Localize>(popup, "BodyLocalize").Term);
+        }
+
+        /// <summary>A new player's start; answers the file the new save is stored in.</summary>
+        static string StartAndStoreTheNewSave()
+        {
+            TestGame.StartToMainScene();
+            string saves = Path.Combine(Environment.GetEnvironmentVariable("AWS_STANDIN_DATA"), "Saves");
+            TestGame.Until(() => Directory.Exists(saves) && Directory.GetFiles(saves).Length == 1, 300);
+            return Directory.GetFiles(saves)[0];
+        }
+
+        /// <summary>The game started again on the same machine, up to its main scene.</summary>
+        static void StartAgain(string saveFile)
+        {
+            PlayerLoop.Reset();
+            TestGame.Log.Clear();
+            Player.Prepare(Path.GetDirectoryName(Path.GetDirectoryName(saveFile)));
+            Scenes.Register();
+            Player.Launch();
+            TestGame.Until(() => SceneManager.GetActiveScene().name == Scenes.MainScene, 3000);
+        }
+
+        static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(owner);
         }
     }
 }
