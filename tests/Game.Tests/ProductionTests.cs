@@ -34,7 +34,7 @@ namespace Game.Tests
             Assert.IsType<ResourceSpawnerDecorationGeneratingState>(station.GetResourceSpawnerDecorationState());
             Assert.EndsWith("/Generating;" + due, station.ToString());
 
-            System.Threading.Thread.Sleep(1100);
+            System.Threading.Thread.Sleep(2100); // the station turns one second past its due time (a strict less-than)
             TestGame.Until(() => station.GetResourceSpawnerDecorationState() is ResourceSpawnerDecorationReadyToCollectState, 2000);
             Assert.EndsWith("/ReadyToCollect", station.ToString());
             int coins = GameState.Get().CoinAmount;

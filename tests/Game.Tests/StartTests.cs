@@ -54,7 +54,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnOldSaveWithEastFacingRoomsAndClaySaltAndOrchardPlotsIsUpgradedAndKeepsThem()
+        public void AnOldSaveWithTurnedRoomsPlotsAndAnUnknownDecorationIsUpgradedAndKeepsThem()
         {
             string file = StartAndStoreTheNewSave();
             JObject old = JObject.Parse(File.ReadAllText(file)); // as an older version of the game stored it
@@ -62,6 +62,7 @@ namespace Game.Tests
             old["Level"] = 20;
             old["LinearTutorialStepTag"] = StepTag.tut_end_1.ToString();
             old["FieldObjectsData"] = new JArray("Hairdresser$(90,70)/East/working/null/", "FootSpa$(84,70)/West/working/null/");
+            old["LobbyObjectsData"] = new JArray(SaveLoadController.BRIDGE_LOCKED, "decoPath1$(50,95)/North/working/null/");
             old["MudObjectsData"] = new JArray("MineralClay$(10,10)/North/working/null/;producing;BasePlant(0);50;0;0;1");
             old["SeaObjectsData"] = new JArray("SeaSalt$(10,20)/North/working/null/;producing;BasePlant(5);50;0;0;2");
             old["OrchardObjectsData"] = new JArray("TreePlaceHolder$(10,30)/North/working/null/;buildInitilizeHover;BasePlant(6);300;0;0;0");
@@ -79,7 +80,8 @@ namespace Game.Tests
             Assert.StartsWith("MineralClay$(90,127)/East/working/null/;producing;BasePlant(0)", save.MudObjectsData[0]);
             Assert.StartsWith("SeaSalt$(96,122)/East/working/null/;producing;BasePlant(5)", save.SeaObjectsData[0]);
             Assert.Equal(new[] { 8, 8, 40 }, new[] { save.MudObjectsData.Count, save.SeaObjectsData.Count, save.OrchardObjectsData.Count });
-            Assert.Empty(GameState.StoredObjects);
+            // A decoration this version has no prefab for goes to storage (RotatableObjectGenerator, through the area blocker).
+            Assert.Equal(1, GameState.StoredObjects["decoPath1"]);
         }
 
         [Fact]

@@ -25,6 +25,8 @@ namespace Game.Tests
             PlayerLoop.Reset();
             MovementEffects.Timing.KillAllCoroutines();
             Application.quitRequested = false;
+            // As in a fresh process, showing a panel reaches only the manager's own handler, not a popup of an earlier game.
+            UIManager.onShowPanel = (Action<UiPanel>)UIManager.onShowPanel.GetInvocationList()[0];
             Log.Clear();
             if (!listening)
             {
