@@ -11,11 +11,11 @@ namespace GameHost
     /// (texts, images, buttons, sub-views). No prefab files exist here, so each still-empty reference of a
     /// component gets a blank child object carrying the referenced component, as a prefab with no art would.
     /// Singletons (classes that keep a static instance of themselves) are never made twice: they are the
-    /// scene's roots. Missing art stays blank: a sprite reference gets one blank placeholder sprite.
+    /// scene's roots. Missing art stays blank: a sprite reference gets one blank placeholder sprite, a material one a blank material.
     /// </summary>
     public static class Prefabs
     {
-        const int MaxDepth = 4;
+        const int MaxDepth = 8;
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         static Sprite blankSprite;
 
@@ -36,6 +36,8 @@ namespace GameHost
             { "ServiceHoverCustomerInfoPanelUI.tripleStars", 3 },
             // The settings popup's four tab icons (settings, community, notifications, languages).
             { "ResourcesHolder.settingsCategoryIcon", 4 },
+            // A border's arrow distance for each footprint side, from 0 up to the widest area of the map (30 tiles).
+            { "Borders._distancesForSpecificSizeOfBuilding", 31 },
         };
 
         /// <summary>Components a script's prefab carries beside it, which the script takes with GetComponent.</summary>
@@ -44,6 +46,27 @@ namespace GameHost
             { "StaffSpeechBubbleController", typeof(UnityEngine.UI.LayoutElement) },
             // The treatment shelf: its controller, with the shelf view the card takes from the initializer's object.
             { "EnhancedTreatmentShelfInitializer", typeof(MyBeautyFactory.EnhancedTreatmentShelfController) },
+            // The level-up screen's unlocked-feature card shows its tooltip through the touch handler beside it.
+            { "UnlockedFeaturePanelUI", typeof(MyBeautyFactory.TouchHandler) },
+            // The production popup's slots lie in a horizontal layout, which the controller refreshes on every open.
+            { "ProductionSlotsController", typeof(UnityEngine.UI.HorizontalLayoutGroup) },
+        };
+
+        /// <summary>
+        /// Values the scene or a prefab gives a script's field: by the script and the field (Type.field), or by the
+        /// reference that holds the script (Owner.reference.field).
+        /// </summary>
+        static readonly Dictionary<string, object> Settings = new Dictionary<string, object>
+        {
+            // The HUD's experience bar fills animated; the level label changes once it is full.
+            { "HUDPanelUI.levelProgressIndicator.withAnimation", true },
+            // Invented (no config holds it): the orchard's patch opens from level 2.
+            { "OrchardPatchUnit.unlockLevel", 2 },
+            // A button's press, release, click and idle bounce: no art, so a flat quarter second (the scale stays).
+            { "CustomButton.pointerDownAnimationCurve", FlatCurve() },
+            { "CustomButton.backToIdleAnimationCurve", FlatCurve() },
+            { "CustomButton.onClickAnimationCurve", FlatCurve() },
+            { "CustomButton.idleBouncingCurve", FlatCurve() },
         };
 
         /// <summary>References a view shares with the enclosing view holding a reference of the same name (one object in the prefab).</summary>
@@ -77,6 +100,7 @@ namespace GameHost
                     object value = Blank(field, component, depth, path);
                     if (value != null) field.SetValue(component, value);
                 }
+                Settle(component, t, t.Name + ".");
             }
             path.Remove(own);
         }
@@ -89,6 +113,7 @@ namespace GameHost
             if (field.Name == "scrollSettings" && RecycledList(owner.GetType()) != null) return ScrollSettings(owner, field, depth, path);
             if (IsKeyedTable(type)) KeyedTable((System.Collections.IList)field.GetValue(owner), type.GetGenericArguments()[0]);
             if (type == typeof(Sprite)) return BlankSprite();
+            if (type == typeof(Material)) return new Material(Shader.Find("Sprites/Default")) { name = field.Name };
             if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract) return DataAsset(type);
             if (field.GetValue(owner) is System.Collections.IList held && held.Count == 0) return DataAssets.LoadList(type);
             if (type == typeof(GameObject)) return ListElement(owner, field, depth, path) ?? Child(owner, field.Name).gameObject;
@@ -103,6 +128,7 @@ namespace GameHost
             if (shared != null) return shared;
             Transform child = Child(owner, field.Name);
             Component made = child.gameObject.AddComponent(type);
+            Settle(made, type, owner.GetType().Name + "." + field.Name + ".");
             Type beside;
             Component carried = null, carriedUI = null;
             if (CarriedBeside.TryGetValue(type.Name, out beside))
@@ -116,6 +142,22 @@ namespace GameHost
             if (carried != null) Fill(carried, depth + 1, path);
             if (carriedUI != null) Fill(carriedUI, depth + 1, path);
             return made;
+        }
+
+        /// <summary>Gives the component's fields declared in the type the settings listed under the prefix.</summary>
+        static void Settle(Component component, Type declaring, string prefix)
+        {
+            foreach (KeyValuePair<string, object> setting in Settings)
+            {
+                if (!setting.Key.StartsWith(prefix) || setting.Key.IndexOf('.', prefix.Length) >= 0) continue;
+                FieldInfo field = declaring.GetField(setting.Key.Substring(prefix.Length), Fields);
+                if (field != null) field.SetValue(component, setting.Value);
+            }
+        }
+
+        static ScriptableObjectArchitecture.AnimationCurveReference FlatCurve()
+        {
+            return new ScriptableObjectArchitecture.AnimationCurveReference { ConstantValue = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.25f, 0f)) };
         }
 
         /// <summary>
@@ -190,10 +232,11 @@ namespace GameHost
             System.Collections.IList array = type.IsArray ? Array.CreateInstance(element, length) : (System.Collections.IList)Activator.CreateInstance(type);
             for (int i = 0; i < length; i++)
             {
-                if (element == typeof(Sprite))
+                if (element == typeof(Sprite) || element.IsValueType)
                 {
-                    if (type.IsArray) array[i] = BlankSprite();
-                    else array.Add(BlankSprite());
+                    object value = element == typeof(Sprite) ? BlankSprite() : Activator.CreateInstance(element);
+                    if (type.IsArray) array[i] = value;
+                    else array.Add(value);
                     continue;
                 }
                 Transform child = Child(owner, name + i);
@@ -276,8 +319,10 @@ namespace GameHost
                 if (t.IsGenericType && t.GetGenericTypeDefinition().FullName == "SmartUI.IItemViewHolder`2")
                 {
                     Type ui = t.GetGenericArguments()[1];
-                    if (typeof(Component).IsAssignableFrom(ui) && !ui.IsAbstract && holder.GetComponent(ui) == null) return holder.AddComponent(ui);
-                    return null;
+                    if (!typeof(Component).IsAssignableFrom(ui) || ui.IsAbstract || holder.GetComponent(ui) != null) return null;
+                    Type beside;
+                    if (CarriedBeside.TryGetValue(ui.Name, out beside)) holder.AddComponent(beside);
+                    return holder.AddComponent(ui);
                 }
             }
             return null;

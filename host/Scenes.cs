@@ -82,6 +82,16 @@ namespace GameHost
             new[] { "Hospital.FriendsController" },
             new[] { "Hospital.VisitingController" },
             new[] { "BackButtonController" },
+            new[] { "ExpAnalyticsController" },
+            // The map's locked zones (the concierge and the market stall stand in the map's own fields) and the orchard's patch.
+            new[] { "SaltExtraction" },
+            new[] { "ClayExtraction" },
+            new[] { "OrchardManager" },
+            new[] { "MyBeautyFactory.OrchardPatchUnit", "UnityEngine.Collider" },
+            new[] { "MyBeautyFactory.YogaBeachZone" },
+            new[] { "MyBeautyFactory.BeautyUniversity" },
+            new[] { "MyBeautyFactory.VipYaht" },
+            new[] { "MyBeautyFactory.Cave", "UnityEngine.Collider" },
             new[] { "UnityEngine.EventSystems.EventSystem" },
             new[] { "UnityEngine.Camera" },
         };
@@ -123,6 +133,14 @@ namespace GameHost
             new[] { "ResourcesHolder", "FemaleCustomerAvatar", "CustomerAvatarController" },
             new[] { "ResourcesHolder", "MaleCustomerAvatar", "CustomerAvatarController" },
             new[] { "ResourcesHolder", "wisePrefab", "MireTra.StaffAvatarUI" },
+            new[] { "ResourcesHolder", "bordersPrefab", "Borders" },
+            new[] { "UIController", "unlockFeatureHoverPrefab", "SimpleUI.UnlockFeatureHover" },
+            new[] { "UIController", "removeObstacleHover", "Hospital.RemoveObstacleHover" },
+            new[] { "Hospital.RemoveObstacleHover", "removableHoverElementPrefab", "Hospital.RemoveHoverElement" },
+            new[] { "UIController", "floraProductionHoverPrefabNew", "Hospital.FloraProductionHoverNew" },
+            new[] { "Hospital.FloraProductionHoverNew", "floraHoverElementPrefab", "FloraHoverElement" },
+            new[] { "Hospital.FloraProductionHoverNew", "floraToolPrefab", "Hospital.FloraDraggableMiniature" },
+            new[] { "MyBeautyFactory.ProductionInitializer", "miniaturePrefab", "UnityEngine.UI.Image", "Hospital.ProductionDraggableMiniature" },
         };
 
         /// <summary>After the scene's references are wired, the prefabs' own child objects are put in.</summary>
@@ -153,8 +171,12 @@ namespace GameHost
                     GameObject prefab = field.GetValue(component) as GameObject;
                     if (prefab == null)
                     {
+                        // A prefab is an asset: it never runs itself (kept under a hidden holder), only its copies do.
+                        GameObject asset = new GameObject(row[1] + "Prefab");
+                        asset.SetActive(false);
+                        asset.transform.SetParent(component.transform, false);
                         prefab = new GameObject(row[1], typeof(RectTransform));
-                        prefab.transform.SetParent(component.transform, false);
+                        prefab.transform.SetParent(asset.transform, false);
                         field.SetValue(component, prefab);
                     }
                     bool put = false;

@@ -65,6 +65,7 @@ namespace UnityEngine
         {
             string file = FindFile(path);
             if (file == null) return null;
+            if (Path.GetExtension(file) == ".prefab" && type.IsAssignableFrom(typeof(GameObject))) return LoadPrefab(file);
             if (type == typeof(Object) || typeof(TextAsset).IsAssignableFrom(type))
             {
                 TextAsset text = new TextAsset(File.ReadAllText(file));
@@ -79,6 +80,21 @@ namespace UnityEngine
                 return instance;
             }
             return null;
+        }
+
+        /// <summary>
+        /// A prefab file ({"components": [full type names]}): a GameObject named after the file with those components,
+        /// kept as an asset is (under a holder that never runs), so only its copies run.
+        /// </summary>
+        static GameObject LoadPrefab(string file)
+        {
+            string[] names = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(file))["components"].ToObject<string[]>();
+            Type[] types = names.Select(n => AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(n)).First(t => t != null)).ToArray();
+            GameObject holder = new GameObject("Resources");
+            holder.SetActive(false);
+            GameObject prefab = new GameObject(Path.GetFileNameWithoutExtension(file), types);
+            prefab.transform.SetParent(holder.transform, false);
+            return prefab;
         }
 
         public static T[] LoadAll<T>(string path) where T : Object

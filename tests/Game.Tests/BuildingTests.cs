@@ -63,36 +63,28 @@ namespace Game.Tests
             state.LevelTo(10, EconomySource.Compromised); // the statics unlock from level 10
             state.AddResource(ResourceType.Coin, 100000, EconomySource.Compromised, false);
             state.AddResource(ResourceType.Diamonds, 1000, EconomySource.Compromised, false);
-            // The salt zone as the map carries it in the game (the host's scene has only the concierge, which the tutorial holds).
-            GameObject zone = new GameObject("SaltExtraction");
-            SaltExtraction concierge = zone.AddComponent<SaltExtraction>();
-            GameHost.Prefabs.Fill(zone);
-            concierge.Initialize();
+            SaltExtraction zone = Object.FindObjectOfType<SaltExtraction>(); // the concierge is held by the tutorial
             // Priced in coins only here: the medicine pictures of the other items are art the host does not carry.
-            ReferenceHolder.Get().unlockableStaticsController.GetNeededResources(concierge.GetLockedFeatureType()).RemoveAll(r => r.resourceType != ResourceType.Coin);
-            // The hover prefab the scene carries in the game (the host leaves this one empty).
-            GameObject hoverPrefab = new GameObject("UnlockFeatureHover", typeof(RectTransform), typeof(SimpleUI.UnlockFeatureHover));
-            GameHost.Prefabs.Fill(hoverPrefab);
-            UIController.get.unlockFeatureHoverPrefab = hoverPrefab;
+            ReferenceHolder.Get().unlockableStaticsController.GetNeededResources(zone.GetLockedFeatureType()).RemoveAll(r => r.resourceType != ResourceType.Coin);
             int coins = state.CoinAmount;
 
-            concierge.OnClick();
+            zone.OnClick();
             Assert.True(UIManager.isPanelOnStack(UiPanel.LockedFeature));
             UIManager.onGetPanelReference(UiPanel.LockedFeature).GetComponentInChildren<MireTra.LockedFeaturePopupController>(true).data.onConfirmButtonAction();
 
-            Assert.Equal(UnlockableData.FeatureStatus.unlocking, ReferenceHolder.Get().unlockableStaticsController.GetFeatureUnlockingStatus(concierge.GetLockedFeatureType()));
+            Assert.Equal(UnlockableData.FeatureStatus.unlocking, ReferenceHolder.Get().unlockableStaticsController.GetFeatureUnlockingStatus(zone.GetLockedFeatureType()));
             Assert.True(state.CoinAmount < coins);
-            int time = concierge.GetBuildTime();
+            int time = zone.GetBuildTime();
             Assert.True(time > 0);
             TestGame.Step(3);
-            concierge.EmulateTime(time); // the time spent away from the game
+            zone.EmulateTime(time); // the time spent away from the game
             TestGame.Step(3);
-            Assert.Equal(UnlockableData.FeatureStatus.readyToUnpack, ReferenceHolder.Get().unlockableStaticsController.GetFeatureUnlockingStatus(concierge.GetLockedFeatureType()));
+            Assert.Equal(UnlockableData.FeatureStatus.readyToUnpack, ReferenceHolder.Get().unlockableStaticsController.GetFeatureUnlockingStatus(zone.GetLockedFeatureType()));
 
-            concierge.OnClick();
+            zone.OnClick();
             TestGame.Step(5);
-            Assert.Equal(UnlockableData.FeatureStatus.unlocked, ReferenceHolder.Get().unlockableStaticsController.GetFeatureUnlockingStatus(concierge.GetLockedFeatureType()));
-            Assert.Contains(concierge.GetLockedFeatureType() + "@" + UnlockableData.FeatureStatus.unlocked, UnlockableStaticFeaturesSynchronizer.Instance.SaveToString());
+            Assert.Equal(UnlockableData.FeatureStatus.unlocked, ReferenceHolder.Get().unlockableStaticsController.GetFeatureUnlockingStatus(zone.GetLockedFeatureType()));
+            Assert.Contains(zone.GetLockedFeatureType() + "@" + UnlockableData.FeatureStatus.unlocked, UnlockableStaticFeaturesSynchronizer.Instance.SaveToString());
         }
 
         [Fact]
@@ -157,8 +149,6 @@ namespace Game.Tests
             GameState state = GameState.Get();
             state.LevelTo(5, EconomySource.Compromised);
             state.AddResource(ResourceType.Coin, 100000, EconomySource.Compromised, false);
-            // The room's art, which the host does not carry.
-            Resources.Register("LockedFeatureGameObjects/Kids_Room_Art", new GameObject("Kids_Room_Art", typeof(RectTransform), typeof(UnityEngine.UI.Image)));
             ExternalRoom room = (ExternalRoom)RotatableObjectGenerator.CreateRotatableObject("PlayRoom$(90,70)/North/working/null/;toRenew!0", 0f);
             int coins = state.CoinAmount;
             int exp = state.ExperienceAmount;
@@ -190,13 +180,6 @@ namespace Game.Tests
             state.AddResource(saw, 2, false, EconomySource.Compromised);
             RemovableDecoration tree = (RemovableDecoration)RotatableObjectGenerator.CreateRotatableObject("tree1$(90,70)/North/working/null/;Obst_90_70", 0f);
             Assert.Same(tree, HospitalAreasMapController.Map.GetRotatableObject(new Vector2i(91, 71)));
-            // The hover prefab the scene carries in the game (the host leaves this one empty), with its tool element.
-            GameObject hoverPrefab = new GameObject("RemoveObstacleHover", typeof(RectTransform), typeof(RemoveObstacleHover));
-            GameHost.Prefabs.Fill(hoverPrefab);
-            GameObject element = new GameObject("RemoveHoverElement", typeof(RectTransform), typeof(RemoveHoverElement));
-            GameHost.Prefabs.Fill(element);
-            typeof(RemoveObstacleHover).GetField("removableHoverElementPrefab", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(hoverPrefab.GetComponent<RemoveObstacleHover>(), element);
-            UIController.get.removeObstacleHover = hoverPrefab;
 
             tree.OnClick();
             RemoveObstacleHover hover = RemoveObstacleHover.GetActive();

@@ -47,10 +47,6 @@ namespace Game.Tests
             ReferenceHolder.Get().unlockableStaticsController.SetFeatureStatus(concierge.GetLockedFeatureType(), UnlockableData.FeatureStatus.unlocking);
             concierge.SetBuildTimeLeft(300);
             Assert.True(DiamondCostCalculator.GetCostForAction(300, concierge.GetBuildTime()) > state.DiamondAmount);
-            // The hover prefab the scene carries in the game (the host leaves this one empty).
-            GameObject hoverPrefab = new GameObject("UnlockFeatureHover", typeof(RectTransform), typeof(UnlockFeatureHover));
-            GameHost.Prefabs.Fill(hoverPrefab);
-            UIController.get.unlockFeatureHoverPrefab = hoverPrefab;
             int diamonds = state.DiamondAmount;
 
             concierge.OnClick();

@@ -43,7 +43,6 @@ namespace Game.Tests
             SettingsPopupInitializer settings = UIManager.onGetPanelReference(UiPanel.SettingsScreen).GetComponent<SettingsPopupInitializer>();
             settings.InitializeCategory(SettingsTab.settings);
             SettingsCategoriesPanelUI panel = (SettingsCategoriesPanelUI)Field<SettingsPopupController>(settings, "settingsPopup").GetSettingsCategoriesPanel().GetPopup();
-            GameHost.Prefabs.Fill(panel.gameObject); // the row prefab's toggle lies deeper than the host fills a panel
             settings.InitializeCategory(SettingsTab.notifications);
             string title = LocalNotificationController.Instance.notificationGroups.GetGroupByType(LocalNotificationController.Group.Building).GetTitle();
             TogglableButtonUI building = Field<List<TogglableButtonUI>>(Field<TogglableButtonsLayoutPanelUI>(panel, "notificationsScroll"), "buttons").Single(b => b.data.buttonLabel == title);

@@ -24,7 +24,6 @@ namespace Game.Tests
                 SettingsPopupInitializer settings = UIManager.onGetPanelReference(UiPanel.SettingsScreen).GetComponent<SettingsPopupInitializer>();
                 settings.InitializeCategory(SettingsTab.settings);
                 SettingsCategoriesPanelUI panel = (SettingsCategoriesPanelUI)Field<SettingsPopupController>(settings, "settingsPopup").GetSettingsCategoriesPanel().GetPopup();
-                GameHost.Prefabs.Fill(settings.gameObject); // the rows' toggles lie deeper than the host fills a panel
                 settings.InitializeCategory(SettingsTab.languages);
                 TogglableButtonUI english = Field<List<TogglableButtonUI>>(Field<TogglableButtonsLayoutPanelUI>(panel, "languagesScroll"), "buttons").Single(b => b.data.buttonLabel == "English");
                 StoryDatabaseProvider.OnStoryDatabaseUpdate += listener;

@@ -36,7 +36,6 @@ namespace Game.Tests
             Put(new FriendCodesModel { code = "FRND42", SaveID = "other" });
             Put(new PublicSaveModel { SaveID = "other", Name = "Other Spa", Level = 5 });
             SocialPasteCodePopupInitializer popup = UIManager.onGetPanelReference(UiPanel.SocialPasteCodePopup).GetComponent<SocialPasteCodePopupInitializer>();
-            GameHost.Prefabs.Fill(popup.gameObject); // the popup's UI sits on its view holder's object in the prefab
 
             popup.Initialize();
             TextInputPanelUI input = popup.GetComponentInChildren<SocialPasteCodePopup>().GetFriendCodePanel();
@@ -118,7 +117,6 @@ namespace Game.Tests
             TestGame.Until(() => read, 300);
 
             SocialInitializer social = UIManager.onGetPanelReference(UiPanel.SocialScreen).GetComponent<SocialInitializer>();
-            GameHost.Prefabs.Fill(social.gameObject); // the tab buttons sit deeper in the prefab than the scene fill reaches
             UIManager.onShowPanel(UiPanel.SocialScreen); // as the HUD's friends button does
             social.InitializeSocial();
             SocialPlayerPanelData card = FriendCard(social);
@@ -189,7 +187,6 @@ namespace Game.Tests
             MedicineRef product = new MedicineRef(MedicineType.Syrop, 0);
             GameState.Get().AddResource(product, 3, true, EconomySource.PharmacyRefund);
             CreateOfferInitializer create = UIManager.onGetPanelReference(UiPanel.CreateOfferScreen).GetComponent<CreateOfferInitializer>();
-            GameHost.Prefabs.Fill(create.gameObject);
 
             create.Open();
             StorageItemsScrollPanelManager items = create.GetComponentInChildren<StorageItemsScrollPanelManager>(true);
@@ -244,7 +241,6 @@ namespace Game.Tests
             market.CreateOrder(new MedicineRef(MedicineType.Syrop, 0), 1, 8, false, o => { }, ex => { });
             TestGame.Until(() => market.UserOrders.Count == 2, 300);
             EditOfferInitializer edit = UIManager.onGetPanelReference(UiPanel.EditOfferPopup).GetComponent<EditOfferInitializer>();
-            GameHost.Prefabs.Fill(edit.gameObject);
 
             edit.Open(market.UserOrders[0]);
             PressAdvertise(edit);
