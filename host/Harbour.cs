@@ -62,7 +62,9 @@ namespace GameHost
     /// <summary>
     /// The events of an Animator's clips (Unity's animation events). The Animator stand-in runs no state machine, so
     /// this takes a set trigger as the state machine would (consumed, entering the trigger's state) and, at the end of
-    /// that state's clip, sends the clip's event to the object. Entering another state drops the pending event.
+    /// that state's clip, sends the clip's event to the object; a state played by name runs its clip the same way.
+    /// Entering another state drops the pending event. An animator that starts enters its entry state, whose
+    /// behaviours hear it.
     /// </summary>
     public class ClipEvents : MonoBehaviour
     {
@@ -76,10 +78,25 @@ namespace GameHost
         readonly List<Row> rows = new List<Row>();
         Row current;
         float endsAt;
+        int seen;
+
+        /// <summary>The state the animator enters when it starts (its controller's default one), or none.</summary>
+        public string entry;
 
         public void Add(string trigger, float length, string function)
         {
             rows.Add(new Row { trigger = trigger, length = length, function = function });
+        }
+
+        void OnEnable()
+        {
+            if (entry != null) GetComponent<Animator>().Play(entry, 0, 0f);
+        }
+
+        void OnDisable()
+        {
+            current = null;
+            seen = 0;
         }
 
         void Update()
@@ -87,11 +104,15 @@ namespace GameHost
             Animator animator = GetComponent<Animator>();
             foreach (Row row in rows)
             {
-                if (!animator.GetBool(row.trigger)) continue;
+                AnimatorStateInfo state = animator.GetCurrentAnimatorStateInfo(0);
+                bool played = state.fullPathHash != seen && state.shortNameHash == Animator.StringToHash(row.trigger);
+                if (!animator.GetBool(row.trigger) && !played) continue;
                 animator.ResetTrigger(row.trigger);
+                animator.Play(row.trigger);
                 current = row;
                 endsAt = Time.time + row.length;
             }
+            seen = animator.GetCurrentAnimatorStateInfo(0).fullPathHash;
             if (current != null && Time.time >= endsAt)
             {
                 Row ended = current;

@@ -43,7 +43,7 @@ namespace GameHost
             new[] { "LevelUpScreen", "LevelUpScreenController", "LevelUpScreenInitializer", "LevelUpScreenUI" },
             new[] { "Loader" },
             new[] { "LoadingPopup", "LoadingPopUpController" },
-            new[] { "LockedFeature", "LockedFeaturePopup", "LockedFeaturePopupInitializer" },
+            new[] { "LockedFeature", "LockedFeaturePopup", "LockedFeaturePopupController", "LockedFeaturePopupInitializer" },
             new[] { "LockedRelaxRoom", "LockedRelaxRoomInitializer" },
             new[] { "LoginToFacebookPopup", "LoginToFacebookPopupInitializer" },
             new[] { "LootboxSummaryScreen", "LootboxSummaryScreenController", "LootboxSummaryScreenUI" },

@@ -62,11 +62,35 @@ namespace GameHost
             { "HUDPanelUI.levelProgressIndicator.withAnimation", true },
             // Invented (no config holds it): the orchard's patch opens from level 2.
             { "OrchardPatchUnit.unlockLevel", 2 },
+            // The concierge's three tier cards, in the prefab's order.
+            { "EnhancedConciergeUI._enhancedConciergeBaseOfferUI0._tierType", MyBeautyFactory.EnhancedConciergeInitializer.TierType.Basic },
+            { "EnhancedConciergeUI._enhancedConciergeBaseOfferUI1._tierType", MyBeautyFactory.EnhancedConciergeInitializer.TierType.Special },
+            { "EnhancedConciergeUI._enhancedConciergeBaseOfferUI2._tierType", MyBeautyFactory.EnhancedConciergeInitializer.TierType.Finest },
+            // The IAP shop modules' tiles of coins and of diamonds for a rewarded ad.
+            { "CoinIAPShopLayoutModule.adOffer.rewardType", AdsController.AdType.rewarded_ad_shop_coins },
+            { "DiamondIAPShopLayoutModule.adOffer.rewardType", AdsController.AdType.rewarded_ad_shop_diamonds },
             // A button's press, release, click and idle bounce: no art, so a flat quarter second (the scale stays).
             { "CustomButton.pointerDownAnimationCurve", FlatCurve() },
             { "CustomButton.backToIdleAnimationCurve", FlatCurve() },
             { "CustomButton.onClickAnimationCurve", FlatCurve() },
             { "CustomButton.idleBouncingCurve", FlatCurve() },
+        };
+
+        /// <summary>
+        /// Lists of the IAP shop modules' offer cards: one card prefab per package of the module's kind (the IAPShopPackageID
+        /// names with the prefix), carrying the card script with that package's ID.
+        /// </summary>
+        static readonly Dictionary<string, KeyValuePair<Type, string>> OfferCards = new Dictionary<string, KeyValuePair<Type, string>>
+        {
+            { "CoinIAPShopLayoutModule.elementsListPrefabs", new KeyValuePair<Type, string>(typeof(CoinOfferUICard), "coins_") },
+            { "DiamondIAPShopLayoutModule.elementsListPrefabs", new KeyValuePair<Type, string>(typeof(DiamondOfferUICard), "diamonds_") },
+        };
+
+        /// <summary>Tiles a prefab holds on a child of its own that no reference of it names: the prefab's script, the child, the tile's script.</summary>
+        static readonly (Type owner, string child, Type tile)[] Tiles =
+        {
+            (typeof(CoinIAPShopLayoutModule), "adOffer", typeof(ShopAdOffer)),
+            (typeof(DiamondIAPShopLayoutModule), "adOffer", typeof(ShopAdOffer)),
         };
 
         /// <summary>References a view shares with the enclosing view holding a reference of the same name (one object in the prefab).</summary>
@@ -102,6 +126,13 @@ namespace GameHost
                 }
                 Settle(component, t, t.Name + ".");
             }
+            foreach ((Type owner, string child, Type tile) row in Tiles)
+            {
+                if (row.owner != own || component.transform.Find(row.child) != null) continue;
+                Component made = Child(component, row.child).gameObject.AddComponent(row.tile);
+                Settle(made, row.tile, own.Name + "." + row.child + ".");
+                Fill(made, depth + 1, path);
+            }
             path.Remove(own);
         }
 
@@ -110,6 +141,8 @@ namespace GameHost
             Type type = field.FieldType;
             int length;
             if (ArrayLengths.TryGetValue(owner.GetType().Name + "." + field.Name, out length)) return BlankArray(type, owner, field.Name, length, depth, path);
+            KeyValuePair<Type, string> cards;
+            if (OfferCards.TryGetValue(owner.GetType().Name + "." + field.Name, out cards)) return OfferCardList(owner, field, cards.Key, cards.Value, path);
             if (field.Name == "scrollSettings" && RecycledList(owner.GetType()) != null) return ScrollSettings(owner, field, depth, path);
             if (IsKeyedTable(type)) KeyedTable((System.Collections.IList)field.GetValue(owner), type.GetGenericArguments()[0]);
             if (type == typeof(Sprite)) return BlankSprite();
@@ -241,6 +274,7 @@ namespace GameHost
                 }
                 Transform child = Child(owner, name + i);
                 Component made = child.gameObject.AddComponent(element);
+                Settle(made, element, owner.GetType().Name + "." + name + i + ".");
                 Component ui = AddViewHolderUI(element, child.gameObject);
                 Fill(made, depth + 1, path);
                 if (ui != null) Fill(ui, depth + 1, path);
@@ -248,6 +282,24 @@ namespace GameHost
                 else array.Add(made);
             }
             return array;
+        }
+
+        /// <summary>A module's offer cards: prefab assets (kept under a hidden holder), one per package with the prefix.</summary>
+        static System.Collections.IList OfferCardList(Component owner, FieldInfo field, Type card, string prefix, HashSet<Type> path)
+        {
+            System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(field.FieldType);
+            Transform asset = Child(owner, field.Name);
+            asset.gameObject.SetActive(false);
+            foreach (IAPShopPackageID id in Enum.GetValues(typeof(IAPShopPackageID)))
+            {
+                if (!id.ToString().StartsWith(prefix)) continue;
+                GameObject prefab = Child(asset, id.ToString()).gameObject;
+                OfferUICard made = (OfferUICard)prefab.AddComponent(card);
+                made.ID = id;
+                Fill(made, 0, path);
+                list.Add(prefab);
+            }
+            return list;
         }
 
         /// <summary>The SmartUI.RecycledViewManager&lt;T, P&gt; base of a recycled list, or null.</summary>

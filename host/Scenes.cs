@@ -33,6 +33,7 @@ namespace GameHost
             new[] { "AnalyticsController" },
             new[] { "AdsController" },
             new[] { "Hospital.LoadingGame" },
+            new[] { "MyBeautyFactory.ToolTipController" },
             new[] { "UnityEngine.EventSystems.EventSystem" },
         };
 
@@ -134,6 +135,7 @@ namespace GameHost
             new[] { "ResourcesHolder", "MaleCustomerAvatar", "CustomerAvatarController" },
             new[] { "ResourcesHolder", "wisePrefab", "MireTra.StaffAvatarUI" },
             new[] { "ResourcesHolder", "bordersPrefab", "Borders" },
+            new[] { "ToolTipFactory", "DefaultToolTipPrefab", "DefaultToolTipUI" },
             new[] { "UIController", "unlockFeatureHoverPrefab", "SimpleUI.UnlockFeatureHover" },
             new[] { "UIController", "removeObstacleHover", "Hospital.RemoveObstacleHover" },
             new[] { "Hospital.RemoveObstacleHover", "removableHoverElementPrefab", "Hospital.RemoveHoverElement" },
@@ -154,6 +156,7 @@ namespace GameHost
                 foreach (GameObject prefab in PutPrefabs(root)) Prefabs.Fill(prefab);
             }
             foreach (GameObject root in roots) Harbour.Place(root);
+            foreach (GameObject root in roots) Boxes.Place(root);
         }
 
         /// <summary>Puts the scripts on each such prefab (a blank one made where the reference is empty); answers the prefabs that took scripts.</summary>

@@ -29,12 +29,12 @@ namespace Game.Tests
             TestGame.StartToMainScene();
             TestGame.AnswerTheTutorialDialogue();
             HospitalAreasMapController.Map.FindRotatableObject("coffee_kiosk").IsoDestroy();
-            long due = ServerTime.getTime() + 1; // the station keeps server (wall-clock) time
+            long due = ServerTime.getTime(); // the station keeps server (wall-clock) time
             var station = (ResourceSpawnerDecoration)RotatableObjectGenerator.CreateRotatableObject("coffee_kiosk$(74,97)/East/working/null//Generating;" + due, 0f);
             Assert.IsType<ResourceSpawnerDecorationGeneratingState>(station.GetResourceSpawnerDecorationState());
             Assert.EndsWith("/Generating;" + due, station.ToString());
 
-            System.Threading.Thread.Sleep(1100);
+            while (ServerTime.getTime() <= due) System.Threading.Thread.Sleep(20); // it fills once that second has passed
             TestGame.Until(() => station.GetResourceSpawnerDecorationState() is ResourceSpawnerDecorationReadyToCollectState, 2000);
             Assert.EndsWith("/ReadyToCollect", station.ToString());
             int coins = GameState.Get().CoinAmount;
@@ -240,13 +240,9 @@ namespace Game.Tests
         public void AnOrchardPatchOpensOnATapOnceItsLevelIsReached()
         {
             TestGame.StartToMainScene();
-            var patchObject = new GameObject("orchard_patch");
-            patchObject.SetActive(false);
-            Collider collider = patchObject.AddComponent<Collider>();
-            OrchardPatchUnit patch = patchObject.AddComponent<OrchardPatchUnit>();
-            typeof(OrchardPatchUnit).GetField("unlockLevel", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(patch, 2);
-            GameHost.Prefabs.Fill(patchObject); // its open and closed looks, as its prefab has them
-            patchObject.SetActive(true);
+            OrchardPatchUnit patch = Object.FindObjectOfType<OrchardPatchUnit>(); // opens from level 2
+            GameObject patchObject = patch.gameObject;
+            Collider collider = patch.GetComponent<Collider>();
             bool unlocked = false;
             NotificationCenter.Instance.OrchardPatchUnitUnlocked.Notification += e => unlocked = true;
 

@@ -56,8 +56,10 @@ namespace Game.Tests
             {
                 GameState.Get().LevelTo(2, EconomySource.Compromised);
                 TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.LevelUpScreen), 300);
+                TMPro.TextMeshProUGUI hudLevel = System.Array.Find(UIManager.onGetPanelReference(UiPanel.MainUI).GetComponentsInChildren<TMPro.TextMeshProUGUI>(true), t => t.name == "levelLabel");
+                TestGame.Until(() => hudLevel.text == "2", 60); // once the HUD's experience bar has filled
 
-                UIManager.onGetPanelReference(UiPanel.LevelUpScreen).GetComponent<LevelUpScreenController>().data.onContinueClick.Invoke();
+                System.Array.Find(UIManager.onGetPanelReference(UiPanel.LevelUpScreen).GetComponentsInChildren<ButtonUI>(), b => b.name == "continueButton").OnClick();
 
                 Assert.Equal(2, closedAt);
                 Assert.False(UIManager.isPanelOnStack(UiPanel.LevelUpScreen));

@@ -20,21 +20,41 @@ namespace Game.Tests
             TestGame.StartToMainScene();
             GameState state = GameState.Get();
             IAPShopUI shop = UIManager.onGetPanelReference(UiPanel.IAPShopPopup).GetComponent<IAPShopUI>();
-            shop.Open(IAPShopSection.sectionDiamonds);
+            new HUDPanelInitialize().ButtonBuyDiamonds(); // the HUD's diamond counter
             TestGame.Step(5);
-            OfferCard card = ReferenceHolder.Get().IAPShopController.IAPShopData.DiamondCards[IAPShopPackageID.diamonds_smallPackOfDiamonds];
+            GameObject card = System.Array.Find(shop.GetComponentsInChildren<OfferUICard>(), c => c.ID == IAPShopPackageID.diamonds_smallPackOfDiamonds).gameObject;
             int diamonds = state.DiamondAmount;
 
-            card.TryToBuy();
+            Click(card, "buyButton");
             TestGame.Step(5);
             Assert.Equal(diamonds, state.DiamondAmount);
             Assert.Contains(TestGame.Log, line => line.Contains("failed: PaymentDeclined"));
 
             StoreStandIn.PayNextPurchase();
-            card.TryToBuy();
+            Click(card, "buyButton");
             TestGame.Step(5);
             Assert.Equal(diamonds + 60, state.DiamondAmount);
             Assert.True(UIManager.isPanelOnStack(UiPanel.BuyIAPThankYouPopup));
+        }
+
+        [Fact]
+        public void TheShopsAdTileGivesItsDiamondsForAWatchedAd()
+        {
+            var config = new Dictionary<string, object> { { "adPoint", "rewarded_ad_shop_diamonds" }, { "adReward", 5 } }; // the engage server's config
+            DDNA.AnswerEngagement("iap_shop_diamonds_ad", new Dictionary<string, object> { { "parameters", config } });
+            TestGame.StartToMainScene();
+            int diamonds = GameState.Get().DiamondAmount;
+            new HUDPanelInitialize().ButtonBuyDiamonds();
+            TestGame.Step(5);
+
+            UIManager.onGetPanelReference(UiPanel.IAPShopPopup).GetComponentInChildren<ShopAdOffer>().PlayRewardForAd(); // the tile's button
+            TestGame.Step(5); // the ads stand-in answers finished a frame later
+
+            Assert.Equal(diamonds + 5, GameState.Get().DiamondAmount);
+            Assert.False(UIManager.isPanelOnStack(UiPanel.IAPShopPopup));
+            DDNA.AnswerEngagement("iap_shop_diamonds_ad", null);
+            config["adReward"] = 0;
+            AdsController.SetAdConfig(config); // later tests start without the config
         }
 
         [Fact]
@@ -63,9 +83,10 @@ namespace Game.Tests
             GameObject panel = UIManager.onGetPanelReference(UiPanel.OpenBoxPopupNew);
 
             panel.GetComponent<MyBeautyFactory.BoxOpening.UI.BoxOpeningScreenInitializer>().Open(box);
+            UIManager.onShowPanel(UiPanel.OpenBoxPopupNew);
+            Click(panel, "screenButton"); // a tap on the box opens it
             Assert.Equal(coins, state.CoinAmount);
-            // What the opening animation's last frame calls (no animation clips here).
-            panel.GetComponentInChildren<BoxOpeningScreenController>(true).data.onOpenBoxAnimationFinished();
+            TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.LootboxSummaryScreen), 120); // the opening clip's last frame
 
             Assert.Equal(coins + 250, state.CoinAmount);
             UIManager.onGetPanelReference(UiPanel.LootboxSummaryScreen).GetComponent<LootboxSummaryScreenController>().CollectAndClose();
@@ -106,10 +127,6 @@ namespace Game.Tests
             state.AddResource(ResourceType.Voucher, 8, EconomySource.Compromised);
             GameObject panel = UIManager.onGetPanelReference(UiPanel.EnhancedConciergePopup);
             EnhancedConciergeUI popup = panel.GetComponentInChildren<EnhancedConciergeController>(true).GetPopup();
-            for (int i = 0; i < 3; i++) // the tier each card of the prefab carries: basic, special, finest
-            {
-                typeof(EnhancedConciergeBaseOfferUI).GetField("_tierType", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(popup.GetEnhancedConciergeBaseOfferUI[i], (EnhancedConciergeInitializer.TierType)(i + 1));
-            }
 
             concierge.OnClick();
             Assert.True(UIManager.isPanelOnStack(UiPanel.EnhancedConciergePopup));
@@ -126,7 +143,7 @@ namespace Game.Tests
             delivery.collectOrderButtonAction(); // the first order's free speed-up
             UIManager.onGetPanelReference(UiPanel.EnhancedDeliveryPopup).GetComponentInChildren<EnhancedDeliveryController>(true).data.collectOrderButtonAction();
             Assert.True(UIManager.isPanelOnStack(UiPanel.OpenBoxPopupNew));
-            UIManager.onGetPanelReference(UiPanel.OpenBoxPopupNew).GetComponentInChildren<BoxOpeningScreenController>(true).data.onOpenBoxAnimationFinished();
+            TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.LootboxSummaryScreen), 120); // the box opens as soon as it shows up
 
             Assert.True(state.GetCureCount(ResourcesHolder.Get().GetAllMedicinesOfType(MedicineType.Enhanced)[1].GetMedicineRef()) >= 1);
             Assert.Equal(ConciergeServiceController.ConciergeServiceOrderState.WaitingForPlayerOrder, ReferenceHolder.Get().conciergeServiceController.GetCurreServiceOrderState());

@@ -129,6 +129,37 @@ namespace Game.Tests
             Assert.IsType<FriendsGiftSentSocialPlayerPanelViewStrategy>(FriendCard(social).viewStrategy); // no second gift this period
         }
 
+        [Fact]
+        public void TheAddFriendsCardOpensFindFriendsWithThePlayersCodeAndAnotherPlayerToInvite()
+        {
+            TestGame.StartToMainScene();
+            TestGame.AnswerTheTutorialDialogue();
+            Put(new PublicSaveModel { SaveID = "other", Name = "Other Spa", Level = 1 });
+            System.Array.Find(UIManager.onGetPanelReference(UiPanel.MainUI).GetComponentsInChildren<ButtonUI>(true), b => b.name == "friendsButton").OnClick();
+            SocialInitializer social = UIManager.onGetPanelReference(UiPanel.SocialScreen).GetComponent<SocialInitializer>();
+
+            AddFriendsCard(social).onButtonClick.Invoke();
+            FindFriendsScreenController screen = UIManager.onGetPanelReference(UiPanel.FindFriendsScreen).GetComponent<FindFriendsScreenController>();
+            TestGame.Until(() => screen.GetPlayersScroll().GetViewSize() == 1, 300);
+
+            Assert.True(UIManager.isPanelOnStack(UiPanel.FindFriendsScreen));
+            Assert.False(string.IsNullOrEmpty(GameState.Get().PersonalFriendCode));
+            Assert.Equal(GameState.Get().PersonalFriendCode, screen.data.PlayerCode);
+        }
+
+        /// <summary>The social screen's card that opens the search for friends.</summary>
+        static SocialPlayerPanelData AddFriendsCard(SocialInitializer social)
+        {
+            foreach (RecycledViewMenagerFriendsSimple list in social.GetComponentsInChildren<RecycledViewMenagerFriendsSimple>(true))
+            {
+                foreach (SmartUI.IItemViewHolder<SocialPlayerPanelData, SocialPlayerPanelUI> view in list.GetViews())
+                {
+                    if (view.data != null && view.data.viewStrategy is SocialAddFriendsViewStrategy) return view.data;
+                }
+            }
+            return null;
+        }
+
         /// <summary>The friend's card on the social screen, scrolled to (friends come after the fixed cards).</summary>
         static SocialPlayerPanelData FriendCard(SocialInitializer social)
         {
