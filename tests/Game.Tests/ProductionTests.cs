@@ -215,6 +215,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnEmptyPatchTappedOffersItsSeedWhichDroppedOnThePatchGrows()
+        {
+            TestGame.StartToMainScene();
+            TestGame.AnswerTheTutorialDialogue();
+            RotatableObjectGenerator.CreateRotatableObject("PlantStorage$(86,62)/North/working/null/;1", 0f);
+            var patch = (FloraProductionMachine)RotatableObjectGenerator.CreateRotatableObject("plant_patch$(82,62)/North/working/null/;buildInitilizeHover;BasePlant(0);120;1;2;1", 0f);
+
+            patch.OnClick();
+            FloraProductionHoverNew.GetActive().GetComponentInChildren<FloraHoverElement>().OnPointerDown(new UnityEngine.EventSystems.PointerEventData(null));
+            FloraDraggableMiniature seed = Object.FindObjectOfType<FloraDraggableMiniature>();
+            // The finger over the patch: the map position the seed takes from the pointer (the input stand-in has none).
+            typeof(DraggableMiniature).GetField("positionV2I", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(seed, patch.position);
+            seed.OnMoveState();
+
+            patch = (FloraProductionMachine)HospitalAreasMapController.Map.GetRotatableObject(patch.position); // sown anew
+            Assert.Equal(FloraProductionState.producing, patch.FloraState);
+            PlayerLoop.Advance(121, 1f);
+            Assert.Equal(FloraProductionState.waitingForUser, patch.FloraState);
+        }
+
+        [Fact]
         public void APlantSpedUpWithDiamondsIsNotHarvestedIntoAFullTankWhichOpensTheFullPopup()
         {
             TestGame.StartToMainScene();
