@@ -11,11 +11,11 @@ namespace GameHost
     /// (texts, images, buttons, sub-views). No prefab files exist here, so each still-empty reference of a
     /// component gets a blank child object carrying the referenced component, as a prefab with no art would.
     /// Singletons (classes that keep a static instance of themselves) are never made twice: they are the
-    /// scene's roots. Missing art stays blank: a sprite reference gets one blank placeholder sprite.
+    /// scene's roots. Missing art stays blank: a sprite reference gets one blank placeholder sprite, a material one a blank material.
     /// </summary>
     public static class Prefabs
     {
-        const int MaxDepth = 4;
+        const int MaxDepth = 8;
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         static Sprite blankSprite;
 
@@ -36,6 +36,8 @@ namespace GameHost
             { "ServiceHoverCustomerInfoPanelUI.tripleStars", 3 },
             // The settings popup's four tab icons (settings, community, notifications, languages).
             { "ResourcesHolder.settingsCategoryIcon", 4 },
+            // A border's arrow distance for each footprint side, from 0 up to the widest area of the map (30 tiles).
+            { "Borders._distancesForSpecificSizeOfBuilding", 31 },
         };
 
         /// <summary>Components a script's prefab carries beside it, which the script takes with GetComponent.</summary>
@@ -44,6 +46,51 @@ namespace GameHost
             { "StaffSpeechBubbleController", typeof(UnityEngine.UI.LayoutElement) },
             // The treatment shelf: its controller, with the shelf view the card takes from the initializer's object.
             { "EnhancedTreatmentShelfInitializer", typeof(MyBeautyFactory.EnhancedTreatmentShelfController) },
+            // The level-up screen's unlocked-feature card shows its tooltip through the touch handler beside it.
+            { "UnlockedFeaturePanelUI", typeof(MyBeautyFactory.TouchHandler) },
+            // The production popup's slots lie in a horizontal layout, which the controller refreshes on every open.
+            { "ProductionSlotsController", typeof(UnityEngine.UI.HorizontalLayoutGroup) },
+        };
+
+        /// <summary>
+        /// Values the scene or a prefab gives a script's field: by the script and the field (Type.field), or by the
+        /// reference that holds the script (Owner.reference.field).
+        /// </summary>
+        static readonly Dictionary<string, object> Settings = new Dictionary<string, object>
+        {
+            // The HUD's experience bar fills animated; the level label changes once it is full.
+            { "HUDPanelUI.levelProgressIndicator.withAnimation", true },
+            // Invented (no config holds it): the orchard's patch opens from level 2.
+            { "OrchardPatchUnit.unlockLevel", 2 },
+            // The concierge's three tier cards, in the prefab's order.
+            { "EnhancedConciergeUI._enhancedConciergeBaseOfferUI0._tierType", MyBeautyFactory.EnhancedConciergeInitializer.TierType.Basic },
+            { "EnhancedConciergeUI._enhancedConciergeBaseOfferUI1._tierType", MyBeautyFactory.EnhancedConciergeInitializer.TierType.Special },
+            { "EnhancedConciergeUI._enhancedConciergeBaseOfferUI2._tierType", MyBeautyFactory.EnhancedConciergeInitializer.TierType.Finest },
+            // The IAP shop modules' tiles of coins and of diamonds for a rewarded ad.
+            { "CoinIAPShopLayoutModule.adOffer.rewardType", AdsController.AdType.rewarded_ad_shop_coins },
+            { "DiamondIAPShopLayoutModule.adOffer.rewardType", AdsController.AdType.rewarded_ad_shop_diamonds },
+            // A button's press, release, click and idle bounce: no art, so a flat quarter second (the scale stays).
+            { "CustomButton.pointerDownAnimationCurve", FlatCurve() },
+            { "CustomButton.backToIdleAnimationCurve", FlatCurve() },
+            { "CustomButton.onClickAnimationCurve", FlatCurve() },
+            { "CustomButton.idleBouncingCurve", FlatCurve() },
+        };
+
+        /// <summary>
+        /// Lists of the IAP shop modules' offer cards: one card prefab per package of the module's kind (the IAPShopPackageID
+        /// names with the prefix), carrying the card script with that package's ID.
+        /// </summary>
+        static readonly Dictionary<string, KeyValuePair<Type, string>> OfferCards = new Dictionary<string, KeyValuePair<Type, string>>
+        {
+            { "CoinIAPShopLayoutModule.elementsListPrefabs", new KeyValuePair<Type, string>(typeof(CoinOfferUICard), "coins_") },
+            { "DiamondIAPShopLayoutModule.elementsListPrefabs", new KeyValuePair<Type, string>(typeof(DiamondOfferUICard), "diamonds_") },
+        };
+
+        /// <summary>Tiles a prefab holds on a child of its own that no reference of it names: the prefab's script, the child, the tile's script.</summary>
+        static readonly (Type owner, string child, Type tile)[] Tiles =
+        {
+            (typeof(CoinIAPShopLayoutModule), "adOffer", typeof(ShopAdOffer)),
+            (typeof(DiamondIAPShopLayoutModule), "adOffer", typeof(ShopAdOffer)),
         };
 
         /// <summary>Components an object that a prefab references carries, which the code takes with GetComponent.</summary>
@@ -126,6 +173,14 @@ namespace GameHost
                     object value = Blank(field, component, depth, path);
                     if (value != null) field.SetValue(component, value);
                 }
+                Settle(component, t, t.Name + ".");
+            }
+            foreach ((Type owner, string child, Type tile) row in Tiles)
+            {
+                if (row.owner != own || component.transform.Find(row.child) != null) continue;
+                Component made = Child(component, row.child).gameObject.AddComponent(row.tile);
+                Settle(made, row.tile, own.Name + "." + row.child + ".");
+                Fill(made, depth + 1, path);
             }
             path.Remove(own);
         }
@@ -135,9 +190,12 @@ namespace GameHost
             Type type = field.FieldType;
             int length;
             if (ArrayLengths.TryGetValue(owner.GetType().Name + "." + field.Name, out length)) return BlankArray(type, owner, field.Name, length, depth, path);
+            KeyValuePair<Type, string> cards;
+            if (OfferCards.TryGetValue(owner.GetType().Name + "." + field.Name, out cards)) return OfferCardList(owner, field, cards.Key, cards.Value, path);
             if (field.Name == "scrollSettings" && RecycledList(owner.GetType()) != null) return ScrollSettings(owner, field, depth, path);
             if (IsKeyedTable(type)) KeyedTable((System.Collections.IList)field.GetValue(owner), type.GetGenericArguments()[0]);
             if (type == typeof(Sprite)) return BlankSprite();
+            if (type == typeof(Material)) return new Material(Shader.Find("Sprites/Default")) { name = field.Name };
             if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract) return DataAsset(type);
             if (field.GetValue(owner) is System.Collections.IList held && held.Count == 0) return DataAssets.LoadList(type);
             if (type == typeof(GameObject)) return ListElement(owner, field, depth, path) ?? ObjectCarrying(Child(owner, field.Name).gameObject, owner.GetType().Name + "." + field.Name);
@@ -152,6 +210,7 @@ namespace GameHost
             if (shared != null) return shared;
             Transform child = Child(owner, field.Name);
             Component made = child.gameObject.AddComponent(type);
+            Settle(made, type, owner.GetType().Name + "." + field.Name + ".");
             Type beside;
             Component carried = null, carriedUI = null;
             if (CarriedBeside.TryGetValue(type.Name, out beside))
@@ -173,6 +232,22 @@ namespace GameHost
             Type carried;
             if (CarriedByObject.TryGetValue(reference, out carried)) made.AddComponent(carried);
             return made;
+        }
+
+        /// <summary>Gives the component's fields declared in the type the settings listed under the prefix.</summary>
+        static void Settle(Component component, Type declaring, string prefix)
+        {
+            foreach (KeyValuePair<string, object> setting in Settings)
+            {
+                if (!setting.Key.StartsWith(prefix) || setting.Key.IndexOf('.', prefix.Length) >= 0) continue;
+                FieldInfo field = declaring.GetField(setting.Key.Substring(prefix.Length), Fields);
+                if (field != null) field.SetValue(component, setting.Value);
+            }
+        }
+
+        static ScriptableObjectArchitecture.AnimationCurveReference FlatCurve()
+        {
+            return new ScriptableObjectArchitecture.AnimationCurveReference { ConstantValue = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.25f, 0f)) };
         }
 
         /// <summary>
@@ -247,14 +322,16 @@ namespace GameHost
             System.Collections.IList array = type.IsArray ? Array.CreateInstance(element, length) : (System.Collections.IList)Activator.CreateInstance(type);
             for (int i = 0; i < length; i++)
             {
-                if (element == typeof(Sprite))
+                if (element == typeof(Sprite) || element.IsValueType)
                 {
-                    if (type.IsArray) array[i] = BlankSprite();
-                    else array.Add(BlankSprite());
+                    object value = element == typeof(Sprite) ? BlankSprite() : Activator.CreateInstance(element);
+                    if (type.IsArray) array[i] = value;
+                    else array.Add(value);
                     continue;
                 }
                 Transform child = Child(owner, name + i);
                 Component made = child.gameObject.AddComponent(element);
+                Settle(made, element, owner.GetType().Name + "." + name + i + ".");
                 Component ui = AddViewHolderUI(element, child.gameObject);
                 Fill(made, depth + 1, path);
                 if (ui != null) Fill(ui, depth + 1, path);
@@ -262,6 +339,24 @@ namespace GameHost
                 else array.Add(made);
             }
             return array;
+        }
+
+        /// <summary>A module's offer cards: prefab assets (kept under a hidden holder), one per package with the prefix.</summary>
+        static System.Collections.IList OfferCardList(Component owner, FieldInfo field, Type card, string prefix, HashSet<Type> path)
+        {
+            System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(field.FieldType);
+            Transform asset = Child(owner, field.Name);
+            asset.gameObject.SetActive(false);
+            foreach (IAPShopPackageID id in Enum.GetValues(typeof(IAPShopPackageID)))
+            {
+                if (!id.ToString().StartsWith(prefix)) continue;
+                GameObject prefab = Child(asset, id.ToString()).gameObject;
+                OfferUICard made = (OfferUICard)prefab.AddComponent(card);
+                made.ID = id;
+                Fill(made, 0, path);
+                list.Add(prefab);
+            }
+            return list;
         }
 
         /// <summary>The SmartUI.RecycledViewManager&lt;T, P&gt; base of a recycled list, or null.</summary>
@@ -333,8 +428,10 @@ namespace GameHost
                 if (t.IsGenericType && t.GetGenericTypeDefinition().FullName == "SmartUI.IItemViewHolder`2")
                 {
                     Type ui = t.GetGenericArguments()[1];
-                    if (typeof(Component).IsAssignableFrom(ui) && !ui.IsAbstract && holder.GetComponent(ui) == null) return holder.AddComponent(ui);
-                    return null;
+                    if (!typeof(Component).IsAssignableFrom(ui) || ui.IsAbstract || holder.GetComponent(ui) != null) return null;
+                    Type beside;
+                    if (CarriedBeside.TryGetValue(ui.Name, out beside)) holder.AddComponent(beside);
+                    return holder.AddComponent(ui);
                 }
             }
             return null;

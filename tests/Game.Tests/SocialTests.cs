@@ -36,7 +36,6 @@ namespace Game.Tests
             Put(new FriendCodesModel { code = "FRND42", SaveID = "other" });
             Put(new PublicSaveModel { SaveID = "other", Name = "Other Spa", Level = 5 });
             SocialPasteCodePopupInitializer popup = UIManager.onGetPanelReference(UiPanel.SocialPasteCodePopup).GetComponent<SocialPasteCodePopupInitializer>();
-            GameHost.Prefabs.Fill(popup.gameObject); // the popup's UI sits on its view holder's object in the prefab
 
             popup.Initialize();
             TextInputPanelUI input = popup.GetComponentInChildren<SocialPasteCodePopup>().GetFriendCodePanel();
@@ -118,7 +117,6 @@ namespace Game.Tests
             TestGame.Until(() => read, 300);
 
             SocialInitializer social = UIManager.onGetPanelReference(UiPanel.SocialScreen).GetComponent<SocialInitializer>();
-            GameHost.Prefabs.Fill(social.gameObject); // the tab buttons sit deeper in the prefab than the scene fill reaches
             UIManager.onShowPanel(UiPanel.SocialScreen); // as the HUD's friends button does
             social.InitializeSocial();
             SocialPlayerPanelData card = FriendCard(social);
@@ -129,6 +127,37 @@ namespace Game.Tests
             Assert.Equal(GiftsSendController.Instance.GetAmountOfGiftsToSend() - 1, GiftsSendController.Instance.GetAvailableGifts());
             social.InitializeSocial();
             Assert.IsType<FriendsGiftSentSocialPlayerPanelViewStrategy>(FriendCard(social).viewStrategy); // no second gift this period
+        }
+
+        [Fact]
+        public void TheAddFriendsCardOpensFindFriendsWithThePlayersCodeAndAnotherPlayerToInvite()
+        {
+            TestGame.StartToMainScene();
+            TestGame.AnswerTheTutorialDialogue();
+            Put(new PublicSaveModel { SaveID = "other", Name = "Other Spa", Level = 1 });
+            System.Array.Find(UIManager.onGetPanelReference(UiPanel.MainUI).GetComponentsInChildren<ButtonUI>(true), b => b.name == "friendsButton").OnClick();
+            SocialInitializer social = UIManager.onGetPanelReference(UiPanel.SocialScreen).GetComponent<SocialInitializer>();
+
+            AddFriendsCard(social).onButtonClick.Invoke();
+            FindFriendsScreenController screen = UIManager.onGetPanelReference(UiPanel.FindFriendsScreen).GetComponent<FindFriendsScreenController>();
+            TestGame.Until(() => screen.GetPlayersScroll().GetViewSize() == 1, 300);
+
+            Assert.True(UIManager.isPanelOnStack(UiPanel.FindFriendsScreen));
+            Assert.False(string.IsNullOrEmpty(GameState.Get().PersonalFriendCode));
+            Assert.Equal(GameState.Get().PersonalFriendCode, screen.data.PlayerCode);
+        }
+
+        /// <summary>The social screen's card that opens the search for friends.</summary>
+        static SocialPlayerPanelData AddFriendsCard(SocialInitializer social)
+        {
+            foreach (RecycledViewMenagerFriendsSimple list in social.GetComponentsInChildren<RecycledViewMenagerFriendsSimple>(true))
+            {
+                foreach (SmartUI.IItemViewHolder<SocialPlayerPanelData, SocialPlayerPanelUI> view in list.GetViews())
+                {
+                    if (view.data != null && view.data.viewStrategy is SocialAddFriendsViewStrategy) return view.data;
+                }
+            }
+            return null;
         }
 
         /// <summary>The friend's card on the social screen, scrolled to (friends come after the fixed cards).</summary>
@@ -189,7 +218,6 @@ namespace Game.Tests
             MedicineRef product = new MedicineRef(MedicineType.Syrop, 0);
             GameState.Get().AddResource(product, 3, true, EconomySource.PharmacyRefund);
             CreateOfferInitializer create = UIManager.onGetPanelReference(UiPanel.CreateOfferScreen).GetComponent<CreateOfferInitializer>();
-            GameHost.Prefabs.Fill(create.gameObject);
 
             create.Open();
             StorageItemsScrollPanelManager items = create.GetComponentInChildren<StorageItemsScrollPanelManager>(true);
@@ -253,7 +281,6 @@ namespace Game.Tests
             market.CreateOrder(new MedicineRef(MedicineType.Syrop, 0), 1, 8, false, o => { }, ex => { });
             TestGame.Until(() => market.UserOrders.Count == 2, 300);
             EditOfferInitializer edit = UIManager.onGetPanelReference(UiPanel.EditOfferPopup).GetComponent<EditOfferInitializer>();
-            GameHost.Prefabs.Fill(edit.gameObject);
 
             edit.Open(market.UserOrders[0]);
             PressAdvertise(edit);
