@@ -84,7 +84,6 @@ namespace Game.Tests
         static void ToggleFacebook()
         {
             SettingsPopupInitializer settings = UIManager.onGetPanelReference(UiPanel.SettingsScreen).GetComponent<SettingsPopupInitializer>();
-            GameHost.Prefabs.Fill(settings.gameObject); // the rows' toggles lie deeper than the host fills a panel
             settings.InitializeCategory(SettingsTab.settings);
             SettingsCategoriesPanelUI panel = (SettingsCategoriesPanelUI)Field<SettingsPopupController>(settings, "settingsPopup").GetSettingsCategoriesPanel().GetPopup();
             Field<ToggleUI>(panel, "settingsFbButton").OnToggle(true);
