@@ -42,12 +42,12 @@ namespace Game.Tests
             StartBuildingARoom();
             SettingsPopupInitializer settings = UIManager.onGetPanelReference(UiPanel.SettingsScreen).GetComponent<SettingsPopupInitializer>();
             settings.InitializeCategory(SettingsTab.settings);
-            SettingsCategoriesPanelUI panel = (SettingsCategoriesPanelUI)Field<SettingsPopupController>(settings, "settingsPopup").GetSettingsCategoriesPanel().GetPopup();
+            SettingsCategoriesPanelUI panel = (SettingsCategoriesPanelUI)TestGame.Field<SettingsPopupController>(settings, "settingsPopup").GetSettingsCategoriesPanel().GetPopup();
             settings.InitializeCategory(SettingsTab.notifications);
             string title = LocalNotificationController.Instance.notificationGroups.GetGroupByType(LocalNotificationController.Group.Building).GetTitle();
-            TogglableButtonUI building = Field<List<TogglableButtonUI>>(Field<TogglableButtonsLayoutPanelUI>(panel, "notificationsScroll"), "buttons").Single(b => b.data.buttonLabel == title);
+            TogglableButtonUI building = TestGame.Field<List<TogglableButtonUI>>(TestGame.Field<TogglableButtonsLayoutPanelUI>(panel, "notificationsScroll"), "buttons").Single(b => b.data.buttonLabel == title);
 
-            Field<ToggleUI>(building, "toggle").OnToggle(false);
+            TestGame.Field<ToggleUI>(building, "toggle").OnToggle(false);
             LocalNotificationController.Instance.SetAllNotifications();
 
             Assert.Equal(0, PlayerPrefs.GetInt("notification_group_Building", 1));
@@ -66,7 +66,7 @@ namespace Game.Tests
 
             prompt.Open(() => LocalNotificationController.Instance.TryRegisterForNotifications());
             Assert.True(UIManager.isPanelOnStack(UiPanel.NotificationsPopup));
-            NotificationsPopupController popup = Field<NotificationsPopupController>(prompt, "popupController");
+            NotificationsPopupController popup = TestGame.Field<NotificationsPopupController>(prompt, "popupController");
             popup.GetTalkButtonsPanelManager().GetViews().Single().data.buttonData.onClick.Invoke();
 
             Assert.True(answered);
@@ -81,11 +81,6 @@ namespace Game.Tests
             RotatableSimpleController.Active.StopDragging(StopDraggingType.AcceptPosition, null, null);
             Assert.Equal(RotatableObject.State.building, room.state);
             return room;
-        }
-
-        static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
         }
     }
 }

@@ -18,10 +18,6 @@ namespace Game.Tests
             return (ButtonUI)typeof(NotEnoughResourcesPopupUI).GetField("buyButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ui);
         }
 
-        static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
-        }
 
         [Fact]
         public void IncomeStationFillsOnTheTimerAndItsCoinsAreCollected()
@@ -101,13 +97,13 @@ namespace Game.Tests
             UIManager.onShowPanel(UiPanel.StorageScreen);
             Assert.Equal(2, storageScreen.StorageScreenUI.GetItemsScroll().GetViews().Count);
 
-            Field<ButtonUI>(storageScreen.StorageScreenUI.GetPopup(), "upgradeButton").OnClick();
+            TestGame.Field<ButtonUI>(storageScreen.StorageScreenUI.GetPopup(), "upgradeButton").OnClick();
             UpgradeInitializer upgrade = UIManager.onGetPanelReference(UiPanel.UpgradePopup).GetComponent<UpgradeInitializer>();
             UpgradeToolsPanelUI tools = upgrade.UpgradePopUpUI.GetUpgradeToolsPanelUI();
-            var panels = Field<UpgradeToolPanelController[]>(tools, "toolPanels");
-            Field<ButtonUI>(panels[2].GetPopup(), "buyToolsButton").OnClick(); // Special 2 is missing: 1 for 5 diamonds
+            var panels = TestGame.Field<UpgradeToolPanelController[]>(tools, "toolPanels");
+            TestGame.Field<ButtonUI>(panels[2].GetPopup(), "buyToolsButton").OnClick(); // Special 2 is missing: 1 for 5 diamonds
             Assert.Equal(0, state.DiamondAmount);
-            Field<ButtonUI>(upgrade.UpgradePopUpUI.GetPopup(), "upgradeButton").OnClick();
+            TestGame.Field<ButtonUI>(upgrade.UpgradePopUpUI.GetPopup(), "upgradeButton").OnClick();
 
             Assert.Equal(2, storage.actualLevel);
             Assert.Equal(0, state.GetCureCount(new MedicineRef(MedicineType.Special, 2)));
@@ -124,7 +120,7 @@ namespace Game.Tests
 
             full.Open(false);
             Assert.True(UIManager.isPanelOnStack(UiPanel.StorageFullPopup));
-            Field<ButtonUI>(Field<StorageFullPopupController>(full, "StorageFull").GetPopup(), "SellButton").OnClick();
+            TestGame.Field<ButtonUI>(TestGame.Field<StorageFullPopupController>(full, "StorageFull").GetPopup(), "SellButton").OnClick();
 
             Assert.False(UIManager.isPanelOnStack(UiPanel.StorageFullPopup));
             Assert.True(UIManager.isPanelOnStack(UiPanel.MarketScreen));
@@ -187,13 +183,13 @@ namespace Game.Tests
             int slot = DiamondCostCalculator.GetQueueSlotCost(machine.QueueSize);
             Assert.True(speedUp > 0 && slot > 0);
             state.AddResource(ResourceType.Diamonds, speedUp + slot, EconomySource.Compromised);
-            ProductionScreenUI screen = Field<Component>(production, "productionScreen").GetComponent<ProductionScreenUI>();
+            ProductionScreenUI screen = TestGame.Field<Component>(production, "productionScreen").GetComponent<ProductionScreenUI>();
             ProductionQueuePanelUI panelUI = screen.GetQueuePanel().GetComponent<ProductionQueuePanelUI>();
 
-            Field<ButtonUI2>(panelUI.GetInProductionController().GetPopup(), "speedUpButton").OnClick();
+            TestGame.Field<ButtonUI2>(panelUI.GetInProductionController().GetPopup(), "speedUpButton").OnClick();
             Assert.Null(machine.GetActualMedicine());
             Assert.Equal(slot, state.DiamondAmount);
-            Field<ButtonUI2>(Field<ProductionExpandController>(panelUI, "expand").GetPopup(), "expandButton").OnClick();
+            TestGame.Field<ButtonUI2>(TestGame.Field<ProductionExpandController>(panelUI, "expand").GetPopup(), "expandButton").OnClick();
 
             Assert.Equal(3, machine.QueueSize);
             Assert.Equal(0, state.DiamondAmount);
@@ -289,8 +285,8 @@ namespace Game.Tests
 
             Assert.True(unlocked);
             Assert.False(collider.enabled);
-            Assert.True(Field<GameObject>(patch, "openSprite").activeSelf);
-            Assert.False(Field<GameObject>(patch, "closeSprite").activeSelf);
+            Assert.True(TestGame.Field<GameObject>(patch, "openSprite").activeSelf);
+            Assert.False(TestGame.Field<GameObject>(patch, "closeSprite").activeSelf);
         }
     }
 }

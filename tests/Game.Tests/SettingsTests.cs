@@ -27,12 +27,12 @@ namespace Game.Tests
                 TestGame.StartToMainScene();
                 SettingsPopupInitializer settings = UIManager.onGetPanelReference(UiPanel.SettingsScreen).GetComponent<SettingsPopupInitializer>();
                 settings.InitializeCategory(SettingsTab.settings);
-                SettingsCategoriesPanelUI panel = (SettingsCategoriesPanelUI)Field<SettingsPopupController>(settings, "settingsPopup").GetSettingsCategoriesPanel().GetPopup();
+                SettingsCategoriesPanelUI panel = (SettingsCategoriesPanelUI)TestGame.Field<SettingsPopupController>(settings, "settingsPopup").GetSettingsCategoriesPanel().GetPopup();
                 settings.InitializeCategory(SettingsTab.languages);
-                TogglableButtonUI english = Field<List<TogglableButtonUI>>(Field<TogglableButtonsLayoutPanelUI>(panel, "languagesScroll"), "buttons").Single(b => b.data.buttonLabel == "English");
+                TogglableButtonUI english = TestGame.Field<List<TogglableButtonUI>>(TestGame.Field<TogglableButtonsLayoutPanelUI>(panel, "languagesScroll"), "buttons").Single(b => b.data.buttonLabel == "English");
                 StoryDatabaseProvider.OnStoryDatabaseUpdate += listener;
 
-                Field<ToggleUI>(english, "toggle").OnToggle(true);
+                TestGame.Field<ToggleUI>(english, "toggle").OnToggle(true);
                 TestGame.Until(() => reloaded.Count > 0, 60);
 
                 Assert.Equal("English", I2.Loc.LocalizationManager.CurrentLanguage);
@@ -85,18 +85,13 @@ namespace Game.Tests
         {
             SettingsPopupInitializer settings = UIManager.onGetPanelReference(UiPanel.SettingsScreen).GetComponent<SettingsPopupInitializer>();
             settings.InitializeCategory(SettingsTab.settings);
-            SettingsCategoriesPanelUI panel = (SettingsCategoriesPanelUI)Field<SettingsPopupController>(settings, "settingsPopup").GetSettingsCategoriesPanel().GetPopup();
-            Field<ToggleUI>(panel, "settingsFbButton").OnToggle(true);
+            SettingsCategoriesPanelUI panel = (SettingsCategoriesPanelUI)TestGame.Field<SettingsPopupController>(settings, "settingsPopup").GetSettingsCategoriesPanel().GetPopup();
+            TestGame.Field<ToggleUI>(panel, "settingsFbButton").OnToggle(true);
         }
 
         static ChoseAccountPopupData Chooser()
         {
             return UIManager.onGetPanelReference(UiPanel.ChooseAccount).GetComponentInChildren<ChoseAccountPopupController>(true).data;
-        }
-
-        static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
         }
     }
 }

@@ -19,11 +19,11 @@ namespace Game.Tests
         {
             TestGame.StartToMainScene();
             CurrencyPanelUI coins = UIManager.onGetPanelReference(UiPanel.MainUI).GetComponent<HUDPanelUI>().GetSoftCurrencyPanel();
-            Field<TextMeshProUGUI>(coins, "amountText").text = "";
+            TestGame.Field<TextMeshProUGUI>(coins, "amountText").text = "";
 
             new HUDPanelInitialize().InitializeHome();
 
-            Assert.Equal(GameState.Get().CoinAmount.ToString(), Field<TextMeshProUGUI>(coins, "amountText").text);
+            Assert.Equal(GameState.Get().CoinAmount.ToString(), TestGame.Field<TextMeshProUGUI>(coins, "amountText").text);
         }
 
         [Fact]
@@ -51,10 +51,10 @@ namespace Game.Tests
             TestGame.StartToMainScene();
             SettingsPopupInitializer settings = UIManager.onGetPanelReference(UiPanel.SettingsScreen).GetComponent<SettingsPopupInitializer>();
             settings.InitializeCategory(SettingsTab.settings);
-            SettingsCategoriesPanelUI panel = (SettingsCategoriesPanelUI)Field<SettingsPopupController>(settings, "settingsPopup").GetSettingsCategoriesPanel().GetPopup();
+            SettingsCategoriesPanelUI panel = (SettingsCategoriesPanelUI)TestGame.Field<SettingsPopupController>(settings, "settingsPopup").GetSettingsCategoriesPanel().GetPopup();
 
-            Field<ToggleUI>(panel, "settingsSoundToggleButton").OnToggle(false);
-            Field<ToggleUI>(panel, "settingsMusicToggleButton").OnToggle(false);
+            TestGame.Field<ToggleUI>(panel, "settingsSoundToggleButton").OnToggle(false);
+            TestGame.Field<ToggleUI>(panel, "settingsMusicToggleButton").OnToggle(false);
             Assert.Equal(1, PlayerPrefs.GetInt("sound_muted"));
             Assert.Equal(1, PlayerPrefs.GetInt("music_muted"));
             TestGame.Relaunch();
@@ -82,19 +82,14 @@ namespace Game.Tests
             TestGame.StartToMainScene();
             SettingsPopupInitializer settings = UIManager.onGetPanelReference(UiPanel.SettingsScreen).GetComponent<SettingsPopupInitializer>();
             settings.InitializeCategory(SettingsTab.settings);
-            SettingsCategoriesPanelUI panel = (SettingsCategoriesPanelUI)Field<SettingsPopupController>(settings, "settingsPopup").GetSettingsCategoriesPanel().GetPopup();
+            SettingsCategoriesPanelUI panel = (SettingsCategoriesPanelUI)TestGame.Field<SettingsPopupController>(settings, "settingsPopup").GetSettingsCategoriesPanel().GetPopup();
 
-            Field<ButtonUI>(panel, "settingsCreditsButton").OnClick();
+            TestGame.Field<ButtonUI>(panel, "settingsCreditsButton").OnClick();
 
             Assert.True(UIManager.isPanelOnStack(UiPanel.CreditsPopup));
             CreditsPopupUI credits = UIManager.onGetPanelReference(UiPanel.CreditsPopup).GetComponentInChildren<CreditsPopupUI>(true);
-            Assert.EndsWith("ver. " + Application.version, Field<TextMeshProUGUI>(credits, "version").text);
-            Assert.Equal("local build", Field<TextMeshProUGUI>(credits, "buildVersion").text); // src/Resources/buildinfo.txt
-        }
-
-        static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+            Assert.EndsWith("ver. " + Application.version, TestGame.Field<TextMeshProUGUI>(credits, "version").text);
+            Assert.Equal("local build", TestGame.Field<TextMeshProUGUI>(credits, "buildVersion").text); // src/Resources/buildinfo.txt
         }
     }
 }

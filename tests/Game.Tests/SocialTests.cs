@@ -130,7 +130,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheAddFriendsCardOpensFindFriendsWithThePlayersCodeAndAnotherPlayerToInvite()
+        public void TheAddFriendsCardOpensFindFriendsWithThePlayersCodeToShareAndAnotherPlayerToInvite()
         {
             TestGame.StartToMainScene();
             TestGame.AnswerTheTutorialDialogue();
@@ -145,6 +145,9 @@ namespace Game.Tests
             Assert.True(UIManager.isPanelOnStack(UiPanel.FindFriendsScreen));
             Assert.False(string.IsNullOrEmpty(GameState.Get().PersonalFriendCode));
             Assert.Equal(GameState.Get().PersonalFriendCode, screen.data.PlayerCode);
+
+            TestGame.Field<ButtonUI>(screen.GetComponent<FindFriendsScreenUI>(), "shareCodeButton").OnClick(); // the copied text carries the code in the language's sentence
+            Assert.Equal("Join me in the spa! My friend code: " + GameState.Get().PersonalFriendCode, UniClipboard.GetText());
         }
 
         /// <summary>The social screen's card that opens the search for friends.</summary>

@@ -125,8 +125,8 @@ namespace Game.Tests
             TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.ConnectionLost), 300);
 
             MireTra.NoInternetConnectionPopup popup = UIManager.onGetPanelReference(UiPanel.ConnectionLost).GetComponentInChildren<MireTra.NoInternetConnectionPopup>(true);
-            Assert.Equal("TITLE_SERVER_CONNECTION_PROBLEM", Field<I2.Loc.Localize>(popup, "TitleLocalize").Term);
-            Assert.Equal("SERVER_CONNECTION_PROBLEM", Field<I2.Loc.Localize>(popup, "BodyLocalize").Term);
+            Assert.Equal("TITLE_SERVER_CONNECTION_PROBLEM", TestGame.Field<I2.Loc.Localize>(popup, "TitleLocalize").Term);
+            Assert.Equal("SERVER_CONNECTION_PROBLEM", TestGame.Field<I2.Loc.Localize>(popup, "BodyLocalize").Term);
         }
 
         /// <summary>A new player's start; answers the file the new save is stored in.</summary>
@@ -147,11 +147,6 @@ namespace Game.Tests
             Scenes.Register();
             Player.Launch();
             TestGame.Until(() => SceneManager.GetActiveScene().name == Scenes.MainScene, 3000);
-        }
-
-        static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(owner);
         }
     }
 }

@@ -86,6 +86,12 @@ namespace Game.Tests
             info.SetBeautyPack(pack, 0, 0);
         }
 
+        /// <summary>A script's serialized field, as its prefab wires it (most are private to the game's code).</summary>
+        public static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(owner);
+        }
+
         public static void Step(int frames)
         {
             PlayerLoop.Step(frames);

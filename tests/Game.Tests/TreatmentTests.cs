@@ -16,10 +16,6 @@ namespace Game.Tests
     /// </summary>
     public class TreatmentTests
     {
-        static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
-        }
 
         [Fact]
         public void ClientCardSpeedsUpTheWaitForTheNextClientForDiamonds()
@@ -30,7 +26,7 @@ namespace Game.Tests
             ClientCardV3Initializer card = UIManager.onGetPanelReference(UiPanel.ClientCardNew).GetComponent<ClientCardV3Initializer>();
             card.InitializeWaitingForClientSpawnUI(0, beds.GetBedSForID(0));
             UIManager.onShowPanel(UiPanel.ClientCardNew);
-            ButtonUI2Data speedUp = Field<ClientCardV3Controller>(card, "clientCardV3Controller").data.unknownCustomerPanelData.speedupButtonData;
+            ButtonUI2Data speedUp = TestGame.Field<ClientCardV3Controller>(card, "clientCardV3Controller").data.unknownCustomerPanelData.speedupButtonData;
             int cost = int.Parse(speedUp.buttonText);
             GameState.Get().AddDiamonds(cost, EconomySource.Compromised);
 
@@ -65,7 +61,7 @@ namespace Game.Tests
             TestGame.Step(120);
 
             SmalltalkPanelInitializer talk = UIManager.onGetPanelReference(UiPanel.SmallTalkUI).GetComponent<SmalltalkPanelInitializer>();
-            Assert.Equal(2, Field<SmalltalkPanelController>(talk, "smalltalkPanelController").GetSmalltalkBubblesManager().GetViewSize());
+            Assert.Equal(2, TestGame.Field<SmalltalkPanelController>(talk, "smalltalkPanelController").GetSmalltalkBubblesManager().GetViewSize());
             Assert.Equal(1, room.SmallTalkCounter);
             Assert.False(room.IsLastSmallTalkReadyToStart());
             DDNA.AnswerEngagement("small_talk_config", null);
@@ -114,7 +110,7 @@ namespace Game.Tests
 
             Assert.Equal(0, GameState.Get().GetCureCount(cosmetic.Med.GetMedicineRef()));
             Assert.Same(client, room.currentPatient);
-            ServiceHoverUI popup = Field<ServiceHoverUI>(hover, "hoverUI");
+            ServiceHoverUI popup = TestGame.Field<ServiceHoverUI>(hover, "hoverUI");
             ButtonUI2Data speedUp = popup.GetCustomerPanelController().data.speedupButtonData;
             GameState.Get().AddDiamonds(int.Parse(speedUp.buttonText) + 20, EconomySource.Compromised);
             int exp = GameState.Get().ExperienceAmount;
@@ -142,7 +138,7 @@ namespace Game.Tests
             BeautyPackElementRequiredCure cosmetic = Assert.Single(service.requiredCures);
             GameState.Get().AddResource(cosmetic.Med.GetMedicineRef(), cosmetic.Amount, true, EconomySource.Compromised);
             ServiceHoverInitializer hover = UIManager.onGetPanelReference(UiPanel.ServicePopup).GetComponent<ServiceHoverInitializer>();
-            MireTra.ServiceHoverController popup = Field<MireTra.ServiceHoverController>(hover, "serviceHoverController");
+            MireTra.ServiceHoverController popup = TestGame.Field<MireTra.ServiceHoverController>(hover, "serviceHoverController");
             room.OnClick();
             hover.SendClientToBeautyRoom(service, client.GetHospitalCharacterInfo()); // what a client dropped on the queue does
             PlayerLoop.Advance(2, 1f);
@@ -176,9 +172,9 @@ namespace Game.Tests
 
             card.InitializeUI(info, beds.GetBedIdForPatient(info));
             UIManager.onShowPanel(UiPanel.ClientCardNew);
-            Field<ClientCardV3Controller>(card, "clientCardV3Controller").data.customerInfoPanelData.onDismissButtonClick.Invoke();
+            TestGame.Field<ClientCardV3Controller>(card, "clientCardV3Controller").data.customerInfoPanelData.onDismissButtonClick.Invoke();
             ClientDismissPopupInitializer popup = UIManager.onGetPanelReference(UiPanel.ClientDismissPopup).GetComponent<ClientDismissPopupInitializer>();
-            Field<ButtonUI>(Field<ClientDismissPopupController>(popup, "popupController").GetPopup(), "confirmButton").OnClick();
+            TestGame.Field<ButtonUI>(TestGame.Field<ClientDismissPopupController>(popup, "popupController").GetPopup(), "confirmButton").OnClick();
 
             Assert.Null(bed.patient);
             Assert.Empty(hut.patientList);
@@ -199,13 +195,13 @@ namespace Game.Tests
             card.InitializeUI(info, HospitalAreasMapController.Map.hospitalBedSystem.GetBedIdForPatient(info));
             UIManager.onShowPanel(UiPanel.ClientCardNew);
 
-            Field<ClientCardV3Controller>(card, "clientCardV3Controller").data.treatmentInfoPanelData.actionButtonSendData.onClick.Invoke();
+            TestGame.Field<ClientCardV3Controller>(card, "clientCardV3Controller").data.treatmentInfoPanelData.actionButtonSendData.onClick.Invoke();
 
             ServiceHoverInitializer hover = UIManager.onGetPanelReference(UiPanel.ServicePopup).GetComponent<ServiceHoverInitializer>();
             Assert.True(UIManager.isPanelOnStack(UiPanel.ServicePopup));
             Assert.False(UIManager.isPanelOnStack(UiPanel.ClientCardNew));
             Assert.Same(room, hover.GetCurrentRoom());
-            Assert.Same(bed.patient, Field<IDiagnosePatient>(hover, "selectedPatient"));
+            Assert.Same(bed.patient, TestGame.Field<IDiagnosePatient>(hover, "selectedPatient"));
         }
 
         [Fact]
@@ -225,7 +221,7 @@ namespace Game.Tests
             ClientCardV3Initializer card = UIManager.onGetPanelReference(UiPanel.ClientCardNew).GetComponent<ClientCardV3Initializer>();
             card.InitializeUI(info, HospitalAreasMapController.Map.hospitalBedSystem.GetBedIdForPatient(info));
             UIManager.onShowPanel(UiPanel.ClientCardNew);
-            EnhancedTreatmentShelfInitializer shelf = Field<ClientCardV3Controller>(card, "clientCardV3Controller").GetPopup().GetTreatmentInfoPanel().GetPopup().GetEnhancedTreatmentShelfInitializer();
+            EnhancedTreatmentShelfInitializer shelf = TestGame.Field<ClientCardV3Controller>(card, "clientCardV3Controller").GetPopup().GetTreatmentInfoPanel().GetPopup().GetEnhancedTreatmentShelfInitializer();
             EnhancedTreatmentShelfUI shelfUI = shelf.GetComponent<EnhancedTreatmentShelfUI>();
             shelf.InitializeUI(shelfUI, info, element);
 
@@ -262,7 +258,7 @@ namespace Game.Tests
             }
             ServiceHoverInitializer hover = UIManager.onGetPanelReference(UiPanel.ServicePopup).GetComponent<ServiceHoverInitializer>();
             hover.Initialize(null, room);
-            ServiceHoverUI popup = Field<ServiceHoverUI>(hover, "hoverUI");
+            ServiceHoverUI popup = TestGame.Field<ServiceHoverUI>(hover, "hoverUI");
 
             int diamonds = GameState.Get().DiamondAmount;
             // The booking panel's gift opens the wave summary, which draws the reward into the game state.
