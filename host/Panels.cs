@@ -40,7 +40,7 @@ namespace GameHost
             new[] { "IncomeStationHover", "IncomeStationHoverInitializer" },
             new[] { "InfoGraphics", "InfographicsScreenInitializer" },
             new[] { "LandExpansion", "LandExpansionInitializer" },
-            new[] { "LevelUpScreen", "LevelUpScreenController", "LevelUpScreenInitializer" },
+            new[] { "LevelUpScreen", "LevelUpScreenController", "LevelUpScreenInitializer", "LevelUpScreenUI" },
             new[] { "Loader" },
             new[] { "LoadingPopup", "LoadingPopUpController" },
             new[] { "LockedFeature", "LockedFeaturePopup", "LockedFeaturePopupInitializer" },
@@ -73,6 +73,7 @@ namespace GameHost
             new[] { "TreasureChestPopUp", "TreasureChestScreenInitializer" },
             new[] { "TutorialFocusVignette", "TutorialFocusVignetteController" },
             new[] { "TutorialHudAvatarPanel", "TutorialHudAvatarPanelController" },
+            new[] { "TutorialHudAvatarSidePanel", "TutorialHudAvatarPanelController" },
             new[] { "UpgradePopup", "UpgradeInitializer" },
             new[] { "WaitingForClientPopup", "WaitingForClientPopupInitializer" },
         };

@@ -44,6 +44,15 @@ namespace GameHost
             { "StaffSpeechBubbleController", typeof(UnityEngine.UI.LayoutElement) },
             // The treatment shelf: its controller, with the shelf view the card takes from the initializer's object.
             { "EnhancedTreatmentShelfInitializer", typeof(MyBeautyFactory.EnhancedTreatmentShelfController) },
+            // The level-up screen's unlocked-feature card takes its touch handler for the tooltip.
+            { "UnlockedFeaturePanelUI", typeof(MyBeautyFactory.TouchHandler) },
+        };
+
+        /// <summary>Prefab objects (GameObject references) whose prefab carries components the code takes from them.</summary>
+        static readonly Dictionary<string, Type[]> ObjectsCarrying = new Dictionary<string, Type[]>
+        {
+            // The tutorial's pointing hand: its canvas and the animator that plays the hand's gesture.
+            { "TutorialUIController_MBF.IndicatorPrefab", new[] { typeof(Canvas), typeof(Animator) } },
         };
 
         /// <summary>References a view shares with the enclosing view holding a reference of the same name (one object in the prefab).</summary>
@@ -91,7 +100,7 @@ namespace GameHost
             if (type == typeof(Sprite)) return BlankSprite();
             if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract) return DataAsset(type);
             if (field.GetValue(owner) is System.Collections.IList held && held.Count == 0) return DataAssets.LoadList(type);
-            if (type == typeof(GameObject)) return ListElement(owner, field, depth, path) ?? Child(owner, field.Name).gameObject;
+            if (type == typeof(GameObject)) return ListElement(owner, field, depth, path) ?? Carrying(Child(owner, field.Name).gameObject, owner.GetType().Name + "." + field.Name);
             if (type == typeof(Transform)) return Child(owner, field.Name);
             if (type == typeof(RectTransform)) return Child(owner, field.Name).gameObject.AddComponent<RectTransform>();
             if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface || IsSingleton(type)) return null;
@@ -175,6 +184,8 @@ namespace GameHost
                 GameObject row = Child(asset, field.Name).gameObject;
                 Component made = row.AddComponent(holders[0]);
                 Component ui = AddViewHolderUI(holders[0], row);
+                Type beside;
+                if (ui != null && CarriedBeside.TryGetValue(ui.GetType().Name, out beside)) row.AddComponent(beside);
                 // A row is a prefab of its own: its references are filled as deep as a panel's.
                 Fill(made, 0, path);
                 if (ui != null) Fill(ui, 0, path);
@@ -281,6 +292,16 @@ namespace GameHost
                 }
             }
             return null;
+        }
+
+        static GameObject Carrying(GameObject made, string reference)
+        {
+            Type[] carried;
+            if (ObjectsCarrying.TryGetValue(reference, out carried))
+            {
+                foreach (Type type in carried) made.AddComponent(type);
+            }
+            return made;
         }
 
         static Transform Child(Component owner, string name)

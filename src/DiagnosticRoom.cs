@@ -479,6 +479,14 @@ public class DiagnosticRoom : MasterableRotatableObject
         {
             return;
         }
+        if (collectables != null && collectables.Count > 0)
+        {
+            while (collectables.Count > 0 && CollectCollectable(false))
+            {
+            }
+            BadgeNotificationCenter.onBadgeRefreshDemand();
+            return;
+        }
         ServiceHoverInitializer serviceHover = UIManager.onGetPanelReference(UiPanel.ServicePopup).GetComponent<ServiceHoverInitializer>();
         serviceHover.Initialize(currentPatient, this);
         UIManager.onShowPanel(UiPanel.ServicePopup);
@@ -489,6 +497,9 @@ public class DiagnosticRoom : MasterableRotatableObject
     {
         base.OnClickWaitForUser();
         GrantBuildExperience();
+        // A chapter waits for its character's room: the room now open brings the chapter to the
+        // HUD.
+        ReferenceHolder.Get().storyController.RefreshAllChapters();
     }
 
     public override void SetAnchored(bool value)

@@ -1071,6 +1071,12 @@ public class GameState : MonoBehaviour
     public List<GiftReward> GetGiftRandomRewards(AlgorithmHolder.AlgorithmGiftPackType packType, EconomySource source, string tag)
     {
         List<GiftReward> rewards = new List<GiftReward>();
+        if (GiftConfig.giftValues == null)
+        {
+            // Without the engagement server's gift config the game takes its own fallback.
+            GiftConfig.Initialize(ResourcesHolder.Get().algorithmHolderDatabase.GetDefaultGiftConfigFallback());
+        }
+
         GiftConfig.GiftConfigValueData values = GiftConfig.giftValues;
         if (values == null)
         {

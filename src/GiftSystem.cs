@@ -126,7 +126,7 @@ public class GiftSystem : MonoBehaviour
     private void Launch(GiftType type, Vector3 position, GameObject startObject, int amount, float startDelay, float flyTime, Vector3 scaleStart, Vector3 scaleEnd,
         Sprite sprite, Action onLand, Action onCompleted, Action<GameObject> onCreated)
     {
-        GameObject gift = new GameObject("Gift " + type + " x" + amount);
+        GameObject gift = new GameObject("Gift " + type + " x" + amount, typeof(GiftMoving));
         gift.transform.SetParent(transform, true);
         gift.transform.position = position;
         gift.transform.localScale = scaleStart;

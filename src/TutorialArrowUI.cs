@@ -2,10 +2,10 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The tutorial hand pointing at a UI element. Show puts it on the target (at a position, scale
-/// and angle in the target's space) and plays the hand animation by its name; it may draw on its
-/// own canvas above the UI and switch to the material meant for masked scroll content. Hide puts it
-/// back where it came from and turns it off.
+/// The tutorial hand pointing at a UI element. Show puts it over the target (at a position in the
+/// target's space, with a scale and angle) and plays the hand animation by its name; it may draw on
+/// its own canvas above the UI and switch to the material meant for masked scroll content. Hide
+/// turns it off.
 /// </summary>
 public class TutorialArrowUI : MonoBehaviour
 {
@@ -27,29 +27,17 @@ public class TutorialArrowUI : MonoBehaviour
     [SerializeField]
     private int defaultSortingOrder = 100;
 
-    private Transform homeParent;
-    private bool homeKnown;
     private Material defaultMaterial;
     private bool defaultMaterialKnown;
 
     public void Show(RectTransform target, Vector3 localScale, Vector2 position, float angle,
         TutorialUIController_MBF.HandAnimType handAnimType, bool overrideCanvas, bool changeMaterial, int sortingOrder)
     {
-        if (!homeKnown)
-        {
-            homeParent = transform.parent;
-            homeKnown = true;
-        }
-
+        // The hand stays where it belongs and is put over the target: made a child of the target,
+        // it would be destroyed with a list row that is rebuilt.
         if (target != null)
         {
-            transform.SetParent(target, false);
-        }
-
-        RectTransform rectTransform = transform as RectTransform;
-        if (rectTransform != null)
-        {
-            rectTransform.anchoredPosition = position;
+            transform.position = target.TransformPoint(new Vector3(position.x, position.y, 0f));
         }
         else
         {
@@ -73,11 +61,6 @@ public class TutorialArrowUI : MonoBehaviour
     public void Hide()
     {
         gameObject.SetActive(false);
-
-        if (homeKnown && transform.parent != homeParent)
-        {
-            transform.SetParent(homeParent, false);
-        }
     }
 
     private void SetCanvas(bool overrideCanvas, int sortingOrder)

@@ -46,7 +46,9 @@ public class TutorialDatabase_MBF : MonoBehaviour
 	/// <summary>
 	/// Without steps from the scene, the bundled step database (Resources/tutorial_steps.json) is
 	/// read: "linearSteps", and "steps" of each entry of "sets" (with its "questType"), list step
-	/// definitions in order, and each step's NextStep is the one listed after it.
+	/// definitions in order, and each step's NextStep is the one listed after it; a step's
+	/// "PrevSteps" and "RollbackStep" name steps of its own list by tag. "wavesTutorial" lists the
+	/// tutorial's client waves of each room, each wave with its delay and its clients' beauty packs.
 	/// </summary>
 	private void LoadBundledSteps()
 	{
@@ -76,6 +78,32 @@ public class TutorialDatabase_MBF : MonoBehaviour
 				});
 			}
 		}
+
+		Newtonsoft.Json.Linq.JArray waves = database["wavesTutorial"] as Newtonsoft.Json.Linq.JArray;
+		if (waves != null && (wavesTutorial == null || wavesTutorial.Count == 0))
+		{
+			wavesTutorial = new List<WaveDataHolder>();
+			foreach (Newtonsoft.Json.Linq.JToken room in waves)
+			{
+				WaveDataHolder holder = new WaveDataHolder
+				{
+					diagRoomTag = (Hospital.DiagRoomType)Enum.Parse(typeof(Hospital.DiagRoomType), (string)room["diagRoomTag"]),
+					waves = new List<WaveHolder>()
+				};
+				foreach (Newtonsoft.Json.Linq.JToken wave in room["waves"])
+				{
+					WaveHolder waveHolder = new WaveHolder { delay = (int)wave["delay"], beautyPacks = new List<BeautyPackDataInfo>() };
+					foreach (Newtonsoft.Json.Linq.JToken pack in wave["beautyPacks"])
+					{
+						BeautyPackDataInfo beautyPack = ScriptableObject.CreateInstance<BeautyPackDataInfo>();
+						JsonUtility.FromJsonOverwrite(pack.ToString(), beautyPack);
+						waveHolder.beautyPacks.Add(beautyPack);
+					}
+					holder.waves.Add(waveHolder);
+				}
+				wavesTutorial.Add(holder);
+			}
+		}
 	}
 
 	private List<HospitalTutorialStep> CreateSteps(Newtonsoft.Json.Linq.JArray definitions)
@@ -89,13 +117,28 @@ public class TutorialDatabase_MBF : MonoBehaviour
 		foreach (Newtonsoft.Json.Linq.JToken definition in definitions)
 		{
 			HospitalTutorialStep step = ScriptableObject.CreateInstance<HospitalTutorialStep>();
-			JsonUtility.FromJsonOverwrite(definition.ToString(), step);
+			Newtonsoft.Json.Linq.JObject fields = (Newtonsoft.Json.Linq.JObject)definition.DeepClone();
+			fields.Remove("PrevSteps");
+			fields.Remove("RollbackStep");
+			JsonUtility.FromJsonOverwrite(fields.ToString(), step);
 			step.name = step.StepTag.ToString();
 			if (steps.Count > 0)
 			{
 				steps[steps.Count - 1].NextStep = step;
 			}
 			steps.Add(step);
+		}
+
+		for (int i = 0; i < steps.Count; i++)
+		{
+			if (definitions[i]["PrevSteps"] is Newtonsoft.Json.Linq.JArray prevSteps)
+			{
+				steps[i].PrevSteps = prevSteps.Select(tag => steps.Find(step => step.name == (string)tag)).ToList();
+			}
+			if (definitions[i]["RollbackStep"] != null)
+			{
+				steps[i].RollbackStep = steps.Find(step => step.name == (string)definitions[i]["RollbackStep"]);
+			}
 		}
 
 		return steps;

@@ -1313,6 +1313,12 @@ namespace Hospital
                 }
                 OnCollectableCollected(collectable);
             }
+            // The collector reports a collected medicine itself; other rewards are reported here,
+            // with the object they were collected from.
+            if (collected && collectable.data.collectableType != CollectableData.CollectableType.MedicineItem)
+            {
+                NotificationCenter.Instance.CollectableCollected.Invoke(new CollectableCollectedEventArgs(this));
+            }
             return collected;
         }
 
