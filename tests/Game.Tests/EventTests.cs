@@ -12,7 +12,7 @@ namespace Game.Tests
         public void ClosingTheLevelUpScreenMakesTheTimedOffersRefresh()
         {
             TestGame.StartToMainScene();
-            TestGame.AnswerTheTutorialDialogue();
+            TestGame.PastTheTutorial(); // the level-up screen waits for a screen free of the tutorial's dialogues
             int refreshes = 0;
             TimeOffersController.Instance.onTimedOffersCountUpdated += () => refreshes++;
             GameState.Get().AddResource(ResourceType.Exp, GameState.Get().GetExpForLevel(1), EconomySource.ProductionMachine);

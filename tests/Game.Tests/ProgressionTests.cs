@@ -48,7 +48,7 @@ namespace Game.Tests
         public void ClosingTheLevelUpScreenRaisesTheCloseEvent()
         {
             TestGame.StartToMainScene();
-            TestGame.AnswerTheTutorialDialogue(); // the level-up screen waits for a free screen
+            TestGame.PastTheTutorial(); // the level-up screen waits for a screen free of the tutorial's dialogues
             int closedAt = 0;
             System.Action<int> onClose = level => closedAt = level;
             LevelUpScreenInitializer.OnLevelUpPopupClose += onClose;
@@ -102,21 +102,145 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnsweringTheWelcomeStepGivesItsRewardAndSavesTheNextStep()
+        public void ANewPlayerIsLedFromTheFirstRoomAndClientToLevelFourAndFreePlayAndResumesAfterARestart()
         {
             TestGame.StartToMainScene();
             TutorialController_MBF tutorial = TutorialController_MBF.Instance;
-            Assert.Equal(StepTag.welcome, tutorial.CurrentStep.StepTag);
             int coins = GameState.Get().CoinAmount;
-
-            TestGame.AnswerTheTutorialDialogue();
-            TestGame.Until(() => tutorial.CurrentStep.StepTag != StepTag.welcome, 300);
-
-            Assert.Equal(StepTag.level_2, tutorial.CurrentStep.StepTag);
+            TestGame.AnswerTheTutorialDialogue(); // welcome
             Assert.Equal(coins + 100, GameState.Get().CoinAmount); // CoinsReward of src/Resources/tutorial_steps.json
-            Hospital.Save save = new Hospital.Save();
-            tutorial.Save(save);
-            Assert.Equal("level_2", save.LinearTutorialStepTag);
+            TestGame.AnswerTheTutorialDialogue(); // massage_treatment_intro gives the massage room to place
+            UIManager.onGetPanelReference(UiPanel.RotateUI).GetComponent<RotatePopup>().AcceptPosition();
+            TestGame.AnswerTheTutorialDialogue(); // ella_introduction
+            DiagnosticRoom massage = (DiagnosticRoom)HospitalAreasMapController.Map.FindRotatableObject("Massage");
+            massage.OnClick(); // unwraps it
+            WaitForTheWave(DiagRoomType.Massage);
+            massage.OnClick(); // the service popup with the first client
+            Treat(massage, speedUps: 1);
+            massage.OnClick(); // collects the reward: level 2
+            CloseTheLevelUpScreen();
+            Assert.Equal(2, GameState.Get().actualLevel);
+            Assert.Equal(StepTag.massage_treatment_tap_lvl_2_1, tutorial.CurrentStep.StepTag);
+
+            TestGame.Restart(); // the game saves on quitting
+            tutorial = TutorialController_MBF.Instance;
+            Assert.Equal(StepTag.massage_treatment_tap_lvl_2_1, tutorial.CurrentStep.StepTag);
+            massage = (DiagnosticRoom)HospitalAreasMapController.Map.FindRotatableObject("Massage");
+            WaitForTheWave(DiagRoomType.Massage);
+            massage.OnClick();
+            Treat(massage, speedUps: 2); // two clients queued, each sped up
+            massage.OnClick();
+            TestGame.AnswerTheTutorialDialogue(); // ella_queues_full: level 3
+            TestGame.AnswerTheTutorialDialogue(); // ella_c1_ready_to_finish
+            TestGame.AnswerTheTutorialDialogue(); // name_spa_intro, then the naming popup opens
+            TextInputPanelUI name = UIManager.onGetPanelReference(UiPanel.BeautySpaNamePopup).GetComponentInChildren<BeautySpaNamePopupController>(true).GetSpaNamePanel();
+            name.OnValueChanged("Sunny Spa");
+            name.SetText("Sunny Spa");
+            Field<ButtonUI>(name, "applyButton").OnClick();
+            TestGame.AnswerTheTutorialDialogue(); // name_spa_outro
+            TestGame.AnswerTheTutorialDialogue(); // level_3
+            CloseTheLevelUpScreen();
+            Assert.Equal("Sunny Spa", GameState.Get().HospitalName);
+
+            new HUDPanelInitialize().ButtonShop(); // hair_salon_open_shop
+            ShopScreenController shop = Field<ShopScreenController>(UIManager.onGetPanelReference(UiPanel.ShopScreen).GetComponent<ShopInitializer>(), "shop");
+            shop.GetCategoriesScroll().GetViews().First(v => v.data.ShopCategory == ShopCategory.Cat2).data.OnClick();
+            shop.GetItemsScroll().GetViews().First(v => v.data.buildingTag == "Hairdresser").data.onClickAction();
+            UIManager.onGetPanelReference(UiPanel.RotateUI).GetComponent<RotatePopup>().AcceptPosition();
+            TestGame.AnswerTheTutorialDialogue(); // hair_salon_speed_up_tip: the tutorial builds it at once
+            DiagnosticRoom salon = (DiagnosticRoom)HospitalAreasMapController.Map.FindRotatableObject("Hairdresser");
+            salon.OnClick(); // hair_salon_unpack
+            TestGame.AnswerTheTutorialDialogue(); // hair_salon_josh_hello
+            TapOnTheHud(StoryCharacter.StoryCharacterTag.hairdresser_character); // josh_chapter_1_start
+            TestGame.AnswerTheTutorialDialogue(); // the chapter's "Of course!"
+            DialogueTasks().GetView(0).data.onTutorialButtonClick.Invoke(); // josh_c1_task_1_start
+            WaitForTheWave(DiagRoomType.Hairdresser);
+            salon.OnClick();
+            AddTheFirstClientToTheQueue(salon);
+            TestGame.AnswerTheTutorialDialogue(); // gift_diamonds_for_treatment_part_1
+            TestGame.AnswerTheTutorialDialogue(); // part_2
+            UIManager.onGetPanelReference(UiPanel.LootboxSummaryScreen).GetComponent<LootboxSummaryScreenController>().data.collectButtonData.onClick.Invoke(); // gift_summary
+            salon.OnClick(); // arrow_on_hair_salon_2
+            Treat(salon, speedUps: 1, queued: 0); // paid with the gift's diamonds
+            WaitForTheWave(DiagRoomType.Massage);
+            massage.OnClick(); // arrow_on_massage
+            Treat(massage, speedUps: 1);
+            salon.OnClick(); // collect_all_treatment_rewards
+            massage.OnClick();
+            TestGame.AnswerTheTutorialDialogue(); // josh_c1_complete
+            TapOnTheHud(StoryCharacter.StoryCharacterTag.hairdresser_character); // josh_c1_gift_open
+            TestGame.AnswerTheTutorialDialogue(); // the chapter's thanks: its reward box opens
+            UIManager.onGetPanelReference(UiPanel.OpenBoxPopupNew).GetComponentInChildren<BoxOpeningScreenController>(true).data.onOpenBoxAnimationFinished();
+            UIManager.onGetPanelReference(UiPanel.LootboxSummaryScreen).GetComponent<LootboxSummaryScreenController>().data.collectButtonData.onClick.Invoke();
+            UIManager.onGetPanelReference(UiPanel.StoryPopup).GetComponent<StoryPopupInitializer>().Exit();
+            CloseTheLevelUpScreen();
+            Assert.Equal(4, GameState.Get().actualLevel);
+            Assert.Equal(StepTag.level_4_notifications_info, tutorial.CurrentStep.StepTag);
+
+            NotificationsPopupController prompt = Field<NotificationsPopupController>(UIManager.onGetPanelReference(UiPanel.NotificationsPopup).GetComponent<NotificationsPopupInitializer>(), "popupController");
+            prompt.GetTalkButtonsPanelManager().GetViews().First().data.buttonData.onClick.Invoke();
+            TestGame.Until(() => tutorial.CurrentStep.StepTag == StepTag.tut_end_1, 300);
+            Assert.True(tutorial.CurrentStep.isFreePlayStep);
+            Assert.False(UIManager.isPanelOnStack(UiPanel.NotificationsPopup));
+        }
+
+        static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(owner);
+        }
+
+        /// <summary>Adds the room's first waiting clients to its queue (queued of them) and taps the speed-up button as each treatment runs.</summary>
+        static void Treat(DiagnosticRoom room, int speedUps, int queued = -1)
+        {
+            for (int i = 0; i < (queued < 0 ? speedUps : queued); i++)
+            {
+                AddTheFirstClientToTheQueue(room);
+            }
+            for (int i = 0; i < speedUps; i++)
+            {
+                TestGame.Until(() => room.currentPatient != null, 3000);
+                if (!UIManager.isPanelOnStack(UiPanel.ServicePopup)) room.OnClick();
+                Field<ServiceHoverUI>(ServicePopup(), "hoverUI").GetCustomerPanelController().data.speedupButtonData.onClick.Invoke();
+            }
+            if (UIManager.isPanelOnStack(UiPanel.ServicePopup)) ServicePopup().Exit();
+        }
+
+        /// <summary>What a client's portrait dropped on the service popup's queue ends in (the drag itself needs a pointer).</summary>
+        static void AddTheFirstClientToTheQueue(DiagnosticRoom room)
+        {
+            AvailableCustomersScrollManager clients = Field<ServiceHoverUI>(ServicePopup(), "hoverUI").GetAvailableCustomerPanelController().GetCustomersScroll();
+            HospitalCharacterInfo client = ReferenceHolder.Get().clientController.GetAvailableClients(room.RoomType)[0].GetHospitalCharacterInfo();
+            typeof(ServiceHoverInitializer).GetMethod("AddClientToQueue", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(ServicePopup(), new object[] { clients.GetView(0), clients, client, room });
+            TestGame.Step(2);
+        }
+
+        static ServiceHoverInitializer ServicePopup()
+        {
+            return UIManager.onGetPanelReference(UiPanel.ServicePopup).GetComponent<ServiceHoverInitializer>();
+        }
+
+        /// <summary>The tutorial's next wave comes at the next second of the wave's server (wall-clock) timer.</summary>
+        static void WaitForTheWave(DiagRoomType room)
+        {
+            System.Diagnostics.Stopwatch waited = System.Diagnostics.Stopwatch.StartNew();
+            while (ReferenceHolder.Get().clientController.GetAvailableClients(room).Count == 0 && waited.ElapsedMilliseconds < 3000)
+            {
+                System.Threading.Thread.Sleep(20);
+                TestGame.Step(1);
+            }
+        }
+
+        static void TapOnTheHud(StoryCharacter.StoryCharacterTag character)
+        {
+            GameObject portrait = UIManager.onGetPanelReference(UiPanel.MainUI).GetComponent<HUDPanelUI>().GetStaffScroll().GetCharacterGameObject(character);
+            Field<ButtonUI>(portrait.GetComponent<StaffPortraitUI>(), "staffPortraitButton").OnClick();
+        }
+
+        static void CloseTheLevelUpScreen()
+        {
+            TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.LevelUpScreen), 600);
+            UIManager.onGetPanelReference(UiPanel.LevelUpScreen).GetComponent<LevelUpScreenController>().data.onContinueClick.Invoke();
         }
 
         /// <summary>A client of the massage room, treated to the end.</summary>

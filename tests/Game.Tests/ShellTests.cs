@@ -30,7 +30,7 @@ namespace Game.Tests
         public void BackKeyClosesTheTopPanelThenAsksToQuit()
         {
             TestGame.StartToMainScene();
-            TestGame.AnswerTheTutorialDialogue(); // the dialogue holds the screen and makes the back key do nothing
+            TestGame.PastTheTutorial(); // the tutorial's dialogues hold the screen and make the back key do nothing
             TestGame.Until(() => !UIManager.isPanelOnStack(UiPanel.DialoguePopup), 300);
             UIManager.onShowPanel(UiPanel.CreditsPopup);
             TestGame.Step(2);

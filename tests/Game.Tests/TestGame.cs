@@ -45,12 +45,36 @@ namespace Game.Tests
             Step(30);
         }
 
-        /// <summary>Answers the new player's first tutorial dialogue, which holds the screen until answered.</summary>
+        /// <summary>Answers the dialogue that holds the screen (a tutorial step's or a chapter's) with its first answer.</summary>
         public static void AnswerTheTutorialDialogue()
         {
             MyBeautyFactory.DialoguePopupController dialogue = UIManager.onGetPanelReference(UiPanel.DialoguePopup).GetComponent<MyBeautyFactory.DialoguePopupController>();
-            Until(() => dialogue.GetTalkButtonsPanelManager().GetViews().Count > 0, 300);
+            Until(() => UIManager.isPanelOnStack(UiPanel.DialoguePopup) && dialogue.GetTalkButtonsPanelManager().GetViews().Count > 0, 300);
             System.Linq.Enumerable.First(dialogue.GetTalkButtonsPanelManager().GetViews()).data.buttonData.onClick.Invoke();
+            Step(2);
+        }
+
+        /// <summary>A player past the tutorial (at its free play, as a save holding that step loads it): the welcome still on screen is answered.</summary>
+        public static void PastTheTutorial()
+        {
+            TutorialController_MBF.Instance.Load(new Hospital.Save { LinearTutorialStepTag = StepTag.tut_end_1.ToString() });
+            AnswerTheTutorialDialogue();
+        }
+
+        /// <summary>The player closes the game (which saves on quitting) and starts it again on the same machine.</summary>
+        public static void Restart()
+        {
+            Application.Quit();
+            Step(5);
+            PlayerLoop.Reset();
+            MovementEffects.Timing.KillAllCoroutines();
+            Application.quitRequested = false;
+            Log.Clear();
+            Player.Prepare(Path.GetDirectoryName(Environment.GetEnvironmentVariable("AWS_STANDIN_DATA")));
+            Scenes.Register();
+            Player.Launch();
+            Until(() => SceneManager.GetActiveScene().name == Scenes.MainScene, 3000);
+            Step(30);
         }
 
         /// <summary>

@@ -71,6 +71,7 @@ namespace Game.Tests
         public void ServicePopupQueuesAClientWithItsCosmeticsSpeedsUpForDiamondsAndBuysAQueueSlot()
         {
             TestGame.StartToMainScene();
+            TutorialController_MBF.Instance.Enable = false; // the tutorial switched off: the room's clients come from the wave config, not the tutorial's waves
             DiagnosticRoom room = (DiagnosticRoom)RotatableObjectGenerator.CreateRotatableObject("Massage$(82,62)/North/working/null/", 0f);
             PlayerLoop.Advance(2, 1f);
             IDiagnosePatient client = Assert.Single(ReferenceHolder.Get().clientController.GetAvailableClients(DiagRoomType.Massage));
@@ -180,6 +181,7 @@ namespace Game.Tests
         public void WaveRewardStepRisesWithTreatedClientsIsCollectedAndTheNextWaveIsSpedUpForDiamonds()
         {
             TestGame.StartToMainScene();
+            TutorialController_MBF.Instance.Enable = false; // the tutorial switched off: the room's clients come from the wave config, not the tutorial's waves
             DiagnosticRoom room = (DiagnosticRoom)RotatableObjectGenerator.CreateRotatableObject("Massage$(82,62)/North/working/null/", 0f);
             PlayerLoop.Advance(2, 1f);
             // Wave rewards unlock on level 3 (the config's fallback); on level 3 the tutorial still holds the massage waves.
