@@ -73,6 +73,7 @@ namespace GameHost
             new[] { "TreasureChestPopUp", "TreasureChestScreenInitializer" },
             new[] { "TutorialFocusVignette", "TutorialFocusVignetteController" },
             new[] { "TutorialHudAvatarPanel", "TutorialHudAvatarPanelController" },
+            new[] { "TutorialHudAvatarSidePanel", "TutorialHudAvatarPanelController" },
             new[] { "UpgradePopup", "UpgradeInitializer" },
             new[] { "WaitingForClientPopup", "WaitingForClientPopupInitializer" },
         };

@@ -93,11 +93,13 @@ namespace GameHost
             (typeof(DiamondIAPShopLayoutModule), "adOffer", typeof(ShopAdOffer)),
         };
 
-        /// <summary>Components an object that a prefab references carries, which the code takes with GetComponent.</summary>
-        static readonly Dictionary<string, Type> CarriedByObject = new Dictionary<string, Type>
+        /// <summary>Prefab objects (GameObject references) whose prefab carries components the code takes from them.</summary>
+        static readonly Dictionary<string, Type[]> ObjectsCarrying = new Dictionary<string, Type[]>
         {
             // The locked-feature popup's miniature of the building (its picture).
-            { "LockedFeaturePopup.buildingMiniature", typeof(UnityEngine.UI.Image) },
+            { "LockedFeaturePopup.buildingMiniature", new[] { typeof(UnityEngine.UI.Image) } },
+            // The tutorial's pointing hand: its canvas and the animator that plays the hand's gesture.
+            { "TutorialUIController_MBF.IndicatorPrefab", new[] { typeof(Canvas), typeof(Animator) } },
         };
 
         /// <summary>
@@ -198,7 +200,7 @@ namespace GameHost
             if (type == typeof(Material)) return new Material(Shader.Find("Sprites/Default")) { name = field.Name };
             if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract) return DataAsset(type);
             if (field.GetValue(owner) is System.Collections.IList held && held.Count == 0) return DataAssets.LoadList(type);
-            if (type == typeof(GameObject)) return ListElement(owner, field, depth, path) ?? ObjectCarrying(Child(owner, field.Name).gameObject, owner.GetType().Name + "." + field.Name);
+            if (type == typeof(GameObject)) return ListElement(owner, field, depth, path) ?? Carrying(Child(owner, field.Name).gameObject, owner.GetType().Name + "." + field.Name);
             if (type == typeof(Transform)) return Child(owner, field.Name);
             if (type == typeof(RectTransform)) return Child(owner, field.Name).gameObject.AddComponent<RectTransform>();
             if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface || IsSingleton(type)) return null;
@@ -223,14 +225,6 @@ namespace GameHost
             if (ui != null) Fill(ui, depth + 1, path);
             if (carried != null) Fill(carried, depth + 1, path);
             if (carriedUI != null) Fill(carriedUI, depth + 1, path);
-            return made;
-        }
-
-        /// <summary>A referenced object, with what its prefab carries on it.</summary>
-        static GameObject ObjectCarrying(GameObject made, string reference)
-        {
-            Type carried;
-            if (CarriedByObject.TryGetValue(reference, out carried)) made.AddComponent(carried);
             return made;
         }
 
@@ -307,6 +301,8 @@ namespace GameHost
                 GameObject row = Child(asset, field.Name).gameObject;
                 Component made = row.AddComponent(holders[0]);
                 Component ui = AddViewHolderUI(holders[0], row);
+                Type beside;
+                if (ui != null && CarriedBeside.TryGetValue(ui.GetType().Name, out beside)) row.AddComponent(beside);
                 // A row is a prefab of its own: its references are filled as deep as a panel's.
                 Fill(made, 0, path);
                 if (ui != null) Fill(ui, 0, path);
@@ -435,6 +431,16 @@ namespace GameHost
                 }
             }
             return null;
+        }
+
+        static GameObject Carrying(GameObject made, string reference)
+        {
+            Type[] carried;
+            if (ObjectsCarrying.TryGetValue(reference, out carried))
+            {
+                foreach (Type type in carried) made.AddComponent(type);
+            }
+            return made;
         }
 
         static Transform Child(Component owner, string name)

@@ -128,11 +128,19 @@ public static class AlgorithmHolder
     #region Client waves
 
     /// <summary>
-    /// Seconds between two waves of the treatment type for the wave number, from ClientWavesConfig
-    /// (loaded from the database default when no config arrived). Without any, no wave comes.
+    /// Seconds between two waves of the treatment type for the wave number: a tutorial wave's own
+    /// delay, else from ClientWavesConfig (loaded from the database default when no config
+    /// arrived). Without any, no wave comes.
     /// </summary>
     public static int GetClientWaveInterval(DiagRoomType diagRoomType, int waveNumber)
     {
+        TutorialController_MBF tutorial = TutorialController_MBF.Instance;
+        int tutorialDelay = tutorial != null && tutorial.Database != null ? tutorial.Database.GetWaveWaveDelay(diagRoomType, waveNumber) : -1;
+        if (tutorialDelay >= 0)
+        {
+            return tutorialDelay;
+        }
+
         ClientWavesConfig.ClientWavesConfigValueData data = GetClientWavesConfig();
         int value;
         if (data != null && data.GetWaveInterval(diagRoomType, waveNumber, out value))

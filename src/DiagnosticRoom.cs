@@ -503,6 +503,9 @@ public class DiagnosticRoom : MasterableRotatableObject
     {
         base.OnClickWaitForUser();
         GrantBuildExperience();
+        // A chapter waits for its character's room: the room now open brings the chapter to the
+        // HUD.
+        ReferenceHolder.Get().storyController.RefreshAllChapters();
     }
 
     public override void SetAnchored(bool value)

@@ -270,6 +270,7 @@ public class GameState : MonoBehaviour
         }
 
         NotifyExperienceChanged();
+        RefreshLevelBar();
     }
 
     /// <summary>

@@ -15,6 +15,7 @@ namespace Game.Tests
         public void ServiceRoomTreatsItsWaveClientOnTheFrameLoopPaysTheRewardAndOpensTheNextWave()
         {
             TestGame.StartToMainScene();
+            TutorialController_MBF.Instance.Enable = false; // the tutorial switched off: the room's clients come from the wave config, not the tutorial's waves
             DiagnosticRoom room = (DiagnosticRoom)RotatableObjectGenerator.CreateRotatableObject("Massage$(82,62)/North/working/null/", 0f);
             PlayerLoop.Advance(2, 1f);
             IDiagnosePatient client = Assert.Single(ReferenceHolder.Get().clientController.GetAvailableClients(DiagRoomType.Massage));

@@ -35,7 +35,7 @@ namespace Game.Tests
             TestGame.Until(() => Directory.Exists(saves) && Directory.GetFiles(saves).Length == 1, 300);
             File.WriteAllText(Directory.GetFiles(saves)[0], "damaged"); // the table refuses to write over a damaged item
 
-            TestGame.AnswerTheTutorialDialogue(); // the next tutorial step saves
+            Application.Quit(); // the game saves on quitting
             TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.AlertPopup), 300);
 
             Assert.True(GlobalDataHolder.instance.IsCriticalErrorOccured);

@@ -95,6 +95,7 @@ namespace Game.Tests
         public void ServicePopupQueuesAClientWithItsCosmeticsSpeedsUpForDiamondsAndBuysAQueueSlot()
         {
             TestGame.StartToMainScene();
+            TutorialController_MBF.Instance.Enable = false; // the tutorial switched off: the room's clients come from the wave config, not the tutorial's waves
             DiagnosticRoom room = (DiagnosticRoom)RotatableObjectGenerator.CreateRotatableObject("Massage$(82,62)/North/working/null/", 0f);
             PlayerLoop.Advance(2, 1f);
             IDiagnosePatient client = Assert.Single(ReferenceHolder.Get().clientController.GetAvailableClients(DiagRoomType.Massage));
@@ -130,6 +131,7 @@ namespace Game.Tests
         public void ATreatmentEndsUnderTheReopenedPopupWhichClosesMidFlightAndATapCollectsTheRoomsReward()
         {
             TestGame.StartToMainScene();
+            TutorialController_MBF.Instance.Enable = false; // the tutorial switched off: the room's clients come from the wave config, not the tutorial's waves
             DiagnosticRoom room = (DiagnosticRoom)RotatableObjectGenerator.CreateRotatableObject("Massage$(82,62)/North/working/null/", 0f);
             PlayerLoop.Advance(2, 1f);
             GameState.Get().LevelTo(4, EconomySource.Compromised); // a treated client's flower flies to the wave reward from level 3
@@ -237,6 +239,7 @@ namespace Game.Tests
         public void WaveRewardStepRisesWithTreatedClientsIsCollectedAndTheNextWaveIsSpedUpForDiamonds()
         {
             TestGame.StartToMainScene();
+            TutorialController_MBF.Instance.Enable = false; // the tutorial switched off: the room's clients come from the wave config, not the tutorial's waves
             DiagnosticRoom room = (DiagnosticRoom)RotatableObjectGenerator.CreateRotatableObject("Massage$(82,62)/North/working/null/", 0f);
             PlayerLoop.Advance(2, 1f);
             // Wave rewards unlock on level 3 (the config's fallback); on level 3 the tutorial still holds the massage waves.
