@@ -14,11 +14,8 @@ namespace Game.Tests
         [Fact]
         public void ServiceRoomTreatsItsWaveClientOnTheFrameLoopPaysTheRewardAndOpensTheNextWave()
         {
-            TestGame.StartToMainScene();
-            TutorialController_MBF.Instance.Enable = false; // the tutorial switched off: the room's clients come from the wave config, not the tutorial's waves
-            DiagnosticRoom room = (DiagnosticRoom)RotatableObjectGenerator.CreateRotatableObject("Massage$(82,62)/North/working/null/", 0f);
-            PlayerLoop.Advance(2, 1f);
-            IDiagnosePatient client = Assert.Single(ReferenceHolder.Get().clientController.GetAvailableClients(DiagRoomType.Massage));
+            DiagnosticRoom room;
+            IDiagnosePatient client = TestGame.MassageRoomWaveClient(out room);
             BeautyPackElement service = client.GetHospitalCharacterInfo().BeautyPack.GetBeautyPackElement(DiagRoomType.Massage);
             Assert.True(service.CoinReward > 0); // the coin price of its cosmetics (MedicineDatabase.json)
             foreach (BeautyPackElementRequiredCure cosmetic in service.requiredCures)

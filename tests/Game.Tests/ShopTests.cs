@@ -187,11 +187,8 @@ namespace Game.Tests
             // The engage server's configs: a massage wave every ten minutes after the first, its ad offered all along.
             DDNA.AnswerEngagement("clients_wave_config", new Dictionary<string, object> { { "parameters", new Dictionary<string, object> { { "waveIntervalValue_Massage", "1;0/600" } } } });
             DDNA.AnswerEngagement("premium_huts_config", new Dictionary<string, object> { { "parameters", new Dictionary<string, object> { { "nextWaveAdDuration", 900 } } } });
-            TestGame.StartToMainScene();
-            TutorialController_MBF.Instance.Enable = false; // the tutorial switched off: the room's clients come from the wave config, not the tutorial's waves
-            DiagnosticRoom room = (DiagnosticRoom)Hospital.RotatableObjectGenerator.CreateRotatableObject("Massage$(82,62)/North/working/null/", 0f);
-            PlayerLoop.Advance(2, 1f);
-            Hospital.HospitalRoomPatientAI client = (Hospital.HospitalRoomPatientAI)Assert.Single(ReferenceHolder.Get().clientController.GetAvailableClients(Hospital.DiagRoomType.Massage));
+            DiagnosticRoom room;
+            Hospital.HospitalRoomPatientAI client = (Hospital.HospitalRoomPatientAI)TestGame.MassageRoomWaveClient(out room);
             TestGame.GiveMassagePack(client.GetHospitalCharacterInfo());
             client.SetSentToRoom(room);
             room.SetPatient(client);

@@ -95,6 +95,19 @@ namespace Game.Tests
             return (HospitalRoom)Hospital.RotatableObjectGenerator.CreateRotatableObject("RelaxRoom3$(53,111)/East/working/null/;WaitForPatientSpawn!1!1;", 0f);
         }
 
+        /// <summary>
+        /// A started game with a new massage room and the tutorial switched off (its waves would serve the room): the room
+        /// and the one client of its first wave, from the wave config.
+        /// </summary>
+        public static IDiagnosePatient MassageRoomWaveClient(out DiagnosticRoom room)
+        {
+            StartToMainScene();
+            TutorialController_MBF.Instance.Enable = false;
+            room = (DiagnosticRoom)Hospital.RotatableObjectGenerator.CreateRotatableObject("Massage$(82,62)/North/working/null/", 0f);
+            PlayerLoop.Advance(2, 1f);
+            return Xunit.Assert.Single(ReferenceHolder.Get().clientController.GetAvailableClients(Hospital.DiagRoomType.Massage));
+        }
+
         /// <summary>Gives the client a pack of one massage, whatever pack its looks drew.</summary>
         public static void GiveMassagePack(HospitalCharacterInfo info)
         {

@@ -94,11 +94,8 @@ namespace Game.Tests
         [Fact]
         public void ServicePopupQueuesAClientWithItsCosmeticsSpeedsUpForDiamondsAndBuysAQueueSlot()
         {
-            TestGame.StartToMainScene();
-            TutorialController_MBF.Instance.Enable = false; // the tutorial switched off: the room's clients come from the wave config, not the tutorial's waves
-            DiagnosticRoom room = (DiagnosticRoom)RotatableObjectGenerator.CreateRotatableObject("Massage$(82,62)/North/working/null/", 0f);
-            PlayerLoop.Advance(2, 1f);
-            IDiagnosePatient client = Assert.Single(ReferenceHolder.Get().clientController.GetAvailableClients(DiagRoomType.Massage));
+            DiagnosticRoom room;
+            IDiagnosePatient client = TestGame.MassageRoomWaveClient(out room);
             BeautyPackElement service = client.GetHospitalCharacterInfo().BeautyPack.GetBeautyPackElement(DiagRoomType.Massage);
             BeautyPackElementRequiredCure cosmetic = Assert.Single(service.requiredCures);
             GameState.Get().AddResource(cosmetic.Med.GetMedicineRef(), cosmetic.Amount, true, EconomySource.Compromised);
@@ -130,12 +127,9 @@ namespace Game.Tests
         [Fact]
         public void ATreatmentEndsUnderTheReopenedPopupWhichClosesMidFlightAndATapCollectsTheRoomsReward()
         {
-            TestGame.StartToMainScene();
-            TutorialController_MBF.Instance.Enable = false; // the tutorial switched off: the room's clients come from the wave config, not the tutorial's waves
-            DiagnosticRoom room = (DiagnosticRoom)RotatableObjectGenerator.CreateRotatableObject("Massage$(82,62)/North/working/null/", 0f);
-            PlayerLoop.Advance(2, 1f);
+            DiagnosticRoom room;
+            IDiagnosePatient client = TestGame.MassageRoomWaveClient(out room);
             GameState.Get().LevelTo(4, EconomySource.Compromised); // a treated client's flower flies to the wave reward from level 3
-            IDiagnosePatient client = Assert.Single(ReferenceHolder.Get().clientController.GetAvailableClients(DiagRoomType.Massage));
             BeautyPackElement service = client.GetHospitalCharacterInfo().BeautyPack.GetBeautyPackElement(DiagRoomType.Massage);
             BeautyPackElementRequiredCure cosmetic = Assert.Single(service.requiredCures);
             GameState.Get().AddResource(cosmetic.Med.GetMedicineRef(), cosmetic.Amount, true, EconomySource.Compromised);
@@ -238,14 +232,11 @@ namespace Game.Tests
         [Fact]
         public void WaveRewardStepRisesWithTreatedClientsIsCollectedAndTheNextWaveIsSpedUpForDiamonds()
         {
-            TestGame.StartToMainScene();
-            TutorialController_MBF.Instance.Enable = false; // the tutorial switched off: the room's clients come from the wave config, not the tutorial's waves
-            DiagnosticRoom room = (DiagnosticRoom)RotatableObjectGenerator.CreateRotatableObject("Massage$(82,62)/North/working/null/", 0f);
-            PlayerLoop.Advance(2, 1f);
+            DiagnosticRoom room;
+            HospitalRoomPatientAI waveClient = (HospitalRoomPatientAI)TestGame.MassageRoomWaveClient(out room);
             // Wave rewards unlock on level 3 (the config's fallback); on level 3 the tutorial still holds the massage waves.
             GameState.Get().LevelTo(4, EconomySource.Compromised);
             ClientWaveController waves = ReferenceHolder.Get().clientWaveController;
-            HospitalRoomPatientAI waveClient = (HospitalRoomPatientAI)Assert.Single(ReferenceHolder.Get().clientController.GetAvailableClients(DiagRoomType.Massage));
             int goal = waves.GetMaxRewardStep(DiagRoomType.Massage);
             for (int i = 1; i <= goal; i++)
             {
