@@ -60,7 +60,7 @@ namespace GameHost
             new[] { "RenovatePopup", "RenovatePopupInitializer" },
             new[] { "RotateUI", "RotatePopup" },
             new[] { "ServiceCounterPopup", "ServiceCounterPopupInitializer" },
-            new[] { "ServicePopup", "ServiceHoverInitializer", "ServiceHoverUI", "ServiceScreenUI" },
+            new[] { "ServicePopup", "ServiceHoverInitializer", "ServiceHoverController", "ServiceHoverUI", "ServiceScreenUI" },
             new[] { "SettingsScreen", "SettingsPopupInitializer" },
             new[] { "ShopScreen", "ShopInitializer", "ShopScreenUI" },
             new[] { "SmallTalkUI", "SmalltalkPanelInitializer" },

@@ -34,8 +34,8 @@ namespace GameHost
         }
 
         /// <summary>
-        /// The rows the game's server holds before any player comes (the version row): copied into the table
-        /// stand-in's folder where they are not there yet.
+        /// The rows and files the game's server holds before any player comes (the version row, the story files):
+        /// copied into the table stand-in's folder where they are not there yet.
         /// </summary>
         static void SeedServer(string from, string to)
         {

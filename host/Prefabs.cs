@@ -129,6 +129,13 @@ namespace GameHost
             "EnhancedTreatmentShelfUI.enhancedShelfSelectedProductManager",
         };
 
+        /// <summary>References a prefab leaves empty (Type.field), which the code fills itself where it wants them.</summary>
+        static readonly HashSet<string> LeftEmpty = new HashSet<string>
+        {
+            // A toggle belongs to no group unless its prefab gives it one; the game's code sets the groups it uses.
+            "Toggle.m_Group",
+        };
+
         /// <summary>Fills the empty references of every component on the object and on its children.</summary>
         public static void Fill(GameObject root)
         {
@@ -171,7 +178,7 @@ namespace GameHost
                 {
                     if (field.IsInitOnly || field.IsNotSerialized) continue;
                     if (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null) continue;
-                    if (field.GetValue(component) as UnityEngine.Object != null) continue;
+                    if (field.GetValue(component) as UnityEngine.Object != null || LeftEmpty.Contains(t.Name + "." + field.Name)) continue;
                     object value = Blank(field, component, depth, path);
                     if (value != null) field.SetValue(component, value);
                 }

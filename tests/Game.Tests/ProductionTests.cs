@@ -127,7 +127,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AProductTakesItsIngredientsIsMadeOnTheFrameLoopAndCollectedIntoStorage()
+        public void AProductDraggedOntoTheMachineTakesItsIngredientsIsMadeOnTheFrameLoopAndCollectedIntoStorage()
         {
             TestGame.StartToMainScene();
             TestGame.AnswerTheTutorialDialogue();
@@ -140,7 +140,16 @@ namespace Game.Tests
             machine.OnClick();
             ProductionInitializer production = UIManager.onGetPanelReference(UiPanel.ProductionPopup).GetComponent<ProductionInitializer>();
             Assert.Same(machine, production.GetCurrentMachine());
-            Assert.True(machine.AddMedicineToQueue(product)); // as the product's miniature dropped on the queue does
+            ProductionSoltUI slot = production.GetComponentInChildren<ProductionSoltUI>(); // the first product's slot
+            DragUI drag = TestGame.Field<DragUI>(slot, "dragUI"); // as the slot's drag triggers hand on the event system's drag
+            Input.Press(slot.transform.position);
+            drag.OnDragStart();
+            Input.Press(slot.transform.position + Vector3.down * 100f); // drawn down out of the row, the product's miniature comes out
+            drag.OnDrag();
+            Input.Press(TestGame.Field<RectTransform>(production, "draggableTarget").position); // over the machine's queue
+            TestGame.Step(30); // held there a second, as a drag is, not a half-second tap
+            Input.Release();
+            TestGame.Step(2);
             Assert.Equal(0, state.GetCureCount(plant));
             Assert.Equal(product.ToString(), machine.GetActualMedicine().ToString());
 

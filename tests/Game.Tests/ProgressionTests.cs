@@ -3,6 +3,7 @@ using Hospital;
 using Hospital.Story;
 using MyBeautyFactory;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Game.Tests
@@ -45,7 +46,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ClosingTheLevelUpScreenRaisesTheCloseEvent()
+        public void ALevelUpCardShowsItsTooltipWhileHeldAndClosingTheScreenRaisesTheCloseEvent()
         {
             TestGame.StartToMainScene();
             TestGame.PastTheTutorial(); // the level-up screen waits for a screen free of the tutorial's dialogues
@@ -58,6 +59,16 @@ namespace Game.Tests
                 TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.LevelUpScreen), 300);
                 TMPro.TextMeshProUGUI hudLevel = System.Array.Find(UIManager.onGetPanelReference(UiPanel.MainUI).GetComponentsInChildren<TMPro.TextMeshProUGUI>(true), t => t.name == "levelLabel");
                 TestGame.Until(() => hudLevel.text == "2", 60); // once the HUD's experience bar has filled
+                TouchHandler card = UIManager.onGetPanelReference(UiPanel.LevelUpScreen).GetComponentInChildren<TouchHandler>();
+                Input.Press(card.transform.position);
+                card.OnPointerDown(new PointerEventData(EventSystem.current)); // as the event system hands the press to the card under it
+                TestGame.Step(30);
+                GameObject tooltip = TestGame.Field<ToolTipBaseUI>(ToolTipController.Instance, "currentToolTip").gameObject;
+                Assert.True(tooltip.activeSelf); // shown while held
+                Input.Release();
+                card.OnPointerUp(new PointerEventData(EventSystem.current));
+                TestGame.Step(1);
+                Assert.False(tooltip.activeSelf);
 
                 System.Array.Find(UIManager.onGetPanelReference(UiPanel.LevelUpScreen).GetComponentsInChildren<ButtonUI>(), b => b.name == "continueButton").OnClick();
 
@@ -184,7 +195,7 @@ namespace Game.Tests
             return (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(owner);
         }
 
-        /// <summary>Adds the room's first waiting clients to its queue (queued of them) and taps the speed-up button as each treatment runs.</summary>
+        /// <summary>Adds the room's first waiting clients to its queue (queued of them) and taps the speed-up button, once shown, as each treatment runs.</summary>
         static void Treat(DiagnosticRoom room, int speedUps, int queued = -1)
         {
             for (int i = 0; i < (queued < 0 ? speedUps : queued); i++)
@@ -195,7 +206,9 @@ namespace Game.Tests
             {
                 TestGame.Until(() => room.currentPatient != null, 3000);
                 if (!UIManager.isPanelOnStack(UiPanel.ServicePopup)) room.OnClick();
-                Field<ServiceHoverUI>(ServicePopup(), "hoverUI").GetCustomerPanelController().data.speedupButtonData.onClick.Invoke();
+                ButtonUI2 speedUp = Field<ServiceHoverUI>(ServicePopup(), "hoverUI").GetCustomerPanelController().GetSpeedupButton();
+                TestGame.Until(() => speedUp.gameObject.activeInHierarchy, 30); // massage_speed_up_2 shows it after its arrow's delay
+                speedUp.OnClick();
             }
             if (UIManager.isPanelOnStack(UiPanel.ServicePopup)) ServicePopup().Exit();
         }

@@ -17,34 +17,35 @@ namespace Game.Tests
     public class SettingsTests
     {
         [Fact]
-        public void LanguageButtonSwitchesI2ReloadsTheStoryAndIsKeptAfterARestart()
+        public void FrenchChosenInSettingsDownloadsTheStoryInFrenchSwitchesI2AndIsKeptAfterARestart()
         {
-            I2.Loc.LocalizationManager.DeviceLanguage = "French"; // a French device: no French story, so the start ends at the bundled English one
             List<StoryDataModel.StoryData> reloaded = new List<StoryDataModel.StoryData>();
             StoryDatabaseProvider.OnDatabaseGet listener = reloaded.Add;
             try
             {
-                TestGame.StartToMainScene();
+                TestGame.StartToMainScene(); // an English device: the bundled English story
                 SettingsPopupInitializer settings = UIManager.onGetPanelReference(UiPanel.SettingsScreen).GetComponent<SettingsPopupInitializer>();
                 settings.InitializeCategory(SettingsTab.settings);
                 SettingsCategoriesPanelUI panel = (SettingsCategoriesPanelUI)TestGame.Field<SettingsPopupController>(settings, "settingsPopup").GetSettingsCategoriesPanel().GetPopup();
                 settings.InitializeCategory(SettingsTab.languages);
-                TogglableButtonUI english = TestGame.Field<List<TogglableButtonUI>>(TestGame.Field<TogglableButtonsLayoutPanelUI>(panel, "languagesScroll"), "buttons").Single(b => b.data.buttonLabel == "English");
+                TogglableButtonUI french = TestGame.Field<List<TogglableButtonUI>>(TestGame.Field<TogglableButtonsLayoutPanelUI>(panel, "languagesScroll"), "buttons").Single(b => b.data.buttonLabel == "French");
                 StoryDatabaseProvider.OnStoryDatabaseUpdate += listener;
 
-                TestGame.Field<ToggleUI>(english, "toggle").OnToggle(true);
+                TestGame.Field<ToggleUI>(french, "toggle").OnToggle(true);
                 TestGame.Until(() => reloaded.Count > 0, 60);
 
-                Assert.Equal("English", I2.Loc.LocalizationManager.CurrentLanguage);
-                Assert.Equal("English", PlayerPrefs.GetString("userLanguage"));
+                Assert.Equal("French", reloaded[0].chosenLanguage); // the story server's French file
                 Assert.NotEmpty(reloaded[0].characters);
+                Assert.Equal("French", I2.Loc.LocalizationManager.CurrentLanguage);
+                Assert.Equal("French", PlayerPrefs.GetString("userLanguage"));
+                reloaded.Clear();
                 TestGame.Relaunch();
-                Assert.Equal("English", I2.Loc.LocalizationManager.CurrentLanguage);
+                Assert.Equal("French", I2.Loc.LocalizationManager.CurrentLanguage);
+                Assert.Equal("French", reloaded.Last().chosenLanguage); // the downloaded story, kept
             }
             finally
             {
                 StoryDatabaseProvider.OnStoryDatabaseUpdate -= listener;
-                I2.Loc.LocalizationManager.DeviceLanguage = "English";
             }
         }
 

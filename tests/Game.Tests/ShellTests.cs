@@ -46,20 +46,30 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SoundAndMusicTogglesInSettingsMuteAndStayMutedAfterARestart()
+        public void SoundAndMusicTogglesInSettingsMuteShowMutedWhenReopenedAndStayMutedAfterARestart()
         {
             TestGame.StartToMainScene();
-            SettingsPopupInitializer settings = UIManager.onGetPanelReference(UiPanel.SettingsScreen).GetComponent<SettingsPopupInitializer>();
-            settings.InitializeCategory(SettingsTab.settings);
-            SettingsCategoriesPanelUI panel = (SettingsCategoriesPanelUI)TestGame.Field<SettingsPopupController>(settings, "settingsPopup").GetSettingsCategoriesPanel().GetPopup();
+            TestGame.PastTheTutorial(); // the tutorial keeps the HUD's settings button for later
+            SettingsCategoriesPanelUI panel = OpenTheSettings();
 
             TestGame.Field<ToggleUI>(panel, "settingsSoundToggleButton").OnToggle(false);
             TestGame.Field<ToggleUI>(panel, "settingsMusicToggleButton").OnToggle(false);
             Assert.Equal(1, PlayerPrefs.GetInt("sound_muted"));
             Assert.Equal(1, PlayerPrefs.GetInt("music_muted"));
+            UIManager.onGetPanelReference(UiPanel.SettingsScreen).GetComponent<SettingsPopupInitializer>().Exit();
+            panel = OpenTheSettings();
+            Assert.False(TestGame.Field<UnityEngine.UI.Toggle>(TestGame.Field<ToggleUI>(panel, "settingsSoundToggleButton"), "toggle").isOn);
+            Assert.False(TestGame.Field<UnityEngine.UI.Toggle>(TestGame.Field<ToggleUI>(panel, "settingsMusicToggleButton"), "toggle").isOn);
             TestGame.Relaunch();
 
             Assert.False(SoundsController.Instance.musicSource.enabled);
+        }
+
+        static SettingsCategoriesPanelUI OpenTheSettings()
+        {
+            new HUDPanelInitialize().ButtonSettings();
+            SettingsPopupInitializer settings = UIManager.onGetPanelReference(UiPanel.SettingsScreen).GetComponent<SettingsPopupInitializer>();
+            return (SettingsCategoriesPanelUI)TestGame.Field<SettingsPopupController>(settings, "settingsPopup").GetSettingsCategoriesPanel().GetPopup();
         }
 
         [Fact]

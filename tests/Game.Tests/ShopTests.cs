@@ -73,7 +73,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnOpenedLootboxAddsItsRewardsToTheState()
+        public void AnOpenedLootboxAddsItsRewardsToTheStateAndItsSummaryShowsCollectWhenTheSlotsClipEnds()
         {
             TestGame.StartToMainScene();
             GameState state = GameState.Get();
@@ -89,7 +89,10 @@ namespace Game.Tests
             TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.LootboxSummaryScreen), 120); // the opening clip's last frame
 
             Assert.Equal(coins + 250, state.CoinAmount);
-            UIManager.onGetPanelReference(UiPanel.LootboxSummaryScreen).GetComponent<LootboxSummaryScreenController>().CollectAndClose();
+            ButtonUI2 collect = TestGame.Field<ButtonUI2>(UIManager.onGetPanelReference(UiPanel.LootboxSummaryScreen).GetComponent<LootboxSummaryScreenUI>(), "collectButton");
+            Assert.False(collect.gameObject.activeSelf);
+            TestGame.Until(() => collect.gameObject.activeSelf, 60); // once the reward slot's clip has ended
+            collect.OnClick();
             TestGame.Until(() => !UIManager.isPanelOnStack(UiPanel.LootboxSummaryScreen), 600);
         }
 

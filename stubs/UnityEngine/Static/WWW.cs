@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.WWW (Unity engine): a web request that never reaches a network; a request to a stand-in service on this machine is answered by it, any other is done at once with an error.
+// Stand-in for UnityEngine.WWW (Unity engine): a web request that never reaches a network; a request to a stand-in service on this machine (the social service, the story content server) is answered by it, any other is done at once with an error.
 using System;
 using System.Text;
 
@@ -13,7 +13,7 @@ namespace UnityEngine
         public WWW(string url)
         {
             this.url = url;
-            if (!SocialRest.SocialRestService.TryAnswer(url, out answer))
+            if (!SocialRest.SocialRestService.TryAnswer(url, out answer) && !SocialRest.StoryContentService.TryAnswer(url, out answer))
             {
                 answer = null;
             }
