@@ -17,7 +17,7 @@ namespace GameHost
             new[] { "BeautySpaNamePopup", "BeautySpaNamePopupInitializer" },
             new[] { "BuyIAPThankYouPopup", "BuyIAPThankYouPopupInitializer" },
             new[] { "ChooseAccount", "ChoseAccountInitializer" },
-            new[] { "CinemaPopup", "CinemaPopupController", "CinemaInitializer" },
+            new[] { "CinemaPopup", "CinemaPopupController", "CinemaInitializer", "CinemaPopupUI" },
             new[] { "ClientCardNew", "ClientCardV3Initializer", "ClientCardV3Controller", "ClientCardV3UI", "CustomerCardInitializer" },
             new[] { "ClientDismissPopup", "ClientDismissPopupInitializer" },
             new[] { "ConfirmationPopup", "ConfirmationPopupInitializer" },

@@ -74,6 +74,17 @@ public class AdsController : MonoBehaviour
     /// </summary>
     private static readonly Dictionary<AdType, AdPointConfig> configs = new Dictionary<AdType, AdPointConfig>();
 
+    /// <summary>
+    /// The ad types whose reward, limit and cooldown only an ad config sets (the ad guy's and the
+    /// next wave's come with their own features' configs): one of these is not offered before its
+    /// config came.
+    /// </summary>
+    private static readonly AdType[] typesSetByAdConfig =
+    {
+        AdType.rewarded_ad_billboard, AdType.rewarded_ad_coins, AdType.rewarded_ad_obstacle,
+        AdType.rewarded_ad_shop_coins, AdType.rewarded_ad_shop_diamonds, AdType.rewarded_ad_daily_reward
+    };
+
     private UnityAction actionAfterAdFinished;
 
     private UnityAction actionAfterClosed;
@@ -120,6 +131,7 @@ public class AdsController : MonoBehaviour
             return;
         }
         AdPointConfig config = GetConfig(adType);
+        configs[adType] = config;
         config.reward = ReadInt(parameters, AD_REWARD, config.reward);
         config.dailyLimit = ReadInt(parameters, AD_DAILY_LIMIT, config.dailyLimit);
         config.cooldownSeconds = ReadInt(parameters, AD_COOLDOWN, config.cooldownSeconds);
@@ -127,11 +139,15 @@ public class AdsController : MonoBehaviour
     }
 
     /// <summary>
-    /// True when the SDK has an ad loaded for the type. When none is loaded and loadIfNotReady is
-    /// set, a load is requested for a later check.
+    /// True when the SDK has an ad loaded for the type (and its ad config came, for a type set by
+    /// one). When none is loaded and loadIfNotReady is set, a load is requested for a later check.
     /// </summary>
     public bool IsAdAvailable(AdType adType, bool loadIfNotReady = true)
     {
+        if (Array.IndexOf(typesSetByAdConfig, adType) >= 0 && !configs.ContainsKey(adType))
+        {
+            return false;
+        }
         string placement = GetPlacement(adType);
         if (RewardedAds.IsReady(placement))
         {
@@ -342,15 +358,13 @@ public class AdsController : MonoBehaviour
         return adType.ToString();
     }
 
+    /// <summary>
+    /// The type's config; for a type no config came for, settings of none (not kept).
+    /// </summary>
     private static AdPointConfig GetConfig(AdType adType)
     {
         AdPointConfig config;
-        if (!configs.TryGetValue(adType, out config))
-        {
-            config = new AdPointConfig();
-            configs.Add(adType, config);
-        }
-        return config;
+        return configs.TryGetValue(adType, out config) ? config : new AdPointConfig();
     }
 
     private static int ReadInt(Dictionary<string, object> parameters, string key, int fallback)

@@ -2,12 +2,26 @@ using MyBeautyFactory;
 using UnityEngine;
 
 /// <summary>
-/// The cinema billboard of the spa: plays the billboard's rewarded ad. Once the ad was watched to
-/// the end the cinema popup opens again with its reward to collect; when no ad can be shown it
-/// opens with nothing to watch.
+/// The cinema billboard of the spa: a tap opens the cinema popup, whose confirm plays the
+/// billboard's rewarded ad. Once the ad was watched to the end the cinema popup opens again with its
+/// reward to collect; when no ad can be shown it opens with nothing to watch.
 /// </summary>
 public class BillboardAd : MonoBehaviour
 {
+    public void OnClick()
+    {
+        CinemaInitializer cinema = GetCinema();
+        if (cinema != null)
+        {
+            cinema.Initialize();
+        }
+    }
+
+    private void OnMouseUpAsButton()
+    {
+        OnClick();
+    }
+
     public void ShowRewardedAd()
     {
         AdsController.instance.SetActionAfterAdFinished(OnAdWatched);

@@ -30,8 +30,8 @@ public class CoinOfferCard : OfferCard
     }
 
     /// <summary>
-    /// Takes the pack's price in diamonds and gives its coins. Without enough diamonds nothing is
-    /// taken and the shop turns to the diamond section.
+    /// Takes the pack's price in diamonds and gives its coins, shown at once in the shop's balance.
+    /// Without enough diamonds nothing is taken and the shop turns to the diamond section.
     /// </summary>
     protected override void LocalBuy(Action onSuccess)
     {
@@ -43,6 +43,7 @@ public class CoinOfferCard : OfferCard
         if (GameState.Get(false).RemoveDiamonds(costInDiamonds, EconomySource.IAPShopBundle, true))
         {
             GameState.Get(false).AddCoins(amount, EconomySource.IAPShopBundle, true);
+            UIManager.onGetPanelReference(UiPanel.IAPShopPopup).GetComponent<IAPShopUI>().RefreshCurrencyAmount();
             onSuccess?.Invoke();
         }
         else

@@ -9,8 +9,10 @@ using UnityEngine.Purchasing;
 /// The game's side of in-app purchases. At start every real-money package of IAPShopConfig is
 /// registered with the store; a purchase goes to the store and only a paid purchase whose receipt
 /// matches it grants the package (coins, diamonds or the bundle's contents), marks the product
-/// bought, reports the transaction, advances the timed offers and thanks the player. A purchase the
-/// store does not pay grants nothing and ends as failed.
+/// bought, reports the transaction, advances the timed offers and thanks the player. A product that
+/// is no shop package (a lootbox's) is fetched from the store when bought and, once paid, goes to
+/// the buyer's own success action only. A purchase the store does not pay grants nothing and ends
+/// as failed.
 /// </summary>
 public class IAPController : MonoBehaviour
 {
@@ -60,9 +62,10 @@ public class IAPController : MonoBehaviour
     /// <summary>
     /// Buys a store product. onSuccess runs after the package is granted, onFailure when the store
     /// could not sell it or did not take the payment. isTimedOffer marks a purchase made from a
-    /// timed offer's message.
+    /// timed offer's message. A product bought as no shop package (isShopPackage false, or one the
+    /// shop does not hold, as a lootbox's) grants nothing here: onSuccess gives what was bought.
     /// </summary>
-    public void BuyProductID(string productId, bool isTimedOffer = false, Action onFailure = null, Action onSuccess = null)
+    public void BuyProductID(string productId, bool isTimedOffer = false, Action onFailure = null, Action onSuccess = null, bool isShopPackage = true)
     {
         if (!IsInitialized())
         {
@@ -77,6 +80,12 @@ public class IAPController : MonoBehaviour
             return;
         }
         Product product = StoreStandIn.WithID(productId);
+        if (product == null && !string.IsNullOrEmpty(productId))
+        {
+            // A product sold outside the shop (a lootbox's) is fetched from the store as it is
+            // bought; its price is the store's and shows nowhere in the game.
+            product = StoreStandIn.AddProduct(productId, ProductType.Consumable, 0m, IAPShopConfig.STORE_CURRENCY);
+        }
         if (product == null || !product.availableToPurchase)
         {
             Debug.LogWarning("IAP: product " + productId + " is not sold by the store");
@@ -88,7 +97,7 @@ public class IAPController : MonoBehaviour
         purchaseInProgress = true;
         SetFadeActive(true);
         StoreStandIn.Purchase(productId,
-            paidProduct => OnPurchasePaid(paidProduct, onFailure, onSuccess),
+            paidProduct => OnPurchasePaid(paidProduct, isShopPackage, onFailure, onSuccess),
             (failedProduct, reason) => OnPurchaseFailed(failedProduct, reason, onFailure));
     }
 
@@ -142,7 +151,7 @@ public class IAPController : MonoBehaviour
         Debug.Log("IAP: store initialized with " + registered + " products");
     }
 
-    private void OnPurchasePaid(Product product, Action onFailure, Action onSuccess)
+    private void OnPurchasePaid(Product product, bool isShopPackage, Action onFailure, Action onSuccess)
     {
         purchaseInProgress = false;
         SetFadeActive(false);
@@ -155,11 +164,15 @@ public class IAPController : MonoBehaviour
             return;
         }
 
-        IAPShopConfig.PackageData package = IAPShopConfig.GetPackage(product.definition.id);
+        IAPShopConfig.PackageData package = isShopPackage ? IAPShopConfig.GetPackage(product.definition.id) : null;
         if (package == null)
         {
-            Debug.LogError("IAP: paid product " + product.definition.id + " is not in the shop; nothing is granted");
-            Fail(onFailure);
+            Debug.Log("IAP: paid product " + product.definition.id + " is no shop package; the buyer gives what was bought");
+            ReportTransaction(IAPResult.PURCHASE, product);
+            if (onSuccess != null)
+            {
+                onSuccess();
+            }
             return;
         }
 

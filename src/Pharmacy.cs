@@ -85,13 +85,17 @@ public class Pharmacy : StaticInteractableObject
     }
 
     /// <summary>
-    /// In another player's spa a tap opens that player's stall.
+    /// In another player's spa a tap opens that player's stall, unless the visit shows it still
+    /// locked (closed).
     /// </summary>
     public override void OnClick()
     {
         if (Hospital.VisitingController.Instance.IsVisiting)
         {
-            UIManager.onShowPanel(UiPanel.MarketScreen);
+            if (openStateObject.activeSelf)
+            {
+                UIManager.onShowPanel(UiPanel.MarketScreen);
+            }
             return;
         }
         base.OnClick();

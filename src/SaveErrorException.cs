@@ -12,7 +12,7 @@ public class SaveErrorException : System.Exception
     internal SaveErrorException(string message) : base(message)
     {
         Debug.LogError(message);
-        UIController.ShowCriticalProblemPopup(message);
+        UIController.ShowCriticalProblemPopup(message, () => Timing.RunCoroutine(ReloadDelayed()));
     }
 
     private IEnumerator<float> ReloadDelayed()

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using MyBeautyFactory;
 using SimpleUI;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
@@ -131,9 +132,10 @@ public class UIController : MonoBehaviour
     }
 
     /// <summary>
-    /// Opens the critical local error alert; the message itself goes to the log.
+    /// Opens the critical local error alert; the message itself goes to the log. Its OK closes it
+    /// and runs onOk (the game loaded again after a refused save).
     /// </summary>
-    public static void ShowCriticalProblemPopup(string message)
+    public static void ShowCriticalProblemPopup(string message, UnityAction onOk = null)
     {
         Debug.LogError("Critical problem: " + message);
 
@@ -145,6 +147,13 @@ public class UIController : MonoBehaviour
             return;
         }
 
-        alert.Initlialize(AlertType.CRITICAL_LOCAL, () => alert.Exit(), () => alert.Exit());
+        alert.Initlialize(AlertType.CRITICAL_LOCAL, () =>
+        {
+            alert.Exit();
+            if (onOk != null)
+            {
+                onOk();
+            }
+        }, () => alert.Exit());
     }
 }

@@ -316,7 +316,12 @@ namespace Hospital
 
             if (UIManager.onClosePanel != null)
             {
-                UIManager.onClosePanel(UiPanel.ChooseAccount);
+                // The chooser and the local game's open panels (a tutorial's placement, a popup) go
+                // before the cloud save is put on the map.
+                foreach (UIComponent panel in UIManager.getStack().ToArray())
+                {
+                    UIManager.onClosePanel(panel.panelType);
+                }
             }
 
             if (SaveDynamoConnector.Instance != null)

@@ -4,9 +4,9 @@ namespace Hospital
 {
     /// <summary>
     /// Flags that must outlive a scene load. IsCriticalErrorOccured is raised when the critical
-    /// error alert is shown; from then on the game is no longer saved, so a broken state does not
-    /// overwrite the stored one. The first instance survives scene loads; a later copy destroys
-    /// itself.
+    /// error alert is shown; from then on the game is not saved until it is loaded again, so a
+    /// broken state does not overwrite the stored one. The first instance survives scene loads; a
+    /// later copy destroys itself.
     /// </summary>
     public class GlobalDataHolder : MonoBehaviour
     {

@@ -1222,6 +1222,8 @@ namespace Hospital
             adGuy.Initialize();
             ReferenceHolder.Get().adGuyOfferController.Initialize(VisitingMode);
             ReferenceHolder.Get().nextWaveAdController.Initialize(VisitingMode);
+            // The sign shows the name of the spa shown (an unnamed one the sign's own default).
+            ReferenceHolder.Get().BeautySpaNameSign.SetNameOnSign(string.IsNullOrEmpty(save.HospitalName) ? "My Beauty Spa" : save.HospitalName);
             ReferenceHolder holderForHelp = ReferenceHolder.Get(true);
             if (holderForHelp != null && holderForHelp.floraHelpController != null)
             {

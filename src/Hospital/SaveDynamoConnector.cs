@@ -10,7 +10,8 @@ namespace Hospital
     /// Loads the player's save from the Saves table at the start of the main scene (a new player
     /// gets the default save, written at once) and hands it to the map; writes the running game
     /// back, at once (InstantSave) or a little later when asked (MarkToSave). Nothing is written
-    /// before a save was loaded, while visiting another spa, or after a critical error.
+    /// before a save was loaded, while visiting another spa, or after a critical error until the
+    /// game is loaded again.
     /// </summary>
     public class SaveDynamoConnector : AWSConnector
     {
@@ -129,6 +130,11 @@ namespace Hospital
             SaveLoadController.SaveState = save;
             HospitalAreasMapController.Map.ReloadGame(save);
             loaded = true;
+            if (GlobalDataHolder.instance != null)
+            {
+                // The stored save is on the map again: a state broken by an earlier error is gone.
+                GlobalDataHolder.instance.IsCriticalErrorOccured = false;
+            }
             if (!firstLoad && UIManager.onClosePanel != null)
             {
                 UIManager.onClosePanel(UiPanel.LoadingPopup);

@@ -125,6 +125,7 @@ namespace MyBeautyFactory
             {
                 AnalyticsController.currentIAPFunnel = CurrentIAPFunnel.MissingDiamonds;
                 UIManager.onGetPanelReference(UiPanel.IAPShopPopup).GetComponent<IAPShopUI>().Open(IAPShopSection.sectionDiamonds, () => { });
+                UIManager.onShowPanel(UiPanel.IAPShopPopup);
             }
         }
 
@@ -184,6 +185,7 @@ namespace MyBeautyFactory
             {
                 AnalyticsController.currentIAPFunnel = CurrentIAPFunnel.MissingDiamonds;
                 UIManager.onGetPanelReference(UiPanel.IAPShopPopup).GetComponent<IAPShopUI>().Open(IAPShopSection.sectionDiamonds, () => { });
+                UIManager.onShowPanel(UiPanel.IAPShopPopup);
             }
         }
 

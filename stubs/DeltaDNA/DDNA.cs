@@ -1,4 +1,4 @@
-// Stand-in for DeltaDNA.DDNA (DeltaDNA SDK): no servers; events go to the log and a list, engagements answer a frame later with no parameters, or with the answer set for the decision point.
+// Stand-in for DeltaDNA.DDNA (DeltaDNA SDK): no servers; events go to the log and a list, engagements answer a frame later with no parameters, or with the answer set for the decision point, and the request's parameters under eventParams.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -138,7 +138,10 @@ namespace DeltaDNA
             Logger.LogDebug("Engagement " + engagement.DecisionPoint + " " + EventParams.ToJson(engagement.Parameters) + ": no engage server, answered with " + (answer == null ? "no parameters" : "the answer set for it"));
             pendingAnswers.Enqueue(delegate
             {
-                engagement.SetResponse(answer == null ? new Dictionary<string, object>() : EventParams.Copy(answer));
+                Dictionary<string, object> response = answer == null ? new Dictionary<string, object>() : EventParams.Copy(answer);
+                // The engage server hands the request's own parameters back with its answer.
+                response["eventParams"] = EventParams.Copy(engagement.Parameters);
+                engagement.SetResponse(response);
                 if (onCompleted != null)
                 {
                     onCompleted(engagement);

@@ -1,4 +1,4 @@
-// Stand-in for DeltaDNA.ImageMessage (DeltaDNA SDK): a message built from an engagement's "image"; its art is a blank placeholder, nothing is drawn.
+// Stand-in for DeltaDNA.ImageMessage (DeltaDNA SDK): a message built from an engagement's "image"; its art is a blank placeholder, nothing is drawn; its layout's buttons are Buttons on the message's object.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -29,6 +29,8 @@ namespace DeltaDNA
 
         private readonly int height;
 
+        private readonly List<Dictionary<string, object>> buttonActions = new List<Dictionary<string, object>>();
+
         private Texture2D texture;
 
         private GameObject holder;
@@ -41,15 +43,24 @@ namespace DeltaDNA
             width = Math.Max(1, ReadInt(image, "width"));
             height = Math.Max(1, ReadInt(image, "height"));
             Parameters = parameters;
+            // The layout of the screen's orientation (landscape first, as the game plays) names each button's action.
+            Dictionary<string, object> layout = image.ContainsKey("layout") ? image["layout"] as Dictionary<string, object> : null;
+            Dictionary<string, object> screen = layout == null ? null : (layout.ContainsKey("landscape") ? layout["landscape"] : layout.ContainsKey("portrait") ? layout["portrait"] : null) as Dictionary<string, object>;
+            if (screen != null && screen.ContainsKey("buttons") && screen["buttons"] is IEnumerable<object>)
+            {
+                foreach (object button in (IEnumerable<object>)screen["buttons"])
+                {
+                    Dictionary<string, object> entry = button as Dictionary<string, object>;
+                    buttonActions.Add(entry != null && entry.ContainsKey("action") ? entry["action"] as Dictionary<string, object> : null);
+                }
+            }
         }
 
         public event Action OnDidReceiveResources;
 
         public event Action<EventArgs> OnDismiss;
 
-#pragma warning disable 0067, 0414 // Nothing is drawn here, so no button of the message can be pressed.
         public event Action<EventArgs> OnAction;
-#pragma warning restore 0067, 0414
 
         public Dictionary<string, object> Parameters { get; private set; }
 
@@ -104,14 +115,51 @@ namespace DeltaDNA
             return texture;
         }
 
+        /// <summary>The message's object, holding one Button per button of its layout.</summary>
         public GameObject GetGameobject()
         {
             if (holder == null)
             {
                 holder = new GameObject("DeltaDNA image message " + decisionPoint);
                 holder.SetActive(false);
+                for (int i = 0; i < buttonActions.Count; i++)
+                {
+                    GameObject button = new GameObject("button" + i, typeof(RectTransform), typeof(UnityEngine.UI.Button));
+                    button.transform.SetParent(holder.transform, false);
+                    string id = button.name;
+                    Dictionary<string, object> action = buttonActions[i];
+                    button.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => Press(id, action));
+                }
             }
             return holder;
+        }
+
+        /// <summary>
+        /// A pressed button does its action as the SDK does: "action" and "link" tell the OnAction handlers (a link
+        /// opens its address too) and close the message, "dismiss" closes it as a dismissal, "none" does nothing.
+        /// </summary>
+        private void Press(string id, Dictionary<string, object> action)
+        {
+            string type = action != null && action.ContainsKey("type") ? Convert.ToString(action["type"]) : "none";
+            string value = action != null && action.ContainsKey("value") ? Convert.ToString(action["value"]) : null;
+            if (type == "dismiss")
+            {
+                CloseWithDissmisBehaviour();
+                return;
+            }
+            if (type != "action" && type != "link")
+            {
+                return;
+            }
+            if (type == "link")
+            {
+                Application.OpenURL(value);
+            }
+            Close();
+            if (OnAction != null)
+            {
+                OnAction(new EventArgs(id, type, value));
+            }
         }
 
         public void Show()

@@ -89,6 +89,7 @@ namespace UnityEngine
             Invokes.Clear();
             Action action;
             while (posted.TryDequeue(out action)) { }
+            Amazon.FrameCallbacks.Clear();
             Time.Reset();
             Input.Reset();
             SceneManagement.SceneManager.Reset();

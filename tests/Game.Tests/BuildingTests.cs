@@ -15,7 +15,7 @@ namespace Game.Tests
     public class BuildingTests
     {
         [Fact]
-        public void NamingTheSpaSetsTheNameAndTheSign()
+        public void NamingTheSpaSetsTheNameAndTheSignWhichShowsItAfterARestart()
         {
             TestGame.StartToMainScene();
             GameState.Get().LevelTo(3, EconomySource.Compromised);
@@ -29,6 +29,9 @@ namespace Game.Tests
             Assert.Equal("Lotus Garden", GameState.Get().HospitalName);
             Assert.Equal("Lotus Garden", sign.nameOnSign.text);
             Assert.False(UIManager.isPanelOnStack(UiPanel.BeautySpaNamePopup));
+
+            TestGame.Restart();
+            Assert.Equal("Lotus Garden", ReferenceHolder.Get().BeautySpaNameSign.nameOnSign.text);
         }
 
         [Fact]

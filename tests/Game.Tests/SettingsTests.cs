@@ -58,8 +58,12 @@ namespace Game.Tests
                 Player.Launch();
                 TestGame.Until(() => HospitalAreasMapController.HomeMapLoaded, 3000);
                 string saveID = SaveLoadController.SaveState.ID;
+                TestGame.PastTheTutorial();
                 ToggleFacebook();
                 TestGame.Until(() => File.Exists(Path.Combine(folder, "dynamodb", "Providers", "fb-player.json")), 60);
+                Application.Quit(); // saved on quitting, past the tutorial
+                TestGame.Step(5);
+                Application.quitRequested = false;
 
                 // A second device: preferences and a sign-in identity of its own, the same tables.
                 File.Delete(Path.Combine(folder, "dynamodb", "cognito_identity.txt"));
@@ -71,9 +75,11 @@ namespace Game.Tests
                 Chooser().onChoseLocalSaveButtonButtonCliked.Invoke();
                 TestGame.Relaunch();
                 TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.ChooseAccount), 60);
+                Assert.True(UIManager.isPanelOnStack(UiPanel.DialoguePopup)); // the local game's tutorial
                 Chooser().onChoseCloudSaveButtonButtonCliked.Invoke();
 
                 TestGame.Until(() => SaveLoadController.SaveState.ID == saveID, 300);
+                Assert.True(UIManager.isStackEmpty()); // the cloud save, past the tutorial, shows nothing of the local game
             }
             finally
             {

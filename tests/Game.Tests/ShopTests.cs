@@ -15,7 +15,7 @@ namespace Game.Tests
     public class ShopTests
     {
         [Fact]
-        public void AnUnpaidPurchaseGrantsNothingAndAPaidOneGrantsThePackage()
+        public void AnUnpaidPurchaseGrantsNothingAndAPaidOneGrantsThePackageWhoseDiamondsBuyCoinsShownInTheShop()
         {
             TestGame.StartToMainScene();
             GameState state = GameState.Get();
@@ -35,11 +35,24 @@ namespace Game.Tests
             TestGame.Step(5);
             Assert.Equal(diamonds + 60, state.DiamondAmount);
             Assert.True(UIManager.isPanelOnStack(UiPanel.BuyIAPThankYouPopup));
+
+            new HUDPanelInitialize().ButtonBuyCoins(); // the HUD's coin counter
+            TestGame.Step(5);
+            Click(System.Array.Find(shop.GetComponentsInChildren<OfferUICard>(), c => c.ID == IAPShopPackageID.coins_smallPackOfCoins).gameObject, "buyButton");
+            Assert.Equal(diamonds + 50, state.DiamondAmount);
+            Assert.Equal(state.CoinAmount.ToString(), TestGame.Field<TMPro.TextMeshProUGUI>(shop, "currencyAmount").text); // the shop's balance
         }
 
         [Fact]
-        public void TheShopsAdTileGivesItsDiamondsForAWatchedAd()
+        public void TheShopsAdTileIsNotOfferedWithoutItsConfigAndGivesItsDiamondsForAWatchedAd()
         {
+            TestGame.StartToMainScene(); // no ad config from the engage server
+            new HUDPanelInitialize().ButtonBuyDiamonds();
+            TestGame.Step(5);
+            UIManager.onGetPanelReference(UiPanel.IAPShopPopup).GetComponentInChildren<ShopAdOffer>().PlayRewardForAd();
+            TestGame.Step(5);
+            Assert.True(UIManager.isPanelOnStack(UiPanel.IAPShopPopup)); // no ad played (that closes the shop)
+
             var config = new Dictionary<string, object> { { "adPoint", "rewarded_ad_shop_diamonds" }, { "adReward", 5 } }; // the engage server's config
             DDNA.AnswerEngagement("iap_shop_diamonds_ad", new Dictionary<string, object> { { "parameters", config } });
             TestGame.StartToMainScene();
@@ -53,8 +66,29 @@ namespace Game.Tests
             Assert.Equal(diamonds + 5, GameState.Get().DiamondAmount);
             Assert.False(UIManager.isPanelOnStack(UiPanel.IAPShopPopup));
             DDNA.AnswerEngagement("iap_shop_diamonds_ad", null);
-            config["adReward"] = 0;
-            AdsController.SetAdConfig(config); // later tests start without the config
+        }
+
+        [Fact]
+        public void ATapOnTheBillboardOpensTheCinemaWhoseWatchedAdPaysItsReward()
+        {
+            DDNA.AnswerEngagement("ad_billboard_config", new Dictionary<string, object> { { "parameters", new Dictionary<string, object> // the engage server's config
+            {
+                { "adPoint", "rewarded_ad_billboard" }, { "adReward", 3 },
+            } } });
+            TestGame.StartToMainScene();
+            int diamonds = GameState.Get().DiamondAmount;
+            GameObject cinema = UIManager.onGetPanelReference(UiPanel.CinemaPopup);
+
+            ReferenceHolder.Get().BillboardAd.OnClick();
+            Assert.True(UIManager.isPanelOnStack(UiPanel.CinemaPopup));
+            Click(cinema, "confirmButton"); // watch the ad
+            TestGame.Step(5); // the ads stand-in answers finished a frame later
+            Assert.True(UIManager.isPanelOnStack(UiPanel.CinemaPopup)); // again, with the reward to collect
+            Click(cinema, "confirmButton");
+
+            Assert.Equal(diamonds + 3, GameState.Get().DiamondAmount);
+            Assert.False(UIManager.isPanelOnStack(UiPanel.CinemaPopup));
+            DDNA.AnswerEngagement("ad_billboard_config", null);
         }
 
         [Fact]
@@ -91,6 +125,34 @@ namespace Game.Tests
             Assert.Equal(coins + 250, state.CoinAmount);
             UIManager.onGetPanelReference(UiPanel.LootboxSummaryScreen).GetComponent<LootboxSummaryScreenController>().CollectAndClose();
             TestGame.Until(() => !UIManager.isPanelOnStack(UiPanel.LootboxSummaryScreen), 600);
+        }
+
+        [Fact]
+        public void APaidLootboxOfTheShopsMessageOpensItsBoxWithOnlyItsRewards()
+        {
+            // The engage server's answers: the message shown with the shop, whose button buys a lootbox, and the box.
+            var button = new Dictionary<string, object> { { "action", new Dictionary<string, object> { { "type", "action" }, { "value", "lootBox" } } } };
+            var layout = new Dictionary<string, object> { { "landscape", new Dictionary<string, object> { { "buttons", new List<object> { button } } } } };
+            DDNA.AnswerEngagement("iap_shop_open", new Dictionary<string, object> { { "image", new Dictionary<string, object> { { "width", 4 }, { "height", 4 }, { "layout", layout } } } });
+            foreach (string product in new[] { "lootbox_small", "diamonds_pack_1" }) // a product of its own, and one a shop pack is sold under
+            {
+                DDNA.AnswerEngagement("loot_box_config", new Dictionary<string, object> { { "parameters", new Dictionary<string, object> { { "iapProduct", product }, { "hardCurrency", 15 } } } });
+                TestGame.StartToMainScene();
+                TestGame.PastTheTutorial();
+                int diamonds = GameState.Get().DiamondAmount;
+                new HUDPanelInitialize().ButtonBuyDiamonds();
+                TestGame.Until(() => GameObject.Find("DeltaDNA image message iap_shop_open") != null, 60);
+
+                StoreStandIn.PayNextPurchase();
+                GameObject.Find("DeltaDNA image message iap_shop_open").GetComponentInChildren<UnityEngine.UI.Button>().onClick.Invoke();
+                TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.OpenBoxPopupNew), 60);
+                Click(UIManager.onGetPanelReference(UiPanel.OpenBoxPopupNew), "screenButton");
+                TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.LootboxSummaryScreen), 120);
+
+                Assert.Equal(diamonds + 15, GameState.Get().DiamondAmount);
+            }
+            DDNA.AnswerEngagement("iap_shop_open", null);
+            DDNA.AnswerEngagement("loot_box_config", null);
         }
 
         [Fact]

@@ -64,6 +64,9 @@ namespace Game.Tests
             TestGame.Until(() => VisitingController.Instance.IsVisiting, 300);
             Assert.True(HospitalAreasMapController.Map.VisitingMode);
             Assert.Equal("Other Spa", SaveLoadController.SaveState.HospitalName);
+            Assert.Equal("Other Spa", ReferenceHolder.Get().BeautySpaNameSign.nameOnSign.text);
+            ReferenceHolder.Get().Pharmacy.OnClick(); // the other player's boutique, still locked at its level
+            Assert.False(UIManager.isPanelOnStack(UiPanel.MarketScreen));
 
             new HUDPanelInitialize().ButtonReturn(); // the home button of the visiting HUD
             TestGame.Step(30);
@@ -243,8 +246,9 @@ namespace Game.Tests
             Table().LoadAsync<Save>(CognitoEntry.saveID, result => own = result.Result);
             TestGame.Until(() => own != null, 10);
             own.ID = "other";
+            own.Level = 10; // the level the boutique opens at
             Put(own);
-            Put(new PublicSaveModel { SaveID = "other", Name = "Other Spa", Level = 5 });
+            Put(new PublicSaveModel { SaveID = "other", Name = "Other Spa", Level = 10 });
             Put(new PharmacyOrderStandard(ServerTime.getTime() + 3600) { UserID = "other", ID = "offer1", medicine = product, amount = 2, pricePerUnit = 20, requiredLevel = 1 });
             GameState.Get().AddCoins(50, EconomySource.PharmacyRefund);
             int coins = GameState.Get().CoinAmount;
@@ -276,7 +280,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnOfferIsAdvertisedFreeOnceAndTheNextForDiamondsUntilTheFreeAdTimerRunsOut()
+        public void AnOfferIsAdvertisedFreeOnceAndTheNextForDiamondsOrWithoutThemInTheDiamondShop()
         {
             TestGame.StartToMainScene();
             PharmacyManager market = PharmacyManager.Instance;
@@ -290,6 +294,10 @@ namespace Game.Tests
             TestGame.Until(() => market.UserOrders.FindAll(o => o is PharmacyOrderAdvertised).Count == 1, 300);
             int cost = ReferenceHolder.Get().Pharmacy.SpeedUpCost;
             Assert.True(cost > 0); // the free advert is used up for a while
+            edit.Open(market.UserOrders.Find(o => !(o is PharmacyOrderAdvertised)));
+            PressAdvertise(edit); // a new player has no diamonds
+            Assert.True(UIManager.isPanelOnStack(UiPanel.IAPShopPopup));
+            UIManager.onGetPanelReference(UiPanel.IAPShopPopup).GetComponent<IAPShopUI>().ButtonExit();
             GameState.Get().AddDiamonds(cost, EconomySource.PharmacyRefund);
             int diamonds = GameState.Get().DiamondAmount;
             edit.Open(market.UserOrders.Find(o => !(o is PharmacyOrderAdvertised)));

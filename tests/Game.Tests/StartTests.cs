@@ -28,17 +28,28 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ASaveTheTableRefusesOpensTheCriticalProblemPopup()
+        public void ASaveTheTableRefusesOpensTheCriticalProblemPopupWhoseOkLoadsTheGameAgain()
         {
-            TestGame.StartToMainScene();
-            string saves = Path.Combine(Environment.GetEnvironmentVariable("AWS_STANDIN_DATA"), "Saves");
-            TestGame.Until(() => Directory.Exists(saves) && Directory.GetFiles(saves).Length == 1, 300);
-            File.WriteAllText(Directory.GetFiles(saves)[0], "damaged"); // the table refuses to write over a damaged item
+            string file = StartAndStoreTheNewSave();
+            string stored = File.ReadAllText(file);
+            File.WriteAllText(file, "damaged"); // the table refuses to write over a damaged item
 
             Application.Quit(); // the game saves on quitting
             TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.AlertPopup), 300);
-
             Assert.True(GlobalDataHolder.instance.IsCriticalErrorOccured);
+
+            Application.quitRequested = false;
+            File.WriteAllText(file, stored); // the table is sound again
+            GameObject alert = UIManager.onGetPanelReference(UiPanel.AlertPopup);
+            Array.Find(alert.GetComponentsInChildren<ButtonUI2>(true), b => b.name == "okButton").OnClick();
+            TestGame.Until(() => TestGame.Log.Exists(l => l.Contains("Loaded the stored save")), 300);
+            TestGame.Log.Clear();
+            GameState.Get().AddCoins(7, EconomySource.Compromised);
+            Application.Quit();
+            TestGame.Until(() => TestGame.Log.Exists(l => l.StartsWith("Log: Saved ")), 300);
+
+            Assert.False(UIManager.isPanelOnStack(UiPanel.AlertPopup));
+            Assert.Equal(GameState.Get().CoinAmount, (int)JObject.Parse(File.ReadAllText(file))["CoinAmount"]);
         }
 
         [Fact]

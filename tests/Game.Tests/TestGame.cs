@@ -27,6 +27,8 @@ namespace Game.Tests
             Application.quitRequested = false;
             // As in a fresh process, showing a panel reaches only the manager's own handler, not a popup of an earlier game.
             UIManager.onShowPanel = (Action<UiPanel>)UIManager.onShowPanel.GetInvocationList()[0];
+            // Nor has an ad config of an earlier game come.
+            ((System.Collections.IDictionary)typeof(AdsController).GetField("configs", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
             Log.Clear();
             if (!listening)
             {

@@ -58,7 +58,7 @@ namespace MyBeautyFactory.LootBox
                 ? parameters[BOX_TITLE].ToString()
                 : I2.Loc.ScriptLocalization.Get(DEFAULT_BOX_TITLE_TERM);
 
-            IAPController.instance.BuyProductID(parameters[IAP_PRODUCT].ToString(), false, null, () => OpenBox(title, rewards));
+            IAPController.instance.BuyProductID(parameters[IAP_PRODUCT].ToString(), false, null, () => OpenBox(title, rewards), false);
         }
 
         private static void OpenBox(string title, List<GiftReward> rewards)

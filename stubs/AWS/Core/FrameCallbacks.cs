@@ -31,6 +31,13 @@ namespace Amazon
             }
         }
 
+        /// <summary>The game ended (the player loop was reset): callbacks of its requests go with it, as with a closed process.</summary>
+        public static void Clear()
+        {
+            Action callback;
+            while (queue.TryDequeue(out callback)) { }
+        }
+
         // Runs what was queued before this frame's drain began; callbacks queued meanwhile wait for the next frame.
         static void Drain()
         {
