@@ -943,6 +943,7 @@ namespace MyBeautyFactory
 				{
 					AnalyticsController.currentIAPFunnel = CurrentIAPFunnel.MissingDiamonds;
 					UIManager.onGetPanelReference(UiPanel.IAPShopPopup).GetComponent<IAPShopUI>().Open(IAPShopSection.sectionDiamonds, () => {}, true);
+					UIManager.onShowPanel(UiPanel.IAPShopPopup);
 				}
 			}
 		}
