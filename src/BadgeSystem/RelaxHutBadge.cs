@@ -55,7 +55,8 @@ namespace BadgeSystem
 
         /// <summary>
         /// Order decides which state wins when several hold at once. Waiting beats everything, then
-        /// ready-to-start, then auto-discard soon, then in-progress, then new client. A state whose
+        /// a done treatment's reward, then the finished pack's gift, then ready-to-start, then
+        /// auto-discard soon, then in-progress, then new client. A state whose
         /// tutorial condition is unmet falls through to the next one.
         /// </summary>
         public override BadgeImageData GetCurrentBadgeToShow()
@@ -82,6 +83,18 @@ namespace BadgeSystem
                 if (!HasPatientArrivedToRelaxRoom())
                 {
                     return SetState(BadgeType.Empty);
+                }
+
+                if (GetBeautyPackElementWithNoClaimedReward() != null
+                    && TutorialConditions_MBF.IsFulfilled(new ShowRelaxBadgeTutorialCondition(BadgeType.TreatmentFinished)))
+                {
+                    return SetState(BadgeType.TreatmentFinished);
+                }
+
+                if (IsBeautyPackFullfilled()
+                    && TutorialConditions_MBF.IsFulfilled(new ShowRelaxBadgeTutorialCondition(BadgeType.BeautyPackFinished)))
+                {
+                    return SetState(BadgeType.BeautyPackFinished);
                 }
 
                 // _currentDiagRoom is set before SetState because the icon builders read it to
@@ -177,6 +190,12 @@ namespace BadgeSystem
                     break;
                 case (BadgeType.ClientAutoDiscardWillBeSoon):
                     badgeDataFromState = SetClientAutoDiscardTimer();
+                    break;
+                case (BadgeType.TreatmentFinished):
+                    badgeDataFromState = TreatmentRewardToCollect();
+                    break;
+                case (BadgeType.BeautyPackFinished):
+                    badgeDataFromState = GiftToCollect();
                     break;
                 default:
                     badgeDataFromState = SetEmptyBadge();
@@ -323,6 +342,51 @@ namespace BadgeSystem
                 isMainColliderEnabled = true,
                 isGlowActive = false,
                 hasPremiumTimer = true
+            };
+            return badgeDataFromState;
+        }
+
+        private BadgeImageData TreatmentRewardToCollect()
+        {
+            CollectTreatmentRoomReward();
+            BadgeImageData badgeDataFromState = new BadgeImageData()
+            {
+                badgeBackground = _data.GetBadgeBackground(BadgeBackgroundTypes.Default),
+                badgeIcon = _data.GetBadgeIcon(BadgeIconTypes.Coin),
+                badgeIconScale = _data.GetBadgeIconScale(BadgeIconTypes.Coin),
+                badgeIconRotate = _data.GetBadgeIconRotate(BadgeIconTypes.Coin),
+                badgeSubIcon = _data.GetBadgeSubIcon(SubIconTypes.Checkmark),
+                text = null,
+                onClickAction = _OnClick,
+                isRoomColliderEnabled = true,
+                isMainColliderEnabled = true,
+                isGlowActive = false,
+                hasPremiumTimer = false
+            };
+            return badgeDataFromState;
+        }
+
+        /// <summary>
+        /// The box icon follows the pack's size: one, two, or three and more treatments.
+        /// </summary>
+        private BadgeImageData GiftToCollect()
+        {
+            CollectGiftOnFinishedPatient();
+            BadgeIconTypes boxIcon = GetCompleatedBeautyPacksElementsCount() > 2 ? BadgeIconTypes.BoxTier3
+                : (GetCompleatedBeautyPacksElementsCount() == 2 ? BadgeIconTypes.BoxTier2 : BadgeIconTypes.BoxTier1);
+            BadgeImageData badgeDataFromState = new BadgeImageData()
+            {
+                badgeBackground = _data.GetBadgeBackground(BadgeBackgroundTypes.Default),
+                badgeIcon = _data.GetBadgeIcon(boxIcon),
+                badgeIconScale = _data.GetBadgeIconScale(boxIcon),
+                badgeIconRotate = _data.GetBadgeIconRotate(boxIcon),
+                badgeSubIcon = _data.GetBadgeSubIcon(SubIconTypes.Checkmark),
+                text = null,
+                onClickAction = _OnClick,
+                isRoomColliderEnabled = true,
+                isMainColliderEnabled = true,
+                isGlowActive = false,
+                hasPremiumTimer = false
             };
             return badgeDataFromState;
         }

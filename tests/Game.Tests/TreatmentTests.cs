@@ -10,8 +10,8 @@ namespace Game.Tests
 {
     /// <summary>
     /// Premium clients in the started game: the client card of a relax hut speeds up the wait for the next client
-    /// for diamonds; a service room's badge offers a small talk whose tap shows its bubbles; a treated hut client
-    /// cheers and walks back to its bed; a service room's wave reward fills with treated clients, is collected, and
+    /// for diamonds; a service room's badge offers a small talk whose tap shows its bubbles; a hut client's treatments
+    /// are paid at its hut and its finished package opens its box as it leaves by boat; a service room's wave reward fills with treated clients, is collected, and
     /// the next wave is sped up for diamonds; a tap on a service room collects the rewards waiting on it.
     /// </summary>
     public class TreatmentTests
@@ -69,26 +69,64 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ATreatedHutClientCheersAndWalksBackToItsBed()
+        public void AHutClientIsPaidAtTheHutForEachTreatmentAndItsFinishedPackageOpensItsBoxAsTheBoatLeaves()
         {
             TestGame.StartToMainScene();
             HospitalRoom hut = TestGame.WorkingRelaxHut();
-            DiagnosticRoom room = (DiagnosticRoom)RotatableObjectGenerator.CreateRotatableObject("Massage$(82,62)/North/working/null/", 0f);
             HospitalBed bed = HospitalAreasMapController.Map.hospitalBedSystem.GetBedWithIDFromRoom(hut);
+            ClientCardV3Initializer card = UIManager.onGetPanelReference(UiPanel.ClientCardNew).GetComponent<ClientCardV3Initializer>();
+            ClientCardV3Controller cardView = TestGame.Field<ClientCardV3Controller>(card, "clientCardV3Controller");
             TestGame.Until(() => bed.patient != null, 6000);
-            IHospitalPatient client = bed.patient.GetAI().GetComponent<IHospitalPatient>();
+            // A woman asks a massage and a foot spa, a man the hair salon only: the player sends men away until a woman comes.
+            while (bed.patient.GetHospitalCharacterInfo().BeautyPack.ElementsCounter < 2)
+            {
+                hut.OnClick();
+                cardView.data.customerInfoPanelData.onDismissButtonClick.Invoke();
+                ClientDismissPopupInitializer dismiss = UIManager.onGetPanelReference(UiPanel.ClientDismissPopup).GetComponent<ClientDismissPopupInitializer>();
+                TestGame.Field<ButtonUI>(TestGame.Field<ClientDismissPopupController>(dismiss, "popupController").GetPopup(), "confirmButton").OnClick();
+                hut.OnClick(); // the client's notes collected, the bed calls the next
+                TestGame.Until(() => bed.patient != null, 6000);
+            }
+            DiagnosticRoom massage = (DiagnosticRoom)RotatableObjectGenerator.CreateRotatableObject("Massage$(82,62)/North/working/null/", 0f);
+            DiagnosticRoom footSpa = (DiagnosticRoom)RotatableObjectGenerator.CreateRotatableObject("FootSpa$(90,70)/North/working/null/", 0f);
+            GameState.Get().AddResource(new MedicineRef(MedicineType.Syrop, 0), 1, true, EconomySource.Compromised); // what they ask (MedicineDatabase.json)
+            GameState.Get().AddResource(new MedicineRef(MedicineType.Syrop, 1), 1, true, EconomySource.Compromised);
+            IHospitalPatient client = Assert.Single(hut.patientList);
             HospitalCharacterInfo info = client.GetHospitalCharacterInfo();
-            TestGame.GiveMassagePack(info);
-            TestGame.Until(() => client.GetState() is HospitalPatientInBedState, 6000);
+            Boat boat = ReferenceHolder.Get().boatsController.GetBoatByType(((HospitalRoomInfo)hut.GetRoomInfo()).boatType);
+            BadgeSystem.BadgeController badge = hut.GetBadgeController();
             ServiceHoverInitializer hover = UIManager.onGetPanelReference(UiPanel.ServicePopup).GetComponent<ServiceHoverInitializer>();
-            hover.Initialize(bed.patient, room);
-            // What a client dropped on the queue does (the drag itself needs a pointer).
-            hover.SendClientToBeautyRoom(info.BeautyPack.GetBeautyPackElement(DiagRoomType.Massage), info);
-
-            TestGame.Until(() => client.GetState() is HospitalPatientHurrayState, 6000);
             TestGame.Until(() => client.GetState() is HospitalPatientInBedState, 6000);
-            Assert.Equal(DiagnoseStage.Healed, info.GetDiagnosisStateForDiagRoomType(DiagRoomType.Massage));
-            Assert.Same(client, Assert.Single(hut.patientList));
+
+            foreach (DiagnosticRoom room in new[] { massage, footSpa })
+            {
+                hut.OnClick(); // the client's card, on the treatment to do
+                cardView.data.treatmentInfoPanelData.actionButtonSendData.onClick.Invoke();
+                Assert.Same(room, hover.GetCurrentRoom());
+                BeautyPackElement service = info.BeautyPack.GetBeautyPackElement(room.RoomType);
+                hover.SendClientToBeautyRoom(service, info); // what the client dropped on the queue does (the drag itself needs a pointer)
+                hover.Exit();
+                TestGame.Until(() => client.GetState() is HospitalPatientHurrayState, 6000);
+                TestGame.Until(() => client.GetState() is HospitalPatientInBedState, 6000);
+                TestGame.Step(30); // the badge's change animation
+                int coins = GameState.Get().CoinAmount;
+                int exp = GameState.Get().ExperienceAmount;
+
+                Assert.Equal(BadgeSystem.BadgeType.TreatmentFinished, badge.currentBadge);
+                badge.SendMessage("OnMouseUp"); // the tap on the hut's badge
+                UIManager.onGetPanelReference(UiPanel.LootboxSummaryScreen).GetComponent<LootboxSummaryScreenController>().data.collectButtonData.onClick.Invoke();
+                TestGame.Step(2);
+                Assert.Equal(coins + (int)service.CoinReward, GameState.Get().CoinAmount);
+                Assert.Equal(exp + (int)service.ExpReward, GameState.Get().ExperienceAmount);
+            }
+
+            TestGame.Step(30);
+            Assert.Equal(BadgeSystem.BadgeType.BeautyPackFinished, badge.currentBadge);
+            badge.SendMessage("OnMouseUp");
+            TestGame.Step(2);
+            Assert.True(UIManager.isPanelOnStack(UiPanel.OpenBoxPopupNew));
+            Assert.Empty(hut.patientList);
+            Assert.Equal(Boat.BoatStatus.boatDriveOut, boat.BoatCurrentStatus);
         }
 
         [Fact]
