@@ -323,12 +323,13 @@ namespace Hospital
         }
 
         /// <summary>
-        /// Shows the product being dragged over the machine as the next one in its queue.
+        /// Shows the product being dragged over the machine as the next one in its queue, only
+        /// where the queue has room for it (as AddMedicineToQueue would take it).
         /// </summary>
         public void ShowMedicineInQueue(MedicineRef medicine)
         {
             ProductionInitializer popup = GetProductionPopup();
-            if (popup != null)
+            if (popup != null && (actualMedicine == null || medicinesInQueue.Count < QueueSize - 1))
             {
                 popup.AddTempToQueue(medicine, actualMedicine, this);
             }

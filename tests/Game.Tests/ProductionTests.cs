@@ -127,27 +127,35 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AProductTakesItsIngredientsIsMadeOnTheFrameLoopAndCollectedIntoStorage()
+        public void AProductTakesItsIngredientsIsMadeOnTheFrameLoopAndCollectedIntoStorageAndAFullQueueRefusesADraggedOne()
         {
             TestGame.StartToMainScene();
             TestGame.AnswerTheTutorialDialogue();
             GameState state = GameState.Get();
             var plant = new MedicineRef(MedicineType.BasePlant, 0);
             var product = new MedicineRef(MedicineType.Syrop, 0); // made of 2 plants in 60 s (MedicineDatabase.json)
-            state.AddResource(plant, 2, false, EconomySource.Compromised);
+            state.AddResource(plant, 6, false, EconomySource.Compromised);
             var machine = (MedicineProductionMachine)RotatableObjectGenerator.CreateRotatableObject("FacialCareProductMaker$(82,62)/North/working/null/", 0f);
 
             machine.OnClick();
             ProductionInitializer production = UIManager.onGetPanelReference(UiPanel.ProductionPopup).GetComponent<ProductionInitializer>();
             Assert.Same(machine, production.GetCurrentMachine());
             Assert.True(machine.AddMedicineToQueue(product)); // as the product's miniature dropped on the queue does
-            Assert.Equal(0, state.GetCureCount(plant));
+            Assert.Equal(4, state.GetCureCount(plant));
             Assert.Equal(product.ToString(), machine.GetActualMedicine().ToString());
+            Assert.True(machine.AddMedicineToQueue(product)); // the one slot of the queue taken
 
-            PlayerLoop.Advance(61, 1f);
+            // What the product's miniature dragged over the full queue and dropped there does (the drag itself needs a pointer).
+            machine.ShowMedicineInQueue(product);
+            Assert.False(machine.AddMedicineToQueue(product));
+            machine.HideMedicineInQueue();
+            Assert.Equal(2, state.GetCureCount(plant));
+            Assert.Single(machine.GetMedicinesInQueue());
+
+            PlayerLoop.Advance(121, 1f);
             Assert.Null(machine.GetActualMedicine());
             machine.OnClick();
-            Assert.Equal(1, state.GetCureCount(product));
+            Assert.Equal(2, state.GetCureCount(product));
         }
 
         [Fact]
