@@ -136,6 +136,7 @@ namespace GameHost
             new[] { "ResourcesHolder", "wisePrefab", "MireTra.StaffAvatarUI" },
             new[] { "ResourcesHolder", "bordersPrefab", "Borders" },
             new[] { "ToolTipFactory", "DefaultToolTipPrefab", "DefaultToolTipUI" },
+            new[] { "UIController", "buildingHoverPrefab", "SimpleUI.BuildingHover" },
             new[] { "UIController", "unlockFeatureHoverPrefab", "SimpleUI.UnlockFeatureHover" },
             new[] { "UIController", "removeObstacleHover", "Hospital.RemoveObstacleHover" },
             new[] { "Hospital.RemoveObstacleHover", "removableHoverElementPrefab", "Hospital.RemoveHoverElement" },

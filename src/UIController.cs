@@ -22,6 +22,7 @@ public class UIController : MonoBehaviour
     }
 
     [Header("Hovers")]
+    public GameObject buildingHoverPrefab;
     public GameObject diagnosticHoverPrefab;
     public GameObject expandBuildingHoverPrefab;
     public GameObject floraProductionHoverPrefabNew;

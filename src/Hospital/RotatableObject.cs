@@ -1104,7 +1104,7 @@ namespace Hospital
                 FinishBuilding();
                 return;
             }
-            NotificationCenter.Instance.HoverOpened.Invoke(new HoverNotificationEventArgs(HoverType.Building));
+            SimpleUI.BuildingHover.Open(this);
         }
 
         /// <summary>

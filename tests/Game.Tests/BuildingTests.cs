@@ -149,7 +149,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AShopItemIsPlacedAcceptedInTheRotatePopupAndPaidInCoins()
+        public void AShopItemIsPlacedAcceptedInTheRotatePopupPaidInCoinsAndItsBuildSpedUpFromItsHoverForThePriceShown()
         {
             TestGame.StartToMainScene();
             GameState state = GameState.Get();
@@ -181,6 +181,18 @@ namespace Game.Tests
             Assert.Same(placing.GetRotatableObject(), HospitalAreasMapController.Map.FindRotatableObject("FootSpa"));
             Assert.Equal(RotatableObject.State.building, placing.GetRotatableObject().state);
             Assert.False(UIManager.isPanelOnStack(UiPanel.RotateUI));
+
+            placing.GetRotatableObject().OnClick(); // a tap on the building under construction
+            SimpleUI.BuildingHover hover = SimpleUI.BuildingHover.GetActive();
+            Assert.NotNull(hover);
+            Assert.NotEqual("", TestGame.Field<TMPro.TextMeshProUGUI>(hover, "timeLeftText").text);
+            int price = int.Parse(TestGame.Field<TMPro.TextMeshProUGUI>(hover, "speedUpCostText").text);
+            Assert.True(price > 0);
+            state.AddDiamonds(price, EconomySource.Compromised);
+            TestGame.Field<UnityEngine.UI.Button>(hover, "speedUpButton").onClick.Invoke();
+            Assert.Equal(0, state.DiamondAmount);
+            Assert.Equal(RotatableObject.State.waitingForUser, placing.GetRotatableObject().state);
+            Assert.Null(SimpleUI.BuildingHover.GetActive());
         }
 
         [Fact]
