@@ -249,6 +249,7 @@ public abstract class StaticInteractableObject : Hospital.SuperObject {
         GameState.Get().RemoveResourcesForFeatures(GetFeatureResources(), hoverPosition);
 
         this.buildTimeLeft = this.GetBuildTime();
+        SetBuildTimeLeft((int)buildTimeLeft);
 
         this.SetUnlockingHover();
 

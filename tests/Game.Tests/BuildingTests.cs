@@ -56,7 +56,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ALockedFeatureIsPaidUnlocksOnItsTimerAndIsUnpacked()
+        public void ALockedFeatureIsPaidSpedUpForThePriceItsHoverShowsAndIsUnpacked()
         {
             TestGame.StartToMainScene();
             GameState state = GameState.Get();
@@ -74,11 +74,13 @@ namespace Game.Tests
 
             Assert.Equal(UnlockableData.FeatureStatus.unlocking, ReferenceHolder.Get().unlockableStaticsController.GetFeatureUnlockingStatus(zone.GetLockedFeatureType()));
             Assert.True(state.CoinAmount < coins);
-            int time = zone.GetBuildTime();
-            Assert.True(time > 0);
-            TestGame.Step(3);
-            zone.EmulateTime(time); // the time spent away from the game
-            TestGame.Step(3);
+            // Its hover shows the price of the speed-up, which its diamond button (wired to OnSpeedUpClick in the prefab) charges.
+            SimpleUI.UnlockFeatureHover hover = SimpleUI.UnlockFeatureHover.GetActive();
+            int price = int.Parse(TestGame.Field<TMPro.TextMeshProUGUI>(hover, "buyCost").text);
+            int diamonds = state.DiamondAmount;
+            hover.OnSpeedUpClick();
+            Assert.Equal(diamonds - price, state.DiamondAmount);
+            TestGame.Step(10); // the unlock's timer sees it paid
             Assert.Equal(UnlockableData.FeatureStatus.readyToUnpack, ReferenceHolder.Get().unlockableStaticsController.GetFeatureUnlockingStatus(zone.GetLockedFeatureType()));
 
             zone.OnClick();
