@@ -27,6 +27,8 @@ namespace Game.Tests
             Application.quitRequested = false;
             // As in a fresh process, showing a panel reaches only the manager's own handler, not a popup of an earlier game.
             UIManager.onShowPanel = (Action<UiPanel>)UIManager.onShowPanel.GetInvocationList()[0];
+            // Nor does a box showing up reach the box screen of an earlier game (a static event of the boxes' animators).
+            PremiumBoxTrigger.onBoxAppeared = null;
             Log.Clear();
             if (!listening)
             {
