@@ -23,6 +23,7 @@ public class UIController : MonoBehaviour
     }
 
     [Header("Hovers")]
+    public GameObject buildingHoverPrefab;
     public GameObject diagnosticHoverPrefab;
     public GameObject expandBuildingHoverPrefab;
     public GameObject floraProductionHoverPrefabNew;

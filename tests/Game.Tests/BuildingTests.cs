@@ -59,7 +59,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ALockedFeatureIsPaidUnlocksOnItsTimerAndIsUnpacked()
+        public void ALockedFeatureIsPaidSpedUpForThePriceItsHoverShowsAndIsUnpacked()
         {
             TestGame.StartToMainScene();
             GameState state = GameState.Get();
@@ -77,11 +77,13 @@ namespace Game.Tests
 
             Assert.Equal(UnlockableData.FeatureStatus.unlocking, ReferenceHolder.Get().unlockableStaticsController.GetFeatureUnlockingStatus(zone.GetLockedFeatureType()));
             Assert.True(state.CoinAmount < coins);
-            int time = zone.GetBuildTime();
-            Assert.True(time > 0);
-            TestGame.Step(3);
-            zone.EmulateTime(time); // the time spent away from the game
-            TestGame.Step(3);
+            // Its hover shows the price of the speed-up, which its diamond button (wired to OnSpeedUpClick in the prefab) charges.
+            SimpleUI.UnlockFeatureHover hover = SimpleUI.UnlockFeatureHover.GetActive();
+            int price = int.Parse(TestGame.Field<TMPro.TextMeshProUGUI>(hover, "buyCost").text);
+            int diamonds = state.DiamondAmount;
+            hover.OnSpeedUpClick();
+            Assert.Equal(diamonds - price, state.DiamondAmount);
+            TestGame.Step(10); // the unlock's timer sees it paid
             Assert.Equal(UnlockableData.FeatureStatus.readyToUnpack, ReferenceHolder.Get().unlockableStaticsController.GetFeatureUnlockingStatus(zone.GetLockedFeatureType()));
 
             zone.OnClick();
@@ -152,7 +154,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AShopItemIsPlacedAcceptedInTheRotatePopupAndPaidInCoins()
+        public void AShopItemIsPlacedAcceptedInTheRotatePopupPaidInCoinsAndItsBuildSpedUpFromItsHoverForThePriceShown()
         {
             TestGame.StartToMainScene();
             GameState state = GameState.Get();
@@ -184,6 +186,18 @@ namespace Game.Tests
             Assert.Same(placing.GetRotatableObject(), HospitalAreasMapController.Map.FindRotatableObject("FootSpa"));
             Assert.Equal(RotatableObject.State.building, placing.GetRotatableObject().state);
             Assert.False(UIManager.isPanelOnStack(UiPanel.RotateUI));
+
+            placing.GetRotatableObject().OnClick(); // a tap on the building under construction
+            SimpleUI.BuildingHover hover = SimpleUI.BuildingHover.GetActive();
+            Assert.NotNull(hover);
+            Assert.NotEqual("", TestGame.Field<TMPro.TextMeshProUGUI>(hover, "timeLeftText").text);
+            int price = int.Parse(TestGame.Field<TMPro.TextMeshProUGUI>(hover, "speedUpCostText").text);
+            Assert.True(price > 0);
+            state.AddDiamonds(price, EconomySource.Compromised);
+            TestGame.Field<UnityEngine.UI.Button>(hover, "speedUpButton").onClick.Invoke();
+            Assert.Equal(0, state.DiamondAmount);
+            Assert.Equal(RotatableObject.State.waitingForUser, placing.GetRotatableObject().state);
+            Assert.Null(SimpleUI.BuildingHover.GetActive());
         }
 
         [Fact]

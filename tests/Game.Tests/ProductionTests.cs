@@ -127,14 +127,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AProductDraggedOntoTheMachineTakesItsIngredientsIsMadeOnTheFrameLoopAndCollectedIntoStorage()
+        public void AProductDraggedOntoTheMachineTakesItsIngredientsIsMadeOnTheFrameLoopAndCollectedAndAFullQueueRefusesIt()
         {
             TestGame.StartToMainScene();
             TestGame.AnswerTheTutorialDialogue();
             GameState state = GameState.Get();
             var plant = new MedicineRef(MedicineType.BasePlant, 0);
             var product = new MedicineRef(MedicineType.Syrop, 0); // made of 2 plants in 60 s (MedicineDatabase.json)
-            state.AddResource(plant, 2, false, EconomySource.Compromised);
+            state.AddResource(plant, 6, false, EconomySource.Compromised);
             var machine = (MedicineProductionMachine)RotatableObjectGenerator.CreateRotatableObject("FacialCareProductMaker$(82,62)/North/working/null/", 0f);
 
             machine.OnClick();
@@ -142,21 +142,31 @@ namespace Game.Tests
             Assert.Same(machine, production.GetCurrentMachine());
             ProductionSoltUI slot = production.GetComponentInChildren<ProductionSoltUI>(); // the first product's slot
             DragUI drag = TestGame.Field<DragUI>(slot, "dragUI"); // as the slot's drag triggers hand on the event system's drag
-            Input.Press(slot.transform.position);
-            drag.OnDragStart();
-            Input.Press(slot.transform.position + Vector3.down * 100f); // drawn down out of the row, the product's miniature comes out
-            drag.OnDrag();
-            Input.Press(TestGame.Field<RectTransform>(production, "draggableTarget").position); // over the machine's queue
-            TestGame.Step(30); // held there a second, as a drag is, not a half-second tap
-            Input.Release();
-            TestGame.Step(2);
-            Assert.Equal(0, state.GetCureCount(plant));
+            void DragOntoTheQueue()
+            {
+                Input.Press(slot.transform.position);
+                drag.OnDragStart();
+                Input.Press(slot.transform.position + Vector3.down * 100f); // drawn down out of the row, the product's miniature comes out
+                drag.OnDrag();
+                Input.Press(TestGame.Field<RectTransform>(production, "draggableTarget").position); // over the machine's queue
+                TestGame.Step(30); // held there a second, as a drag is, not a half-second tap
+                Input.Release();
+                TestGame.Step(2);
+            }
+            DragOntoTheQueue();
+            Assert.Equal(4, state.GetCureCount(plant));
             Assert.Equal(product.ToString(), machine.GetActualMedicine().ToString());
+            DragOntoTheQueue(); // the one slot of the queue taken
+            Assert.Equal(2, state.GetCureCount(plant));
 
-            PlayerLoop.Advance(61, 1f);
+            DragOntoTheQueue(); // over the full queue: refused, and the game goes on
+            Assert.Equal(2, state.GetCureCount(plant));
+            Assert.Single(machine.GetMedicinesInQueue());
+
+            PlayerLoop.Advance(121, 1f);
             Assert.Null(machine.GetActualMedicine());
             machine.OnClick();
-            Assert.Equal(1, state.GetCureCount(product));
+            Assert.Equal(2, state.GetCureCount(product));
         }
 
         [Fact]
