@@ -88,15 +88,22 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ALockedRelaxHutIsUnlockedFromItsTapAndUnpackedWaitsForItsClient()
+        public void ALockedRelaxHutIsUnlockedFromItsTapAtItsLevelAndUnpackedWaitsForItsClient()
         {
             TestGame.StartToMainScene();
+            GameState.Get().LevelTo(5, EconomySource.Compromised);
             HospitalRoom hut = (HospitalRoom)HospitalAreasMapController.Map.FindRotatableObject("RelaxRoom3");
             Assert.Equal(RotatableObject.State.locked, hut.state);
+            MireTra.LockedFeaturePopupController popup = UIManager.onGetPanelReference(UiPanel.LockedFeature).GetComponentInChildren<MireTra.LockedFeaturePopupController>(true);
 
             hut.OnClick();
+            Assert.Equal(6, popup.data.unlockLevel); // the first hut's level (DrawerDatabase.json, the tutorial's level 6)
+            popup.data.onConfirmButtonAction(); // below its level the button only closes the popup
+            Assert.Equal(RotatableObject.State.locked, hut.state);
+            GameState.Get().LevelTo(6, EconomySource.Compromised);
+            hut.OnClick();
             Assert.True(UIManager.isPanelOnStack(UiPanel.LockedFeature));
-            UIManager.onGetPanelReference(UiPanel.LockedFeature).GetComponentInChildren<MireTra.LockedFeaturePopupController>(true).data.onConfirmButtonAction();
+            popup.data.onConfirmButtonAction();
             Assert.Equal(RotatableObject.State.waitingForUser, hut.state); // built at once while the tutorial runs
             hut.OnClick();
 

@@ -7,7 +7,7 @@ namespace Game.Tests
     /// <summary>
     /// Clients and treatments in the started game: a service room treats the wave client it takes on the frame
     /// loop, pays the reward of the client's package and opens its next wave; a room's wave of clients joins the
-    /// lobby queue; an empty relax hut bed calls a premium client; the hut and the room show their badges.
+    /// lobby queue; empty relax hut beds call premium clients, each by its own boat; the hut and the room show their badges.
     /// </summary>
     public class ClientsTests
     {
@@ -58,19 +58,25 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnEmptyRelaxHutBedCallsAPremiumClientByBoatWhoWalksToIt()
+        public void EmptyRelaxHutBedsCallPremiumClientsEachByItsOwnBoatWhoWalkToThem()
         {
             TestGame.StartToMainScene();
             HospitalRoom hut = TestGame.WorkingRelaxHut();
             HospitalBed bed = HospitalAreasMapController.Map.hospitalBedSystem.GetBedWithIDFromRoom(hut);
             Boat boat = ReferenceHolder.Get().boatsController.GetBoatByType(((HospitalRoomInfo)hut.GetRoomInfo()).boatType);
             Assert.Equal(Boat.BoatStatus.boatFree, boat.BoatCurrentStatus);
+            // A second hut working beside it (as a save holds it) calls its client by its own boat at the same time.
+            HospitalAreasMapController.Map.FindRotatableObject("RelaxRoom9").IsoDestroy();
+            HospitalRoom secondHut = (HospitalRoom)RotatableObjectGenerator.CreateRotatableObject("RelaxRoom9$(60,111)/East/working/null/;WaitForPatientSpawn!1!1;", 0f);
+            Boat secondBoat = ReferenceHolder.Get().boatsController.GetBoatByType(((HospitalRoomInfo)secondHut.GetRoomInfo()).boatType);
 
             TestGame.Until(() => boat.BoatCurrentStatus == Boat.BoatStatus.boatDriveIn, 6000);
             Assert.Empty(hut.patientList);
             TestGame.Until(() => boat.BoatCurrentStatus == Boat.BoatStatus.boatWaitForClient, 6000);
 
             Assert.Equal(HospitalBed.BedStatus.OccupiedBed, bed.BedState);
+            TestGame.Until(() => secondBoat.BoatCurrentStatus == Boat.BoatStatus.boatWaitForClient, 300);
+            Assert.Single(secondHut.patientList);
             IHospitalPatient client = Assert.Single(hut.patientList);
             Assert.Same(client, bed.patient.GetAI().GetComponent<IHospitalPatient>());
             Assert.IsType<HospitalPatientGoToRoomsState>(client.GetState());
