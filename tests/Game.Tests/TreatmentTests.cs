@@ -10,7 +10,7 @@ namespace Game.Tests
 {
     /// <summary>
     /// Premium clients in the started game: the client card of a relax hut speeds up the wait for the next client
-    /// for diamonds; a service room's badge offers a small talk whose tap shows its bubbles; a treated hut client
+    /// for diamonds; a service room's badge offers a small talk whose tap shows its bubbles' texts; a treated hut client
     /// cheers and walks back to its bed; a service room's wave reward fills with treated clients, is collected, and
     /// the next wave is sped up for diamonds; a tap on a service room collects the rewards waiting on it.
     /// </summary>
@@ -38,7 +38,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SmallTalkIsOfferedOnTheRoomsBadgeAndItsTapShowsTheBubbles()
+        public void SmallTalkIsOfferedOnTheRoomsBadgesAndItsTapShowsTheBubblesTexts()
         {
             DDNA.AnswerEngagement("small_talk_config", new Dictionary<string, object> { { "parameters", new Dictionary<string, object> // the engage server's config
             {
@@ -46,24 +46,33 @@ namespace Game.Tests
                 { "smallTalkIntervalChangeValue", 1 }, { "smallTalkUnlockLevel", 1 },
             } } });
             TestGame.StartToMainScene();
-            DiagnosticRoom room = (DiagnosticRoom)RotatableObjectGenerator.CreateRotatableObject("Massage$(82,62)/North/working/null/", 0f);
-            GameObject client = new GameObject("client", typeof(HospitalCharacterInfo), typeof(HospitalRoomPatientAI));
-            BeautyPackDataInfo pack = ScriptableObject.CreateInstance<BeautyPackDataInfo>();
-            pack.TreatmentType = DiagRoomType.Massage;
-            pack.TreatmentTime = 600;
-            client.GetComponent<HospitalCharacterInfo>().SetBeautyPack(pack, 0, 0);
-            room.SetPatient(client.GetComponent<HospitalRoomPatientAI>());
-            BadgeSystem.BadgeController badge = room.GetBadgeController();
-            PlayerLoop.Advance(15, 1f); // the first interval, then the badge's open animation
-
-            Assert.Equal(BadgeSystem.BadgeType.LastSmallTalk, badge.currentBadge);
-            badge.SendMessage("OnMouseUp"); // the tap on the badge
-            TestGame.Step(120);
-
+            TutorialController_MBF.Instance.Enable = false; // its waves would serve the rooms
             SmalltalkPanelInitializer talk = UIManager.onGetPanelReference(UiPanel.SmallTalkUI).GetComponent<SmalltalkPanelInitializer>();
-            Assert.Equal(2, TestGame.Field<SmalltalkPanelController>(talk, "smalltalkPanelController").GetSmalltalkBubblesManager().GetViewSize());
-            Assert.Equal(1, room.SmallTalkCounter);
-            Assert.False(room.IsLastSmallTalkReadyToStart());
+            foreach (string tag in new[] { "FootSpa", "Hairdresser" })
+            {
+                DiagnosticRoom room = (DiagnosticRoom)RotatableObjectGenerator.CreateRotatableObject(tag + (tag == "FootSpa" ? "$(82,62)" : "$(90,70)") + "/North/working/null/", 0f);
+                PlayerLoop.Advance(2, 1f);
+                HospitalCharacterInfo client = Assert.Single(ReferenceHolder.Get().clientController.GetAvailableClients(room.RoomType)).GetHospitalCharacterInfo(); // the room's first wave
+                BeautyPackElement service = client.BeautyPack.GetBeautyPackElement(room.RoomType);
+                foreach (BeautyPackElementRequiredCure cosmetic in service.requiredCures)
+                {
+                    GameState.Get().AddResource(cosmetic.Med.GetMedicineRef(), cosmetic.Amount, true, EconomySource.Compromised);
+                }
+                UIManager.onGetPanelReference(UiPanel.ServicePopup).GetComponent<ServiceHoverInitializer>().SendClientToBeautyRoom(service, client);
+                BadgeSystem.BadgeController badge = room.GetBadgeController();
+                TestGame.Until(() => room.currentPatient != null, 3000);
+                PlayerLoop.Advance(15, 1f); // the first interval, then the badge's open animation
+
+                Assert.Equal(BadgeSystem.BadgeType.LastSmallTalk, badge.currentBadge);
+                badge.SendMessage("OnMouseUp"); // the tap on the badge
+                TestGame.Step(120);
+
+                string[] texts = System.Array.ConvertAll(talk.GetComponentsInChildren<SmallTalkBubbleUI>(), b => TestGame.Field<TMPro.TextMeshProUGUI>(b, "textBubble").text);
+                Assert.Equal(new[] { "What a lovely place to unwind!", "Thank you! Make yourself at home." }, texts); // story_fallback.json
+                Assert.Equal(1, room.SmallTalkCounter);
+                Assert.False(room.IsLastSmallTalkReadyToStart());
+                talk.Close();
+            }
             DDNA.AnswerEngagement("small_talk_config", null);
             SmallTalkConfig.smallTalkValueData = null; // later tests start without the small talk config
         }
