@@ -242,42 +242,54 @@ namespace Game.Tests
         public void WaveRewardStepRisesWithTreatedClientsIsCollectedAndTheNextWaveIsSpedUpForDiamonds()
         {
             DiagnosticRoom room;
-            HospitalRoomPatientAI waveClient = (HospitalRoomPatientAI)TestGame.MassageRoomWaveClient(out room);
+            IDiagnosePatient waveClient = TestGame.MassageRoomWaveClient(out room);
             // Wave rewards unlock on level 3 (the config's fallback); on level 3 the tutorial still holds the massage waves.
             GameState.Get().LevelTo(4, EconomySource.Compromised);
             ClientWaveController waves = ReferenceHolder.Get().clientWaveController;
+            ServiceHoverInitializer hover = UIManager.onGetPanelReference(UiPanel.ServicePopup).GetComponent<ServiceHoverInitializer>();
             int goal = waves.GetMaxRewardStep(DiagRoomType.Massage);
             for (int i = 1; i <= goal; i++)
             {
-                HospitalRoomPatientAI client = i < goal ? new GameObject("client", typeof(HospitalCharacterInfo), typeof(HospitalRoomPatientAI)).GetComponent<HospitalRoomPatientAI>() : waveClient;
-                BeautyPackDataInfo pack = ScriptableObject.CreateInstance<BeautyPackDataInfo>();
-                pack.TreatmentType = DiagRoomType.Massage;
-                pack.TreatmentTime = 10;
-                client.GetHospitalCharacterInfo().SetBeautyPack(pack, 0, 0);
-                client.SetSentToRoom(room);
-                room.SetPatient(client);
-                PlayerLoop.Advance(20, 1f);
+                if (i > 1)
+                {
+                    hover.Initialize(null, room); // the room's next wave (a minute or more away) sped up in its service popup
+                    ButtonUI2Data nextWave = TestGame.Field<ServiceHoverUI>(hover, "hoverUI").GetAvailableCustomerPanelController().data.speedupButtonData;
+                    GameState.Get().AddDiamonds(int.Parse(nextWave.buttonText), EconomySource.Compromised);
+                    nextWave.onClick.Invoke();
+                    PlayerLoop.Advance(2, 1f);
+                }
+                HospitalCharacterInfo client = Assert.Single(ReferenceHolder.Get().clientController.GetAvailableClients(DiagRoomType.Massage)).GetHospitalCharacterInfo();
+                BeautyPackElement service = client.BeautyPack.GetBeautyPackElement(DiagRoomType.Massage);
+                foreach (BeautyPackElementRequiredCure cosmetic in service.requiredCures)
+                {
+                    GameState.Get().AddResource(cosmetic.Med.GetMedicineRef(), cosmetic.Amount, true, EconomySource.Compromised);
+                }
+                hover.SendClientToBeautyRoom(service, client);
+                PlayerLoop.Advance(100, 1f); // it walks in and is treated (60 s, AlgorithmHolderValuesDatabase.json)
                 Assert.EndsWith("^" + i + "^0", SaveLoadController.Get().CollectSave().ClientWaves.Split('!')[0]);
             }
-            ServiceHoverInitializer hover = UIManager.onGetPanelReference(UiPanel.ServicePopup).GetComponent<ServiceHoverInitializer>();
             hover.Initialize(null, room);
             ServiceHoverUI popup = TestGame.Field<ServiceHoverUI>(hover, "hoverUI");
 
-            int diamonds = GameState.Get().DiamondAmount;
-            // The booking panel's gift opens the wave summary, which draws the reward into the game state.
+            int vouchers = GameState.Get().VoucherAmount;
+            // The booking panel's gift opens the wave summary, which draws the reward into the game state: for a treatment
+            // of a minute, the gifts of two or three draws and a voucher (FallbackConfigManagerData.json).
             popup.GetBookingPanel().data.onClick.Invoke();
-            UIManager.onGetPanelReference(UiPanel.LootboxSummaryScreen).GetComponent<LootboxSummaryScreenController>().data.collectButtonData.onClick.Invoke();
+            LootboxSummaryScreenController summary = UIManager.onGetPanelReference(UiPanel.LootboxSummaryScreen).GetComponent<LootboxSummaryScreenController>();
+            Assert.Contains(summary.data.rewardsData, r => r.giftRewardType == GiftRewardType.Voucher && r.amount == 1);
+            summary.data.collectButtonData.onClick.Invoke();
             PlayerLoop.Advance(2, 1f);
-            Assert.Equal(diamonds + 1, GameState.Get().DiamondAmount);
+            Assert.Equal(vouchers + 1, GameState.Get().VoucherAmount);
+            int diamonds = GameState.Get().DiamondAmount;
             Assert.EndsWith("^0^1", SaveLoadController.Get().CollectSave().ClientWaves.Split('!')[0]);
             Assert.True(waves.GetTimeTillNextWaveWillBeAvailable(DiagRoomType.Massage) > 0);
             ButtonUI2Data speedUp = popup.GetAvailableCustomerPanelController().data.speedupButtonData;
             GameState.Get().AddDiamonds(int.Parse(speedUp.buttonText), EconomySource.Compromised);
             speedUp.onClick.Invoke();
             PlayerLoop.Advance(2, 1f);
-            Assert.Equal(diamonds + 1, GameState.Get().DiamondAmount);
+            Assert.Equal(diamonds, GameState.Get().DiamondAmount);
             Assert.NotSame(waveClient, Assert.Single(ReferenceHolder.Get().clientController.GetAvailableClients(DiagRoomType.Massage)));
-            Assert.StartsWith("Massage^1^", SaveLoadController.Get().CollectSave().ClientWaves);
+            Assert.StartsWith("Massage^" + goal + "^", SaveLoadController.Get().CollectSave().ClientWaves);
             Assert.Contains("^True^", SaveLoadController.Get().CollectSave().ClientWaves.Split('!')[0]);
         }
     }
