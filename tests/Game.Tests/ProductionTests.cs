@@ -215,7 +215,9 @@ namespace Game.Tests
             PlayerLoop.Advance(121, 1f);
             Assert.Equal(FloraProductionState.waitingForUser, patch.FloraState);
             Assert.True(patch.Collect(patch.position));
+            TestGame.Step(10); // the harvest's effect (MedicineDatabase.json's blank placeholder)
 
+            Assert.DoesNotContain(TestGame.Log, line => line.Contains("instantiate is null"));
             Assert.Equal(3, state.GetCureCount(plant));
             Assert.Equal(3, state.elixirTankAmount);
             Assert.Equal(FloraProductionState.waitingForRenew, patch.FloraState);
@@ -225,21 +227,27 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnEmptyPatchTappedOffersItsSeedWhichDroppedOnThePatchGrows()
+        public void AnEmptyPatchTappedOffersItsSeedsOfWhichOneDroppedOnThePatchIsPaidAndGrows()
         {
             TestGame.StartToMainScene();
             TestGame.AnswerTheTutorialDialogue();
+            GameState state = GameState.Get();
+            state.LevelTo(4, EconomySource.Compromised); // the second seed's level (DrawerDatabase.json)
+            state.AddResource(ResourceType.Coin, 1000, EconomySource.Compromised, false);
+            int coins = state.CoinAmount;
             RotatableObjectGenerator.CreateRotatableObject("PlantStorage$(86,62)/North/working/null/;1", 0f);
             var patch = (FloraProductionMachine)RotatableObjectGenerator.CreateRotatableObject("plant_patch$(82,62)/North/working/null/;buildInitilizeHover;BasePlant(0);120;1;2;1", 0f);
 
             patch.OnClick();
-            FloraProductionHoverNew.GetActive().GetComponentInChildren<FloraHoverElement>().OnPointerDown(new UnityEngine.EventSystems.PointerEventData(null));
+            FloraProductionHoverNew.GetActive().GetComponentsInChildren<FloraHoverElement>()[1].OnPointerDown(new UnityEngine.EventSystems.PointerEventData(null)); // PLANT_1's seed
             FloraDraggableMiniature seed = Object.FindObjectOfType<FloraDraggableMiniature>();
             // The finger over the patch: the map position the seed takes from the pointer (the input stand-in has none).
             typeof(DraggableMiniature).GetField("positionV2I", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(seed, patch.position);
             seed.OnMoveState();
 
             patch = (FloraProductionMachine)HospitalAreasMapController.Map.GetRotatableObject(patch.position); // sown anew
+            Assert.Equal("plant_patch_1", patch.Tag);
+            Assert.Equal(coins - 50, state.CoinAmount); // its price, as the first seed's
             Assert.Equal(FloraProductionState.producing, patch.FloraState);
             PlayerLoop.Advance(121, 1f);
             Assert.Equal(FloraProductionState.waitingForUser, patch.FloraState);
