@@ -85,7 +85,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnOldSaveWithTurnedRoomsPlotsAndAnUnknownDecorationIsUpgradedAndKeepsThem()
+        public void AnOldSaveWithTurnedRoomsPlotsTreesAndAnUnknownDecorationIsUpgradedKeepsThemAndPlaysOn()
         {
             string file = StartAndStoreTheNewSave();
             JObject old = JObject.Parse(File.ReadAllText(file)); // as an older version of the game stored it
@@ -93,6 +93,12 @@ namespace Game.Tests
             old["Level"] = 20;
             old["LinearTutorialStepTag"] = StepTag.tut_end_1.ToString();
             old["FieldObjectsData"] = new JArray("Hairdresser$(90,70)/East/working/null/", "FootSpa$(84,70)/West/working/null/");
+            // Eleven field trees: the orchard's ten places of level 20 take the dearest (UpgradeUseCase_31), the cheapest is refunded.
+            foreach (string tree in new[] { "AlmondTree", "LemonTree", "LemonTree", "LemonTree", "LemonTree", "LemonTree", "LemonTree", "LemonTree", "LemonTree", "LemonTree", "LemonTree" })
+            {
+                ((JArray)old["FieldObjectsData"]).Add(tree + "$(60,60)/North/working/null/;buildInitilizeHover;BasePlant(6);300;0;0;0");
+            }
+            int coins = (int)old["CoinAmount"];
             old["LobbyObjectsData"] = new JArray(SaveLoadController.BRIDGE_LOCKED, "decoPath1$(50,95)/North/working/null/");
             old["MudObjectsData"] = new JArray("MineralClay$(10,10)/North/working/null/;producing;BasePlant(0);50;0;0;1");
             old["SeaObjectsData"] = new JArray("SeaSalt$(10,20)/North/working/null/;producing;BasePlant(5);50;0;0;2");
@@ -111,6 +117,10 @@ namespace Game.Tests
             Assert.StartsWith("MineralClay$(90,127)/East/working/null/;producing;BasePlant(0)", save.MudObjectsData[0]);
             Assert.StartsWith("SeaSalt$(96,122)/East/working/null/;producing;BasePlant(5)", save.SeaObjectsData[0]);
             Assert.Equal(new[] { 8, 8, 40 }, new[] { save.MudObjectsData.Count, save.SeaObjectsData.Count, save.OrchardObjectsData.Count });
+            Assert.Equal(10, save.OrchardObjectsData.FindAll(tree => tree.StartsWith("LemonTree$")).Count);
+            Assert.Equal(coins + 100, save.CoinAmount); // the AlmondTree's price (DrawerDatabase.json)
+            // The player past the tutorial's levels (its step level_20_ann_start) plays on in free play.
+            Assert.True(TutorialController_MBF.Instance.CurrentStep.isFreePlayStep);
             // A decoration this version has no prefab for goes to storage (RotatableObjectGenerator, through the area blocker).
             Assert.Equal(1, GameState.StoredObjects["decoPath1"]);
         }
