@@ -71,20 +71,27 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AChapterOpensCountsItsTasksGivesItsRewardAndIsSavedAsCompleted()
+        public void AChapterOpensCountsItsTasksGoesOnAfterARestartGivesItsRewardAndIsSavedAsCompleted()
         {
             TestGame.StartToMainScene();
-            TestGame.AnswerTheTutorialDialogue();
+            TestGame.PastTheTutorial(); // whose waves would serve the room
             GameState.Get().LevelTo(2, EconomySource.Compromised); // diah_c1_lvl2 of src/Resources/story_fallback.json waits for level 2
+            GameState.Get().AddResource(ResourceType.Coin, 100, EconomySource.Compromised, false); // for its donation
             DiagnosticRoom room = (DiagnosticRoom)RotatableObjectGenerator.CreateRotatableObject("Massage$(82,62)/North/working/null/", 0f);
             new HUDPanelInitialize().ButtonQuests();
             UIManager.onGetPanelReference(UiPanel.StoryPopup).GetComponentInChildren<ChapterPanelController>(true).data.startChapterButtonData.onClick.Invoke();
             TestGame.AnswerTheTutorialDialogue(); // the Intro's "Of course!"
             Treat(room);
+
+            TestGame.Restart(); // the chapter left open is loaded with the save
+            room = (DiagnosticRoom)HospitalAreasMapController.Map.FindRotatableObject("Massage");
             Treat(room);
+            TapOnTheHud(StoryCharacter.StoryCharacterTag.massage_character); // Diah's portrait opens the chapter's tasks
             int coins = GameState.Get().CoinAmount;
-            DialogueTasks().GetView(1).data.onPanelButtonClick.Invoke(); // "Donate 50 coins"
-            new HUDPanelInitialize().ButtonQuests();
+            StoryPopupInitializer story = UIManager.onGetPanelReference(UiPanel.StoryPopup).GetComponent<StoryPopupInitializer>();
+            story.GetTaskPanel(1).GetComponent<SmartUI.IItemViewHolder<QuestsTaskPanelData, QuestsTaskPanelUI>>().data.onPanelButtonClick.Invoke(); // "Donate 50 coins"
+            story.Exit();
+            TapOnTheHud(StoryCharacter.StoryCharacterTag.massage_character); // the chapter done
             TestGame.AnswerTheTutorialDialogue(); // Claim
             new HUDPanelInitialize().ButtonQuests();
             TestGame.AnswerTheTutorialDialogue(); // Thx: the reward box opens
@@ -97,7 +104,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ANewPlayerIsLedFromTheFirstRoomAndClientToLevelFourAndFreePlayAndResumesAfterARestart()
+        public void ANewPlayerIsLedFromTheFirstRoomAndClientToLevelFourAndFreePlayAndResumesAfterRestarts()
         {
             TestGame.StartToMainScene();
             TutorialController_MBF tutorial = TutorialController_MBF.Instance;
@@ -163,6 +170,9 @@ namespace Game.Tests
             salon.OnClick(); // collect_all_treatment_rewards
             massage.OnClick();
             TestGame.AnswerTheTutorialDialogue(); // josh_c1_complete
+            TestGame.Restart(); // at josh_c1_gift_open, with Josh's chapter to claim
+            tutorial = TutorialController_MBF.Instance;
+            Assert.Equal(StepTag.josh_c1_gift_open, tutorial.CurrentStep.StepTag);
             TapOnTheHud(StoryCharacter.StoryCharacterTag.hairdresser_character); // josh_c1_gift_open
             TestGame.AnswerTheTutorialDialogue(); // the chapter's thanks: its reward box opens
             UIManager.onGetPanelReference(UiPanel.OpenBoxPopupNew).GetComponentInChildren<BoxOpeningScreenController>(true).data.onOpenBoxAnimationFinished();
@@ -238,16 +248,29 @@ namespace Game.Tests
             UIManager.onGetPanelReference(UiPanel.LevelUpScreen).GetComponent<LevelUpScreenController>().data.onContinueClick.Invoke();
         }
 
-        /// <summary>A client of the massage room, treated to the end.</summary>
+        /// <summary>
+        /// A client of the massage room's wave (when none waits, the next wave sped up in the service popup, or the wave
+        /// due awaited), sent to the room with the cosmetics it asks and treated to the end.
+        /// </summary>
         static void Treat(DiagnosticRoom room)
         {
-            GameObject client = new GameObject("client", typeof(HospitalCharacterInfo), typeof(HospitalRoomPatientAI));
-            BeautyPackDataInfo pack = ScriptableObject.CreateInstance<BeautyPackDataInfo>();
-            pack.TreatmentType = DiagRoomType.Massage;
-            pack.TreatmentTime = 5;
-            client.GetComponent<HospitalCharacterInfo>().SetBeautyPack(pack, 0, 0);
-            room.SetPatient(client.GetComponent<HospitalRoomPatientAI>());
-            PlayerLoop.Advance(10, 1f);
+            PlayerLoop.Advance(2, 1f);
+            if (ReferenceHolder.Get().clientController.GetAvailableClients(DiagRoomType.Massage).Count == 0 && ReferenceHolder.Get().clientWaveController.GetTimeTillNextWaveWillBeAvailable(DiagRoomType.Massage) > 0)
+            {
+                ServicePopup().Initialize(null, room);
+                ButtonUI2Data nextWave = Field<ServiceHoverUI>(ServicePopup(), "hoverUI").GetAvailableCustomerPanelController().data.speedupButtonData;
+                GameState.Get().AddDiamonds(int.Parse(nextWave.buttonText), EconomySource.Compromised);
+                nextWave.onClick.Invoke();
+            }
+            WaitForTheWave(DiagRoomType.Massage);
+            HospitalCharacterInfo client = ReferenceHolder.Get().clientController.GetAvailableClients(DiagRoomType.Massage)[0].GetHospitalCharacterInfo();
+            BeautyPackElement service = client.BeautyPack.GetBeautyPackElement(DiagRoomType.Massage);
+            foreach (BeautyPackElementRequiredCure cosmetic in service.requiredCures)
+            {
+                GameState.Get().AddResource(cosmetic.Med.GetMedicineRef(), cosmetic.Amount, true, EconomySource.Compromised);
+            }
+            ServicePopup().SendClientToBeautyRoom(service, client);
+            PlayerLoop.Advance(100, 1f);
         }
 
         static TasksScrollPanelManager DialogueTasks()
