@@ -64,8 +64,10 @@ namespace Game.Tests
             state.AddResource(ResourceType.Coin, 100000, EconomySource.Compromised, false);
             state.AddResource(ResourceType.Diamonds, 1000, EconomySource.Compromised, false);
             SaltExtraction zone = Object.FindObjectOfType<SaltExtraction>(); // the concierge is held by the tutorial
-            // Priced in coins only here: the medicine pictures of the other items are art the host does not carry.
-            ReferenceHolder.Get().unlockableStaticsController.GetNeededResources(zone.GetLockedFeatureType()).RemoveAll(r => r.resourceType != ResourceType.Coin);
+            foreach (NeededResource item in ReferenceHolder.Get().unlockableStaticsController.GetNeededResources(zone.GetLockedFeatureType()))
+            {
+                if (item.resourceType == ResourceType.Medicine) state.AddResource(item.medicine, item.amount, false, EconomySource.Compromised); // the items it asks besides coins
+            }
             int coins = state.CoinAmount;
 
             zone.OnClick();
@@ -249,8 +251,10 @@ namespace Game.Tests
             GameState state = GameState.Get();
             state.LevelTo(HospitalAreasMapController.LAND_EXPAND_LEVEL_UNLOCK, EconomySource.Compromised);
             state.AddResource(ResourceType.Coin, 100000, EconomySource.Compromised, false);
-            // Priced in coins only here: the medicine pictures of the other items are art the host does not carry.
-            ReferenceHolder.Get().unlockableStaticsController.GetNeededResources(LockedFeature.bridge).RemoveAll(r => r.resourceType != ResourceType.Coin);
+            foreach (NeededResource item in ReferenceHolder.Get().unlockableStaticsController.GetNeededResources(LockedFeature.bridge))
+            {
+                if (item.resourceType == ResourceType.Medicine) state.AddResource(item.medicine, item.amount, false, EconomySource.Compromised); // the items it asks besides coins
+            }
             RotatableToUnlock bridge = (RotatableToUnlock)HospitalAreasMapController.Map.FindRotatableObject("bridge");
             Assert.Equal(RotatableToUnlock.UnlockableObjectState.locked, bridge.GetObjectState());
             int coins = state.CoinAmount;

@@ -30,11 +30,9 @@ namespace Game.Tests
         [Fact]
         public void PanelShownThroughUIManagerIsOnTheStackUntilClosed()
         {
-            TestGame.Fresh();
-            GameObject panel = new GameObject("QuitGamePopup", typeof(RectTransform), typeof(UIComponent));
-            panel.GetComponent<UIComponent>().panelType = UiPanel.QuitGamePopup;
-            panel.SetActive(false);
-            UIManager.addPanelReference(UiPanel.QuitGamePopup, panel.GetComponent<UIComponent>());
+            TestGame.StartToMainScene();
+            GameObject panel = UIManager.onGetPanelReference(UiPanel.QuitGamePopup); // the host's
+            Assert.False(panel.activeSelf);
 
             UIManager.onShowPanel(UiPanel.QuitGamePopup);
             TestGame.Step(60);
