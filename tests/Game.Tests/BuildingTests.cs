@@ -67,8 +67,10 @@ namespace Game.Tests
             state.AddResource(ResourceType.Coin, 100000, EconomySource.Compromised, false);
             state.AddResource(ResourceType.Diamonds, 1000, EconomySource.Compromised, false);
             SaltExtraction zone = Object.FindObjectOfType<SaltExtraction>(); // the concierge is held by the tutorial
-            // Priced in coins only here: the medicine pictures of the other items are art the host does not carry.
-            ReferenceHolder.Get().unlockableStaticsController.GetNeededResources(zone.GetLockedFeatureType()).RemoveAll(r => r.resourceType != ResourceType.Coin);
+            foreach (NeededResource item in ReferenceHolder.Get().unlockableStaticsController.GetNeededResources(zone.GetLockedFeatureType()))
+            {
+                if (item.resourceType == ResourceType.Medicine) state.AddResource(item.medicine, item.amount, false, EconomySource.Compromised); // the items it asks besides coins
+            }
             int coins = state.CoinAmount;
 
             zone.OnClick();
@@ -93,15 +95,22 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ALockedRelaxHutIsUnlockedFromItsTapAndUnpackedWaitsForItsClient()
+        public void ALockedRelaxHutIsUnlockedFromItsTapAtItsLevelAndUnpackedWaitsForItsClient()
         {
             TestGame.StartToMainScene();
+            GameState.Get().LevelTo(5, EconomySource.Compromised);
             HospitalRoom hut = (HospitalRoom)HospitalAreasMapController.Map.FindRotatableObject("RelaxRoom3");
             Assert.Equal(RotatableObject.State.locked, hut.state);
+            MireTra.LockedFeaturePopupController popup = UIManager.onGetPanelReference(UiPanel.LockedFeature).GetComponentInChildren<MireTra.LockedFeaturePopupController>(true);
 
             hut.OnClick();
+            Assert.Equal(6, popup.data.unlockLevel); // the first hut's level (DrawerDatabase.json, the tutorial's level 6)
+            popup.data.onConfirmButtonAction(); // below its level the button only closes the popup
+            Assert.Equal(RotatableObject.State.locked, hut.state);
+            GameState.Get().LevelTo(6, EconomySource.Compromised);
+            hut.OnClick();
             Assert.True(UIManager.isPanelOnStack(UiPanel.LockedFeature));
-            UIManager.onGetPanelReference(UiPanel.LockedFeature).GetComponentInChildren<MireTra.LockedFeaturePopupController>(true).data.onConfirmButtonAction();
+            popup.data.onConfirmButtonAction();
             Assert.Equal(RotatableObject.State.waitingForUser, hut.state); // built at once while the tutorial runs
             hut.OnClick();
 
@@ -259,8 +268,10 @@ namespace Game.Tests
             GameState state = GameState.Get();
             state.LevelTo(HospitalAreasMapController.LAND_EXPAND_LEVEL_UNLOCK, EconomySource.Compromised);
             state.AddResource(ResourceType.Coin, 100000, EconomySource.Compromised, false);
-            // Priced in coins only here: the medicine pictures of the other items are art the host does not carry.
-            ReferenceHolder.Get().unlockableStaticsController.GetNeededResources(LockedFeature.bridge).RemoveAll(r => r.resourceType != ResourceType.Coin);
+            foreach (NeededResource item in ReferenceHolder.Get().unlockableStaticsController.GetNeededResources(LockedFeature.bridge))
+            {
+                if (item.resourceType == ResourceType.Medicine) state.AddResource(item.medicine, item.amount, false, EconomySource.Compromised); // the items it asks besides coins
+            }
             RotatableToUnlock bridge = (RotatableToUnlock)HospitalAreasMapController.Map.FindRotatableObject("bridge");
             Assert.Equal(RotatableToUnlock.UnlockableObjectState.locked, bridge.GetObjectState());
             int coins = state.CoinAmount;

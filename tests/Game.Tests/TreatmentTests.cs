@@ -10,8 +10,9 @@ namespace Game.Tests
 {
     /// <summary>
     /// Premium clients in the started game: the client card of a relax hut speeds up the wait for the next client
-    /// for diamonds; a service room's badge offers a small talk whose tap shows its bubbles; a hut client's treatments
-    /// are paid at its hut and its finished package opens its box as it leaves by boat; a service room's wave reward fills with treated clients, is collected, and
+    /// for diamonds; a service room's badge offers a small talk whose tap shows its bubbles' texts; a hut client's
+    /// treatments are paid at its hut and its finished package opens its box as it leaves by boat; a service room's wave
+    /// reward fills with treated clients, is collected, and
     /// the next wave is sped up for diamonds; a tap on a service room collects the rewards waiting on it.
     /// </summary>
     public class TreatmentTests
@@ -38,7 +39,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SmallTalkIsOfferedOnTheRoomsBadgeAndItsTapShowsTheBubbles()
+        public void SmallTalkIsOfferedOnTheRoomsBadgesAndItsTapShowsTheBubblesTexts()
         {
             DDNA.AnswerEngagement("small_talk_config", new Dictionary<string, object> { { "parameters", new Dictionary<string, object> // the engage server's config
             {
@@ -46,24 +47,33 @@ namespace Game.Tests
                 { "smallTalkIntervalChangeValue", 1 }, { "smallTalkUnlockLevel", 1 },
             } } });
             TestGame.StartToMainScene();
-            DiagnosticRoom room = (DiagnosticRoom)RotatableObjectGenerator.CreateRotatableObject("Massage$(82,62)/North/working/null/", 0f);
-            GameObject client = new GameObject("client", typeof(HospitalCharacterInfo), typeof(HospitalRoomPatientAI));
-            BeautyPackDataInfo pack = ScriptableObject.CreateInstance<BeautyPackDataInfo>();
-            pack.TreatmentType = DiagRoomType.Massage;
-            pack.TreatmentTime = 600;
-            client.GetComponent<HospitalCharacterInfo>().SetBeautyPack(pack, 0, 0);
-            room.SetPatient(client.GetComponent<HospitalRoomPatientAI>());
-            BadgeSystem.BadgeController badge = room.GetBadgeController();
-            PlayerLoop.Advance(15, 1f); // the first interval, then the badge's open animation
-
-            Assert.Equal(BadgeSystem.BadgeType.LastSmallTalk, badge.currentBadge);
-            badge.SendMessage("OnMouseUp"); // the tap on the badge
-            TestGame.Step(120);
-
+            TutorialController_MBF.Instance.Enable = false; // its waves would serve the rooms
             SmalltalkPanelInitializer talk = UIManager.onGetPanelReference(UiPanel.SmallTalkUI).GetComponent<SmalltalkPanelInitializer>();
-            Assert.Equal(2, TestGame.Field<SmalltalkPanelController>(talk, "smalltalkPanelController").GetSmalltalkBubblesManager().GetViewSize());
-            Assert.Equal(1, room.SmallTalkCounter);
-            Assert.False(room.IsLastSmallTalkReadyToStart());
+            foreach (string tag in new[] { "FootSpa", "Hairdresser" })
+            {
+                DiagnosticRoom room = (DiagnosticRoom)RotatableObjectGenerator.CreateRotatableObject(tag + (tag == "FootSpa" ? "$(82,62)" : "$(90,70)") + "/North/working/null/", 0f);
+                PlayerLoop.Advance(2, 1f);
+                HospitalCharacterInfo client = Assert.Single(ReferenceHolder.Get().clientController.GetAvailableClients(room.RoomType)).GetHospitalCharacterInfo(); // the room's first wave
+                BeautyPackElement service = client.BeautyPack.GetBeautyPackElement(room.RoomType);
+                foreach (BeautyPackElementRequiredCure cosmetic in service.requiredCures)
+                {
+                    GameState.Get().AddResource(cosmetic.Med.GetMedicineRef(), cosmetic.Amount, true, EconomySource.Compromised);
+                }
+                UIManager.onGetPanelReference(UiPanel.ServicePopup).GetComponent<ServiceHoverInitializer>().SendClientToBeautyRoom(service, client);
+                BadgeSystem.BadgeController badge = room.GetBadgeController();
+                TestGame.Until(() => room.currentPatient != null, 3000);
+                PlayerLoop.Advance(15, 1f); // the first interval, then the badge's open animation
+
+                Assert.Equal(BadgeSystem.BadgeType.LastSmallTalk, badge.currentBadge);
+                badge.SendMessage("OnMouseUp"); // the tap on the badge
+                TestGame.Step(120);
+
+                string[] texts = System.Array.ConvertAll(talk.GetComponentsInChildren<SmallTalkBubbleUI>(), b => TestGame.Field<TMPro.TextMeshProUGUI>(b, "textBubble").text);
+                Assert.Equal(new[] { "What a lovely place to unwind!", "Thank you! Make yourself at home." }, texts); // story_fallback.json
+                Assert.Equal(1, room.SmallTalkCounter);
+                Assert.False(room.IsLastSmallTalkReadyToStart());
+                talk.Close();
+            }
             DDNA.AnswerEngagement("small_talk_config", null);
             SmallTalkConfig.smallTalkValueData = null; // later tests start without the small talk config
         }
@@ -271,42 +281,54 @@ namespace Game.Tests
         public void WaveRewardStepRisesWithTreatedClientsIsCollectedAndTheNextWaveIsSpedUpForDiamonds()
         {
             DiagnosticRoom room;
-            HospitalRoomPatientAI waveClient = (HospitalRoomPatientAI)TestGame.MassageRoomWaveClient(out room);
+            IDiagnosePatient waveClient = TestGame.MassageRoomWaveClient(out room);
             // Wave rewards unlock on level 3 (the config's fallback); on level 3 the tutorial still holds the massage waves.
             GameState.Get().LevelTo(4, EconomySource.Compromised);
             ClientWaveController waves = ReferenceHolder.Get().clientWaveController;
+            ServiceHoverInitializer hover = UIManager.onGetPanelReference(UiPanel.ServicePopup).GetComponent<ServiceHoverInitializer>();
             int goal = waves.GetMaxRewardStep(DiagRoomType.Massage);
             for (int i = 1; i <= goal; i++)
             {
-                HospitalRoomPatientAI client = i < goal ? new GameObject("client", typeof(HospitalCharacterInfo), typeof(HospitalRoomPatientAI)).GetComponent<HospitalRoomPatientAI>() : waveClient;
-                BeautyPackDataInfo pack = ScriptableObject.CreateInstance<BeautyPackDataInfo>();
-                pack.TreatmentType = DiagRoomType.Massage;
-                pack.TreatmentTime = 10;
-                client.GetHospitalCharacterInfo().SetBeautyPack(pack, 0, 0);
-                client.SetSentToRoom(room);
-                room.SetPatient(client);
-                PlayerLoop.Advance(20, 1f);
+                if (i > 1)
+                {
+                    hover.Initialize(null, room); // the room's next wave (a minute or more away) sped up in its service popup
+                    ButtonUI2Data nextWave = TestGame.Field<ServiceHoverUI>(hover, "hoverUI").GetAvailableCustomerPanelController().data.speedupButtonData;
+                    GameState.Get().AddDiamonds(int.Parse(nextWave.buttonText), EconomySource.Compromised);
+                    nextWave.onClick.Invoke();
+                    PlayerLoop.Advance(2, 1f);
+                }
+                HospitalCharacterInfo client = Assert.Single(ReferenceHolder.Get().clientController.GetAvailableClients(DiagRoomType.Massage)).GetHospitalCharacterInfo();
+                BeautyPackElement service = client.BeautyPack.GetBeautyPackElement(DiagRoomType.Massage);
+                foreach (BeautyPackElementRequiredCure cosmetic in service.requiredCures)
+                {
+                    GameState.Get().AddResource(cosmetic.Med.GetMedicineRef(), cosmetic.Amount, true, EconomySource.Compromised);
+                }
+                hover.SendClientToBeautyRoom(service, client);
+                PlayerLoop.Advance(100, 1f); // it walks in and is treated (60 s, AlgorithmHolderValuesDatabase.json)
                 Assert.EndsWith("^" + i + "^0", SaveLoadController.Get().CollectSave().ClientWaves.Split('!')[0]);
             }
-            ServiceHoverInitializer hover = UIManager.onGetPanelReference(UiPanel.ServicePopup).GetComponent<ServiceHoverInitializer>();
             hover.Initialize(null, room);
             ServiceHoverUI popup = TestGame.Field<ServiceHoverUI>(hover, "hoverUI");
 
-            int diamonds = GameState.Get().DiamondAmount;
-            // The booking panel's gift opens the wave summary, which draws the reward into the game state.
+            int vouchers = GameState.Get().VoucherAmount;
+            // The booking panel's gift opens the wave summary, which draws the reward into the game state: for a treatment
+            // of a minute, the gifts of two or three draws and a voucher (FallbackConfigManagerData.json).
             popup.GetBookingPanel().data.onClick.Invoke();
-            UIManager.onGetPanelReference(UiPanel.LootboxSummaryScreen).GetComponent<LootboxSummaryScreenController>().data.collectButtonData.onClick.Invoke();
+            LootboxSummaryScreenController summary = UIManager.onGetPanelReference(UiPanel.LootboxSummaryScreen).GetComponent<LootboxSummaryScreenController>();
+            Assert.Contains(summary.data.rewardsData, r => r.giftRewardType == GiftRewardType.Voucher && r.amount == 1);
+            summary.data.collectButtonData.onClick.Invoke();
             PlayerLoop.Advance(2, 1f);
-            Assert.Equal(diamonds + 1, GameState.Get().DiamondAmount);
+            Assert.Equal(vouchers + 1, GameState.Get().VoucherAmount);
+            int diamonds = GameState.Get().DiamondAmount;
             Assert.EndsWith("^0^1", SaveLoadController.Get().CollectSave().ClientWaves.Split('!')[0]);
             Assert.True(waves.GetTimeTillNextWaveWillBeAvailable(DiagRoomType.Massage) > 0);
             ButtonUI2Data speedUp = popup.GetAvailableCustomerPanelController().data.speedupButtonData;
             GameState.Get().AddDiamonds(int.Parse(speedUp.buttonText), EconomySource.Compromised);
             speedUp.onClick.Invoke();
             PlayerLoop.Advance(2, 1f);
-            Assert.Equal(diamonds + 1, GameState.Get().DiamondAmount);
+            Assert.Equal(diamonds, GameState.Get().DiamondAmount);
             Assert.NotSame(waveClient, Assert.Single(ReferenceHolder.Get().clientController.GetAvailableClients(DiagRoomType.Massage)));
-            Assert.StartsWith("Massage^1^", SaveLoadController.Get().CollectSave().ClientWaves);
+            Assert.StartsWith("Massage^" + goal + "^", SaveLoadController.Get().CollectSave().ClientWaves);
             Assert.Contains("^True^", SaveLoadController.Get().CollectSave().ClientWaves.Split('!')[0]);
         }
     }
