@@ -20,10 +20,9 @@ public class ConciergeBoxController : IItemViewHolder<BoxOpeningScreenData, BoxO
         // premium boxes get null.
         frontImage.sprite = gfxData.box_t_Sprite;
 
-        // Unsubscribing before subscribing keeps the same handler from being attached twice when
-        // this setup runs again.
-        PremiumBoxTrigger.onBoxAppeared -= onBoxAppearedAction;
-        PremiumBoxTrigger.onBoxAppeared += onBoxAppearedAction;
+        // The box shown now takes the shared event over, so an earlier box's handler (a new one
+        // each opening) is not run again when this setup runs again.
+        PremiumBoxTrigger.onBoxAppeared = onBoxAppearedAction;
         boxOpeningAnimations.Init(onAnimFinished);
     }
 

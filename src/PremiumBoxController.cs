@@ -16,13 +16,12 @@ public class PremiumBoxController : SmartUI.IItemViewHolder<MyBeautyFactory.BoxO
 
 
     /// <summary>
-    /// The static event is shared by every instance. Removing before adding keeps repeated calls
-    /// from stacking the same handler, so it fires once per appearance.
+    /// The static event is shared by every instance. The box shown now takes it over, so an earlier
+    /// box's handler (a new one each opening) is not run again, and it fires once per appearance.
     /// </summary>
     public void SetStoryBoxAnim(UnityAction onAnimFinished, UnityAction onBoxAppearedAction)
     {
-        PremiumBoxTrigger.onBoxAppeared -= onBoxAppearedAction;
-        PremiumBoxTrigger.onBoxAppeared += onBoxAppearedAction;
+        PremiumBoxTrigger.onBoxAppeared = onBoxAppearedAction;
         boxOpeningAnimations.Init(onAnimFinished);
     }
 

@@ -29,8 +29,6 @@ namespace Game.Tests
             UIManager.onShowPanel = (Action<UiPanel>)UIManager.onShowPanel.GetInvocationList()[0];
             // Nor has an ad config of an earlier game come.
             ((System.Collections.IDictionary)typeof(AdsController).GetField("configs", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
-            // Nor does a box showing up reach the box screen of an earlier game (a static event of the boxes' animators).
-            PremiumBoxTrigger.onBoxAppeared = null;
             Log.Clear();
             if (!listening)
             {
