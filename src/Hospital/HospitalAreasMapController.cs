@@ -1218,6 +1218,14 @@ namespace Hospital
             StorySynchronizer.Instance.LoadFromString(save.Story, VisitingMode);
             ClientWaveSynchronizer.Instance.LoadFromString(save.ClientWaves, VisitingMode);
             ReferenceHolder.Get().boatsController.Initailize();
+            // A hut's client kept in the save came by the hut's boat, which waits docked until the client goes.
+            foreach (HospitalRoom hut in FindObjectsOfType<HospitalRoom>())
+            {
+                if (hut.patientList.Count > 0 && hut.GetRoomBoatType() is BoatsController.BoatType boatType)
+                {
+                    ReferenceHolder.Get().boatsController.DockBoat(boatType);
+                }
+            }
             AdGuyOfferSynchronizer.Instance.LoadFromString(save.AdGuyOffer, (int)timePassed, VisitingMode);
             adGuy.Initialize();
             ReferenceHolder.Get().adGuyOfferController.Initialize(VisitingMode);

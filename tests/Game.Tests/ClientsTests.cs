@@ -92,6 +92,11 @@ namespace Game.Tests
             HospitalBed bed = HospitalAreasMapController.Map.hospitalBedSystem.GetBedWithIDFromRoom(hut);
             Boat boat = ReferenceHolder.Get().boatsController.GetBoatByType(((HospitalRoomInfo)hut.GetRoomInfo()).boatType);
             TestGame.Until(() => bed.patient != null, 6000);
+            TestGame.Restart(); // the client kept in the save, its boat waits docked for it
+            hut = (HospitalRoom)HospitalAreasMapController.Map.FindRotatableObject("RelaxRoom3");
+            bed = HospitalAreasMapController.Map.hospitalBedSystem.GetBedWithIDFromRoom(hut);
+            boat = ReferenceHolder.Get().boatsController.GetBoatByType(((HospitalRoomInfo)hut.GetRoomInfo()).boatType);
+            Assert.Equal(Boat.BoatStatus.boatWaitForClient, boat.BoatCurrentStatus);
             IDiagnosePatient client = bed.patient;
             HospitalCharacterInfo info = client.GetHospitalCharacterInfo();
             TestGame.GiveMassagePack(info);
