@@ -129,11 +129,30 @@ namespace GameHost
             "EnhancedTreatmentShelfUI.enhancedShelfSelectedProductManager",
         };
 
-        /// <summary>References a prefab leaves empty (Type.field), which the code fills itself where it wants them.</summary>
+        /// <summary>
+        /// References a prefab leaves empty (Type.field, or Owner.reference.field for the script the reference holds), which
+        /// the code fills itself where it wants them.
+        /// </summary>
         static readonly HashSet<string> LeftEmpty = new HashSet<string>
         {
             // A toggle belongs to no group unless its prefab gives it one; the game's code sets the groups it uses.
             "Toggle.m_Group",
+            // The settings' notification switches are each on or off by themselves (the languages' list picks one).
+            "SettingsCategoriesPanelUI.notificationsScroll.toggleGroup",
+        };
+
+        /// <summary>
+        /// Listeners a prefab wires in the inspector (persistent calls, which Instantiate points at the copy): the script, the
+        /// path from it to the event (a list on the way stands for its first entry, made when the list is empty) and the
+        /// script's method the event calls.
+        /// </summary>
+        static readonly (Type owner, string path, string method)[] Listeners =
+        {
+            // A wrapped toggle hands each change of its value on.
+            (typeof(ToggleUI), "toggle.onValueChanged", "OnToggle"),
+            // The unlock and expand hovers' diamond button speeds the work up.
+            (typeof(SimpleUI.UnlockFeatureHover), "buyWithDiamondsCustomButton.onClick.onClick", "OnSpeedUpClick"),
+            (typeof(SimpleUI.ExpandBuildingHover), "buyWithDiamondsCustomButton.onClick.onClick", "OnSpeedUpClick"),
         };
 
         /// <summary>Fills the empty references of every component on the object and on its children.</summary>
@@ -167,7 +186,7 @@ namespace GameHost
             }
         }
 
-        static void Fill(Component component, int depth, HashSet<Type> path)
+        static void Fill(Component component, int depth, HashSet<Type> path, string reference = null)
         {
             if (depth >= MaxDepth || component is Transform) return;
             Type own = component.GetType();
@@ -178,7 +197,7 @@ namespace GameHost
                 {
                     if (field.IsInitOnly || field.IsNotSerialized) continue;
                     if (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null) continue;
-                    if (field.GetValue(component) as UnityEngine.Object != null || LeftEmpty.Contains(t.Name + "." + field.Name)) continue;
+                    if (field.GetValue(component) as UnityEngine.Object != null || LeftEmpty.Contains(t.Name + "." + field.Name) || LeftEmpty.Contains(reference + field.Name)) continue;
                     object value = Blank(field, component, depth, path);
                     if (value != null) field.SetValue(component, value);
                 }
@@ -191,7 +210,38 @@ namespace GameHost
                 Settle(made, row.tile, own.Name + "." + row.child + ".");
                 Fill(made, depth + 1, path);
             }
+            Wire(component);
             path.Remove(own);
+        }
+
+        /// <summary>Sets the persistent calls the prefab gives the script's events (once, however often the prefab is filled).</summary>
+        static void Wire(Component component)
+        {
+            foreach ((Type owner, string path, string method) row in Listeners)
+            {
+                if (!row.owner.IsInstanceOfType(component)) continue;
+                object at = component;
+                foreach (string name in row.path.Split('.'))
+                {
+                    FieldInfo field = null;
+                    for (Type t = at.GetType(); field == null && t != null; t = t.BaseType) field = t.GetField(name, Fields);
+                    object value = field.GetValue(at);
+                    if (value == null && typeof(System.Collections.IList).IsAssignableFrom(field.FieldType)) field.SetValue(at, value = Activator.CreateInstance(field.FieldType));
+                    if (value is System.Collections.IList list)
+                    {
+                        if (list.Count == 0) list.Add(Activator.CreateInstance(field.FieldType.GetGenericArguments()[0]));
+                        value = list[0];
+                    }
+                    at = value;
+                }
+                UnityEngine.Events.UnityEventBase unityEvent = (UnityEngine.Events.UnityEventBase)at;
+                bool wired = false;
+                for (int i = 0; i < unityEvent.GetPersistentEventCount(); i++)
+                {
+                    wired |= unityEvent.GetPersistentTarget(i) == component && unityEvent.GetPersistentMethodName(i) == row.method;
+                }
+                if (!wired) unityEvent.AddPersistentListener(component, row.method);
+            }
         }
 
         static object Blank(FieldInfo field, Component owner, int depth, HashSet<Type> path)
@@ -228,7 +278,7 @@ namespace GameHost
                 carriedUI = AddViewHolderUI(beside, child.gameObject);
             }
             Component ui = AddViewHolderUI(type, child.gameObject);
-            Fill(made, depth + 1, path);
+            Fill(made, depth + 1, path, owner.GetType().Name + "." + field.Name + ".");
             if (ui != null) Fill(ui, depth + 1, path);
             if (carried != null) Fill(carried, depth + 1, path);
             if (carriedUI != null) Fill(carriedUI, depth + 1, path);

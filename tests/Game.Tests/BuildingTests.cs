@@ -79,11 +79,11 @@ namespace Game.Tests
 
             Assert.Equal(UnlockableData.FeatureStatus.unlocking, ReferenceHolder.Get().unlockableStaticsController.GetFeatureUnlockingStatus(zone.GetLockedFeatureType()));
             Assert.True(state.CoinAmount < coins);
-            // Its hover shows the price of the speed-up, which its diamond button (wired to OnSpeedUpClick in the prefab) charges.
+            // Its hover shows the price of the speed-up, which its diamond button charges.
             SimpleUI.UnlockFeatureHover hover = SimpleUI.UnlockFeatureHover.GetActive();
             int price = int.Parse(TestGame.Field<TMPro.TextMeshProUGUI>(hover, "buyCost").text);
             int diamonds = state.DiamondAmount;
-            hover.OnSpeedUpClick();
+            TestGame.Field<CustomButton>(hover, "buyWithDiamondsCustomButton").OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
             Assert.Equal(diamonds - price, state.DiamondAmount);
             TestGame.Step(10); // the unlock's timer sees it paid
             Assert.Equal(UnlockableData.FeatureStatus.readyToUnpack, ReferenceHolder.Get().unlockableStaticsController.GetFeatureUnlockingStatus(zone.GetLockedFeatureType()));

@@ -50,7 +50,7 @@ namespace Game.Tests
             int diamonds = state.DiamondAmount;
 
             concierge.OnClick();
-            UnlockFeatureHover.GetActive().OnSpeedUpClick();
+            TestGame.Field<CustomButton>(UnlockFeatureHover.GetActive(), "buyWithDiamondsCustomButton").OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
 
             Assert.Equal(diamonds, state.DiamondAmount);
             Assert.Equal(300, concierge.GetBuildTimeLeft());

@@ -41,13 +41,13 @@ namespace Game.Tests
             TestGame.StartToMainScene();
             StartBuildingARoom();
             SettingsPopupInitializer settings = UIManager.onGetPanelReference(UiPanel.SettingsScreen).GetComponent<SettingsPopupInitializer>();
-            settings.InitializeCategory(SettingsTab.settings);
+            new HUDPanelInitialize().ButtonSettings(); // the HUD's settings button opens them
             SettingsCategoriesPanelUI panel = (SettingsCategoriesPanelUI)TestGame.Field<SettingsPopupController>(settings, "settingsPopup").GetSettingsCategoriesPanel().GetPopup();
             settings.InitializeCategory(SettingsTab.notifications);
             string title = LocalNotificationController.Instance.notificationGroups.GetGroupByType(LocalNotificationController.Group.Building).GetTitle();
             TogglableButtonUI building = TestGame.Field<List<TogglableButtonUI>>(TestGame.Field<TogglableButtonsLayoutPanelUI>(panel, "notificationsScroll"), "buttons").Single(b => b.data.buttonLabel == title);
 
-            TestGame.Field<ToggleUI>(building, "toggle").OnToggle(false);
+            TestGame.Field<UnityEngine.UI.Toggle>(TestGame.Field<ToggleUI>(building, "toggle"), "toggle").OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
             LocalNotificationController.Instance.SetAllNotifications();
 
             Assert.Equal(0, PlayerPrefs.GetInt("notification_group_Building", 1));

@@ -25,13 +25,13 @@ namespace Game.Tests
             {
                 TestGame.StartToMainScene(); // an English device: the bundled English story
                 SettingsPopupInitializer settings = UIManager.onGetPanelReference(UiPanel.SettingsScreen).GetComponent<SettingsPopupInitializer>();
-                settings.InitializeCategory(SettingsTab.settings);
+                new HUDPanelInitialize().ButtonSettings(); // the HUD's settings button opens them
                 SettingsCategoriesPanelUI panel = (SettingsCategoriesPanelUI)TestGame.Field<SettingsPopupController>(settings, "settingsPopup").GetSettingsCategoriesPanel().GetPopup();
                 settings.InitializeCategory(SettingsTab.languages);
                 TogglableButtonUI french = TestGame.Field<List<TogglableButtonUI>>(TestGame.Field<TogglableButtonsLayoutPanelUI>(panel, "languagesScroll"), "buttons").Single(b => b.data.buttonLabel == "French");
                 StoryDatabaseProvider.OnStoryDatabaseUpdate += listener;
 
-                TestGame.Field<ToggleUI>(french, "toggle").OnToggle(true);
+                TestGame.Field<UnityEngine.UI.Toggle>(TestGame.Field<ToggleUI>(french, "toggle"), "toggle").OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
                 TestGame.Until(() => reloaded.Count > 0, 60);
 
                 Assert.Equal("French", reloaded[0].chosenLanguage); // the story server's French file
@@ -91,9 +91,9 @@ namespace Game.Tests
         static void ToggleFacebook()
         {
             SettingsPopupInitializer settings = UIManager.onGetPanelReference(UiPanel.SettingsScreen).GetComponent<SettingsPopupInitializer>();
-            settings.InitializeCategory(SettingsTab.settings);
+            new HUDPanelInitialize().ButtonSettings(); // the HUD's settings button opens them
             SettingsCategoriesPanelUI panel = (SettingsCategoriesPanelUI)TestGame.Field<SettingsPopupController>(settings, "settingsPopup").GetSettingsCategoriesPanel().GetPopup();
-            TestGame.Field<ToggleUI>(panel, "settingsFbButton").OnToggle(true);
+            TestGame.Field<UnityEngine.UI.Toggle>(TestGame.Field<ToggleUI>(panel, "settingsFbButton"), "toggle").OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
         }
 
         static ChoseAccountPopupData Chooser()

@@ -52,8 +52,8 @@ namespace Game.Tests
             TestGame.PastTheTutorial(); // the tutorial keeps the HUD's settings button for later
             SettingsCategoriesPanelUI panel = OpenTheSettings();
 
-            TestGame.Field<ToggleUI>(panel, "settingsSoundToggleButton").OnToggle(false);
-            TestGame.Field<ToggleUI>(panel, "settingsMusicToggleButton").OnToggle(false);
+            TestGame.Field<UnityEngine.UI.Toggle>(TestGame.Field<ToggleUI>(panel, "settingsSoundToggleButton"), "toggle").OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
+            TestGame.Field<UnityEngine.UI.Toggle>(TestGame.Field<ToggleUI>(panel, "settingsMusicToggleButton"), "toggle").OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
             Assert.Equal(1, PlayerPrefs.GetInt("sound_muted"));
             Assert.Equal(1, PlayerPrefs.GetInt("music_muted"));
             UIManager.onGetPanelReference(UiPanel.SettingsScreen).GetComponent<SettingsPopupInitializer>().Exit();
