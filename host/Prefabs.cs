@@ -150,9 +150,11 @@ namespace GameHost
         {
             // A wrapped toggle hands each change of its value on.
             (typeof(ToggleUI), "toggle.onValueChanged", "OnToggle"),
-            // The unlock and expand hovers' diamond button speeds the work up.
+            // The unlock hover's diamond button speeds the work up.
             (typeof(SimpleUI.UnlockFeatureHover), "buyWithDiamondsCustomButton.onClick.onClick", "OnSpeedUpClick"),
-            (typeof(SimpleUI.ExpandBuildingHover), "buyWithDiamondsCustomButton.onClick.onClick", "OnSpeedUpClick"),
+            // A generic button's tap runs the action the code set on it.
+            (typeof(ButtonUI), "button.onClick.onClick", "OnClick"),
+            (typeof(ButtonUI2), "button.onClick.onClick", "OnClick"),
         };
 
         /// <summary>Fills the empty references of every component on the object and on its children.</summary>

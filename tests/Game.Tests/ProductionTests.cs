@@ -58,7 +58,7 @@ namespace Game.Tests
             GameObject panel = UIManager.onGetPanelReference(UiPanel.NotEnoughResourcesPopup);
 
             panel.GetComponent<NotEnoughResourcesInitializer>().Open(missing, false, () => bought = true);
-            BuyButton(panel.GetComponentInChildren<NotEnoughResourcesPopupUI>(true)).OnClick();
+            TestGame.Tap(BuyButton(panel.GetComponentInChildren<NotEnoughResourcesPopupUI>(true)));
 
             Assert.True(bought);
             Assert.Equal(coins + 50, state.CoinAmount);
@@ -76,7 +76,7 @@ namespace Game.Tests
             GameObject panel = UIManager.onGetPanelReference(UiPanel.NotEnoughResourcesPopup);
 
             panel.GetComponent<NotEnoughResourcesInitializer>().Open(new List<IMissingResource> { new MissingCoin(50, "test") }, false, () => { });
-            BuyButton(panel.GetComponentInChildren<NotEnoughResourcesPopupUI>(true)).OnClick();
+            TestGame.Tap(BuyButton(panel.GetComponentInChildren<NotEnoughResourcesPopupUI>(true)));
 
             Assert.Equal(coins, state.CoinAmount);
             Assert.True(UIManager.isPanelOnStack(UiPanel.IAPShopPopup));
@@ -97,13 +97,13 @@ namespace Game.Tests
             UIManager.onShowPanel(UiPanel.StorageScreen);
             Assert.Equal(2, storageScreen.StorageScreenUI.GetItemsScroll().GetViews().Count);
 
-            TestGame.Field<ButtonUI>(storageScreen.StorageScreenUI.GetPopup(), "upgradeButton").OnClick();
+            TestGame.Tap(TestGame.Field<ButtonUI>(storageScreen.StorageScreenUI.GetPopup(), "upgradeButton"));
             UpgradeInitializer upgrade = UIManager.onGetPanelReference(UiPanel.UpgradePopup).GetComponent<UpgradeInitializer>();
             UpgradeToolsPanelUI tools = upgrade.UpgradePopUpUI.GetUpgradeToolsPanelUI();
             var panels = TestGame.Field<UpgradeToolPanelController[]>(tools, "toolPanels");
-            TestGame.Field<ButtonUI>(panels[2].GetPopup(), "buyToolsButton").OnClick(); // Special 2 is missing: 1 for 5 diamonds
+            TestGame.Tap(TestGame.Field<ButtonUI>(panels[2].GetPopup(), "buyToolsButton")); // Special 2 is missing: 1 for 5 diamonds
             Assert.Equal(0, state.DiamondAmount);
-            TestGame.Field<ButtonUI>(upgrade.UpgradePopUpUI.GetPopup(), "upgradeButton").OnClick();
+            TestGame.Tap(TestGame.Field<ButtonUI>(upgrade.UpgradePopUpUI.GetPopup(), "upgradeButton"));
 
             Assert.Equal(2, storage.actualLevel);
             Assert.Equal(0, state.GetCureCount(new MedicineRef(MedicineType.Special, 2)));
@@ -120,7 +120,7 @@ namespace Game.Tests
 
             full.Open(false);
             Assert.True(UIManager.isPanelOnStack(UiPanel.StorageFullPopup));
-            TestGame.Field<ButtonUI>(TestGame.Field<StorageFullPopupController>(full, "StorageFull").GetPopup(), "SellButton").OnClick();
+            TestGame.Tap(TestGame.Field<ButtonUI>(TestGame.Field<StorageFullPopupController>(full, "StorageFull").GetPopup(), "SellButton"));
 
             Assert.False(UIManager.isPanelOnStack(UiPanel.StorageFullPopup));
             Assert.True(UIManager.isPanelOnStack(UiPanel.MarketScreen));
@@ -205,10 +205,10 @@ namespace Game.Tests
             ProductionScreenUI screen = TestGame.Field<Component>(production, "productionScreen").GetComponent<ProductionScreenUI>();
             ProductionQueuePanelUI panelUI = screen.GetQueuePanel().GetComponent<ProductionQueuePanelUI>();
 
-            TestGame.Field<ButtonUI2>(panelUI.GetInProductionController().GetPopup(), "speedUpButton").OnClick();
+            TestGame.Tap(TestGame.Field<ButtonUI2>(panelUI.GetInProductionController().GetPopup(), "speedUpButton"));
             Assert.Null(machine.GetActualMedicine());
             Assert.Equal(slot, state.DiamondAmount);
-            TestGame.Field<ButtonUI2>(TestGame.Field<ProductionExpandController>(panelUI, "expand").GetPopup(), "expandButton").OnClick();
+            TestGame.Tap(TestGame.Field<ButtonUI2>(TestGame.Field<ProductionExpandController>(panelUI, "expand").GetPopup(), "expandButton"));
 
             Assert.Equal(3, machine.QueueSize);
             Assert.Equal(0, state.DiamondAmount);

@@ -70,7 +70,7 @@ namespace Game.Tests
                 TestGame.Step(1);
                 Assert.False(tooltip.activeSelf);
 
-                System.Array.Find(UIManager.onGetPanelReference(UiPanel.LevelUpScreen).GetComponentsInChildren<ButtonUI>(), b => b.name == "continueButton").OnClick();
+                TestGame.Tap(System.Array.Find(UIManager.onGetPanelReference(UiPanel.LevelUpScreen).GetComponentsInChildren<ButtonUI>(), b => b.name == "continueButton"));
 
                 Assert.Equal(2, closedAt);
                 Assert.False(UIManager.isPanelOnStack(UiPanel.LevelUpScreen));
@@ -149,7 +149,7 @@ namespace Game.Tests
             TextInputPanelUI name = UIManager.onGetPanelReference(UiPanel.BeautySpaNamePopup).GetComponentInChildren<BeautySpaNamePopupController>(true).GetSpaNamePanel();
             name.OnValueChanged("Sunny Spa");
             name.SetText("Sunny Spa");
-            Field<ButtonUI>(name, "applyButton").OnClick();
+            TestGame.Tap(Field<ButtonUI>(name, "applyButton"));
             TestGame.AnswerTheTutorialDialogue(); // name_spa_outro
             TestGame.AnswerTheTutorialDialogue(); // level_3
             CloseTheLevelUpScreen();
@@ -218,7 +218,7 @@ namespace Game.Tests
                 if (!UIManager.isPanelOnStack(UiPanel.ServicePopup)) room.OnClick();
                 ButtonUI2 speedUp = Field<ServiceHoverUI>(ServicePopup(), "hoverUI").GetCustomerPanelController().GetSpeedupButton();
                 TestGame.Until(() => speedUp.gameObject.activeInHierarchy, 30); // massage_speed_up_2 shows it after its arrow's delay
-                speedUp.OnClick();
+                TestGame.Tap(speedUp);
             }
             if (UIManager.isPanelOnStack(UiPanel.ServicePopup)) ServicePopup().Exit();
         }
@@ -252,7 +252,7 @@ namespace Game.Tests
         static void TapOnTheHud(StoryCharacter.StoryCharacterTag character)
         {
             GameObject portrait = UIManager.onGetPanelReference(UiPanel.MainUI).GetComponent<HUDPanelUI>().GetStaffScroll().GetCharacterGameObject(character);
-            Field<ButtonUI>(portrait.GetComponent<StaffPortraitUI>(), "staffPortraitButton").OnClick();
+            TestGame.Tap(Field<ButtonUI>(portrait.GetComponent<StaffPortraitUI>(), "staffPortraitButton"));
         }
 
         static void CloseTheLevelUpScreen()

@@ -91,10 +91,10 @@ namespace Game.Tests
         {
             TestGame.StartToMainScene();
             SettingsPopupInitializer settings = UIManager.onGetPanelReference(UiPanel.SettingsScreen).GetComponent<SettingsPopupInitializer>();
-            settings.InitializeCategory(SettingsTab.settings);
+            TestGame.Tap(TestGame.Field<ButtonUI>(UIManager.onGetPanelReference(UiPanel.MainUI).GetComponent<HUDPanelUI>(), "settingsButton")); // opens the settings tab
             SettingsCategoriesPanelUI panel = (SettingsCategoriesPanelUI)TestGame.Field<SettingsPopupController>(settings, "settingsPopup").GetSettingsCategoriesPanel().GetPopup();
 
-            TestGame.Field<ButtonUI>(panel, "settingsCreditsButton").OnClick();
+            TestGame.Tap(TestGame.Field<ButtonUI>(panel, "settingsCreditsButton"));
 
             Assert.True(UIManager.isPanelOnStack(UiPanel.CreditsPopup));
             CreditsPopupUI credits = UIManager.onGetPanelReference(UiPanel.CreditsPopup).GetComponentInChildren<CreditsPopupUI>(true);

@@ -100,7 +100,7 @@ namespace Game.Tests
             RateUsController.OnLevelUp(5); // first of BundleManager's default rate-us levels
             Assert.True(UIManager.isPanelOnStack(UiPanel.RateUsPopup));
             ButtonUI yes = System.Array.Find(UIManager.onGetPanelReference(UiPanel.RateUsPopup).GetComponentsInChildren<ButtonUI>(true), b => b.name == "btnYes");
-            yes.OnClick(); // what the button's click trigger calls in the prefab
+            TestGame.Tap(yes);
 
             Assert.Equal(1, PlayerPrefs.GetInt(RateUsController.KEY_BOOL_RATE_US_SHOWN));
             Assert.Contains(TestGame.Log, line => line.Contains("Application.OpenURL"));
@@ -126,7 +126,7 @@ namespace Game.Tests
             ButtonUI2 collect = TestGame.Field<ButtonUI2>(UIManager.onGetPanelReference(UiPanel.LootboxSummaryScreen).GetComponent<LootboxSummaryScreenUI>(), "collectButton");
             Assert.False(collect.gameObject.activeSelf);
             TestGame.Until(() => collect.gameObject.activeSelf, 60); // once the reward slot's clip has ended
-            collect.OnClick();
+            TestGame.Tap(collect);
             TestGame.Until(() => !UIManager.isPanelOnStack(UiPanel.LootboxSummaryScreen), 600);
         }
 
@@ -285,7 +285,7 @@ namespace Game.Tests
             MyBeautyFactory.HUDPanelUI hud = UIManager.onGetPanelReference(UiPanel.MainUI).GetComponent<MyBeautyFactory.HUDPanelUI>();
             Assert.True(hud.timed_offerButton.gameObject.activeSelf); // the badge shows the running offer
 
-            hud.timed_offerButton.OnClick();
+            TestGame.Tap(hud.timed_offerButton);
             TestGame.Step(1);
             Assert.True(UIManager.isPanelOnStack(UiPanel.DDNAScreen));
             string timer = UIManager.onGetPanelReference(UiPanel.DDNAScreen).GetComponentInChildren<DDNAOffersScreenController>(true).GetTimer().text;
@@ -302,7 +302,7 @@ namespace Game.Tests
 
         static void Click(GameObject holder, string button)
         {
-            System.Array.Find(holder.GetComponentsInChildren<ButtonUI>(true), b => b.name == button).OnClick();
+            TestGame.Tap(System.Array.Find(holder.GetComponentsInChildren<ButtonUI>(true), b => b.name == button));
         }
     }
 }

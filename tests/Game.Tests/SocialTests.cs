@@ -136,9 +136,12 @@ namespace Game.Tests
         public void TheAddFriendsCardOpensFindFriendsWithThePlayersCodeToShareAndAnotherPlayerToInvite()
         {
             TestGame.StartToMainScene();
-            TestGame.AnswerTheTutorialDialogue();
+            TestGame.PastTheTutorial(); // the level-up screen waits for a screen free of the tutorial's dialogues
+            GameState.Get().LevelTo(2, EconomySource.LevelUpGift); // the HUD's friends button shows from level 2
+            TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.LevelUpScreen), 300);
+            TestGame.Tap(System.Array.Find(UIManager.onGetPanelReference(UiPanel.LevelUpScreen).GetComponentsInChildren<ButtonUI>(), b => b.name == "continueButton"));
             Put(new PublicSaveModel { SaveID = "other", Name = "Other Spa", Level = 1 });
-            System.Array.Find(UIManager.onGetPanelReference(UiPanel.MainUI).GetComponentsInChildren<ButtonUI>(true), b => b.name == "friendsButton").OnClick();
+            TestGame.Tap(System.Array.Find(UIManager.onGetPanelReference(UiPanel.MainUI).GetComponentsInChildren<ButtonUI>(true), b => b.name == "friendsButton"));
             SocialInitializer social = UIManager.onGetPanelReference(UiPanel.SocialScreen).GetComponent<SocialInitializer>();
 
             AddFriendsCard(social).onButtonClick.Invoke();
@@ -149,7 +152,7 @@ namespace Game.Tests
             Assert.False(string.IsNullOrEmpty(GameState.Get().PersonalFriendCode));
             Assert.Equal(GameState.Get().PersonalFriendCode, screen.data.PlayerCode);
 
-            TestGame.Field<ButtonUI>(screen.GetComponent<FindFriendsScreenUI>(), "shareCodeButton").OnClick(); // the copied text carries the code in the language's sentence
+            TestGame.Tap(TestGame.Field<ButtonUI>(screen.GetComponent<FindFriendsScreenUI>(), "shareCodeButton")); // the copied text carries the code in the language's sentence
             Assert.Equal("Join me in the spa! My friend code: " + GameState.Get().PersonalFriendCode, UniClipboard.GetText());
         }
 
@@ -276,7 +279,7 @@ namespace Game.Tests
         /// <summary>The edit popup's advertise button pressed: free or paid, whichever it offers.</summary>
         static void PressAdvertise(EditOfferInitializer edit)
         {
-            edit.GetComponentInChildren<EditOfferAdvertiseButtonUI>(true).GetComponentInChildren<ButtonUI>(true).OnClick(); // as its button, wired to it in the prefab
+            TestGame.Tap(edit.GetComponentInChildren<EditOfferAdvertiseButtonUI>(true).GetComponentInChildren<ButtonUI>(true)); // as its button, wired to it in the prefab
         }
 
         [Fact]

@@ -41,7 +41,7 @@ namespace Game.Tests
             Application.quitRequested = false;
             File.WriteAllText(file, stored); // the table is sound again
             GameObject alert = UIManager.onGetPanelReference(UiPanel.AlertPopup);
-            Array.Find(alert.GetComponentsInChildren<ButtonUI2>(true), b => b.name == "okButton").OnClick();
+            TestGame.Tap(Array.Find(alert.GetComponentsInChildren<ButtonUI2>(true), b => b.name == "okButton"));
             TestGame.Until(() => TestGame.Log.Exists(l => l.Contains("Loaded the stored save")), 300);
             TestGame.Log.Clear();
             GameState.Get().AddCoins(7, EconomySource.Compromised);

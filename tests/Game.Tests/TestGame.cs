@@ -124,6 +124,14 @@ namespace Game.Tests
             return (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(owner);
         }
 
+        /// <summary>A player's tap on a ButtonUI's or ButtonUI2's button (only a shown button takes one).</summary>
+        public static void Tap(Component buttonUI)
+        {
+            CustomButton button = Field<CustomButton>(buttonUI, "button");
+            Xunit.Assert.True(button.gameObject.activeInHierarchy, buttonUI.name + " is not shown");
+            button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
+        }
+
         public static void Step(int frames)
         {
             PlayerLoop.Step(frames);

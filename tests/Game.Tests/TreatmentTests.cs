@@ -93,7 +93,7 @@ namespace Game.Tests
                 hut.OnClick();
                 cardView.data.customerInfoPanelData.onDismissButtonClick.Invoke();
                 ClientDismissPopupInitializer dismiss = UIManager.onGetPanelReference(UiPanel.ClientDismissPopup).GetComponent<ClientDismissPopupInitializer>();
-                TestGame.Field<ButtonUI>(TestGame.Field<ClientDismissPopupController>(dismiss, "popupController").GetPopup(), "confirmButton").OnClick();
+                TestGame.Tap(TestGame.Field<ButtonUI>(TestGame.Field<ClientDismissPopupController>(dismiss, "popupController").GetPopup(), "confirmButton"));
                 hut.OnClick(); // the client's notes collected, the bed calls the next
                 TestGame.Until(() => bed.patient != null, 6000);
             }
@@ -218,7 +218,7 @@ namespace Game.Tests
             UIManager.onShowPanel(UiPanel.ClientCardNew);
             TestGame.Field<ClientCardV3Controller>(card, "clientCardV3Controller").data.customerInfoPanelData.onDismissButtonClick.Invoke();
             ClientDismissPopupInitializer popup = UIManager.onGetPanelReference(UiPanel.ClientDismissPopup).GetComponent<ClientDismissPopupInitializer>();
-            TestGame.Field<ButtonUI>(TestGame.Field<ClientDismissPopupController>(popup, "popupController").GetPopup(), "confirmButton").OnClick();
+            TestGame.Tap(TestGame.Field<ButtonUI>(TestGame.Field<ClientDismissPopupController>(popup, "popupController").GetPopup(), "confirmButton"));
 
             Assert.Null(bed.patient);
             Assert.Empty(hut.patientList);
