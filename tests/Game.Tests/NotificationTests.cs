@@ -41,7 +41,7 @@ namespace Game.Tests
             TestGame.StartToMainScene();
             StartBuildingARoom();
             SettingsPopupInitializer settings = UIManager.onGetPanelReference(UiPanel.SettingsScreen).GetComponent<SettingsPopupInitializer>();
-            new HUDPanelInitialize().ButtonSettings(); // the HUD's settings button opens them
+            TestGame.Tap(TestGame.Field<ButtonUI>(UIManager.onGetPanelReference(UiPanel.MainUI).GetComponent<HUDPanelUI>(), "settingsButton")); // the HUD's settings button opens them
             SettingsCategoriesPanelUI panel = (SettingsCategoriesPanelUI)TestGame.Field<SettingsPopupController>(settings, "settingsPopup").GetSettingsCategoriesPanel().GetPopup();
             settings.InitializeCategory(SettingsTab.notifications);
             string title = LocalNotificationController.Instance.notificationGroups.GetGroupByType(LocalNotificationController.Group.Building).GetTitle();

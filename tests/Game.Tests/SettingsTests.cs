@@ -25,7 +25,7 @@ namespace Game.Tests
             {
                 TestGame.StartToMainScene(); // an English device: the bundled English story
                 SettingsPopupInitializer settings = UIManager.onGetPanelReference(UiPanel.SettingsScreen).GetComponent<SettingsPopupInitializer>();
-                new HUDPanelInitialize().ButtonSettings(); // the HUD's settings button opens them
+                TestGame.Tap(TestGame.Field<ButtonUI>(UIManager.onGetPanelReference(UiPanel.MainUI).GetComponent<HUDPanelUI>(), "settingsButton")); // the HUD's settings button opens them
                 SettingsCategoriesPanelUI panel = (SettingsCategoriesPanelUI)TestGame.Field<SettingsPopupController>(settings, "settingsPopup").GetSettingsCategoriesPanel().GetPopup();
                 settings.InitializeCategory(SettingsTab.languages);
                 TogglableButtonUI french = TestGame.Field<List<TogglableButtonUI>>(TestGame.Field<TogglableButtonsLayoutPanelUI>(panel, "languagesScroll"), "buttons").Single(b => b.data.buttonLabel == "French");
@@ -91,7 +91,7 @@ namespace Game.Tests
         static void ToggleFacebook()
         {
             SettingsPopupInitializer settings = UIManager.onGetPanelReference(UiPanel.SettingsScreen).GetComponent<SettingsPopupInitializer>();
-            new HUDPanelInitialize().ButtonSettings(); // the HUD's settings button opens them
+            TestGame.Tap(TestGame.Field<ButtonUI>(UIManager.onGetPanelReference(UiPanel.MainUI).GetComponent<HUDPanelUI>(), "settingsButton")); // the HUD's settings button opens them
             SettingsCategoriesPanelUI panel = (SettingsCategoriesPanelUI)TestGame.Field<SettingsPopupController>(settings, "settingsPopup").GetSettingsCategoriesPanel().GetPopup();
             TestGame.Field<UnityEngine.UI.Toggle>(TestGame.Field<ToggleUI>(panel, "settingsFbButton"), "toggle").OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
         }

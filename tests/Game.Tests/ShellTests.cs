@@ -67,7 +67,7 @@ namespace Game.Tests
 
         static SettingsCategoriesPanelUI OpenTheSettings()
         {
-            new HUDPanelInitialize().ButtonSettings();
+            TestGame.Tap(TestGame.Field<ButtonUI>(UIManager.onGetPanelReference(UiPanel.MainUI).GetComponent<HUDPanelUI>(), "settingsButton"));
             SettingsPopupInitializer settings = UIManager.onGetPanelReference(UiPanel.SettingsScreen).GetComponent<SettingsPopupInitializer>();
             return (SettingsCategoriesPanelUI)TestGame.Field<SettingsPopupController>(settings, "settingsPopup").GetSettingsCategoriesPanel().GetPopup();
         }
