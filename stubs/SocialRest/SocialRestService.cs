@@ -27,17 +27,24 @@ namespace SocialRest
         static readonly Random random = new Random();
         static readonly object codeLock = new object();
 
+        /// <summary>The path's segments of an address on this machine (a loopback address), with the address; null for any other.</summary>
+        internal static string[] LoopbackSegments(string url, out Uri uri)
+        {
+            uri = null;
+            if (string.IsNullOrEmpty(url) || !Uri.TryCreate(url, UriKind.Absolute, out uri) || !uri.IsLoopback)
+            {
+                return null;
+            }
+            return uri.AbsolutePath.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
+        }
+
         /// <summary>True with the JSON answer when the address is one of the service's; false for any other.</summary>
         public static bool TryAnswer(string url, out string answer)
         {
             answer = null;
             Uri uri;
-            if (string.IsNullOrEmpty(url) || !Uri.TryCreate(url, UriKind.Absolute, out uri) || !uri.IsLoopback)
-            {
-                return false;
-            }
-            string[] segments = uri.AbsolutePath.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
-            if (segments.Length == 0)
+            string[] segments = LoopbackSegments(url, out uri);
+            if (segments == null || segments.Length == 0)
             {
                 return false;
             }

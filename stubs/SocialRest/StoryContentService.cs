@@ -19,12 +19,8 @@ namespace SocialRest
         {
             answer = null;
             Uri uri;
-            if (string.IsNullOrEmpty(url) || !Uri.TryCreate(url, UriKind.Absolute, out uri) || !uri.IsLoopback)
-            {
-                return false;
-            }
-            string[] segments = uri.AbsolutePath.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
-            if (segments.Length < 3 || segments[segments.Length - 3] != StoryFolder)
+            string[] segments = SocialRestService.LoopbackSegments(url, out uri);
+            if (segments == null || segments.Length < 3 || segments[segments.Length - 3] != StoryFolder)
             {
                 return false;
             }
