@@ -50,6 +50,8 @@ namespace GameHost
             { "UnlockedFeaturePanelUI", typeof(MyBeautyFactory.TouchHandler) },
             // The production popup's slots lie in a horizontal layout, which the controller refreshes on every open.
             { "ProductionSlotsController", typeof(UnityEngine.UI.HorizontalLayoutGroup) },
+            // A button's object carries its Image (the unlock hover blinks its diamond button's in the free state).
+            { "CustomButton", typeof(UnityEngine.UI.Image) },
         };
 
         /// <summary>

@@ -95,6 +95,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheBoutiqueUnlockedFreeThroughItsPopupIsUnpackedAndOpensTheMarket()
+        {
+            TestGame.StartToMainScene();
+            GameState state = GameState.Get();
+            state.LevelTo(10, EconomySource.Compromised); // the statics unlock from level 10
+            Pharmacy boutique = ReferenceHolder.Get().Pharmacy;
+
+            boutique.OnClick();
+            TestGame.Tap(UIManager.onGetPanelReference(UiPanel.LockedFeature).GetComponentInChildren<MireTra.LockedFeaturePopup>(true).GetConfirmButton());
+            Assert.False(UIManager.isPanelOnStack(UiPanel.LockedFeature));
+            TestGame.Step(10); // its unlock takes no time: the timer ends at once
+            Assert.Equal(UnlockableData.FeatureStatus.readyToUnpack, ReferenceHolder.Get().unlockableStaticsController.GetFeatureUnlockingStatus(LockedFeature.beautique));
+            boutique.OnClick();
+            TestGame.Step(5);
+            Assert.Equal(UnlockableData.FeatureStatus.unlocked, ReferenceHolder.Get().unlockableStaticsController.GetFeatureUnlockingStatus(LockedFeature.beautique));
+            boutique.OnClick();
+
+            Assert.True(UIManager.isPanelOnStack(UiPanel.MarketScreen));
+        }
+
+        [Fact]
         public void ALockedRelaxHutIsUnlockedFromItsTapAtItsLevelAndUnpackedWaitsForItsClient()
         {
             TestGame.StartToMainScene();
