@@ -88,11 +88,13 @@ namespace GameHost
             { "DiamondIAPShopLayoutModule.elementsListPrefabs", new KeyValuePair<Type, string>(typeof(DiamondOfferUICard), "diamonds_") },
         };
 
-        /// <summary>Tiles a prefab holds on a child of its own that no reference of it names: the prefab's script, the child, the tile's script.</summary>
+        /// <summary>Tiles (and controls) a prefab holds on a child of its own that no reference of it names: the prefab's script, the child, the tile's script.</summary>
         static readonly (Type owner, string child, Type tile)[] Tiles =
         {
             (typeof(CoinIAPShopLayoutModule), "adOffer", typeof(ShopAdOffer)),
             (typeof(DiamondIAPShopLayoutModule), "adOffer", typeof(ShopAdOffer)),
+            // The placement popup's reject button.
+            (typeof(RotatePopup), "rejectButton", typeof(UnityEngine.UI.Button)),
         };
 
         /// <summary>Prefab objects (GameObject references) whose prefab carries components the code takes from them.</summary>
@@ -102,6 +104,9 @@ namespace GameHost
             { "LockedFeaturePopup.buildingMiniature", new[] { typeof(UnityEngine.UI.Image) } },
             // The tutorial's pointing hand: its canvas and the animator that plays the hand's gesture.
             { "TutorialUIController_MBF.IndicatorPrefab", new[] { typeof(Canvas), typeof(Animator) } },
+            // The placement popup's store and rotate buttons.
+            { "RotatePopup.storeButton", new[] { typeof(UnityEngine.UI.Button) } },
+            { "RotatePopup.rotateButton", new[] { typeof(UnityEngine.UI.Button) } },
         };
 
         /// <summary>
@@ -145,8 +150,9 @@ namespace GameHost
 
         /// <summary>
         /// Listeners a prefab wires in the inspector (persistent calls, which Instantiate points at the copy): the script, the
-        /// path from it to the event (a list on the way stands for its first entry, made when the list is empty) and the
-        /// script's method the event calls.
+        /// path from it to the event (a list on the way stands for its first entry, made when the list is empty; after a
+        /// GameObject, a name is the type of the control on it; a name no field has is the script's child of that name) and
+        /// the script's method the event calls.
         /// </summary>
         static readonly (Type owner, string path, string method)[] Listeners =
         {
@@ -157,6 +163,11 @@ namespace GameHost
             // A generic button's tap runs the action the code set on it.
             (typeof(ButtonUI), "button.onClick.onClick", "OnClick"),
             (typeof(ButtonUI2), "button.onClick.onClick", "OnClick"),
+            // The placement popup's buttons place, turn, drop and store the object.
+            (typeof(RotatePopup), "acceptButton.onClick.onClick", "AcceptPosition"),
+            (typeof(RotatePopup), "rotateButton.Button.m_OnClick", "Rotate"),
+            (typeof(RotatePopup), "rejectButton.Button.m_OnClick", "RejectPosition"),
+            (typeof(RotatePopup), "storeButton.Button.m_OnClick", "StoreItem"),
         };
 
         /// <summary>Fills the empty references of every component on the object and on its children.</summary>
@@ -227,8 +238,18 @@ namespace GameHost
                 object at = component;
                 foreach (string name in row.path.Split('.'))
                 {
+                    if (at is GameObject holder)
+                    {
+                        at = holder.GetComponent(name);
+                        continue;
+                    }
                     FieldInfo field = null;
                     for (Type t = at.GetType(); field == null && t != null; t = t.BaseType) field = t.GetField(name, Fields);
+                    if (field == null)
+                    {
+                        at = ((Component)at).transform.Find(name).gameObject;
+                        continue;
+                    }
                     object value = field.GetValue(at);
                     if (value == null && typeof(System.Collections.IList).IsAssignableFrom(field.FieldType)) field.SetValue(at, value = Activator.CreateInstance(field.FieldType));
                     if (value is System.Collections.IList list)

@@ -209,7 +209,11 @@ namespace Game.Tests
             Assert.Equal("FootSpa", placing.GetRotatableObject().Tag);
             Assert.True(UIManager.isPanelOnStack(UiPanel.RotateUI));
             placing.MoveTo(new Vector2i(90, 70));
-            UIManager.onGetPanelReference(UiPanel.RotateUI).GetComponent<RotatePopup>().AcceptPosition();
+            RotatePopup popup = UIManager.onGetPanelReference(UiPanel.RotateUI).GetComponent<RotatePopup>();
+            Rotation rotation = placing.GetRotatableObject().actualRotation;
+            Tap(TestGame.Field<GameObject>(popup, "rotateButton"));
+            Assert.NotEqual(rotation, placing.GetRotatableObject().actualRotation);
+            popup.acceptButton.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
             TestGame.Step(2);
 
             Assert.Equal(coins - 300, state.CoinAmount);
@@ -357,8 +361,9 @@ namespace Game.Tests
             System.Linq.Enumerable.First(screen.GetItemsScroll().GetViews(), v => v.data.buildingTag == "decoPath7").data.onClickAction();
             RotatePopup popup = UIManager.onGetPanelReference(UiPanel.RotateUI).GetComponent<RotatePopup>();
             RotatableSimpleController.Active.MoveTo(new Vector2i(90, 80));
-            popup.AcceptPosition();
-            popup.RejectPosition(); // no second one: the popup offers another path tile after the first
+            popup.acceptButton.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
+            Tap(popup.transform.Find("rejectButton").gameObject); // no second one: the popup offers another path tile after the first
+            Assert.False(UIManager.isPanelOnStack(UiPanel.RotateUI));
             RotatableObject path = HospitalAreasMapController.Map.FindRotatableObject("decoPath7");
             Assert.Equal(coins - 10, state.CoinAmount); // its price in DrawerDatabase.json
 
@@ -366,12 +371,17 @@ namespace Game.Tests
             path.OnMouseDown();
             PlayerLoop.Advance(2, 1f);
             path.OnMouseDrag();
-            Assert.True(((GameObject)typeof(RotatePopup).GetField("storeButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(popup)).activeSelf);
-            popup.StoreItem();
+            Tap(TestGame.Field<GameObject>(popup, "storeButton"));
             TestGame.Step(2);
 
             Assert.Equal(1, GameState.StoredObjects["decoPath7"]);
             Assert.Null(HospitalAreasMapController.Map.FindRotatableObject("decoPath7", false));
+        }
+
+        /// <summary>A player's tap on a Unity button on the object (only a shown, interactable one takes it).</summary>
+        static void Tap(GameObject control)
+        {
+            control.GetComponent<UnityEngine.UI.Button>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
         }
     }
 }

@@ -123,7 +123,7 @@ namespace Game.Tests
             TestGame.AnswerTheTutorialDialogue(); // welcome
             Assert.Equal(coins + 100, GameState.Get().CoinAmount); // CoinsReward of src/Resources/tutorial_steps.json
             TestGame.AnswerTheTutorialDialogue(); // massage_treatment_intro gives the massage room to place
-            UIManager.onGetPanelReference(UiPanel.RotateUI).GetComponent<RotatePopup>().AcceptPosition();
+            UIManager.onGetPanelReference(UiPanel.RotateUI).GetComponent<RotatePopup>().acceptButton.OnPointerClick(new PointerEventData(null));
             TestGame.AnswerTheTutorialDialogue(); // ella_introduction
             DiagnosticRoom massage = (DiagnosticRoom)HospitalAreasMapController.Map.FindRotatableObject("Massage");
             massage.OnClick(); // unwraps it
@@ -159,7 +159,7 @@ namespace Game.Tests
             ShopScreenController shop = Field<ShopScreenController>(UIManager.onGetPanelReference(UiPanel.ShopScreen).GetComponent<ShopInitializer>(), "shop");
             shop.GetCategoriesScroll().GetViews().First(v => v.data.ShopCategory == ShopCategory.Cat2).data.OnClick();
             shop.GetItemsScroll().GetViews().First(v => v.data.buildingTag == "Hairdresser").data.onClickAction();
-            UIManager.onGetPanelReference(UiPanel.RotateUI).GetComponent<RotatePopup>().AcceptPosition();
+            UIManager.onGetPanelReference(UiPanel.RotateUI).GetComponent<RotatePopup>().acceptButton.OnPointerClick(new PointerEventData(null));
             TestGame.AnswerTheTutorialDialogue(); // hair_salon_speed_up_tip: the tutorial builds it at once
             DiagnosticRoom salon = (DiagnosticRoom)HospitalAreasMapController.Map.FindRotatableObject("Hairdresser");
             salon.OnClick(); // hair_salon_unpack
