@@ -168,6 +168,10 @@ namespace GameHost
             (typeof(RotatePopup), "rotateButton.Button.m_OnClick", "Rotate"),
             (typeof(RotatePopup), "rejectButton.Button.m_OnClick", "RejectPosition"),
             (typeof(RotatePopup), "storeButton.Button.m_OnClick", "StoreItem"),
+            // A text input panel's field: its typing, its selection and the end of its edit.
+            (typeof(TextInputPanelUI), "textInputField.m_OnValueChanged", "OnValueChanged"),
+            (typeof(TextInputPanelUI), "textInputField.m_OnSelect", "OnSelect"),
+            (typeof(TextInputPanelUI), "textInputField.m_OnEndEdit", "OnEndEdit"),
         };
 
         /// <summary>Fills the empty references of every component on the object and on its children.</summary>

@@ -23,8 +23,8 @@ namespace Game.Tests
 
             sign.OnClick();
             TextInputPanelUI input = UIManager.onGetPanelReference(UiPanel.BeautySpaNamePopup).GetComponentInChildren<TextInputPanelUI>(true);
-            input.SetText("Lotus Garden");
-            input.OnEndEdit("Lotus Garden");
+            TestGame.Type(input, "Lotus Garden").PressDone();
+            TestGame.Step(1);
 
             Assert.Equal("Lotus Garden", GameState.Get().HospitalName);
             Assert.Equal("Lotus Garden", sign.nameOnSign.text);

@@ -147,8 +147,7 @@ namespace Game.Tests
             TestGame.AnswerTheTutorialDialogue(); // ella_c1_ready_to_finish
             TestGame.AnswerTheTutorialDialogue(); // name_spa_intro, then the naming popup opens
             TextInputPanelUI name = UIManager.onGetPanelReference(UiPanel.BeautySpaNamePopup).GetComponentInChildren<BeautySpaNamePopupController>(true).GetSpaNamePanel();
-            name.OnValueChanged("Sunny Spa");
-            name.SetText("Sunny Spa");
+            TestGame.Type(name, "Sunny Spa");
             TestGame.Tap(Field<ButtonUI>(name, "applyButton"));
             TestGame.AnswerTheTutorialDialogue(); // name_spa_outro
             TestGame.AnswerTheTutorialDialogue(); // level_3

@@ -39,8 +39,7 @@ namespace Game.Tests
 
             popup.Initialize();
             TextInputPanelUI input = popup.GetComponentInChildren<SocialPasteCodePopup>().GetFriendCodePanel();
-            input.SetText("frnd42");
-            input.OnEndEdit("frnd42");
+            TestGame.Type(input, "frnd42").PressDone();
             TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.FriendSearchResult), 300);
 
             IFollower friend = ReferenceHolder.Get().personalFriendCodeProvider.GetRecentlyAddedFriend();

@@ -132,6 +132,19 @@ namespace Game.Tests
             button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
         }
 
+        /// <summary>
+        /// A player's typing in a text input panel's field, on the on-screen keyboard the field opened when it was
+        /// selected; the keyboard stays open (its Done key ends the edit).
+        /// </summary>
+        public static TouchScreenKeyboard Type(Component textInputPanel, string text)
+        {
+            TMPro.TMP_InputField field = Field<TMPro.TMP_InputField>(textInputPanel, "textInputField");
+            Until(() => field.touchScreenKeyboard != null, 60);
+            field.touchScreenKeyboard.text = text;
+            Step(1);
+            return field.touchScreenKeyboard;
+        }
+
         public static void Step(int frames)
         {
             PlayerLoop.Step(frames);

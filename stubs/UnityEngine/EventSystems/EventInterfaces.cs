@@ -44,4 +44,14 @@ namespace UnityEngine.EventSystems
     {
         void OnEndDrag(PointerEventData eventData);
     }
+
+    public interface ISelectHandler : IEventSystemHandler
+    {
+        void OnSelect(BaseEventData eventData);
+    }
+
+    public interface IDeselectHandler : IEventSystemHandler
+    {
+        void OnDeselect(BaseEventData eventData);
+    }
 }

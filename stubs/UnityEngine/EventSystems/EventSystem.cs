@@ -8,6 +8,7 @@ namespace UnityEngine.EventSystems
         static readonly List<EventSystem> enabledSystems = new List<EventSystem>();
 
         GameObject selected;
+        bool selecting;
 
         /// <summary>The first enabled event system, or null when none is enabled.</summary>
         public static EventSystem current
@@ -20,9 +21,37 @@ namespace UnityEngine.EventSystems
             get { return selected; }
         }
 
+        /// <summary>True while a selection change is sending its deselect and select events.</summary>
+        public bool alreadySelecting
+        {
+            get { return selecting; }
+        }
+
+        /// <summary>
+        /// Selects the object (null: none): the object selected before gets OnDeselect, the new one OnSelect (their
+        /// active and enabled handlers); selecting the selected object again, or during a change, does nothing.
+        /// </summary>
         public void SetSelectedGameObject(GameObject selected)
         {
+            if (selecting || selected == this.selected) return;
+            selecting = true;
+            BaseEventData data = new BaseEventData(this);
+            if (this.selected != null)
+            {
+                foreach (IDeselectHandler handler in this.selected.GetComponents<IDeselectHandler>())
+                {
+                    if (((Behaviour)handler).isActiveAndEnabled) handler.OnDeselect(data);
+                }
+            }
             this.selected = selected;
+            if (selected != null)
+            {
+                foreach (ISelectHandler handler in selected.GetComponents<ISelectHandler>())
+                {
+                    if (((Behaviour)handler).isActiveAndEnabled) handler.OnSelect(data);
+                }
+            }
+            selecting = false;
         }
 
         /// <summary>Whether the mouse pointer is over a UI object; no pointer ever is, since nothing is drawn or raycast.</summary>

@@ -55,11 +55,11 @@ namespace UnityEngine.UI
             return true;
         }
 
-        /// <summary>Makes this the current event system's selected object (nothing happens without an event system).</summary>
+        /// <summary>Makes this the current event system's selected object (nothing happens without an event system or while it is selecting).</summary>
         public virtual void Select()
         {
             EventSystem system = EventSystem.current;
-            if (system == null) return;
+            if (system == null || system.alreadySelecting) return;
             system.SetSelectedGameObject(gameObject);
         }
     }
