@@ -50,6 +50,8 @@ namespace GameHost
             { "UnlockedFeaturePanelUI", typeof(MyBeautyFactory.TouchHandler) },
             // The production popup's slots lie in a horizontal layout, which the controller refreshes on every open.
             { "ProductionSlotsController", typeof(UnityEngine.UI.HorizontalLayoutGroup) },
+            // A slot's press (a reward's, a product's, a client's) comes from the pointer-down trigger beside its relay.
+            { "PointerDownUI", typeof(OnPointerDownTrigger) },
         };
 
         /// <summary>
@@ -143,8 +145,8 @@ namespace GameHost
 
         /// <summary>
         /// Listeners a prefab wires in the inspector (persistent calls, which Instantiate points at the copy): the script, the
-        /// path from it to the event (a list on the way stands for its first entry, made when the list is empty) and the
-        /// script's method the event calls.
+        /// path from it to the event (a name that is no field of the script is the component of that type beside it; a list
+        /// on the way stands for its first entry, made when the list is empty) and the script's method the event calls.
         /// </summary>
         static readonly (Type owner, string path, string method)[] Listeners =
         {
@@ -155,6 +157,12 @@ namespace GameHost
             // A generic button's tap runs the action the code set on it.
             (typeof(ButtonUI), "button.onClick.onClick", "OnClick"),
             (typeof(ButtonUI2), "button.onClick.onClick", "OnClick"),
+            // The shop's ad tile: its button plays the ad for the tile's reward.
+            (typeof(ShopAdOffer), "customButton.onClick.onClick", "PlayRewardForAd"),
+            // A slot's press hands the pointer-down on to the action the code set on the relay.
+            (typeof(PointerDownUI), "OnPointerDownTrigger.delegates.callback", "OnPointerDown"),
+            // The offerwall button (the Tapjoy button manager's own object) opens the offerwall.
+            (typeof(TapjoyButtonManager), "Button.m_OnClick", "ButtonOpenTapjoyOfferwall"),
         };
 
         /// <summary>Fills the empty references of every component on the object and on its children.</summary>
@@ -227,6 +235,11 @@ namespace GameHost
                 {
                     FieldInfo field = null;
                     for (Type t = at.GetType(); field == null && t != null; t = t.BaseType) field = t.GetField(name, Fields);
+                    if (field == null)
+                    {
+                        at = ((Component)at).GetComponent(name);
+                        continue;
+                    }
                     object value = field.GetValue(at);
                     if (value == null && typeof(System.Collections.IList).IsAssignableFrom(field.FieldType)) field.SetValue(at, value = Activator.CreateInstance(field.FieldType));
                     if (value is System.Collections.IList list)

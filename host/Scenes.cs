@@ -75,7 +75,7 @@ namespace GameHost
             new[] { "HospitalBedSystem" },
             new[] { "VIPDefinitionManager" },
             new[] { "NewlyUnlockedManager" },
-            new[] { "TapjoyButtonManager" },
+            new[] { "TapjoyButtonManager", "UnityEngine.UI.Button" },
             new[] { "FakePatientSpawner" },
             new[] { "GiftsMailBoxStandController" },
             new[] { "GiftsMailBoxStandObject" },
