@@ -44,12 +44,10 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheShopsAdTileIsNotOfferedWithoutItsConfigAndGivesItsDiamondsForAWatchedAd()
+        public void TheShopsAdTileIsNotOfferedWithoutItsConfigAndGivesItsDiamondsForAWatchedAdWhoseSummarySlotShowsItsTooltipWhileHeld()
         {
             TestGame.StartToMainScene(); // no ad config from the engage server
-            new HUDPanelInitialize().ButtonBuyDiamonds();
-            TestGame.Step(5);
-            UIManager.onGetPanelReference(UiPanel.IAPShopPopup).GetComponentInChildren<ShopAdOffer>().PlayRewardForAd();
+            TapTheShopsAdTile();
             TestGame.Step(5);
             Assert.True(UIManager.isPanelOnStack(UiPanel.IAPShopPopup)); // no ad played (that closes the shop)
 
@@ -57,15 +55,33 @@ namespace Game.Tests
             DDNA.AnswerEngagement("iap_shop_diamonds_ad", new Dictionary<string, object> { { "parameters", config } });
             TestGame.StartToMainScene();
             int diamonds = GameState.Get().DiamondAmount;
-            new HUDPanelInitialize().ButtonBuyDiamonds();
-            TestGame.Step(5);
 
-            UIManager.onGetPanelReference(UiPanel.IAPShopPopup).GetComponentInChildren<ShopAdOffer>().PlayRewardForAd(); // the tile's button
+            TapTheShopsAdTile();
             TestGame.Step(5); // the ads stand-in answers finished a frame later
 
             Assert.Equal(diamonds + 5, GameState.Get().DiamondAmount);
             Assert.False(UIManager.isPanelOnStack(UiPanel.IAPShopPopup));
+            Assert.True(UIManager.isPanelOnStack(UiPanel.LootboxSummaryScreen));
+            LootboxRewardSlotUI slot = UIManager.onGetPanelReference(UiPanel.LootboxSummaryScreen).GetComponentInChildren<LootboxRewardSlotUI>();
+            OnPointerDownTrigger press = TestGame.Field<PointerDownUI>(slot, "pointerDownUI").GetComponent<OnPointerDownTrigger>();
+            Input.Press(press.transform.position);
+            press.OnPointerDown(new UnityEngine.EventSystems.PointerEventData(null)); // as the event system hands the press to the slot under it
+            TestGame.Step(2);
+            GameObject tooltip = TestGame.Field<ToolTipBaseUI>(ToolTipController.Instance, "currentToolTip").gameObject;
+            Assert.True(tooltip.activeSelf); // the diamonds' description, shown while held
+            Input.Release();
+            TestGame.Step(2);
+            Assert.False(tooltip.activeSelf);
             DDNA.AnswerEngagement("iap_shop_diamonds_ad", null);
+        }
+
+        /// <summary>The HUD's diamond counter opens the shop on its diamonds, whose ad tile's button the player taps.</summary>
+        static void TapTheShopsAdTile()
+        {
+            TestGame.Tap(TestGame.Field<ButtonUI>(UIManager.onGetPanelReference(UiPanel.MainUI).GetComponent<HUDPanelUI>().GetHardCurrencyPanel(), "panelButton"));
+            TestGame.Step(5);
+            ShopAdOffer tile = UIManager.onGetPanelReference(UiPanel.IAPShopPopup).GetComponentInChildren<ShopAdOffer>();
+            TestGame.Field<CustomButton>(tile, "customButton").OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
         }
 
         [Fact]
