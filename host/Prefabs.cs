@@ -52,6 +52,8 @@ namespace GameHost
             { "ProductionSlotsController", typeof(UnityEngine.UI.HorizontalLayoutGroup) },
             // A button's object carries its Image (the unlock hover blinks its diamond button's in the free state).
             { "CustomButton", typeof(UnityEngine.UI.Image) },
+            // A slot's press (a reward's, a product's, a client's) comes from the pointer-down trigger beside its relay.
+            { "PointerDownUI", typeof(OnPointerDownTrigger) },
         };
 
         /// <summary>
@@ -151,8 +153,8 @@ namespace GameHost
         /// <summary>
         /// Listeners a prefab wires in the inspector (persistent calls, which Instantiate points at the copy): the script, the
         /// path from it to the event (a list on the way stands for its first entry, made when the list is empty; after a
-        /// GameObject, a name is the type of the control on it; a name no field has is the script's child of that name) and
-        /// the script's method the event calls.
+        /// GameObject, a name is the type of the control on it; a name no field has is the component of that type beside the
+        /// script, else the script's child of that name) and the script's method the event calls.
         /// </summary>
         static readonly (Type owner, string path, string method)[] Listeners =
         {
@@ -172,6 +174,12 @@ namespace GameHost
             (typeof(TextInputPanelUI), "textInputField.m_OnValueChanged", "OnValueChanged"),
             (typeof(TextInputPanelUI), "textInputField.m_OnSelect", "OnSelect"),
             (typeof(TextInputPanelUI), "textInputField.m_OnEndEdit", "OnEndEdit"),
+            // The shop's ad tile: its button plays the ad for the tile's reward.
+            (typeof(ShopAdOffer), "customButton.onClick.onClick", "PlayRewardForAd"),
+            // A slot's press hands the pointer-down on to the action the code set on the relay.
+            (typeof(PointerDownUI), "OnPointerDownTrigger.delegates.callback", "OnPointerDown"),
+            // The offerwall button (the Tapjoy button manager's own object) opens the offerwall.
+            (typeof(TapjoyButtonManager), "Button.m_OnClick", "ButtonOpenTapjoyOfferwall"),
         };
 
         /// <summary>Fills the empty references of every component on the object and on its children.</summary>
@@ -251,7 +259,8 @@ namespace GameHost
                     for (Type t = at.GetType(); field == null && t != null; t = t.BaseType) field = t.GetField(name, Fields);
                     if (field == null)
                     {
-                        at = ((Component)at).transform.Find(name).gameObject;
+                        Component beside = ((Component)at).GetComponent(name);
+                        at = beside != null ? (object)beside : ((Component)at).transform.Find(name).gameObject;
                         continue;
                     }
                     object value = field.GetValue(at);
