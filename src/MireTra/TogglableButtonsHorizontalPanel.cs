@@ -100,6 +100,8 @@ namespace MireTra
         {
             for (int i = 0; i < buttons.Count; i++)
             {
+                // Destroy waits for the frame's end; disabled now, the old toggles leave the group at once.
+                buttons[i].gameObject.SetActive(false);
                 Destroy(buttons[i].gameObject);
             }
             buttons.Clear();

@@ -20,8 +20,12 @@ namespace Game.Tests
             TestGame.StartToMainScene();
             GameState state = GameState.Get();
             IAPShopUI shop = UIManager.onGetPanelReference(UiPanel.IAPShopPopup).GetComponent<IAPShopUI>();
-            new HUDPanelInitialize().ButtonBuyDiamonds(); // the HUD's diamond counter
+            HUDPanelUI hud = UIManager.onGetPanelReference(UiPanel.MainUI).GetComponent<HUDPanelUI>();
+            TestGame.Tap(TestGame.Field<ButtonUI>(hud.GetHardCurrencyPanel(), "panelButton")); // the HUD's diamond counter
             TestGame.Step(5);
+            Assert.Contains(shop.GetComponentsInChildren<OfferUICard>(), c => c.ID == IAPShopPackageID.diamonds_smallPackOfDiamonds);
+            shop.ButtonExit();
+            TestGame.Tap(TestGame.Field<ButtonUI>(hud.GetHardCurrencyPanel(), "panelButton")); // opened again, its cards are listed again
             GameObject card = System.Array.Find(shop.GetComponentsInChildren<OfferUICard>(), c => c.ID == IAPShopPackageID.diamonds_smallPackOfDiamonds).gameObject;
             int diamonds = state.DiamondAmount;
 
@@ -36,7 +40,7 @@ namespace Game.Tests
             Assert.Equal(diamonds + 60, state.DiamondAmount);
             Assert.True(UIManager.isPanelOnStack(UiPanel.BuyIAPThankYouPopup));
 
-            new HUDPanelInitialize().ButtonBuyCoins(); // the HUD's coin counter
+            TestGame.Tap(TestGame.Field<ButtonUI>(hud.GetSoftCurrencyPanel(), "panelButton")); // the HUD's coin counter
             TestGame.Step(5);
             Click(System.Array.Find(shop.GetComponentsInChildren<OfferUICard>(), c => c.ID == IAPShopPackageID.coins_smallPackOfCoins).gameObject, "buyButton");
             Assert.Equal(diamonds + 50, state.DiamondAmount);
