@@ -295,7 +295,7 @@ public class RotatableToUnlock : RotatableObject
     public override int GetSpeedUpCost()
     {
         var timeDelta = GetNeededTime();
-        var dollars = DiamondCostCalculator.GetCostForBuilding(BuildTime, timeDelta, Tag);
+        var dollars = DiamondCostCalculator.GetCostForBuilding(BuildStartTime, timeDelta, Tag);
         return dollars;
     }
 

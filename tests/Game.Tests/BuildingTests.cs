@@ -284,7 +284,12 @@ namespace Game.Tests
             Assert.Equal(RotatableObject.State.building, bridge.state);
             float left = bridge.BuildStartTime;
             Assert.True(left > 0);
-            PlayerLoop.Advance(left + 60, Mathf.Max(60f, left / 50));
+            bridge.OnClick(); // its hover shows the speed-up's price, which goes down with the time left
+            TMPro.TextMeshProUGUI price = TestGame.Field<TMPro.TextMeshProUGUI>(SimpleUI.BuildingHover.GetActive(), "speedUpCostText");
+            int early = int.Parse(price.text);
+            PlayerLoop.Advance(left - 600, Mathf.Max(60f, left / 50));
+            Assert.True(int.Parse(price.text) < early);
+            PlayerLoop.Advance(660, 60);
             Assert.Equal(RotatableObject.State.waitingForUser, bridge.state);
             bridge.OnClick();
             TestGame.Step(60);
