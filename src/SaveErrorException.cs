@@ -18,6 +18,11 @@ public class SaveErrorException : System.Exception
     private IEnumerator<float> ReloadDelayed()
     {
         yield return Timing.WaitForSeconds(1);
+        // The panels open before the error go before the stored save is put on the map.
+        foreach (UIComponent panel in UIManager.getStack().ToArray())
+        {
+            UIManager.onClosePanel(panel.panelType);
+        }
         GameObject loadingPopupObject = UIManager.onGetPanelReference(UiPanel.LoadingPopup);
         LoadingPopUpController loadingPopup = loadingPopupObject.GetComponent<LoadingPopUpController>();
         loadingPopup.Open(0, 100, 6, "Loading Hospital...");

@@ -133,8 +133,8 @@ public class UIController : MonoBehaviour
     }
 
     /// <summary>
-    /// Opens the critical local error alert; the message itself goes to the log. Its OK closes it
-    /// and runs onOk (the game loaded again after a refused save).
+    /// Opens the critical local error alert; the message itself goes to the log. Its OK and its X
+    /// close it and run onOk (the game loaded again after a refused save).
     /// </summary>
     public static void ShowCriticalProblemPopup(string message, UnityAction onOk = null)
     {
@@ -148,13 +148,14 @@ public class UIController : MonoBehaviour
             return;
         }
 
-        alert.Initlialize(AlertType.CRITICAL_LOCAL, () =>
+        UnityAction ok = () =>
         {
             alert.Exit();
             if (onOk != null)
             {
                 onOk();
             }
-        }, () => alert.Exit());
+        };
+        alert.Initlialize(AlertType.CRITICAL_LOCAL, ok, ok);
     }
 }

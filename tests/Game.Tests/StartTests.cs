@@ -28,21 +28,26 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ASaveTheTableRefusesOpensTheCriticalProblemPopupWhoseOkLoadsTheGameAgain()
+        public void ASaveTheTableRefusesOpensTheCriticalProblemPopupWhoseOkOrXLoadsTheGameAgain()
         {
             string file = StartAndStoreTheNewSave();
             string stored = File.ReadAllText(file);
-            File.WriteAllText(file, "damaged"); // the table refuses to write over a damaged item
+            MyBeautyFactory.AlertPopupUI alert = UIManager.onGetPanelReference(UiPanel.AlertPopup).GetComponentInChildren<MyBeautyFactory.AlertPopupUI>(true);
+            TestGame.Tap(TestGame.Field<ButtonUI>(UIManager.onGetPanelReference(UiPanel.MainUI).GetComponent<MyBeautyFactory.HUDPanelUI>(), "settingsButton")); // a panel open before the refusal
+            foreach (string button in new[] { "closeButton", "okButton" }) // its X does what its OK does
+            {
+                File.WriteAllText(file, "damaged"); // the table refuses to write over a damaged item
+                Application.Quit(); // the game saves on quitting
+                TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.AlertPopup), 300);
+                Assert.True(GlobalDataHolder.instance.IsCriticalErrorOccured);
 
-            Application.Quit(); // the game saves on quitting
-            TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.AlertPopup), 300);
-            Assert.True(GlobalDataHolder.instance.IsCriticalErrorOccured);
-
-            Application.quitRequested = false;
-            File.WriteAllText(file, stored); // the table is sound again
-            GameObject alert = UIManager.onGetPanelReference(UiPanel.AlertPopup);
-            TestGame.Tap(Array.Find(alert.GetComponentsInChildren<ButtonUI2>(true), b => b.name == "okButton"));
-            TestGame.Until(() => TestGame.Log.Exists(l => l.Contains("Loaded the stored save")), 300);
+                Application.quitRequested = false;
+                File.WriteAllText(file, stored); // the table is sound again
+                TestGame.Log.Clear();
+                TestGame.Tap(TestGame.Field<Component>(alert, button));
+                TestGame.Until(() => TestGame.Log.Exists(l => l.Contains("Loaded the stored save")), 300);
+                Assert.False(UIManager.isPanelOnStack(UiPanel.SettingsScreen)); // the reloaded game is not under the panels of before
+            }
             TestGame.Log.Clear();
             GameState.Get().AddCoins(7, EconomySource.Compromised);
             Application.Quit();
