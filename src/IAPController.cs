@@ -168,10 +168,15 @@ public class IAPController : MonoBehaviour
         if (package == null)
         {
             Debug.Log("IAP: paid product " + product.definition.id + " is no shop package; the buyer gives what was bought");
+            GameState.Get().AddIAPDone(product.definition.id);
             ReportTransaction(IAPResult.PURCHASE, product);
             if (onSuccess != null)
             {
                 onSuccess();
+            }
+            if (SaveDynamoConnector.Instance != null)
+            {
+                SaveDynamoConnector.Instance.InstantSave();
             }
             return;
         }

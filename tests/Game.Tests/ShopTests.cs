@@ -147,12 +147,15 @@ namespace Game.Tests
                 TestGame.StartToMainScene();
                 TestGame.PastTheTutorial();
                 int diamonds = GameState.Get().DiamondAmount;
-                new HUDPanelInitialize().ButtonBuyDiamonds();
+                TestGame.Tap(TestGame.Field<ButtonUI>(UIManager.onGetPanelReference(UiPanel.MainUI).GetComponent<HUDPanelUI>().GetHardCurrencyPanel(), "panelButton")); // the HUD's diamond counter
                 TestGame.Until(() => GameObject.Find("DeltaDNA image message iap_shop_open") != null, 60);
 
                 StoreStandIn.PayNextPurchase();
                 GameObject.Find("DeltaDNA image message iap_shop_open").GetComponentInChildren<UnityEngine.UI.Button>().onClick.Invoke();
                 TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.OpenBoxPopupNew), 60);
+                TestGame.Step(2);
+                string save = System.IO.Directory.GetFiles(System.IO.Path.Combine(System.Environment.GetEnvironmentVariable("AWS_STANDIN_DATA"), "Saves"))[0];
+                Assert.Equal(1, (int)Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(save))["IAPPurchasesCount"]); // counted as a purchase and saved, as a paid package is
                 Click(UIManager.onGetPanelReference(UiPanel.OpenBoxPopupNew), "screenButton");
                 TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.LootboxSummaryScreen), 120);
 
