@@ -20,8 +20,12 @@ namespace Game.Tests
             TestGame.StartToMainScene();
             GameState state = GameState.Get();
             IAPShopUI shop = UIManager.onGetPanelReference(UiPanel.IAPShopPopup).GetComponent<IAPShopUI>();
-            new HUDPanelInitialize().ButtonBuyDiamonds(); // the HUD's diamond counter
+            HUDPanelUI hud = UIManager.onGetPanelReference(UiPanel.MainUI).GetComponent<HUDPanelUI>();
+            TestGame.Tap(TestGame.Field<ButtonUI>(hud.GetHardCurrencyPanel(), "panelButton")); // the HUD's diamond counter
             TestGame.Step(5);
+            Assert.Contains(shop.GetComponentsInChildren<OfferUICard>(), c => c.ID == IAPShopPackageID.diamonds_smallPackOfDiamonds);
+            shop.ButtonExit();
+            TestGame.Tap(TestGame.Field<ButtonUI>(hud.GetHardCurrencyPanel(), "panelButton")); // opened again, its cards are listed again
             GameObject card = System.Array.Find(shop.GetComponentsInChildren<OfferUICard>(), c => c.ID == IAPShopPackageID.diamonds_smallPackOfDiamonds).gameObject;
             int diamonds = state.DiamondAmount;
 
@@ -36,7 +40,7 @@ namespace Game.Tests
             Assert.Equal(diamonds + 60, state.DiamondAmount);
             Assert.True(UIManager.isPanelOnStack(UiPanel.BuyIAPThankYouPopup));
 
-            new HUDPanelInitialize().ButtonBuyCoins(); // the HUD's coin counter
+            TestGame.Tap(TestGame.Field<ButtonUI>(hud.GetSoftCurrencyPanel(), "panelButton")); // the HUD's coin counter
             TestGame.Step(5);
             Click(System.Array.Find(shop.GetComponentsInChildren<OfferUICard>(), c => c.ID == IAPShopPackageID.coins_smallPackOfCoins).gameObject, "buyButton");
             Assert.Equal(diamonds + 50, state.DiamondAmount);
@@ -159,12 +163,15 @@ namespace Game.Tests
                 TestGame.StartToMainScene();
                 TestGame.PastTheTutorial();
                 int diamonds = GameState.Get().DiamondAmount;
-                new HUDPanelInitialize().ButtonBuyDiamonds();
+                TestGame.Tap(TestGame.Field<ButtonUI>(UIManager.onGetPanelReference(UiPanel.MainUI).GetComponent<HUDPanelUI>().GetHardCurrencyPanel(), "panelButton")); // the HUD's diamond counter
                 TestGame.Until(() => GameObject.Find("DeltaDNA image message iap_shop_open") != null, 60);
 
                 StoreStandIn.PayNextPurchase();
                 GameObject.Find("DeltaDNA image message iap_shop_open").GetComponentInChildren<UnityEngine.UI.Button>().onClick.Invoke();
                 TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.OpenBoxPopupNew), 60);
+                TestGame.Step(2);
+                string save = System.IO.Directory.GetFiles(System.IO.Path.Combine(System.Environment.GetEnvironmentVariable("AWS_STANDIN_DATA"), "Saves"))[0];
+                Assert.Equal(1, (int)Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(save))["IAPPurchasesCount"]); // counted as a purchase and saved, as a paid package is
                 Click(UIManager.onGetPanelReference(UiPanel.OpenBoxPopupNew), "screenButton");
                 TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.LootboxSummaryScreen), 120);
 
