@@ -434,11 +434,11 @@ public class ClientController : MonoBehaviour
     }
 
     /// <summary>
-    /// Some treatment is done and the reward of every done treatment was collected.
+    /// Every treatment of the pack is done and its reward collected.
     /// </summary>
     public bool HasCollectedLastReward(HospitalCharacterInfo info)
     {
-        return info != null && info.BeautyPack != null && info.BeautyPack.HasCompleteAnyPackElement() && !HasUncollectedLastReward(info);
+        return info != null && info.HasCompletedAllBeautyPackElements() && !HasUncollectedLastReward(info);
     }
 
     #endregion

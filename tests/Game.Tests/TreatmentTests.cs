@@ -124,10 +124,13 @@ namespace Game.Tests
 
                 Assert.Equal(BadgeSystem.BadgeType.TreatmentFinished, badge.currentBadge);
                 badge.SendMessage("OnMouseUp"); // the tap on the hut's badge
-                UIManager.onGetPanelReference(UiPanel.LootboxSummaryScreen).GetComponent<LootboxSummaryScreenController>().data.collectButtonData.onClick.Invoke();
-                TestGame.Step(2);
+                ButtonUI2 collect = TestGame.Field<ButtonUI2>(UIManager.onGetPanelReference(UiPanel.LootboxSummaryScreen).GetComponent<LootboxSummaryScreenUI>(), "collectButton");
+                TestGame.Until(() => collect.gameObject.activeInHierarchy, 60); // once the reward slots' clips have ended
+                TestGame.Tap(collect);
+                TestGame.Until(() => !UIManager.isPanelOnStack(UiPanel.LootboxSummaryScreen), 600);
                 Assert.Equal(coins + (int)service.CoinReward, GameState.Get().CoinAmount);
                 Assert.Equal(exp + (int)service.ExpReward, GameState.Get().ExperienceAmount);
+                Assert.Equal(room == massage, UIManager.isPanelOnStack(UiPanel.ClientCardNew)); // the card reopens on the next treatment
             }
 
             TestGame.Step(30);
