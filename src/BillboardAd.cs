@@ -11,9 +11,14 @@ public class BillboardAd : MonoBehaviour
     public void OnClick()
     {
         CinemaInitializer cinema = GetCinema();
-        if (cinema != null)
+        if (cinema != null && AdsController.instance.IsAdOfferAvailable(AdsController.AdType.rewarded_ad_billboard))
         {
             cinema.Initialize();
+        }
+        else if (cinema != null)
+        {
+            cinema.Open();
+            cinema.ShowNoVideoContentCoin();
         }
     }
 

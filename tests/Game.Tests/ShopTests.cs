@@ -69,17 +69,17 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ATapOnTheBillboardOpensTheCinemaWhoseWatchedAdPaysItsReward()
+        public void ATapOnTheBillboardOpensTheCinemaWhoseWatchedAdPaysItsRewardAndPastTheDaysLimitHasNoVideo()
         {
             DDNA.AnswerEngagement("ad_billboard_config", new Dictionary<string, object> { { "parameters", new Dictionary<string, object> // the engage server's config
             {
-                { "adPoint", "rewarded_ad_billboard" }, { "adReward", 3 },
+                { "adPoint", "rewarded_ad_billboard" }, { "adReward", 3 }, { "adDailyLimit", 1 },
             } } });
             TestGame.StartToMainScene();
             int diamonds = GameState.Get().DiamondAmount;
             GameObject cinema = UIManager.onGetPanelReference(UiPanel.CinemaPopup);
 
-            ReferenceHolder.Get().BillboardAd.OnClick();
+            ReferenceHolder.Get().BillboardAd.SendMessage("OnMouseUpAsButton"); // the tap on the billboard
             Assert.True(UIManager.isPanelOnStack(UiPanel.CinemaPopup));
             Click(cinema, "confirmButton"); // watch the ad
             TestGame.Step(5); // the ads stand-in answers finished a frame later
@@ -88,6 +88,12 @@ namespace Game.Tests
 
             Assert.Equal(diamonds + 3, GameState.Get().DiamondAmount);
             Assert.False(UIManager.isPanelOnStack(UiPanel.CinemaPopup));
+
+            ReferenceHolder.Get().BillboardAd.SendMessage("OnMouseUpAsButton"); // the day's limit reached: the cinema has no video
+            Assert.True(UIManager.isPanelOnStack(UiPanel.CinemaPopup));
+            Click(cinema, "confirmButton");
+            Assert.False(UIManager.isPanelOnStack(UiPanel.CinemaPopup));
+            Assert.DoesNotContain(TestGame.Log, line => line.Contains("Billboard ad not shown")); // no ad was asked for
             DDNA.AnswerEngagement("ad_billboard_config", null);
         }
 
