@@ -48,7 +48,11 @@ public class LevelReachedAndClosedStep : DelayedArrowTutorialStep
     private void UIComponent_OnClose(UiPanel panel)
     {
         if (panel == notificationInfoPanel && stepInfo.StepTag == StepTag.level_4_notifications_info)
+        {
             currentStep.SetNextStep();
+            // Past start_ella_chapter_hint_lvl4 now: the chapters ShowHUDCharacterTutorialCondition hid until it show on the HUD.
+            StoryNotificationCenter.Instance.story.InvokeUpdate();
+        }
     }
     
     protected override void PostShowStep()

@@ -198,6 +198,8 @@ namespace Game.Tests
             TestGame.Until(() => tutorial.CurrentStep.StepTag == StepTag.tut_end_1, 300);
             Assert.True(tutorial.CurrentStep.isFreePlayStep);
             Assert.False(UIManager.isPanelOnStack(UiPanel.NotificationsPopup));
+            TapOnTheHud(StoryCharacter.StoryCharacterTag.hairdresser_character); // Josh's next chapter, ready to open
+            Assert.True(UIManager.isPanelOnStack(UiPanel.DialoguePopup)); // its opening talk
         }
 
         static T Field<T>(object owner, string name)
