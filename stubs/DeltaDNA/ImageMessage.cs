@@ -144,7 +144,7 @@ namespace DeltaDNA
             string value = action != null && action.ContainsKey("value") ? Convert.ToString(action["value"]) : null;
             if (type == "dismiss")
             {
-                CloseWithDissmisBehaviour();
+                Dismiss(id, value);
                 return;
             }
             if (type != "action" && type != "link")
@@ -182,8 +182,14 @@ namespace DeltaDNA
             showing = false;
         }
 
-        /// <summary>Closes the message as a tap on its background would, telling the OnDismiss handlers.</summary>
+        /// <summary>Closes the message as a dismissal the game forces, telling the OnDismiss handlers with the id "force_dissmiss".</summary>
         public void CloseWithDissmisBehaviour()
+        {
+            Dismiss("force_dissmiss", null);
+        }
+
+        /// <summary>Closes a shown message and tells the OnDismiss handlers who dismissed it (a button's id, or the game's).</summary>
+        private void Dismiss(string id, string value)
         {
             if (!showing)
             {
@@ -192,7 +198,7 @@ namespace DeltaDNA
             Close();
             if (OnDismiss != null)
             {
-                OnDismiss(new EventArgs("background", "dismiss", null));
+                OnDismiss(new EventArgs(id, "dismiss", value));
             }
         }
 

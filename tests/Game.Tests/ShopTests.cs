@@ -275,28 +275,47 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ATimedOfferShowsItsCountdownAndRunningOutUnboughtMovesItsCampaignOnInTheSave()
+        public void ATimedOfferShowsItsCountdownInTheCarouselAndRunningOutUnboughtMovesItsCampaignOnInTheSave()
         {
-            // The engage server's answers: a campaign tree (node 1 goes to 2 when bought, to 3 when not) and node 1's offer.
-            DDNA.AnswerEngagement("offers_carousel", new Dictionary<string, object> { { "parameters", new Dictionary<string, object> { { "totree_test", "1:2:3:test_offer_1#2:-1:-1:test_offer_2#3:-1:-1:test_offer_3" } } } });
+            // The engage server's answers: a campaign tree (node 1 goes to 2 when bought, to 3 when not) and node 1's offer;
+            // a second campaign's offer, running longer, is the carousel's other page.
+            DDNA.AnswerEngagement("offers_carousel", new Dictionary<string, object> { { "parameters", new Dictionary<string, object> { { "totree_test", "1:2:3:test_offer_1#2:-1:-1:test_offer_2#3:-1:-1:test_offer_3" }, { "totree_long", "1:-1:-1:test_offer_long" } } } });
             DDNA.AnswerEngagement("test_offer_1", new Dictionary<string, object> { { "image", new Dictionary<string, object> { { "width", 4 }, { "height", 4 } } },
                 { "parameters", new Dictionary<string, object> { { "iapProduct", "diamonds_smallPackOfDiamonds" }, { "campaignDuration", 4 }, { "timedOfferType", "Immediately" } } } });
+            DDNA.AnswerEngagement("test_offer_long", new Dictionary<string, object> { { "image", new Dictionary<string, object> { { "width", 4 }, { "height", 4 } } },
+                { "parameters", new Dictionary<string, object> { { "iapProduct", "diamonds_smallPackOfDiamonds" }, { "campaignDuration", 600 }, { "timedOfferType", "Immediately" } } } });
             TestGame.StartToMainScene();
             MyBeautyFactory.HUDPanelUI hud = UIManager.onGetPanelReference(UiPanel.MainUI).GetComponent<MyBeautyFactory.HUDPanelUI>();
-            Assert.True(hud.timed_offerButton.gameObject.activeSelf); // the badge shows the running offer
+            Assert.True(hud.timed_offerButton.gameObject.activeSelf); // the badge shows a running offer
 
             TestGame.Tap(hud.timed_offerButton);
             TestGame.Step(1);
             Assert.True(UIManager.isPanelOnStack(UiPanel.DDNAScreen));
-            string timer = UIManager.onGetPanelReference(UiPanel.DDNAScreen).GetComponentInChildren<DDNAOffersScreenController>(true).GetTimer().text;
-            Assert.Contains(timer, System.Linq.Enumerable.Select(new[] { 0, 1, 2, 3, 4 }, left => UIController.GetFormattedShortTime(left))); // seconds left of the 4
+            DDNAOffersScreenController screen = UIManager.onGetPanelReference(UiPanel.DDNAScreen).GetComponentInChildren<DDNAOffersScreenController>(true);
+            ButtonUI next = TestGame.Field<ButtonUI>(screen.popupUI, "nextOfferButton"), previous = TestGame.Field<ButtonUI>(screen.popupUI, "previousOfferButton");
+            string first = screen.GetTimer().text;
+            TestGame.Tap(next); // the second page shows the other offer's countdown; the carousel stays
+            TestGame.Step(1);
+            Assert.True(UIManager.isPanelOnStack(UiPanel.DDNAScreen));
+            Assert.False(next.gameObject.activeSelf);
+            string second = screen.GetTimer().text;
+            TestGame.Tap(previous);
+            TestGame.Step(1);
+            Assert.True(UIManager.isPanelOnStack(UiPanel.DDNAScreen));
+            Assert.False(previous.gameObject.activeSelf);
+            Assert.True(next.gameObject.activeSelf);
+            string[] shortTimes = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(new[] { 0, 1, 2, 3, 4 }, left => UIController.GetFormattedShortTime(left)));
+            Assert.Single(new[] { first, second }, shown => System.Array.IndexOf(shortTimes, shown) >= 0); // one page counts the 4 seconds down
 
             System.Threading.Thread.Sleep(4100); // the countdown runs on server time
             TestGame.Step(2);
+            Assert.False(next.gameObject.activeSelf || previous.gameObject.activeSelf); // the carousel keeps the other offer alone
+            Assert.Contains("totree_test#3#test_offer_3#-1#-1#0#0#-1", Hospital.SaveLoadController.Get().CollectSave().TimedOffers);
+            TestGame.Tap(TestGame.Field<ButtonUI>(screen.popupUI, "closeButton"));
             Assert.False(UIManager.isPanelOnStack(UiPanel.DDNAScreen));
-            Assert.Equal(new[] { "totree_test#3#test_offer_3#-1#-1#0#0#-1" }, Hospital.SaveLoadController.Get().CollectSave().TimedOffers);
             DDNA.AnswerEngagement("offers_carousel", null);
             DDNA.AnswerEngagement("test_offer_1", null);
+            DDNA.AnswerEngagement("test_offer_long", null);
             TimeOffersCampaigns.InitializeTrees(new Dictionary<string, object>()); // later tests start without the campaign
         }
 
