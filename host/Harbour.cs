@@ -68,6 +68,7 @@ namespace GameHost
     /// </summary>
     public class ClipEvents : MonoBehaviour
     {
+        [Serializable]
         sealed class Row
         {
             public string trigger;
@@ -75,7 +76,8 @@ namespace GameHost
             public string function;
         }
 
-        // Not read-only, so a copy made by Instantiate takes the rows of its prefab.
+        // Serialized (the clips' events are assets), so a copy made by Instantiate takes the rows of its prefab.
+        [SerializeField]
         List<Row> rows = new List<Row>();
         Row current;
         float endsAt;

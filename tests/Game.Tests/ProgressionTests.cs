@@ -98,8 +98,13 @@ namespace Game.Tests
             room = (DiagnosticRoom)HospitalAreasMapController.Map.FindRotatableObject("Massage");
             Treat(room);
             TapOnTheHud(StoryCharacter.StoryCharacterTag.massage_character); // Diah's portrait opens the chapter's tasks
-            int coins = GameState.Get().CoinAmount;
             StoryPopupInitializer story = UIManager.onGetPanelReference(UiPanel.StoryPopup).GetComponent<StoryPopupInitializer>();
+            TestGame.Tap(Field<ButtonUI>(story.GetComponentInChildren<StoryPopupUI>(true), "closeButton"));
+            Assert.False(UIManager.isPanelOnStack(UiPanel.StoryPopup));
+            TapOnTheHud(StoryCharacter.StoryCharacterTag.massage_character); // opened again, it lists the chapter's two tasks once
+            TestGame.Step(1);
+            Assert.True(story.GetTaskPanel(1) != null && story.GetTaskPanel(2) == null); // not the first opening's rows, destroyed, before them
+            int coins = GameState.Get().CoinAmount;
             story.GetTaskPanel(1).GetComponent<SmartUI.IItemViewHolder<QuestsTaskPanelData, QuestsTaskPanelUI>>().data.onPanelButtonClick.Invoke(); // "Donate 50 coins"
             story.Exit();
             TapOnTheHud(StoryCharacter.StoryCharacterTag.massage_character); // the chapter done

@@ -7,7 +7,8 @@ namespace UnityEngine.EventSystems
     {
         static readonly List<EventSystem> enabledSystems = new List<EventSystem>();
 
-        GameObject selected;
+        // The current selection: not serialized, so a copy starts with none.
+        [System.NonSerialized] GameObject selected;
 
         /// <summary>The first enabled event system, or null when none is enabled.</summary>
         public static EventSystem current

@@ -31,8 +31,9 @@ namespace UnityEngine.UI
         [SerializeField] float m_VerticalPosition;
         [SerializeField] ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
 
-        Vector2 m_Velocity;
-        bool m_Dragging;
+        // A drag's state: not serialized, so a copy starts at rest.
+        [NonSerialized] Vector2 m_Velocity;
+        [NonSerialized] bool m_Dragging;
 
         public RectTransform content { get { return m_Content; } set { m_Content = value; } }
         public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
