@@ -7,8 +7,9 @@ namespace UnityEngine.EventSystems
     {
         static readonly List<EventSystem> enabledSystems = new List<EventSystem>();
 
-        GameObject selected;
-        bool selecting;
+        // The current selection: not serialized, so a copy starts with none.
+        [System.NonSerialized] GameObject selected;
+        [System.NonSerialized] bool selecting;
 
         /// <summary>The first enabled event system, or null when none is enabled.</summary>
         public static EventSystem current
