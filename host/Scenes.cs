@@ -144,6 +144,7 @@ namespace GameHost
             new[] { "Hospital.FloraProductionHoverNew", "floraHoverElementPrefab", "FloraHoverElement" },
             new[] { "Hospital.FloraProductionHoverNew", "floraToolPrefab", "Hospital.FloraDraggableMiniature" },
             new[] { "MyBeautyFactory.ProductionInitializer", "miniaturePrefab", "UnityEngine.UI.Image", "Hospital.ProductionDraggableMiniature" },
+            new[] { "MyBeautyFactory.ServiceHoverInitializer", "serviceHoverDragableMiniature", "MyBeautyFactory.ServiceHoverDragableMiniature" },
         };
 
         /// <summary>After the scene's references are wired, the prefabs' own child objects are put in.</summary>
