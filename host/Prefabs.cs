@@ -139,6 +139,8 @@ namespace GameHost
             "Toggle.m_Group",
             // The settings' notification switches are each on or off by themselves (the languages' list picks one).
             "SettingsCategoriesPanelUI.notificationsScroll.toggleGroup",
+            // The engine takes the scene's map camera (EngineController.Awake), not a camera of its own.
+            "EngineController.MainCamera",
         };
 
         /// <summary>

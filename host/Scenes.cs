@@ -94,7 +94,8 @@ namespace GameHost
             new[] { "MyBeautyFactory.VipYaht" },
             new[] { "MyBeautyFactory.Cave", "UnityEngine.Collider" },
             new[] { "UnityEngine.EventSystems.EventSystem" },
-            new[] { "UnityEngine.Camera" },
+            // The map camera: the scene's camera, with the controller that pans and zooms it.
+            new[] { "UnityEngine.Camera", "IsoEngine.BaseCameraController" },
         };
 
         /// <summary>The DynamoDB connectors of the main scene: they read with the credentials of CognitoEntry.</summary>
@@ -159,6 +160,20 @@ namespace GameHost
             }
             foreach (GameObject root in roots) Harbour.Place(root);
             foreach (GameObject root in roots) Boxes.Place(root);
+            foreach (GameObject root in roots) Pose(root.GetComponent<IsoEngine.BaseCameraController>());
+        }
+
+        /// <summary>
+        /// The map camera's pose in the scene: an orthographic view looking down at the ground at 45 degrees from the
+        /// south-west (the angle the code's "towards the camera" offsets, (-5, 5 * sqrt 2, -5), and the tutorial's arrow take),
+        /// centred on the middle of the 128-tile map (invented: the tutorial's steps move it where they want it).
+        /// </summary>
+        static void Pose(IsoEngine.BaseCameraController controller)
+        {
+            if (controller == null) return;
+            controller.GetComponent<Camera>().orthographic = true;
+            controller.transform.rotation = Quaternion.Euler(45f, 45f, 0f);
+            controller.transform.position = new Vector3(64f, 0f, 64f) - controller.transform.forward * 50f;
         }
 
         /// <summary>Puts the scripts on each such prefab (a blank one made where the reference is empty); answers the prefabs that took scripts.</summary>

@@ -257,12 +257,25 @@ namespace Game.Tests
             RotatableObjectGenerator.CreateRotatableObject("PlantStorage$(86,62)/North/working/null/;1", 0f);
             var patch = (FloraProductionMachine)RotatableObjectGenerator.CreateRotatableObject("plant_patch$(82,62)/North/working/null/;buildInitilizeHover;BasePlant(0);120;1;2;1", 0f);
 
+            Camera camera = ReferenceHolder.Get().engine.MainCamera.GetComponent<Camera>();
+            Vector3 middle = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+            Vector3 away = ((Vector2)camera.WorldToScreenPoint(patch.transform.position) - (Vector2)middle) / 2f;
+            void DragTo(Vector3 from, Vector3 to)
+            {
+                Input.Press(from);
+                TestGame.Step(2);
+                Input.Press(to);
+                TestGame.Step(2);
+                Input.Release();
+                TestGame.Step(2);
+            }
+            DragTo(middle + away, middle - away); // the map dragged until the patch lies in the middle of the screen
+
             patch.OnClick();
-            FloraProductionHoverNew.GetActive().GetComponentsInChildren<FloraHoverElement>()[1].OnPointerDown(new UnityEngine.EventSystems.PointerEventData(null)); // PLANT_1's seed
-            FloraDraggableMiniature seed = Object.FindObjectOfType<FloraDraggableMiniature>();
-            // The finger over the patch: the map position the seed takes from the pointer (the input stand-in has none).
-            typeof(DraggableMiniature).GetField("positionV2I", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(seed, patch.position);
-            seed.OnMoveState();
+            FloraHoverElement element = FloraProductionHoverNew.GetActive().GetComponentsInChildren<FloraHoverElement>()[1]; // PLANT_1's seed
+            Input.Press(element.transform.position);
+            element.OnPointerDown(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current)); // as the event system hands the press to the element under it
+            DragTo(element.transform.position, camera.WorldToScreenPoint(patch.transform.position)); // the seed carried over the patch, as the player sees it
 
             patch = (FloraProductionMachine)HospitalAreasMapController.Map.GetRotatableObject(patch.position); // sown anew
             Assert.Equal("plant_patch_1", patch.Tag);

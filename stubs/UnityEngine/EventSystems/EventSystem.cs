@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.EventSystems.EventSystem (Unity UI): the current event system and its selection.
+// Stand-in for UnityEngine.EventSystems.EventSystem (Unity UI): the current event system, its selection and whether the pointer is over the UI.
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -25,14 +25,29 @@ namespace UnityEngine.EventSystems
             this.selected = selected;
         }
 
-        /// <summary>Whether the mouse pointer is over a UI object; no pointer ever is, since nothing is drawn or raycast.</summary>
+        /// <summary>Whether the pointer is over a UI object.</summary>
         public bool IsPointerOverGameObject()
         {
             return IsPointerOverGameObject(-1);
         }
 
+        /// <summary>
+        /// Whether the held pointer (the one finger, or the mouse's button) is over a UI object: an active graphic that
+        /// takes raycasts, on a screen-space canvas (laid out in screen pixels), whose rect holds the pointer. With no
+        /// pointer down, no pointer is over anything.
+        /// </summary>
         public bool IsPointerOverGameObject(int pointerId)
         {
+            if (!Input.GetMouseButton(0)) return false;
+            Vector3 pointer = Input.mousePosition;
+            Vector3[] corners = new Vector3[4];
+            foreach (UI.Graphic graphic in FindObjectsOfType<UI.Graphic>())
+            {
+                Canvas canvas = graphic.GetComponentInParent<Canvas>();
+                if (!graphic.raycastTarget || canvas == null || canvas.renderMode == RenderMode.WorldSpace) continue;
+                graphic.rectTransform.GetWorldCorners(corners);
+                if (pointer.x >= corners[0].x && pointer.x <= corners[2].x && pointer.y >= corners[0].y && pointer.y <= corners[2].y) return true;
+            }
             return false;
         }
 
