@@ -30,7 +30,7 @@ public class DiagnosticRoom : MasterableRotatableObject
     public bool isTaken;
 
     /// <summary>
-    /// Clients that may wait for this room.
+    /// Clients the room's queue may hold, the one being treated included.
     /// </summary>
     public int QueueSize = 1;
 
@@ -173,7 +173,8 @@ public class DiagnosticRoom : MasterableRotatableObject
     #region Clients and treatment
 
     /// <summary>
-    /// The room takes this client: it leaves its queue and its treatment starts.
+    /// The room takes this client: its treatment starts, and it stays first in its queue until the
+    /// treatment ends.
     /// </summary>
     public void SetPatient(IDiagnosePatient patient)
     {
@@ -182,6 +183,7 @@ public class DiagnosticRoom : MasterableRotatableObject
             return;
         }
         HospitalDataHolder.Instance.RemovePatientFromQueue(patient);
+        HospitalDataHolder.Instance.ReturnDiseaseQueue(RoomType).AddFirst(patient);
         if (currentPatient != patient)
         {
             treatmentTimePassed = 0f;
@@ -399,6 +401,7 @@ public class DiagnosticRoom : MasterableRotatableObject
         // Raised while the room still holds the client: the service popup finds the client's room.
         NotificationCenter.Instance.DiagnoseEneded.Invoke(new PatientCardOpenedEventArgs(patientInfo, null));
         currentPatient = null;
+        HospitalDataHolder.Instance.RemovePatientFromQueue(patient);
         isTaken = false;
         treatmentTimePassed = 0f;
         SmallTalkCounter = 0;

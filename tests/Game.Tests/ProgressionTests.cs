@@ -169,7 +169,7 @@ namespace Game.Tests
             DialogueTasks().GetView(0).data.onTutorialButtonClick.Invoke(); // josh_c1_task_1_start
             WaitForTheWave(DiagRoomType.Hairdresser);
             salon.OnClick();
-            AddTheFirstClientToTheQueue(salon);
+            AddTheFirstClientToTheQueue();
             TestGame.AnswerTheTutorialDialogue(); // gift_diamonds_for_treatment_part_1
             TestGame.AnswerTheTutorialDialogue(); // part_2
             UIManager.onGetPanelReference(UiPanel.LootboxSummaryScreen).GetComponent<LootboxSummaryScreenController>().data.collectButtonData.onClick.Invoke(); // gift_summary
@@ -210,7 +210,7 @@ namespace Game.Tests
         {
             for (int i = 0; i < (queued < 0 ? speedUps : queued); i++)
             {
-                AddTheFirstClientToTheQueue(room);
+                AddTheFirstClientToTheQueue();
             }
             for (int i = 0; i < speedUps; i++)
             {
@@ -223,13 +223,19 @@ namespace Game.Tests
             if (UIManager.isPanelOnStack(UiPanel.ServicePopup)) ServicePopup().Exit();
         }
 
-        /// <summary>What a client's portrait dropped on the service popup's queue ends in (the drag itself needs a pointer).</summary>
-        static void AddTheFirstClientToTheQueue(DiagnosticRoom room)
+        /// <summary>Drags the first waiting client's portrait from the service popup's row onto its queue with the held pointer.</summary>
+        static void AddTheFirstClientToTheQueue()
         {
-            AvailableCustomersScrollManager clients = Field<ServiceHoverUI>(ServicePopup(), "hoverUI").GetAvailableCustomerPanelController().GetCustomersScroll();
-            HospitalCharacterInfo client = ReferenceHolder.Get().clientController.GetAvailableClients(room.RoomType)[0].GetHospitalCharacterInfo();
-            typeof(ServiceHoverInitializer).GetMethod("AddClientToQueue", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                .Invoke(ServicePopup(), new object[] { clients.GetView(0), clients, client, room });
+            ServiceHoverUI popup = Field<ServiceHoverUI>(ServicePopup(), "hoverUI");
+            Transform slot = popup.GetAvailableCustomerPanelController().GetCustomersScroll().GetViews().First(v => !v.data.disabled).transform; // a queued client's slot goes
+            DragUI drag = Field<DragUI>(slot.GetComponent<AvailableCustomerSlotUI>(), "dragUI"); // as the slot's drag triggers hand on the event system's drag
+            Input.Press(slot.position);
+            drag.OnDragStart();
+            Input.Press(slot.position + Vector3.down * 100f); // drawn down out of the row, the client's portrait comes out
+            drag.OnDrag();
+            Input.Press(popup.GetQueueTarget().position); // over the queue
+            TestGame.Step(2);
+            Input.Release();
             TestGame.Step(2);
         }
 

@@ -165,7 +165,7 @@ namespace Game.Tests
             Assert.Equal(DiagnoseStage.Healed, service.diagnoseStage);
             Assert.True(service.ExpReward > 0);
             Assert.Equal(exp + (int)service.ExpReward, GameState.Get().ExperienceAmount);
-            // The second queue slot is free, the third costs 20 diamonds (the config's fallback table).
+            // A massage room starts with two slots; the third costs 20 diamonds, the fourth 25, more than is left (the config's fallback table).
             popup.GetServiceHoverQueuePanelController().data.enlargeButtonData.onClick.Invoke();
             popup.GetServiceHoverQueuePanelController().data.enlargeButtonData.onClick.Invoke();
             Assert.Equal(3, room.QueueSize);
