@@ -97,9 +97,12 @@ namespace GameHost
             (typeof(DiamondIAPShopLayoutModule), "adOffer", typeof(ShopAdOffer)),
             // The placement popup's reject button.
             (typeof(RotatePopup), "rejectButton", typeof(UnityEngine.UI.Button)),
+            // The IAP shop's X and a growing plant's speed-up button in the garden's hover.
+            (typeof(MyBeautyFactory.IAPShopUI), "exitButton", typeof(UnityEngine.UI.Button)),
+            (typeof(Hospital.FloraProductionHoverNew), "speedUpButton", typeof(UnityEngine.UI.Button)),
         };
 
-        /// <summary>Prefab objects (GameObject references) whose prefab carries components the code takes from them.</summary>
+        /// <summary>Prefab objects (GameObject references, or the object of a component reference) whose prefab carries components the code takes from them.</summary>
         static readonly Dictionary<string, Type[]> ObjectsCarrying = new Dictionary<string, Type[]>
         {
             // The locked-feature popup's miniature of the building (its picture).
@@ -109,6 +112,12 @@ namespace GameHost
             // The placement popup's store and rotate buttons.
             { "RotatePopup.storeButton", new[] { typeof(UnityEngine.UI.Button) } },
             { "RotatePopup.rotateButton", new[] { typeof(UnityEngine.UI.Button) } },
+            // The obstacle popup's accept buttons (with tools, and for diamonds with its price label).
+            { "RemoveObstaclePopup.acceptRemovingButton", new[] { typeof(UnityEngine.UI.Button) } },
+            { "RemoveObstaclePopup.buyWithDiamondsButton", new[] { typeof(UnityEngine.UI.Button), typeof(TMPro.TextMeshProUGUI) } },
+            // The garden hover's arrow images are buttons.
+            { "FloraProductionHoverNew.leftArrow", new[] { typeof(UnityEngine.UI.Button) } },
+            { "FloraProductionHoverNew.rightArrow", new[] { typeof(UnityEngine.UI.Button) } },
         };
 
         /// <summary>
@@ -182,6 +191,15 @@ namespace GameHost
             (typeof(PointerDownUI), "OnPointerDownTrigger.delegates.callback", "OnPointerDown"),
             // The offerwall button (the Tapjoy button manager's own object) opens the offerwall.
             (typeof(TapjoyButtonManager), "Button.m_OnClick", "ButtonOpenTapjoyOfferwall"),
+            // The IAP shop's X closes it.
+            (typeof(MyBeautyFactory.IAPShopUI), "exitButton.Button.m_OnClick", "ButtonExit"),
+            // The obstacle popup's accept buttons (with tools, or for diamonds) clear the obstacles and place the object.
+            (typeof(MireTra.RemoveObstaclePopup), "acceptRemovingButton.Button.m_OnClick", "AcceptPosition"),
+            (typeof(MireTra.RemoveObstaclePopup), "buyWithDiamondsButton.Button.m_OnClick", "AcceptPosition"),
+            // The garden hover's arrows scroll its seeds; its speed-up button finishes the growing plant for diamonds.
+            (typeof(Hospital.FloraProductionHoverNew), "leftArrow.Button.m_OnClick", "OnLeftArrowClick"),
+            (typeof(Hospital.FloraProductionHoverNew), "rightArrow.Button.m_OnClick", "OnRightArrowClick"),
+            (typeof(Hospital.FloraProductionHoverNew), "speedUpButton.Button.m_OnClick", "SpeedUpWithDiamonds"),
         };
 
         /// <summary>Fills the empty references of every component on the object and on its children.</summary>
@@ -309,6 +327,7 @@ namespace GameHost
             if (shared != null) return shared;
             Transform child = Child(owner, field.Name);
             Component made = child.gameObject.AddComponent(type);
+            Carrying(child.gameObject, owner.GetType().Name + "." + field.Name);
             Settle(made, type, owner.GetType().Name + "." + field.Name + ".");
             Type beside;
             Component carried = null, carriedUI = null;

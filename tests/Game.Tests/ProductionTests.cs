@@ -249,9 +249,11 @@ namespace Game.Tests
         public void AnEmptyPatchTappedOffersItsSeedsOfWhichOneDroppedOnThePatchIsPaidAndGrows()
         {
             TestGame.StartToMainScene();
-            TestGame.AnswerTheTutorialDialogue();
+            TestGame.PastTheTutorial(); // whose next dialogue would close the hover
             GameState state = GameState.Get();
             state.LevelTo(4, EconomySource.Compromised); // the second seed's level (DrawerDatabase.json)
+            TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.LevelUpScreen), 300); // closed first, as its showing would close the hover
+            TestGame.Tap(System.Array.Find(UIManager.onGetPanelReference(UiPanel.LevelUpScreen).GetComponentsInChildren<ButtonUI>(), b => b.name == "continueButton"));
             state.AddResource(ResourceType.Coin, 1000, EconomySource.Compromised, false);
             int coins = state.CoinAmount;
             RotatableObjectGenerator.CreateRotatableObject("PlantStorage$(86,62)/North/working/null/;1", 0f);
@@ -272,7 +274,15 @@ namespace Game.Tests
             DragTo(middle + away, middle - away); // the map dragged until the patch lies in the middle of the screen
 
             patch.OnClick();
-            FloraHoverElement element = FloraProductionHoverNew.GetActive().GetComponentsInChildren<FloraHoverElement>()[1]; // PLANT_1's seed
+            FloraProductionHoverNew hover = FloraProductionHoverNew.GetActive();
+            UnityEngine.UI.ScrollRect seeds = TestGame.Field<UnityEngine.UI.ScrollRect>(hover, "scrollRect");
+            Tap(TestGame.Field<UnityEngine.UI.Image>(hover, "rightArrow").gameObject); // its arrows scroll the row of seeds to an end
+            TestGame.Step(90);
+            Assert.Equal(1f, seeds.horizontalNormalizedPosition);
+            Tap(TestGame.Field<UnityEngine.UI.Image>(hover, "leftArrow").gameObject);
+            TestGame.Step(90);
+            Assert.Equal(0f, seeds.horizontalNormalizedPosition);
+            FloraHoverElement element = hover.GetComponentsInChildren<FloraHoverElement>()[1]; // PLANT_1's seed
             Input.Press(element.transform.position);
             element.OnPointerDown(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current)); // as the event system hands the press to the element under it
             DragTo(element.transform.position, camera.WorldToScreenPoint(patch.transform.position)); // the seed carried over the patch, as the player sees it
@@ -297,7 +307,8 @@ namespace Game.Tests
             int cost = DiamondCostCalculator.GetCostForAction(patch.ProductionTimeLeft, 120f);
             state.AddResource(ResourceType.Diamonds, cost, EconomySource.Compromised);
 
-            Assert.True(patch.SpeedUpWithDiamonds());
+            patch.OnClick(); // its hover shows the growing plant's speed-up button
+            Tap(FloraProductionHoverNew.GetActive().transform.Find("speedUpButton").gameObject);
             Assert.Equal(0, state.DiamondAmount);
             Assert.Equal(FloraProductionState.waitingForUser, patch.FloraState);
             Assert.False(patch.Collect(patch.position));
@@ -327,6 +338,12 @@ namespace Game.Tests
             Assert.False(collider.enabled);
             Assert.True(TestGame.Field<GameObject>(patch, "openSprite").activeSelf);
             Assert.False(TestGame.Field<GameObject>(patch, "closeSprite").activeSelf);
+        }
+
+        /// <summary>A player's tap on a Unity button on the object (only a shown, interactable one takes it).</summary>
+        static void Tap(GameObject control)
+        {
+            control.GetComponent<UnityEngine.UI.Button>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
         }
     }
 }

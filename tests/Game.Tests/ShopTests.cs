@@ -24,7 +24,8 @@ namespace Game.Tests
             TestGame.Tap(TestGame.Field<ButtonUI>(hud.GetHardCurrencyPanel(), "panelButton")); // the HUD's diamond counter
             TestGame.Step(5);
             Assert.Contains(shop.GetComponentsInChildren<OfferUICard>(), c => c.ID == IAPShopPackageID.diamonds_smallPackOfDiamonds);
-            shop.ButtonExit();
+            shop.transform.Find("exitButton").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)); // its X
+            Assert.False(UIManager.isPanelOnStack(UiPanel.IAPShopPopup));
             TestGame.Tap(TestGame.Field<ButtonUI>(hud.GetHardCurrencyPanel(), "panelButton")); // opened again, its cards are listed again
             GameObject card = System.Array.Find(shop.GetComponentsInChildren<OfferUICard>(), c => c.ID == IAPShopPackageID.diamonds_smallPackOfDiamonds).gameObject;
             int diamonds = state.DiamondAmount;
