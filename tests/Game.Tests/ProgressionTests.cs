@@ -28,17 +28,20 @@ namespace Game.Tests
         public void CollectingTheDailyRewardAddsTheDaysCoinsAndMovesToTheNextDay()
         {
             TestGame.StartToMainScene();
+            TestGame.PastTheTutorial(); // the popup waits for a screen free of the tutorial's dialogues
             GameState state = GameState.Get();
             state.LevelTo(3, EconomySource.Compromised); // the calendar unlocks at level 3
             CalendarController.Instance.Initialize(new Hospital.Save());
             TestGame.Until(() => CalendarController.Instance.IsRewardToClaim(), 300);
+            CloseTheLevelUpScreen(); // and of the level-up screen
+            TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.DailyRewardPopup), 300);
             int coins = state.CoinAmount;
 
             DailyRewardPopupData day = UIManager.onGetPanelReference(UiPanel.DailyRewardPopup).GetComponentInChildren<DailyRewardPopupController>(true).data;
             Assert.True(day.coinsAmount > 0); // day1 of src/Resources/calendar_config.json: a part of the small coin package
 
-            day.onCollectClicked.Invoke();
-            UIManager.onGetPanelReference(UiPanel.LootboxSummaryScreen).GetComponent<LootboxSummaryScreenController>().data.collectButtonData.onClick.Invoke();
+            TestGame.Tap(Field<ButtonUI>(UIManager.onGetPanelReference(UiPanel.DailyRewardPopup).GetComponentInChildren<DailyRewardPopupUI>(true), "collectButton"));
+            CollectTheRewardSummary();
 
             Assert.Equal(coins + day.coinsAmount, state.CoinAmount);
             Assert.Equal(CalendarConfig.Days.day2, CalendarController.Instance.synchronizer.data.CurrentDayClaimKey);
@@ -86,11 +89,11 @@ namespace Game.Tests
         {
             TestGame.StartToMainScene();
             TestGame.PastTheTutorial(); // whose waves would serve the room
-            GameState.Get().LevelTo(2, EconomySource.Compromised); // diah_c1_lvl2 of src/Resources/story_fallback.json waits for level 2
-            GameState.Get().AddResource(ResourceType.Coin, 100, EconomySource.Compromised, false); // for its donation
             DiagnosticRoom room = (DiagnosticRoom)RotatableObjectGenerator.CreateRotatableObject("Massage$(82,62)/North/working/null/", 0f);
-            new HUDPanelInitialize().ButtonQuests();
-            UIManager.onGetPanelReference(UiPanel.StoryPopup).GetComponentInChildren<ChapterPanelController>(true).data.startChapterButtonData.onClick.Invoke();
+            GameState.Get().LevelTo(2, EconomySource.Compromised); // diah_c1_lvl2 of src/Resources/story_fallback.json waits for level 2 and her room
+            CloseTheLevelUpScreen();
+            GameState.Get().AddResource(ResourceType.Coin, 100, EconomySource.Compromised, false); // for its donation
+            TapOnTheHud(StoryCharacter.StoryCharacterTag.massage_character); // Diah's chapter, ready to open: its talk
             TestGame.AnswerTheTutorialDialogue(); // the Intro's "Of course!"
             Treat(room);
 
@@ -109,10 +112,10 @@ namespace Game.Tests
             story.Exit();
             TapOnTheHud(StoryCharacter.StoryCharacterTag.massage_character); // the chapter done
             TestGame.AnswerTheTutorialDialogue(); // Claim
-            new HUDPanelInitialize().ButtonQuests();
+            TapOnTheHud(StoryCharacter.StoryCharacterTag.massage_character);
             TestGame.AnswerTheTutorialDialogue(); // Thx: the reward box opens
-            UIManager.onGetPanelReference(UiPanel.OpenBoxPopupNew).GetComponentInChildren<BoxOpeningScreenController>(true).data.onOpenBoxAnimationFinished();
-            UIManager.onGetPanelReference(UiPanel.LootboxSummaryScreen).GetComponent<LootboxSummaryScreenController>().data.collectButtonData.onClick.Invoke();
+            OpenTheRewardBox();
+            CollectTheRewardSummary();
 
             // The chapter box's 30 coins of the database's gift fallback (AlgorithmHolderValuesDatabase.json).
             Assert.Equal(coins - 50 + 30, GameState.Get().CoinAmount);
@@ -159,7 +162,7 @@ namespace Game.Tests
             CloseTheLevelUpScreen();
             Assert.Equal("Sunny Spa", GameState.Get().HospitalName);
 
-            new HUDPanelInitialize().ButtonShop(); // hair_salon_open_shop
+            TapOnTheHud("shopButton"); // hair_salon_open_shop
             ShopScreenController shop = Field<ShopScreenController>(UIManager.onGetPanelReference(UiPanel.ShopScreen).GetComponent<ShopInitializer>(), "shop");
             shop.GetCategoriesScroll().GetViews().First(v => v.data.ShopCategory == ShopCategory.Cat2).data.OnClick();
             shop.GetItemsScroll().GetViews().First(v => v.data.buildingTag == "Hairdresser").data.onClickAction();
@@ -176,7 +179,7 @@ namespace Game.Tests
             AddTheFirstClientToTheQueue();
             TestGame.AnswerTheTutorialDialogue(); // gift_diamonds_for_treatment_part_1
             TestGame.AnswerTheTutorialDialogue(); // part_2
-            UIManager.onGetPanelReference(UiPanel.LootboxSummaryScreen).GetComponent<LootboxSummaryScreenController>().data.collectButtonData.onClick.Invoke(); // gift_summary
+            CollectTheRewardSummary(); // gift_summary
             salon.OnClick(); // arrow_on_hair_salon_2
             Treat(salon, speedUps: 1, queued: 0); // paid with the gift's diamonds
             WaitForTheWave(DiagRoomType.Massage);
@@ -190,8 +193,8 @@ namespace Game.Tests
             Assert.Equal(StepTag.josh_c1_gift_open, tutorial.CurrentStep.StepTag);
             TapOnTheHud(StoryCharacter.StoryCharacterTag.hairdresser_character); // josh_c1_gift_open
             TestGame.AnswerTheTutorialDialogue(); // the chapter's thanks: its reward box opens
-            UIManager.onGetPanelReference(UiPanel.OpenBoxPopupNew).GetComponentInChildren<BoxOpeningScreenController>(true).data.onOpenBoxAnimationFinished();
-            UIManager.onGetPanelReference(UiPanel.LootboxSummaryScreen).GetComponent<LootboxSummaryScreenController>().data.collectButtonData.onClick.Invoke();
+            OpenTheRewardBox();
+            CollectTheRewardSummary();
             UIManager.onGetPanelReference(UiPanel.StoryPopup).GetComponent<StoryPopupInitializer>().Exit();
             CloseTheLevelUpScreen();
             Assert.Equal(4, GameState.Get().actualLevel);
@@ -261,6 +264,11 @@ namespace Game.Tests
             }
         }
 
+        static void TapOnTheHud(string button)
+        {
+            TestGame.Tap(Field<ButtonUI>(UIManager.onGetPanelReference(UiPanel.MainUI).GetComponent<HUDPanelUI>(), button));
+        }
+
         static void TapOnTheHud(StoryCharacter.StoryCharacterTag character)
         {
             GameObject portrait = UIManager.onGetPanelReference(UiPanel.MainUI).GetComponent<HUDPanelUI>().GetStaffScroll().GetCharacterGameObject(character);
@@ -270,7 +278,22 @@ namespace Game.Tests
         static void CloseTheLevelUpScreen()
         {
             TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.LevelUpScreen), 600);
-            UIManager.onGetPanelReference(UiPanel.LevelUpScreen).GetComponent<LevelUpScreenController>().data.onContinueClick.Invoke();
+            TestGame.Tap(System.Array.Find(UIManager.onGetPanelReference(UiPanel.LevelUpScreen).GetComponentsInChildren<ButtonUI>(), b => b.name == "continueButton"));
+        }
+
+        /// <summary>A tap on the box of the box opening screen opens it; its summary opens at the opening clip's last frame.</summary>
+        static void OpenTheRewardBox()
+        {
+            TestGame.Tap(System.Array.Find(UIManager.onGetPanelReference(UiPanel.OpenBoxPopupNew).GetComponentsInChildren<ButtonUI>(true), b => b.name == "screenButton"));
+            TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.LootboxSummaryScreen), 120);
+        }
+
+        /// <summary>Taps the reward summary's collect button once the reward slots' clips have ended.</summary>
+        static void CollectTheRewardSummary()
+        {
+            ButtonUI2 collect = Field<ButtonUI2>(UIManager.onGetPanelReference(UiPanel.LootboxSummaryScreen).GetComponent<LootboxSummaryScreenUI>(), "collectButton");
+            TestGame.Until(() => collect.gameObject.activeInHierarchy, 60);
+            TestGame.Tap(collect);
         }
 
         /// <summary>

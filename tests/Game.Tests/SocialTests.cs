@@ -67,7 +67,7 @@ namespace Game.Tests
             ReferenceHolder.Get().Pharmacy.OnClick(); // the other player's boutique, still locked at its level
             Assert.False(UIManager.isPanelOnStack(UiPanel.MarketScreen));
 
-            new HUDPanelInitialize().ButtonReturn(); // the home button of the visiting HUD
+            TestGame.Tap(TestGame.Field<ButtonUI>(UIManager.onGetPanelReference(UiPanel.MainUI).GetComponent<HUDPanelUI>(), "homeButton")); // the home button of the visiting HUD
             TestGame.Step(30);
 
             Assert.False(VisitingController.Instance.IsVisiting);
@@ -213,7 +213,7 @@ namespace Game.Tests
             TestGame.Until(() => Patch().FloraState == FloraProductionState.buildInitilizeHover, 300);
 
             CognitoEntry.saveID = owner; // and back to the owner, coming home
-            new HUDPanelInitialize().ButtonReturn();
+            TestGame.Tap(TestGame.Field<ButtonUI>(UIManager.onGetPanelReference(UiPanel.MainUI).GetComponent<HUDPanelUI>(), "homeButton"));
             TestGame.Until(() => Patch() != null && Patch().FloraState == FloraProductionState.producing, 300);
             Assert.Equal(0, Patch().HelpLeft);
             TestGame.Until(() => LastHelpersProvider.Instance.Helpers.Exists(h => h.SaveID == "other"), 300);
@@ -262,7 +262,7 @@ namespace Game.Tests
             TestGame.Until(() => stall.GetViewSize() == 1, 300);
             System.Linq.Enumerable.Single(stall.GetViews()).data.buttonData.onClick.Invoke();
             TestGame.Until(() => GameState.Get().GetCureCount(product) == 2, 300);
-            new HUDPanelInitialize().ButtonReturn();
+            TestGame.Tap(TestGame.Field<ButtonUI>(UIManager.onGetPanelReference(UiPanel.MainUI).GetComponent<HUDPanelUI>(), "homeButton"));
             TestGame.Step(30);
 
             Assert.False(VisitingController.Instance.IsVisiting);
@@ -299,7 +299,7 @@ namespace Game.Tests
             edit.Open(market.UserOrders.Find(o => !(o is PharmacyOrderAdvertised)));
             PressAdvertise(edit); // a new player has no diamonds
             Assert.True(UIManager.isPanelOnStack(UiPanel.IAPShopPopup));
-            UIManager.onGetPanelReference(UiPanel.IAPShopPopup).GetComponent<IAPShopUI>().ButtonExit();
+            UIManager.onGetPanelReference(UiPanel.IAPShopPopup).transform.Find("exitButton").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)); // its X
             GameState.Get().AddDiamonds(cost, EconomySource.PharmacyRefund);
             int diamonds = GameState.Get().DiamondAmount;
             edit.Open(market.UserOrders.Find(o => !(o is PharmacyOrderAdvertised)));

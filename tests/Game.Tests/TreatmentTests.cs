@@ -319,7 +319,9 @@ namespace Game.Tests
             popup.GetBookingPanel().data.onClick.Invoke();
             LootboxSummaryScreenController summary = UIManager.onGetPanelReference(UiPanel.LootboxSummaryScreen).GetComponent<LootboxSummaryScreenController>();
             Assert.Contains(summary.data.rewardsData, r => r.giftRewardType == GiftRewardType.Voucher && r.amount == 1);
-            summary.data.collectButtonData.onClick.Invoke();
+            ButtonUI2 collect = TestGame.Field<ButtonUI2>(summary.GetComponent<LootboxSummaryScreenUI>(), "collectButton");
+            TestGame.Until(() => collect.gameObject.activeInHierarchy, 60); // once the reward slots' clips have ended
+            TestGame.Tap(collect);
             PlayerLoop.Advance(2, 1f);
             Assert.Equal(vouchers + 1, GameState.Get().VoucherAmount);
             int diamonds = GameState.Get().DiamondAmount;
