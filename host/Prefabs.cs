@@ -38,6 +38,8 @@ namespace GameHost
             { "ResourcesHolder.settingsCategoryIcon", 4 },
             // A border's arrow distance for each footprint side, from 0 up to the widest area of the map (30 tiles).
             { "Borders._distancesForSpecificSizeOfBuilding", 31 },
+            // The client card's treatment slots: one for each treatment of a pack (three at most, as its selection frames).
+            { "CCV3TreatmentSlotsPanelUI.treatmentSlots", 3 },
         };
 
         /// <summary>Components a script's prefab carries beside it, which the script takes with GetComponent.</summary>
@@ -54,6 +56,8 @@ namespace GameHost
             { "CustomButton", typeof(UnityEngine.UI.Image) },
             // A slot's press (a reward's, a product's, a client's) comes from the pointer-down trigger beside its relay.
             { "PointerDownUI", typeof(OnPointerDownTrigger) },
+            // A slot's release (a treatment's on the client card, a shelf product's) comes from the pointer-up trigger beside its relay.
+            { "PointerUpUI", typeof(OnPointerUpTrigger) },
         };
 
         /// <summary>
@@ -200,6 +204,8 @@ namespace GameHost
             (typeof(Hospital.FloraProductionHoverNew), "leftArrow.Button.m_OnClick", "OnLeftArrowClick"),
             (typeof(Hospital.FloraProductionHoverNew), "rightArrow.Button.m_OnClick", "OnRightArrowClick"),
             (typeof(Hospital.FloraProductionHoverNew), "speedUpButton.Button.m_OnClick", "SpeedUpWithDiamonds"),
+            // A slot's release hands the pointer-up on to the action the code set on the relay.
+            (typeof(PointerUpUI), "OnPointerUpTrigger.delegates.callback", "OnPointerUp"),
         };
 
         /// <summary>Fills the empty references of every component on the object and on its children.</summary>

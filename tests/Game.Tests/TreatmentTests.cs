@@ -241,6 +241,15 @@ namespace Game.Tests
             ClientCardV3Initializer card = UIManager.onGetPanelReference(UiPanel.ClientCardNew).GetComponent<ClientCardV3Initializer>();
             card.InitializeUI(info, HospitalAreasMapController.Map.hospitalBedSystem.GetBedIdForPatient(info));
             UIManager.onShowPanel(UiPanel.ClientCardNew);
+            CCV3TreatmentSlotUI slot = card.GetComponentInChildren<CCV3TreatmentSlotUI>(); // the massage's slot, held, shows its tooltip until released
+            Input.Press(slot.transform.position);
+            TestGame.Field<PointerDownUI>(slot, "pointerDown").GetComponent<OnPointerDownTrigger>().OnPointerDown(new UnityEngine.EventSystems.PointerEventData(null));
+            TestGame.Step(2);
+            GameObject tooltip = TestGame.Field<ToolTipBaseUI>(ToolTipController.Instance, "currentToolTip").gameObject;
+            Assert.True(tooltip.activeSelf);
+            Input.Release();
+            TestGame.Field<PointerUpUI>(slot, "pointerUp").GetComponent<OnPointerUpTrigger>().OnPointerUp(new UnityEngine.EventSystems.PointerEventData(null));
+            Assert.False(tooltip.activeSelf);
 
             TestGame.Field<ClientCardV3Controller>(card, "clientCardV3Controller").data.treatmentInfoPanelData.actionButtonSendData.onClick.Invoke();
 
