@@ -49,7 +49,7 @@ namespace Game.Tests
             Assert.True(UIManager.isPanelOnStack(UiPanel.ExpandPopup));
             ExpandPopupController popup = UIManager.onGetPanelReference(UiPanel.ExpandPopup).GetComponentInChildren<ExpandPopupController>(true);
             Assert.True(popup.data.price > 0);
-            popup.data.onButtonBuy();
+            TestGame.Tap(TestGame.Field<ButtonUI>(popup.GetComponent<ExpandPopupUI>(), "buyButton"));
 
             Assert.Equal(coins - popup.data.price, state.CoinAmount);
             RotatableObject room = map.GenerateSimpleRotatableItem(map.GetPrefabInfo("RelaxRoom9"), Rotation.North, new Vector2i(62, 62));
@@ -75,7 +75,7 @@ namespace Game.Tests
 
             zone.OnClick();
             Assert.True(UIManager.isPanelOnStack(UiPanel.LockedFeature));
-            UIManager.onGetPanelReference(UiPanel.LockedFeature).GetComponentInChildren<MireTra.LockedFeaturePopupController>(true).data.onConfirmButtonAction();
+            TestGame.Tap(UIManager.onGetPanelReference(UiPanel.LockedFeature).GetComponentInChildren<MireTra.LockedFeaturePopup>(true).GetConfirmButton());
 
             Assert.Equal(UnlockableData.FeatureStatus.unlocking, ReferenceHolder.Get().unlockableStaticsController.GetFeatureUnlockingStatus(zone.GetLockedFeatureType()));
             Assert.True(state.CoinAmount < coins);
@@ -126,12 +126,12 @@ namespace Game.Tests
 
             hut.OnClick();
             Assert.Equal(6, popup.data.unlockLevel); // the first hut's level (DrawerDatabase.json, the tutorial's level 6)
-            popup.data.onConfirmButtonAction(); // below its level the button only closes the popup
+            TestGame.Tap(popup.GetComponent<MireTra.LockedFeaturePopup>().GetConfirmButton()); // below its level the button only closes the popup
             Assert.Equal(RotatableObject.State.locked, hut.state);
             GameState.Get().LevelTo(6, EconomySource.Compromised);
             hut.OnClick();
             Assert.True(UIManager.isPanelOnStack(UiPanel.LockedFeature));
-            popup.data.onConfirmButtonAction();
+            TestGame.Tap(popup.GetComponent<MireTra.LockedFeaturePopup>().GetConfirmButton());
             Assert.Equal(RotatableObject.State.waitingForUser, hut.state); // built at once while the tutorial runs
             hut.OnClick();
 
@@ -149,7 +149,7 @@ namespace Game.Tests
             ResourceSpawnerDecoration station = (ResourceSpawnerDecoration)HospitalAreasMapController.Map.FindRotatableObject("coffee_kiosk");
 
             station.OnClick();
-            UIManager.onGetPanelReference(UiPanel.LockedFeature).GetComponentInChildren<MireTra.LockedFeaturePopupController>(true).data.onConfirmButtonAction();
+            TestGame.Tap(UIManager.onGetPanelReference(UiPanel.LockedFeature).GetComponentInChildren<MireTra.LockedFeaturePopup>(true).GetConfirmButton());
             Assert.Equal(0, state.DiamondAmount);
             PlayerLoop.Advance(station.BuildStartTime + 60, 600f);
             Assert.Equal(RotatableObject.State.waitingForUser, station.state);
@@ -198,10 +198,10 @@ namespace Game.Tests
             shop.InitializeShop();
             TestGame.Step(2);
             ShopScreenController screen = (ShopScreenController)typeof(ShopInitializer).GetField("shop", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(shop);
-            System.Linq.Enumerable.First(screen.GetCategoriesScroll().GetViews(), v => v.data.ShopCategory == ShopCategory.Cat2).data.OnClick();
+            TestGame.Tap(TestGame.Field<ButtonUI>(System.Linq.Enumerable.First(screen.GetCategoriesScroll().GetViews(), v => v.data.ShopCategory == ShopCategory.Cat2).GetComponent<ShopCategoryPanelUI>(), "panelButton"));
             TestGame.Step(2);
             Assert.Contains(screen.GetItemsScroll().GetViews(), v => v.data.buildingTag == "FacialCareProductMaker"); // the production machines are sold beside the rooms
-            System.Linq.Enumerable.First(screen.GetItemsScroll().GetViews(), v => v.data.buildingTag == "FootSpa").data.onClickAction();
+            TestGame.Tap(TestGame.Field<ButtonUI>(System.Linq.Enumerable.First(screen.GetItemsScroll().GetViews(), v => v.data.buildingTag == "FootSpa").GetComponent<ShopItemPanelUI>(), "buyButton"));
             TestGame.Step(2);
 
             Assert.Equal("FootSpa", added);
@@ -228,7 +228,7 @@ namespace Game.Tests
             int price = int.Parse(TestGame.Field<TMPro.TextMeshProUGUI>(hover, "speedUpCostText").text);
             Assert.True(price > 0);
             state.AddDiamonds(price, EconomySource.Compromised);
-            TestGame.Field<UnityEngine.UI.Button>(hover, "speedUpButton").onClick.Invoke();
+            TestGame.Field<UnityEngine.UI.Button>(hover, "speedUpButton").OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
             Assert.Equal(0, state.DiamondAmount);
             Assert.Equal(RotatableObject.State.waitingForUser, placing.GetRotatableObject().state);
             Assert.Null(SimpleUI.BuildingHover.GetActive());
@@ -250,7 +250,7 @@ namespace Game.Tests
             Assert.True(UIManager.isPanelOnStack(UiPanel.RenovatePopup));
             RenovateController screen = (RenovateController)typeof(RenovatePopupInitializer).GetField("renovateScreen", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(UIManager.onGetPanelReference(UiPanel.RenovatePopup).GetComponent<RenovatePopupInitializer>());
             Assert.Equal(room.roomInfo.RenovationCost.ToString(), screen.data.amountNeeded);
-            screen.data.onRenovateButton();
+            TestGame.Tap(TestGame.Field<ButtonUI>(screen.GetComponent<RenovatePopupUI>(), "renovateButton"));
 
             Assert.Equal(coins - room.roomInfo.RenovationCost, state.CoinAmount);
             Assert.Equal(ExternalRoom.EExternalHouseState.renewing, room.ExternalHouseState);
@@ -303,7 +303,7 @@ namespace Game.Tests
 
             bridge.OnClick();
             Assert.True(UIManager.isPanelOnStack(UiPanel.LockedFeature));
-            UIManager.onGetPanelReference(UiPanel.LockedFeature).GetComponentInChildren<MireTra.LockedFeaturePopupController>(true).data.onConfirmButtonAction();
+            TestGame.Tap(UIManager.onGetPanelReference(UiPanel.LockedFeature).GetComponentInChildren<MireTra.LockedFeaturePopup>(true).GetConfirmButton());
 
             Assert.True(state.CoinAmount < coins);
             Assert.Equal(RotatableObject.State.building, bridge.state);
@@ -380,8 +380,8 @@ namespace Game.Tests
             UIManager.onShowPanel(UiPanel.ShopScreen);
             shop.InitializeShop();
             ShopScreenController screen = (ShopScreenController)typeof(ShopInitializer).GetField("shop", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(shop);
-            System.Linq.Enumerable.First(screen.GetCategoriesScroll().GetViews(), v => v.data.ShopCategory == ShopCategory.Cat3).data.OnClick();
-            System.Linq.Enumerable.First(screen.GetItemsScroll().GetViews(), v => v.data.buildingTag == "decoPath7").data.onClickAction();
+            TestGame.Tap(TestGame.Field<ButtonUI>(System.Linq.Enumerable.First(screen.GetCategoriesScroll().GetViews(), v => v.data.ShopCategory == ShopCategory.Cat3).GetComponent<ShopCategoryPanelUI>(), "panelButton"));
+            TestGame.Tap(TestGame.Field<ButtonUI>(System.Linq.Enumerable.First(screen.GetItemsScroll().GetViews(), v => v.data.buildingTag == "decoPath7").GetComponent<ShopItemPanelUI>(), "buyButton"));
             RotatePopup popup = UIManager.onGetPanelReference(UiPanel.RotateUI).GetComponent<RotatePopup>();
             RotatableSimpleController.Active.MoveTo(new Vector2i(90, 80));
             popup.acceptButton.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));

@@ -19,7 +19,7 @@ namespace Game.Tests
             TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.LevelUpScreen), 600);
             Assert.Equal(0, refreshes);
 
-            UIManager.onGetPanelReference(UiPanel.LevelUpScreen).GetComponent<LevelUpScreenInitializer>().Exit();
+            TestGame.Tap(System.Array.Find(UIManager.onGetPanelReference(UiPanel.LevelUpScreen).GetComponentsInChildren<ButtonUI>(), b => b.name == "continueButton"));
 
             Assert.Equal(1, refreshes);
         }

@@ -67,7 +67,7 @@ namespace Game.Tests
             prompt.Open(() => LocalNotificationController.Instance.TryRegisterForNotifications());
             Assert.True(UIManager.isPanelOnStack(UiPanel.NotificationsPopup));
             NotificationsPopupController popup = TestGame.Field<NotificationsPopupController>(prompt, "popupController");
-            popup.GetTalkButtonsPanelManager().GetViews().Single().data.buttonData.onClick.Invoke();
+            TestGame.Tap(TestGame.Field<ButtonUI2>(popup.GetTalkButtonsPanelManager().GetViews().Single().GetComponent<TalkButtonPanelUI>(), "talkButtonUI"));
 
             Assert.True(answered);
         }

@@ -108,8 +108,8 @@ namespace Game.Tests
             TestGame.Step(1);
             Assert.True(story.GetTaskPanel(1) != null && story.GetTaskPanel(2) == null); // not the first opening's rows, destroyed, before them
             int coins = GameState.Get().CoinAmount;
-            story.GetTaskPanel(1).GetComponent<SmartUI.IItemViewHolder<QuestsTaskPanelData, QuestsTaskPanelUI>>().data.onPanelButtonClick.Invoke(); // "Donate 50 coins"
-            story.Exit();
+            TestGame.Tap(Field<ButtonUI>(story.GetTaskPanel(1).GetComponent<QuestsTaskPanelUI>(), "panelButton")); // "Donate 50 coins"
+            TestGame.Tap(Field<ButtonUI>(story.GetComponentInChildren<StoryPopupUI>(true), "closeButton"));
             TapOnTheHud(StoryCharacter.StoryCharacterTag.massage_character); // the chapter done
             TestGame.AnswerTheTutorialDialogue(); // Claim
             TapOnTheHud(StoryCharacter.StoryCharacterTag.massage_character);
@@ -164,8 +164,8 @@ namespace Game.Tests
 
             TapOnTheHud("shopButton"); // hair_salon_open_shop
             ShopScreenController shop = Field<ShopScreenController>(UIManager.onGetPanelReference(UiPanel.ShopScreen).GetComponent<ShopInitializer>(), "shop");
-            shop.GetCategoriesScroll().GetViews().First(v => v.data.ShopCategory == ShopCategory.Cat2).data.OnClick();
-            shop.GetItemsScroll().GetViews().First(v => v.data.buildingTag == "Hairdresser").data.onClickAction();
+            TestGame.Tap(Field<ButtonUI>(shop.GetCategoriesScroll().GetViews().First(v => v.data.ShopCategory == ShopCategory.Cat2).GetComponent<ShopCategoryPanelUI>(), "panelButton"));
+            TestGame.Tap(Field<ButtonUI>(shop.GetItemsScroll().GetViews().First(v => v.data.buildingTag == "Hairdresser").GetComponent<ShopItemPanelUI>(), "buyButton"));
             UIManager.onGetPanelReference(UiPanel.RotateUI).GetComponent<RotatePopup>().acceptButton.OnPointerClick(new PointerEventData(null));
             TestGame.AnswerTheTutorialDialogue(); // hair_salon_speed_up_tip: the tutorial builds it at once
             DiagnosticRoom salon = (DiagnosticRoom)HospitalAreasMapController.Map.FindRotatableObject("Hairdresser");
@@ -173,7 +173,7 @@ namespace Game.Tests
             TestGame.AnswerTheTutorialDialogue(); // hair_salon_josh_hello
             TapOnTheHud(StoryCharacter.StoryCharacterTag.hairdresser_character); // josh_chapter_1_start
             TestGame.AnswerTheTutorialDialogue(); // the chapter's "Of course!"
-            DialogueTasks().GetView(0).data.onTutorialButtonClick.Invoke(); // josh_c1_task_1_start
+            TestGame.Tap(DialogueTasks().GetView(0).GetComponent<QuestsTaskPanelUI>().tutorialButton); // josh_c1_task_1_start
             WaitForTheWave(DiagRoomType.Hairdresser);
             salon.OnClick();
             AddTheFirstClientToTheQueue();
@@ -201,7 +201,9 @@ namespace Game.Tests
             Assert.Equal(StepTag.level_4_notifications_info, tutorial.CurrentStep.StepTag);
 
             NotificationsPopupController prompt = Field<NotificationsPopupController>(UIManager.onGetPanelReference(UiPanel.NotificationsPopup).GetComponent<NotificationsPopupInitializer>(), "popupController");
-            prompt.GetTalkButtonsPanelManager().GetViews().First().data.buttonData.onClick.Invoke();
+            ButtonUI2 allow = Field<ButtonUI2>(prompt.GetTalkButtonsPanelManager().GetViews().First().GetComponent<TalkButtonPanelUI>(), "talkButtonUI");
+            TestGame.Until(() => allow.gameObject.activeInHierarchy, 60); // once its opening animation shows it
+            TestGame.Tap(allow);
             TestGame.Until(() => tutorial.CurrentStep.StepTag == StepTag.tut_end_1, 300);
             Assert.True(tutorial.CurrentStep.isFreePlayStep);
             Assert.False(UIManager.isPanelOnStack(UiPanel.NotificationsPopup));
@@ -294,6 +296,7 @@ namespace Game.Tests
             ButtonUI2 collect = Field<ButtonUI2>(UIManager.onGetPanelReference(UiPanel.LootboxSummaryScreen).GetComponent<LootboxSummaryScreenUI>(), "collectButton");
             TestGame.Until(() => collect.gameObject.activeInHierarchy, 60);
             TestGame.Tap(collect);
+            TestGame.Until(() => !UIManager.isPanelOnStack(UiPanel.LootboxSummaryScreen), 600);
         }
 
         /// <summary>

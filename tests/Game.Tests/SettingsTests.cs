@@ -73,11 +73,11 @@ namespace Game.Tests
                 Assert.NotEqual(saveID, SaveLoadController.SaveState.ID);
                 ToggleFacebook();
                 TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.ChooseAccount), 60);
-                Chooser().onChoseLocalSaveButtonButtonCliked.Invoke();
+                TestGame.Tap(Chooser("choseLocalSaveButtonButton"));
                 TestGame.Relaunch();
                 TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.ChooseAccount), 60);
                 Assert.True(UIManager.isPanelOnStack(UiPanel.DialoguePopup)); // the local game's tutorial
-                Chooser().onChoseCloudSaveButtonButtonCliked.Invoke();
+                TestGame.Tap(Chooser("choseCloudSaveButtonButton"));
 
                 TestGame.Until(() => SaveLoadController.SaveState.ID == saveID, 300);
                 Assert.True(UIManager.isStackEmpty()); // the cloud save, past the tutorial, shows nothing of the local game
@@ -96,9 +96,10 @@ namespace Game.Tests
             TestGame.Field<UnityEngine.UI.Toggle>(TestGame.Field<ToggleUI>(panel, "settingsFbButton"), "toggle").OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
         }
 
-        static ChoseAccountPopupData Chooser()
+        /// <summary>A button of the account chooser (its local save's or its cloud save's).</summary>
+        static ButtonUI Chooser(string button)
         {
-            return UIManager.onGetPanelReference(UiPanel.ChooseAccount).GetComponentInChildren<ChoseAccountPopupController>(true).data;
+            return TestGame.Field<ButtonUI>(UIManager.onGetPanelReference(UiPanel.ChooseAccount).GetComponentInChildren<ChoseAccountPopupUI>(true), button);
         }
     }
 }

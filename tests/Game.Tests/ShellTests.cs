@@ -41,7 +41,7 @@ namespace Game.Tests
 
             Input.PressKey(KeyCode.Escape);
             TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.QuitGamePopup), 10);
-            UIManager.onGetPanelReference(UiPanel.QuitGamePopup).GetComponentInChildren<QuitGamePopupController>(true).data.onCancelClicked.Invoke();
+            TestGame.Tap(TestGame.Field<ButtonUI>(UIManager.onGetPanelReference(UiPanel.QuitGamePopup).GetComponentInChildren<QuitGamePopupUI>(true), "cancelButton"));
             Assert.False(UIManager.isPanelOnStack(UiPanel.QuitGamePopup));
         }
 
@@ -56,7 +56,7 @@ namespace Game.Tests
             TestGame.Field<UnityEngine.UI.Toggle>(TestGame.Field<ToggleUI>(panel, "settingsMusicToggleButton"), "toggle").OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
             Assert.Equal(1, PlayerPrefs.GetInt("sound_muted"));
             Assert.Equal(1, PlayerPrefs.GetInt("music_muted"));
-            UIManager.onGetPanelReference(UiPanel.SettingsScreen).GetComponent<SettingsPopupInitializer>().Exit();
+            TestGame.Tap(TestGame.Field<ButtonUI>(UIManager.onGetPanelReference(UiPanel.SettingsScreen).GetComponentInChildren<SettingsPopupUI>(true), "closeButton"));
             panel = OpenTheSettings();
             Assert.False(TestGame.Field<UnityEngine.UI.Toggle>(TestGame.Field<ToggleUI>(panel, "settingsSoundToggleButton"), "toggle").isOn);
             Assert.False(TestGame.Field<UnityEngine.UI.Toggle>(TestGame.Field<ToggleUI>(panel, "settingsMusicToggleButton"), "toggle").isOn);

@@ -174,7 +174,7 @@ namespace Game.Tests
                 TestGame.Until(() => GameObject.Find("DeltaDNA image message iap_shop_open") != null, 60);
 
                 StoreStandIn.PayNextPurchase();
-                GameObject.Find("DeltaDNA image message iap_shop_open").GetComponentInChildren<UnityEngine.UI.Button>().onClick.Invoke();
+                GameObject.Find("DeltaDNA image message iap_shop_open").GetComponentInChildren<UnityEngine.UI.Button>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
                 TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.OpenBoxPopupNew), 60);
                 TestGame.Step(2);
                 string save = System.IO.Directory.GetFiles(System.IO.Path.Combine(System.Environment.GetEnvironmentVariable("AWS_STANDIN_DATA"), "Saves"))[0];
@@ -199,10 +199,10 @@ namespace Game.Tests
             EnhancedShopInitializer shop = UIManager.onGetPanelReference(UiPanel.EnhancedShopPopup).GetComponent<EnhancedShopInitializer>();
 
             shop.Open();
-            shop.GetOffer(scrub.GetMedicineRef()).data.onClick();
+            TestGame.Tap(TestGame.Field<ButtonUI>(shop.GetOffer(scrub.GetMedicineRef()).GetComponent<EnhancedOfferPanelUI>(), "offerButton"));
             Assert.True(UIManager.isPanelOnStack(UiPanel.ConfirmationPopup));
             var packs = UIManager.onGetPanelReference(UiPanel.ConfirmationPopup).GetComponentInChildren<ConfirmationPopupController>(true).GetOffersPanel().GetViews();
-            System.Linq.Enumerable.First(packs).data.onClick(); // the smallest pack: one item at the item's price
+            TestGame.Tap(TestGame.Field<ButtonUI>(System.Linq.Enumerable.First(packs).GetComponent<EnhancedOfferPanelUI>(), "offerButton")); // the smallest pack: one item at the item's price
 
             Assert.Equal(diamonds - scrub.DiamondPrice, state.DiamondAmount);
             Assert.Equal(1, state.GetCureCount(scrub.GetMedicineRef()));

@@ -98,7 +98,7 @@ namespace Game.Tests
             SocialScreenController[] screens = UIManager.onGetPanelReference(UiPanel.SocialScreen).GetComponentsInChildren<SocialScreenController>(true);
             SocialScreenController screen = null; // the mailbox's view of the screen, once its gifts are read
             TestGame.Until(() => (screen = System.Array.Find(screens, s => s.data != null && s.data.openGiftsButtonData != null)) != null, 300);
-            screen.data.openGiftsButtonData.onClick.Invoke();
+            TestGame.Tap(TestGame.Field<ButtonUI2>(screen.GetComponent<SocialScreenUI>(), "openGiftsButton"));
             TestGame.Until(() => GiftsAPI.Instance.GetGifts().Count == 0, 300);
             TestGame.Step(30);
 
@@ -121,14 +121,13 @@ namespace Game.Tests
             SocialInitializer social = UIManager.onGetPanelReference(UiPanel.SocialScreen).GetComponent<SocialInitializer>();
             UIManager.onShowPanel(UiPanel.SocialScreen); // as the HUD's friends button does
             social.InitializeSocial();
-            SocialPlayerPanelData card = FriendCard(social);
-            card.onButtonClick.Invoke();
+            Tap(FriendCard(social));
             TestGame.Until(() => Mailbox("other").Count == 1, 300);
 
             Assert.Equal(CognitoEntry.saveID, Mailbox("other")[0].SenderSaveID);
             Assert.Equal(GiftsSendController.Instance.GetAmountOfGiftsToSend() - 1, GiftsSendController.Instance.GetAvailableGifts());
             social.InitializeSocial();
-            Assert.IsType<FriendsGiftSentSocialPlayerPanelViewStrategy>(FriendCard(social).viewStrategy); // no second gift this period
+            Assert.IsType<FriendsGiftSentSocialPlayerPanelViewStrategy>(FriendCard(social).data.viewStrategy); // no second gift this period
         }
 
         [Fact]
@@ -143,7 +142,7 @@ namespace Game.Tests
             TestGame.Tap(System.Array.Find(UIManager.onGetPanelReference(UiPanel.MainUI).GetComponentsInChildren<ButtonUI>(true), b => b.name == "friendsButton"));
             SocialInitializer social = UIManager.onGetPanelReference(UiPanel.SocialScreen).GetComponent<SocialInitializer>();
 
-            AddFriendsCard(social).onButtonClick.Invoke();
+            Tap(AddFriendsCard(social));
             FindFriendsScreenController screen = UIManager.onGetPanelReference(UiPanel.FindFriendsScreen).GetComponent<FindFriendsScreenController>();
             TestGame.Until(() => screen.GetPlayersScroll().GetViewSize() == 1, 300);
 
@@ -156,20 +155,20 @@ namespace Game.Tests
         }
 
         /// <summary>The social screen's card that opens the search for friends.</summary>
-        static SocialPlayerPanelData AddFriendsCard(SocialInitializer social)
+        static SmartUI.IItemViewHolder<SocialPlayerPanelData, SocialPlayerPanelUI> AddFriendsCard(SocialInitializer social)
         {
             foreach (RecycledViewMenagerFriendsSimple list in social.GetComponentsInChildren<RecycledViewMenagerFriendsSimple>(true))
             {
                 foreach (SmartUI.IItemViewHolder<SocialPlayerPanelData, SocialPlayerPanelUI> view in list.GetViews())
                 {
-                    if (view.data != null && view.data.viewStrategy is SocialAddFriendsViewStrategy) return view.data;
+                    if (view.data != null && view.data.viewStrategy is SocialAddFriendsViewStrategy) return view;
                 }
             }
             return null;
         }
 
         /// <summary>The friend's card on the social screen, scrolled to (friends come after the fixed cards).</summary>
-        static SocialPlayerPanelData FriendCard(SocialInitializer social)
+        static SmartUI.IItemViewHolder<SocialPlayerPanelData, SocialPlayerPanelUI> FriendCard(SocialInitializer social)
         {
             foreach (RecycledViewMenagerFriendsSimple list in social.GetComponentsInChildren<RecycledViewMenagerFriendsSimple>(true))
             {
@@ -177,10 +176,16 @@ namespace Game.Tests
                 list.scrollRect.horizontalNormalizedPosition = 1f;
                 foreach (SmartUI.IItemViewHolder<SocialPlayerPanelData, SocialPlayerPanelUI> view in list.GetViews())
                 {
-                    if (view.data != null && view.data.playerName == "Other Spa") return view.data;
+                    if (view.data != null && view.data.playerName == "Other Spa") return view;
                 }
             }
             return null;
+        }
+
+        /// <summary>A player's tap on a card's button.</summary>
+        static void Tap(Component card)
+        {
+            TestGame.Tap(TestGame.Field<ButtonUI>(TestGame.Field<SocialPlayerPanelButtonUI>(card.GetComponent<SocialPlayerPanelUI>(), "panelButton"), "button"));
         }
 
         /// <summary>The player's plant patch, first to find on the map shown.</summary>
@@ -229,8 +234,8 @@ namespace Game.Tests
 
             create.Open();
             StorageItemsScrollPanelManager items = create.GetComponentInChildren<StorageItemsScrollPanelManager>(true);
-            System.Linq.Enumerable.Single(items.GetViews()).data.OnClick.Invoke();
-            create.GetComponent<CreateOfferScreenController>().data.onPutOnSaleButton.Invoke();
+            TestGame.Tap(TestGame.Field<ButtonUI>(System.Linq.Enumerable.Single(items.GetViews()).GetComponent<StorageItemUI>(), "storageItemButton"));
+            TestGame.Tap(TestGame.Field<ButtonUI>(create.GetComponent<CreateOfferScreenUI>(), "putOnSaleButton"));
             TestGame.Until(() => PharmacyManager.Instance.UserOrders.Count == 1, 300);
 
             Assert.Equal(2, GameState.Get().GetCureCount(product));
@@ -260,7 +265,7 @@ namespace Game.Tests
             ReferenceHolder.Get().Pharmacy.OnClick(); // the tap on the friend's boutique
             MarketOffersScrollPanelManager stall = UIManager.onGetPanelReference(UiPanel.MarketScreen).GetComponentInChildren<MarketOffersScrollPanelManager>(true);
             TestGame.Until(() => stall.GetViewSize() == 1, 300);
-            System.Linq.Enumerable.Single(stall.GetViews()).data.buttonData.onClick.Invoke();
+            TestGame.Tap(TestGame.Field<ButtonUI2>(System.Linq.Enumerable.Single(stall.GetViews()).GetComponent<MarketOfferPanelUI>(), "offerButton"));
             TestGame.Until(() => GameState.Get().GetCureCount(product) == 2, 300);
             TestGame.Tap(TestGame.Field<ButtonUI>(UIManager.onGetPanelReference(UiPanel.MainUI).GetComponent<HUDPanelUI>(), "homeButton"));
             TestGame.Step(30);

@@ -67,7 +67,7 @@ namespace Game.Tests
                 Player.Launch();
                 TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.AlertPopup), 300);
 
-                UIManager.onGetPanelReference(UiPanel.AlertPopup).GetComponentInChildren<MyBeautyFactory.AlertPopupController>(true).data.onExtiButton.Invoke();
+                TestGame.Tap(TestGame.Field<ButtonUI>(UIManager.onGetPanelReference(UiPanel.AlertPopup).GetComponentInChildren<MyBeautyFactory.AlertPopupUI>(true), "closeButton"));
 
                 TestGame.Until(() => Application.quitRequested || SceneManager.GetActiveScene().name == Scenes.MainScene, 3000);
                 Assert.Equal(row != "not a row", Application.quitRequested);

@@ -65,8 +65,9 @@ namespace Game.Tests
         public static void AnswerTheTutorialDialogue()
         {
             MyBeautyFactory.DialoguePopupController dialogue = UIManager.onGetPanelReference(UiPanel.DialoguePopup).GetComponent<MyBeautyFactory.DialoguePopupController>();
-            Until(() => UIManager.isPanelOnStack(UiPanel.DialoguePopup) && dialogue.GetTalkButtonsPanelManager().GetViews().Count > 0, 300);
-            System.Linq.Enumerable.First(dialogue.GetTalkButtonsPanelManager().GetViews()).data.buttonData.onClick.Invoke();
+            Func<ButtonUI2> answer = () => Field<ButtonUI2>(System.Linq.Enumerable.First(dialogue.GetTalkButtonsPanelManager().GetViews()).GetComponent<MyBeautyFactory.TalkButtonPanelUI>(), "talkButtonUI");
+            Until(() => UIManager.isPanelOnStack(UiPanel.DialoguePopup) && dialogue.GetTalkButtonsPanelManager().GetViews().Count > 0 && answer().gameObject.activeInHierarchy, 300);
+            Tap(answer());
             Step(2);
         }
 

@@ -31,7 +31,7 @@ namespace Game.Tests
             int cost = int.Parse(speedUp.buttonText);
             GameState.Get().AddDiamonds(cost, EconomySource.Compromised);
 
-            speedUp.onClick.Invoke();
+            TestGame.Tap(TestGame.Field<ButtonUI2>(card.GetComponentInChildren<MireTra.UnknownCustomerPanelUI>(true), "speedupButton"));
 
             Assert.True(cost > 0);
             Assert.Equal(0, GameState.Get().DiamondAmount);
@@ -85,13 +85,12 @@ namespace Game.Tests
             HospitalRoom hut = TestGame.WorkingRelaxHut();
             HospitalBed bed = HospitalAreasMapController.Map.hospitalBedSystem.GetBedWithIDFromRoom(hut);
             ClientCardV3Initializer card = UIManager.onGetPanelReference(UiPanel.ClientCardNew).GetComponent<ClientCardV3Initializer>();
-            ClientCardV3Controller cardView = TestGame.Field<ClientCardV3Controller>(card, "clientCardV3Controller");
             TestGame.Until(() => bed.patient != null, 6000);
             // A woman asks a massage and a foot spa, a man the hair salon only: the player sends men away until a woman comes.
             while (bed.patient.GetHospitalCharacterInfo().BeautyPack.ElementsCounter < 2)
             {
                 hut.OnClick();
-                cardView.data.customerInfoPanelData.onDismissButtonClick.Invoke();
+                TestGame.Tap(TestGame.Field<ButtonUI>(card.GetComponentInChildren<CCV3CustomerInfoPanelUI>(true), "dismissButton"));
                 ClientDismissPopupInitializer dismiss = UIManager.onGetPanelReference(UiPanel.ClientDismissPopup).GetComponent<ClientDismissPopupInitializer>();
                 TestGame.Tap(TestGame.Field<ButtonUI>(TestGame.Field<ClientDismissPopupController>(dismiss, "popupController").GetPopup(), "confirmButton"));
                 hut.OnClick(); // the client's notes collected, the bed calls the next
@@ -111,7 +110,7 @@ namespace Game.Tests
             foreach (DiagnosticRoom room in new[] { massage, footSpa })
             {
                 hut.OnClick(); // the client's card, on the treatment to do
-                cardView.data.treatmentInfoPanelData.actionButtonSendData.onClick.Invoke();
+                TestGame.Tap(card.GetComponentInChildren<CCV3TreatmentInfoPanelUI>(true).GetActionButtonSend());
                 Assert.Same(room, hover.GetCurrentRoom());
                 BeautyPackElement service = info.BeautyPack.GetBeautyPackElement(room.RoomType);
                 hover.SendClientToBeautyRoom(service, info); // what the client dropped on the queue does (the drag itself needs a pointer)
@@ -219,7 +218,7 @@ namespace Game.Tests
 
             card.InitializeUI(info, beds.GetBedIdForPatient(info));
             UIManager.onShowPanel(UiPanel.ClientCardNew);
-            TestGame.Field<ClientCardV3Controller>(card, "clientCardV3Controller").data.customerInfoPanelData.onDismissButtonClick.Invoke();
+            TestGame.Tap(TestGame.Field<ButtonUI>(card.GetComponentInChildren<CCV3CustomerInfoPanelUI>(true), "dismissButton"));
             ClientDismissPopupInitializer popup = UIManager.onGetPanelReference(UiPanel.ClientDismissPopup).GetComponent<ClientDismissPopupInitializer>();
             TestGame.Tap(TestGame.Field<ButtonUI>(TestGame.Field<ClientDismissPopupController>(popup, "popupController").GetPopup(), "confirmButton"));
 
@@ -251,7 +250,7 @@ namespace Game.Tests
             TestGame.Field<PointerUpUI>(slot, "pointerUp").GetComponent<OnPointerUpTrigger>().OnPointerUp(new UnityEngine.EventSystems.PointerEventData(null));
             Assert.False(tooltip.activeSelf);
 
-            TestGame.Field<ClientCardV3Controller>(card, "clientCardV3Controller").data.treatmentInfoPanelData.actionButtonSendData.onClick.Invoke();
+            TestGame.Tap(card.GetComponentInChildren<CCV3TreatmentInfoPanelUI>(true).GetActionButtonSend());
 
             ServiceHoverInitializer hover = UIManager.onGetPanelReference(UiPanel.ServicePopup).GetComponent<ServiceHoverInitializer>();
             Assert.True(UIManager.isPanelOnStack(UiPanel.ServicePopup));
