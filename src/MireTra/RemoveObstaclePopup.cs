@@ -149,7 +149,7 @@ namespace MireTra
 			// instead of the diamond one.
 			if (diamondCost != 0)
 			{
-				buyWithDiamondsButton.GetComponentInChildren<TextMeshProUGUI>().text = diamondCost.ToString();
+				buyWithDiamondsButton.GetComponentInChildren<TextMeshProUGUI>(true).text = diamondCost.ToString();
 				buyWithDiamondsButton.SetActive(true);
 				acceptRemovingButton.SetActive(false);
 			}

@@ -334,29 +334,12 @@ namespace Game.Tests
             HospitalAreasMapController map = HospitalAreasMapController.Map;
             RemoveObstaclePopup popup = UIManager.onGetPanelReference(UiPanel.RemoveObstacleUI).GetComponent<RemoveObstaclePopup>();
 
-            // Without a saw, the popup offers the tree's clearing for the saw's price in diamonds.
-            RotatableObjectGenerator.CreateRotatableObject("tree1$(92,82)/North/working/null/;Obst_92_82", 0f);
-            RotatableObject room = map.GenerateSimpleRotatableItem(map.GetPrefabInfo("FootSpa"), Rotation.North, new Vector2i(90, 80));
-            int price = ResourcesHolder.Get().medicines.cures[(int)saw.type].medicines[saw.id].DiamondPrice;
-            int diamonds = state.DiamondAmount;
-            state.AddResource(ResourceType.Diamonds, price, EconomySource.Compromised);
-            bool placed = false;
-            RotatableSimpleController.Active.StopDragging(StopDraggingType.AcceptPosition, () => placed = true, null);
-            Assert.True(UIManager.isPanelOnStack(UiPanel.RemoveObstacleUI));
-            Tap(popup.buyWithDiamondsButton);
-            TestGame.Step(3);
-
-            Assert.True(placed);
-            Assert.Equal(diamonds, state.DiamondAmount);
-            Assert.Null(map.FindRotatableObject("tree1"));
-            Assert.Same(room, map.GetRotatableObject(new Vector2i(92, 82)));
-
             // With a saw, its accept button spends the saw.
             state.AddResource(saw, 1, false, EconomySource.Compromised);
             RotatableObjectGenerator.CreateRotatableObject("tree1$(92,72)/North/working/null/;Obst_92_72", 0f);
-            room = map.GenerateSimpleRotatableItem(map.GetPrefabInfo("FootSpa"), Rotation.North, new Vector2i(90, 70));
+            RotatableObject room = map.GenerateSimpleRotatableItem(map.GetPrefabInfo("FootSpa"), Rotation.North, new Vector2i(90, 70));
             int coins = state.CoinAmount;
-            placed = false;
+            bool placed = false;
             RotatableSimpleController.Active.StopDragging(StopDraggingType.AcceptPosition, () => placed = true, null);
             Tap(popup.acceptRemovingButton);
             TestGame.Step(3);
@@ -366,6 +349,23 @@ namespace Game.Tests
             Assert.Equal(coins - 300, state.CoinAmount);
             Assert.Null(map.FindRotatableObject("tree1"));
             Assert.Same(room, map.GetRotatableObject(new Vector2i(92, 72)));
+
+            // Without a saw, the popup (its diamond button hidden since) offers the tree's clearing for the saw's price in diamonds.
+            RotatableObjectGenerator.CreateRotatableObject("tree1$(92,82)/North/working/null/;Obst_92_82", 0f);
+            room = map.GenerateSimpleRotatableItem(map.GetPrefabInfo("FootSpa"), Rotation.North, new Vector2i(90, 80));
+            int price = ResourcesHolder.Get().medicines.cures[(int)saw.type].medicines[saw.id].DiamondPrice;
+            int diamonds = state.DiamondAmount;
+            state.AddResource(ResourceType.Diamonds, price, EconomySource.Compromised);
+            placed = false;
+            RotatableSimpleController.Active.StopDragging(StopDraggingType.AcceptPosition, () => placed = true, null);
+            Assert.True(UIManager.isPanelOnStack(UiPanel.RemoveObstacleUI));
+            Tap(popup.buyWithDiamondsButton);
+            TestGame.Step(3);
+
+            Assert.True(placed);
+            Assert.Equal(diamonds, state.DiamondAmount);
+            Assert.Null(map.FindRotatableObject("tree1"));
+            Assert.Same(room, map.GetRotatableObject(new Vector2i(92, 82)));
         }
 
         [Fact]
