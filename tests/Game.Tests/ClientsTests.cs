@@ -24,8 +24,8 @@ namespace Game.Tests
             }
             int coins = GameState.Get().CoinAmount;
 
-            // What a client dropped on the service popup's queue does (the drag itself needs a pointer).
-            UIManager.onGetPanelReference(UiPanel.ServicePopup).GetComponent<MyBeautyFactory.ServiceHoverInitializer>().SendClientToBeautyRoom(service, client.GetHospitalCharacterInfo());
+            room.OnClick();
+            TestGame.DragTheClientToTheQueue();
             // The next wave is on its way: due within the interval of DefaultClientWaveConfig.
             Assert.InRange(ReferenceHolder.Get().clientWaveController.GetTimeTillNextWaveWillBeAvailable(DiagRoomType.Massage), 1, 120);
             PlayerLoop.Advance(30, 1f);

@@ -176,7 +176,7 @@ namespace Game.Tests
             TestGame.Tap(DialogueTasks().GetView(0).GetComponent<QuestsTaskPanelUI>().tutorialButton); // josh_c1_task_1_start
             WaitForTheWave(DiagRoomType.Hairdresser);
             salon.OnClick();
-            AddTheFirstClientToTheQueue();
+            TestGame.DragTheClientToTheQueue();
             TestGame.AnswerTheTutorialDialogue(); // gift_diamonds_for_treatment_part_1
             TestGame.AnswerTheTutorialDialogue(); // part_2
             CollectTheRewardSummary(); // gift_summary
@@ -221,7 +221,7 @@ namespace Game.Tests
         {
             for (int i = 0; i < (queued < 0 ? speedUps : queued); i++)
             {
-                AddTheFirstClientToTheQueue();
+                TestGame.DragTheClientToTheQueue();
             }
             for (int i = 0; i < speedUps; i++)
             {
@@ -232,22 +232,6 @@ namespace Game.Tests
                 TestGame.Tap(speedUp);
             }
             if (UIManager.isPanelOnStack(UiPanel.ServicePopup)) ServicePopup().Exit();
-        }
-
-        /// <summary>Drags the first waiting client's portrait from the service popup's row onto its queue with the held pointer.</summary>
-        static void AddTheFirstClientToTheQueue()
-        {
-            ServiceHoverUI popup = Field<ServiceHoverUI>(ServicePopup(), "hoverUI");
-            Transform slot = popup.GetAvailableCustomerPanelController().GetCustomersScroll().GetViews().First(v => !v.data.disabled).transform; // a queued client's slot goes
-            DragUI drag = Field<DragUI>(slot.GetComponent<AvailableCustomerSlotUI>(), "dragUI"); // as the slot's drag triggers hand on the event system's drag
-            Input.Press(slot.position);
-            drag.OnDragStart();
-            Input.Press(slot.position + Vector3.down * 100f); // drawn down out of the row, the client's portrait comes out
-            drag.OnDrag();
-            Input.Press(popup.GetQueueTarget().position); // over the queue
-            TestGame.Step(2);
-            Input.Release();
-            TestGame.Step(2);
         }
 
         static ServiceHoverInitializer ServicePopup()
@@ -320,7 +304,10 @@ namespace Game.Tests
             {
                 GameState.Get().AddResource(cosmetic.Med.GetMedicineRef(), cosmetic.Amount, true, EconomySource.Compromised);
             }
-            ServicePopup().SendClientToBeautyRoom(service, client);
+            room.OnClick();
+            if (!UIManager.isPanelOnStack(UiPanel.ServicePopup)) room.OnClick(); // the first tap collected the room's rewards
+            TestGame.DragTheClientToTheQueue(client);
+            ServicePopup().Exit();
             PlayerLoop.Advance(100, 1f);
         }
 

@@ -119,6 +119,33 @@ namespace Game.Tests
             info.SetBeautyPack(pack, 0, 0);
         }
 
+        /// <summary>
+        /// Drags a waiting client's portrait (the given client's, else the first not yet queued) from the shown service
+        /// popup's row onto its queue with the held pointer.
+        /// </summary>
+        public static void DragTheClientToTheQueue(HospitalCharacterInfo client = null)
+        {
+            MyBeautyFactory.ServiceHoverUI popup = Field<MyBeautyFactory.ServiceHoverUI>(UIManager.onGetPanelReference(UiPanel.ServicePopup).GetComponent<MyBeautyFactory.ServiceHoverInitializer>(), "hoverUI");
+            Transform slot = System.Linq.Enumerable.First(popup.GetAvailableCustomerPanelController().GetCustomersScroll().GetViews(), v => !v.data.disabled && (client == null || v.data.customerPortraitData.customerInfo == client)).transform; // a queued client's slot goes
+            Drag(Field<DragUI>(slot.GetComponent<MyBeautyFactory.AvailableCustomerSlotUI>(), "dragUI"), popup.GetQueueTarget());
+        }
+
+        /// <summary>
+        /// A player's drag with the held pointer: pressed on the slot, drawn down out of its row (its miniature comes out),
+        /// moved over the target and released there; the slot's drag triggers hand on the event system's drag.
+        /// </summary>
+        public static void Drag(DragUI slot, Transform target)
+        {
+            Input.Press(slot.transform.position);
+            slot.OnDragStart();
+            Input.Press(slot.transform.position + Vector3.down * 100f);
+            slot.OnDrag();
+            Input.Press(target.position);
+            Step(2);
+            Input.Release();
+            Step(2);
+        }
+
         /// <summary>A script's serialized field, as its prefab wires it (most are private to the game's code).</summary>
         public static T Field<T>(object owner, string name)
         {

@@ -59,7 +59,9 @@ namespace Game.Tests
                 {
                     GameState.Get().AddResource(cosmetic.Med.GetMedicineRef(), cosmetic.Amount, true, EconomySource.Compromised);
                 }
-                UIManager.onGetPanelReference(UiPanel.ServicePopup).GetComponent<ServiceHoverInitializer>().SendClientToBeautyRoom(service, client);
+                room.OnClick();
+                TestGame.DragTheClientToTheQueue();
+                UIManager.onGetPanelReference(UiPanel.ServicePopup).GetComponent<ServiceHoverInitializer>().Exit(); // no badge shows under it
                 BadgeSystem.BadgeController badge = room.GetBadgeController();
                 TestGame.Until(() => room.currentPatient != null, 3000);
                 PlayerLoop.Advance(15, 1f); // the first interval, then the badge's open animation
@@ -113,7 +115,7 @@ namespace Game.Tests
                 TestGame.Tap(card.GetComponentInChildren<CCV3TreatmentInfoPanelUI>(true).GetActionButtonSend());
                 Assert.Same(room, hover.GetCurrentRoom());
                 BeautyPackElement service = info.BeautyPack.GetBeautyPackElement(room.RoomType);
-                hover.SendClientToBeautyRoom(service, info); // what the client dropped on the queue does (the drag itself needs a pointer)
+                TestGame.DragTheClientToTheQueue(info);
                 hover.Exit();
                 TestGame.Until(() => client.GetState() is HospitalPatientHurrayState, 6000);
                 TestGame.Until(() => client.GetState() is HospitalPatientInBedState, 6000);
@@ -152,8 +154,7 @@ namespace Game.Tests
             ServiceHoverInitializer hover = UIManager.onGetPanelReference(UiPanel.ServicePopup).GetComponent<ServiceHoverInitializer>();
 
             hover.Initialize(client, room);
-            // What a client dropped on the queue does (the drag itself needs a pointer).
-            hover.SendClientToBeautyRoom(service, client.GetHospitalCharacterInfo());
+            TestGame.DragTheClientToTheQueue();
             PlayerLoop.Advance(30, 1f);
 
             Assert.Equal(0, GameState.Get().GetCureCount(cosmetic.Med.GetMedicineRef()));
@@ -186,7 +187,7 @@ namespace Game.Tests
             ServiceHoverInitializer hover = UIManager.onGetPanelReference(UiPanel.ServicePopup).GetComponent<ServiceHoverInitializer>();
             MireTra.ServiceHoverController popup = TestGame.Field<MireTra.ServiceHoverController>(hover, "serviceHoverController");
             room.OnClick();
-            hover.SendClientToBeautyRoom(service, client.GetHospitalCharacterInfo()); // what a client dropped on the queue does
+            TestGame.DragTheClientToTheQueue();
             PlayerLoop.Advance(2, 1f);
             popup.data.onCloseButtonClicked();
             room.OnClick(); // opened again while the client is treated
@@ -298,6 +299,7 @@ namespace Game.Tests
             ClientWaveController waves = ReferenceHolder.Get().clientWaveController;
             ServiceHoverInitializer hover = UIManager.onGetPanelReference(UiPanel.ServicePopup).GetComponent<ServiceHoverInitializer>();
             int goal = waves.GetMaxRewardStep(DiagRoomType.Massage);
+            room.OnClick(); // its service popup, open through the waves
             for (int i = 1; i <= goal; i++)
             {
                 if (i > 1)
@@ -314,7 +316,7 @@ namespace Game.Tests
                 {
                     GameState.Get().AddResource(cosmetic.Med.GetMedicineRef(), cosmetic.Amount, true, EconomySource.Compromised);
                 }
-                hover.SendClientToBeautyRoom(service, client);
+                TestGame.DragTheClientToTheQueue();
                 PlayerLoop.Advance(100, 1f); // it walks in and is treated (60 s, AlgorithmHolderValuesDatabase.json)
                 Assert.EndsWith("^" + i + "^0", SaveLoadController.Get().CollectSave().ClientWaves.Split('!')[0]);
             }
