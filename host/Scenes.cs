@@ -146,6 +146,7 @@ namespace GameHost
             new[] { "Hospital.FloraProductionHoverNew", "floraToolPrefab", "Hospital.FloraDraggableMiniature" },
             new[] { "MyBeautyFactory.ProductionInitializer", "miniaturePrefab", "UnityEngine.UI.Image", "Hospital.ProductionDraggableMiniature" },
             new[] { "MyBeautyFactory.ServiceHoverInitializer", "serviceHoverDragableMiniature", "MyBeautyFactory.ServiceHoverDragableMiniature" },
+            new[] { "MyBeautyFactory.EnhancedTreatmentShelfInitializer", "miniaturePrefab", "UnityEngine.UI.Image", "MyBeautyFactory.EnhancedOfferDragableMiniature" },
         };
 
         /// <summary>After the scene's references are wired, the prefabs' own child objects are put in.</summary>

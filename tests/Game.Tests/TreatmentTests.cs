@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using DeltaDNA;
 using Hospital;
 using MyBeautyFactory;
@@ -281,8 +280,7 @@ namespace Game.Tests
             EnhancedTreatmentShelfUI shelfUI = shelf.GetComponent<EnhancedTreatmentShelfUI>();
             shelf.InitializeUI(shelfUI, info, element);
 
-            // What a miniature dropped on the tray ends in (the drag itself needs a pointer).
-            typeof(EnhancedTreatmentShelfInitializer).GetMethod("RefreshSelectedShelfView", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(shelf, new object[] { shelfUI, enhancement, info, element });
+            TestGame.Drag(TestGame.Field<DragUI>(shelfUI.GetComponentInChildren<EnhancedShelfOfferUI>(), "dragUI"), TestGame.Field<RectTransform>(shelf, "rectTransform")); // the product's miniature onto the tray
 
             Assert.True(cure.IsEnhancementAddToShelf);
             Assert.Equal(1, GameState.Get().GetCureCount(enhancement.GetMedicineRef()));
