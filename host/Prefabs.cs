@@ -40,6 +40,8 @@ namespace GameHost
             { "Borders._distancesForSpecificSizeOfBuilding", 31 },
             // The client card's treatment slots: one for each treatment of a pack (three at most, as its selection frames).
             { "CCV3TreatmentSlotsPanelUI.treatmentSlots", 3 },
+            // A story portrait's five task badge slots, which centre one, two or three badges.
+            { "StaffPortraitUI.taskBadgeParents", 5 },
         };
 
         /// <summary>Components a script's prefab carries beside it, which the script takes with GetComponent.</summary>
@@ -163,6 +165,9 @@ namespace GameHost
             "SettingsCategoriesPanelUI.notificationsScroll.toggleGroup",
             // The engine takes the scene's map camera (EngineController.Awake), not a camera of its own.
             "EngineController.MainCamera",
+            // Prefab assets, which the scene puts under a hidden holder (Scenes.PrefabScripts), never a live child.
+            "EnhancedTreatmentShelfInitializer.miniaturePrefab",
+            "StaffPortraitUI.taskBadgePrefab",
         };
 
         /// <summary>

@@ -147,6 +147,7 @@ namespace GameHost
             new[] { "MyBeautyFactory.ProductionInitializer", "miniaturePrefab", "UnityEngine.UI.Image", "Hospital.ProductionDraggableMiniature" },
             new[] { "MyBeautyFactory.ServiceHoverInitializer", "serviceHoverDragableMiniature", "MyBeautyFactory.ServiceHoverDragableMiniature" },
             new[] { "MyBeautyFactory.EnhancedTreatmentShelfInitializer", "miniaturePrefab", "UnityEngine.UI.Image", "MyBeautyFactory.EnhancedOfferDragableMiniature" },
+            new[] { "MyBeautyFactory.StaffPortraitUI", "taskBadgePrefab", "MyBeautyFactory.TaskBadgeController" },
         };
 
         /// <summary>After the scene's references are wired, the prefabs' own child objects are put in.</summary>
@@ -189,7 +190,9 @@ namespace GameHost
                 foreach (Component component in root.GetComponentsInChildren<Component>(true))
                 {
                     if (!owner.IsInstanceOfType(component)) continue;
-                    GameObject prefab = field.GetValue(component) as GameObject;
+                    // The reference is the prefab's object, or (for a script-typed field) the prefab's script.
+                    Component held = field.GetValue(component) as Component;
+                    GameObject prefab = held != null ? held.gameObject : field.GetValue(component) as GameObject;
                     if (prefab == null)
                     {
                         // A prefab is an asset: it never runs itself (kept under a hidden holder), only its copies do.
@@ -198,7 +201,6 @@ namespace GameHost
                         asset.transform.SetParent(component.transform, false);
                         prefab = new GameObject(row[1], typeof(RectTransform));
                         prefab.transform.SetParent(asset.transform, false);
-                        field.SetValue(component, prefab);
                     }
                     bool put = false;
                     for (int i = 2; i < row.Length; i++)
@@ -207,6 +209,7 @@ namespace GameHost
                         prefab.AddComponent(Find(row[i]));
                         put = true;
                     }
+                    field.SetValue(component, field.FieldType == typeof(GameObject) ? (object)prefab : prefab.GetComponent(field.FieldType));
                     if (put) changed.Add(prefab);
                 }
             }

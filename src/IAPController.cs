@@ -182,6 +182,11 @@ public class IAPController : MonoBehaviour
         }
 
         ResourceType shownResource = Grant(package);
+        GameObject shop = UIManager.onGetPanelReference(UiPanel.IAPShopPopup);
+        if (shop != null)
+        {
+            shop.GetComponent<IAPShopUI>().RefreshCurrencyAmount();
+        }
         GameState.Get().AddIAPDone(product.definition.id);
         ReportTransaction(IAPResult.PURCHASE, product);
 

@@ -65,10 +65,10 @@ namespace MyBeautyFactory
             if (InitPortraitsScrollData(selectedID))
             {
                 StoryNotificationCenter.Instance.story.Update += this.Story_Refresh;
-                // This may call Exit and open the dialogue popup straight away, before Open runs,
-                // when the selected character has an open dialogue chapter.
-                InitChapterPanelScreen(selectedIndex);
+                // Opened first: when the selected character has an open dialogue chapter, this
+                // calls Exit, which closes the popup again before the dialogue popup is shown.
                 Open();
+                InitChapterPanelScreen(selectedIndex);
             }            
         }
 

@@ -1,5 +1,5 @@
 // Stand-in for TMPro.TMP_InputField (TextMesh Pro): an editable text with a character limit, shown in its text component,
-// typed on the on-screen keyboard while the field is selected.
+// typed on the on-screen keyboard while the field is selected (by the code, or by a tap).
 using System;
 using UnityEngine;
 using UnityEngine.Events;
@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 namespace TMPro
 {
-    public class TMP_InputField : Selectable, ISelectHandler, IDeselectHandler
+    public class TMP_InputField : Selectable, IPointerClickHandler, ISelectHandler, IDeselectHandler
     {
         [Serializable]
         public class OnChangeEvent : UnityEvent<string>
@@ -71,6 +71,12 @@ namespace TMPro
         public TouchScreenKeyboard touchScreenKeyboard
         {
             get { return m_SoftKeyboard; }
+        }
+
+        /// <summary>A tap selects the field while it is shown and interactable (its selection opens the keyboard).</summary>
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (isActiveAndEnabled && IsInteractable()) Select();
         }
 
         /// <summary>Selected: raises onSelect and opens the on-screen keyboard with the text.</summary>

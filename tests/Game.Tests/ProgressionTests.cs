@@ -195,7 +195,7 @@ namespace Game.Tests
             TestGame.AnswerTheTutorialDialogue(); // the chapter's thanks: its reward box opens
             OpenTheRewardBox();
             CollectTheRewardSummary();
-            UIManager.onGetPanelReference(UiPanel.StoryPopup).GetComponent<StoryPopupInitializer>().Exit();
+            Assert.False(UIManager.isPanelOnStack(UiPanel.StoryPopup)); // handed over to the dialogue, none left behind
             CloseTheLevelUpScreen();
             Assert.Equal(4, GameState.Get().actualLevel);
             Assert.Equal(StepTag.level_4_notifications_info, tutorial.CurrentStep.StepTag);
