@@ -64,7 +64,8 @@ namespace GameHost
     /// this takes a set trigger as the state machine would (consumed, entering the trigger's state) and, at the end of
     /// that state's clip, sends the clip's event to the object; a state played by name runs its clip the same way.
     /// Entering another state drops the pending event. An animator that starts enters its entry state, whose
-    /// behaviours hear it.
+    /// behaviours hear it. A clip that turns the object's children on or off (its curves of their active state) does
+    /// so as its state is entered.
     /// </summary>
     public class ClipEvents : MonoBehaviour
     {
@@ -74,6 +75,8 @@ namespace GameHost
             public string trigger;
             public float length;
             public string function;
+            public string[] shown = new string[0];
+            public string[] hidden = new string[0];
         }
 
         // Serialized (the clips' events are assets), so a copy made by Instantiate takes the rows of its prefab.
@@ -86,14 +89,14 @@ namespace GameHost
         /// <summary>The state the animator enters when it starts (its controller's default one), or none.</summary>
         public string entry;
 
-        public void Add(string trigger, float length, string function)
+        public void Add(string trigger, float length, string function, string[] shown = null, string[] hidden = null)
         {
-            rows.Add(new Row { trigger = trigger, length = length, function = function });
+            rows.Add(new Row { trigger = trigger, length = length, function = function, shown = shown ?? new string[0], hidden = hidden ?? new string[0] });
         }
 
         void OnEnable()
         {
-            if (entry != null) GetComponent<Animator>().Play(entry, 0, 0f);
+            if (!string.IsNullOrEmpty(entry)) GetComponent<Animator>().Play(entry, 0, 0f);
         }
 
         void OnDisable()
@@ -112,6 +115,8 @@ namespace GameHost
                 if (!animator.GetBool(row.trigger) && !played) continue;
                 animator.ResetTrigger(row.trigger);
                 animator.Play(row.trigger);
+                foreach (string child in row.shown) transform.Find(child).gameObject.SetActive(true);
+                foreach (string child in row.hidden) transform.Find(child).gameObject.SetActive(false);
                 current = row;
                 endsAt = Time.time + row.length;
             }

@@ -44,6 +44,13 @@ namespace GameHost
             { "StaffPortraitUI.taskBadgeParents", 5 },
         };
 
+        /// <summary>Arrays whose elements the prefab keeps under another of the script's objects (Type.field, the object's field).</summary>
+        static readonly Dictionary<string, string> ArraysUnder = new Dictionary<string, string>
+        {
+            // A story portrait's badge slots lie in its task indicators' wrapper, which hides them beside the gift.
+            { "StaffPortraitUI.taskBadgeParents", "taskIndicatorsWrapper" },
+        };
+
         /// <summary>Components a script's prefab carries beside it, which the script takes with GetComponent.</summary>
         static readonly Dictionary<string, Type> CarriedBeside = new Dictionary<string, Type>
         {
@@ -60,6 +67,10 @@ namespace GameHost
             { "PointerDownUI", typeof(OnPointerDownTrigger) },
             // A slot's release (a treatment's on the client card, a shelf product's) comes from the pointer-up trigger beside its relay.
             { "PointerUpUI", typeof(OnPointerUpTrigger) },
+            // A localized label: the Localize sits beside the text it writes its term into.
+            { "Localize", typeof(TMPro.TextMeshProUGUI) },
+            // A story portrait's animator (the reveal of its gift) is on the portrait.
+            { "StaffPortraitUI", typeof(Animator) },
         };
 
         /// <summary>
@@ -84,6 +95,12 @@ namespace GameHost
             { "CustomButton.backToIdleAnimationCurve", FlatCurve() },
             { "CustomButton.onClickAnimationCurve", FlatCurve() },
             { "CustomButton.idleBouncingCurve", FlatCurve() },
+            // Invented (no term of I2Languages.json fits): the tooltip's description terms of a product, a special item, a plant, a base elixir and an enhancement.
+            { "DefaultToolTipUI.MedicineToolTipDescriptionTerm", "MEDICINE_TOOLTIP_DESC" },
+            { "DefaultToolTipUI.SpecialItemToolTipDescriptionTerm", "SPECIAL_ITEM_TOOLTIP_DESC" },
+            { "DefaultToolTipUI.PlantToolTipDescriptionTerm", "PLANT_TOOLTIP_DESC" },
+            { "DefaultToolTipUI.BaseElixirToolTipDescriptionTerm", "BASE_ELIXIR_TOOLTIP_DESC" },
+            { "DefaultToolTipUI.EnhancementTooltipDescriptionTerm", "ENHANCEMENT_TOOLTIP_DESC" },
         };
 
         /// <summary>
@@ -128,12 +145,16 @@ namespace GameHost
 
         /// <summary>
         /// The controller asset an Animator beside a script holds: its states, the first the default, each with its
-        /// clip's length in seconds (invented: no art ships; 0 for none) and the state its exit-time transition leads to.
+        /// clip's length in seconds (invented: no art ships; 0 for none), the state its exit-time transition leads to
+        /// and the behaviour the state carries.
         /// </summary>
-        static readonly Dictionary<string, (string state, float seconds, string next)[]> AnimatorControllers = new Dictionary<string, (string, float, string)[]>
+        static readonly Dictionary<string, (string state, float seconds, string next, Type behaviour)[]> AnimatorControllers = new Dictionary<string, (string, float, string, Type)[]>
         {
             // A client: a treated client's cheer ends in the waiting stance.
-            { "HospitalCharacterInfo", new[] { ("CLIENT_WAITING_MAIN", 0f, (string)null), ("HURRAY", 2f, "CLIENT_WAITING_MAIN") } },
+            { "HospitalCharacterInfo", new[] { ("CLIENT_WAITING_MAIN", 0f, (string)null, (Type)null), ("HURRAY", 2f, "CLIENT_WAITING_MAIN", null) } },
+            // A story task badge: leaving its idle state puts the new progress in its text, and the end of its completion
+            // tells the portrait that the task's animation is over.
+            { "TaskBadgeController", new[] { ("Idle", 0f, (string)null, typeof(TaskIndicatorIdleStateBehaviour)), ("ShowProgress", 0.5f, "Idle", null), ("ShowComplete", 0.5f, "Idle", typeof(ShowTaskCompleteStateController)) } },
         };
 
         /// <summary>
@@ -144,6 +165,20 @@ namespace GameHost
         {
             // A room's badge takes its new picture and tap midway through its open animations.
             { "BadgeController", new[] { ("Open", 0.2f, "AnimationChangeStateTrigger"), ("OpenClose", 0.2f, "AnimationChangeStateTrigger") } },
+            // A story task badge's progress and completion play on their triggers.
+            { "TaskBadgeController", new[] { ("ShowProgress", 0.5f, (string)null), ("ShowComplete", 0.5f, null) } },
+            // A story portrait's gift reveal, once its tasks' completion has played.
+            { "StaffPortraitUI", new[] { ("TasksComplete", 0.5f, (string)null) } },
+        };
+
+        /// <summary>
+        /// The children of a script's object that a clip (Type.trigger) of the Animator beside it shows and hides: the clip's
+        /// curves of their active state.
+        /// </summary>
+        static readonly Dictionary<string, (string[] shown, string[] hidden)> AnimatorClipActivations = new Dictionary<string, (string[], string[])>
+        {
+            // The gift's reveal shows the gift and takes the task indicators away.
+            { "StaffPortraitUI.TasksComplete", (new[] { "giftImage" }, new[] { "taskIndicatorsWrapper" }) },
         };
 
         /// <summary>References a view shares with the enclosing view holding a reference of the same name (one object in the prefab).</summary>
@@ -228,11 +263,11 @@ namespace GameHost
         {
             Animator animator = script.GetComponent<Animator>();
             if (animator == null) return;
-            (string state, float seconds, string next)[] states;
+            (string state, float seconds, string next, Type behaviour)[] states;
             if (animator.runtimeAnimatorController == null && AnimatorControllers.TryGetValue(script.GetType().Name, out states))
             {
                 RuntimeAnimatorController controller = new RuntimeAnimatorController { name = script.GetType().Name };
-                foreach (var state in states) controller.AddState(state.state, state.seconds > 0f ? new AnimationClip { name = state.state, length = state.seconds } : null);
+                foreach (var state in states) controller.AddState(state.state, state.seconds > 0f ? new AnimationClip { name = state.state, length = state.seconds } : null, "", state.behaviour == null ? new StateMachineBehaviour[0] : new[] { (StateMachineBehaviour)ScriptableObject.CreateInstance(state.behaviour) });
                 foreach (var state in states) if (state.next != null) controller.AddTransition(state.state, state.next);
                 animator.runtimeAnimatorController = controller;
             }
@@ -240,7 +275,12 @@ namespace GameHost
             if (script.GetComponent<ClipEvents>() == null && AnimatorClipEvents.TryGetValue(script.GetType().Name, out events))
             {
                 ClipEvents clipEvents = script.gameObject.AddComponent<ClipEvents>();
-                foreach (var row in events) clipEvents.Add(row.trigger, row.seconds, row.function);
+                foreach (var row in events)
+                {
+                    (string[] shown, string[] hidden) clip;
+                    AnimatorClipActivations.TryGetValue(script.GetType().Name + "." + row.trigger, out clip);
+                    clipEvents.Add(row.trigger, row.seconds, row.function, clip.shown, clip.hidden);
+                }
             }
         }
 
@@ -429,10 +469,11 @@ namespace GameHost
                 Component made = row.AddComponent(holders[0]);
                 Component ui = AddViewHolderUI(holders[0], row);
                 Type beside;
-                if (ui != null && CarriedBeside.TryGetValue(ui.GetType().Name, out beside)) row.AddComponent(beside);
+                if (ui != null && CarriedBeside.TryGetValue(ui.GetType().Name, out beside) && row.GetComponent(beside) == null) row.AddComponent(beside);
                 // A row is a prefab of its own: its references are filled as deep as a panel's.
                 Fill(made, 0, path);
                 if (ui != null) Fill(ui, 0, path);
+                if (ui != null) Animate(ui);
                 return row;
             }
             return null;
@@ -443,6 +484,8 @@ namespace GameHost
         {
             Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
             System.Collections.IList array = type.IsArray ? Array.CreateInstance(element, length) : (System.Collections.IList)Activator.CreateInstance(type);
+            string under;
+            Component holder = ArraysUnder.TryGetValue(owner.GetType().Name + "." + name, out under) ? HolderObject(owner, under) : owner;
             for (int i = 0; i < length; i++)
             {
                 if (element == typeof(Sprite) || element.IsValueType)
@@ -452,7 +495,7 @@ namespace GameHost
                     else array.Add(value);
                     continue;
                 }
-                Transform child = Child(owner, name + i);
+                Transform child = Child(holder, name + i);
                 Component made = child.gameObject.AddComponent(element);
                 Settle(made, element, owner.GetType().Name + "." + name + i + ".");
                 Component ui = AddViewHolderUI(element, child.gameObject);
@@ -462,6 +505,19 @@ namespace GameHost
                 else array.Add(made);
             }
             return array;
+        }
+
+        /// <summary>The object a GameObject field of the script holds, made (as the field's blank child) while it is still empty.</summary>
+        static Transform HolderObject(Component owner, string fieldName)
+        {
+            FieldInfo field = owner.GetType().GetField(fieldName, Fields);
+            GameObject held = field.GetValue(owner) as GameObject;
+            if (held == null)
+            {
+                held = Child(owner, fieldName).gameObject;
+                field.SetValue(owner, held);
+            }
+            return held.transform;
         }
 
         /// <summary>A module's offer cards: prefab assets (kept under a hidden holder), one per package with the prefix.</summary>

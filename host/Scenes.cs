@@ -147,7 +147,7 @@ namespace GameHost
             new[] { "MyBeautyFactory.ProductionInitializer", "miniaturePrefab", "UnityEngine.UI.Image", "Hospital.ProductionDraggableMiniature" },
             new[] { "MyBeautyFactory.ServiceHoverInitializer", "serviceHoverDragableMiniature", "MyBeautyFactory.ServiceHoverDragableMiniature" },
             new[] { "MyBeautyFactory.EnhancedTreatmentShelfInitializer", "miniaturePrefab", "UnityEngine.UI.Image", "MyBeautyFactory.EnhancedOfferDragableMiniature" },
-            new[] { "MyBeautyFactory.StaffPortraitUI", "taskBadgePrefab", "MyBeautyFactory.TaskBadgeController" },
+            new[] { "MyBeautyFactory.StaffPortraitUI", "taskBadgePrefab", "MyBeautyFactory.TaskBadgeController", "UnityEngine.Animator" },
         };
 
         /// <summary>After the scene's references are wired, the prefabs' own child objects are put in.</summary>

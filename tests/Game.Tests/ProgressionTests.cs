@@ -90,7 +90,7 @@ namespace Game.Tests
             TestGame.StartToMainScene();
             TestGame.PastTheTutorial(); // whose waves would serve the room
             DiagnosticRoom room = (DiagnosticRoom)RotatableObjectGenerator.CreateRotatableObject("Massage$(82,62)/North/working/null/", 0f);
-            GameState.Get().LevelTo(2, EconomySource.Compromised); // diah_c1_lvl2 of src/Resources/story_fallback.json waits for level 2 and her room
+            GameState.Get().LevelTo(6, EconomySource.Compromised); // diah_c2_lvl6 of src/Resources/story_fallback.json waits for level 6 and her room
             CloseTheLevelUpScreen();
             GameState.Get().AddResource(ResourceType.Coin, 100, EconomySource.Compromised, false); // for its donation
             TapOnTheHud(StoryCharacter.StoryCharacterTag.massage_character); // Diah's chapter, ready to open: its talk
@@ -98,7 +98,11 @@ namespace Game.Tests
             Treat(room);
 
             TestGame.Restart(); // the chapter left open is loaded with the save
+            TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.DailyRewardPopup), 300); // the day's reward, on each start from level 3
+            TestGame.Tap(Field<ButtonUI>(UIManager.onGetPanelReference(UiPanel.DailyRewardPopup).GetComponentInChildren<DailyRewardPopupUI>(true), "collectButton"));
+            CollectTheRewardSummary();
             room = (DiagnosticRoom)HospitalAreasMapController.Map.FindRotatableObject("Massage");
+            Treat(room);
             Treat(room);
             TapOnTheHud(StoryCharacter.StoryCharacterTag.massage_character); // Diah's portrait opens the chapter's tasks
             StoryPopupInitializer story = UIManager.onGetPanelReference(UiPanel.StoryPopup).GetComponent<StoryPopupInitializer>();
@@ -119,7 +123,7 @@ namespace Game.Tests
 
             // The chapter box's 30 coins of the database's gift fallback (AlgorithmHolderValuesDatabase.json).
             Assert.Equal(coins - 50 + 30, GameState.Get().CoinAmount);
-            Assert.StartsWith("diah_c1_lvl2@", SaveLoadController.Get().CollectSave().Story);
+            Assert.StartsWith("diah_c2_lvl6@", SaveLoadController.Get().CollectSave().Story);
         }
 
         [Fact]
