@@ -75,8 +75,8 @@ namespace GameHost
             public string trigger;
             public float length;
             public string function;
-            public string[] shown = new string[0];
-            public string[] hidden = new string[0];
+            public string[] shown;
+            public string[] hidden;
         }
 
         // Serialized (the clips' events are assets), so a copy made by Instantiate takes the rows of its prefab.

@@ -468,8 +468,6 @@ namespace GameHost
                 GameObject row = Child(asset, field.Name).gameObject;
                 Component made = row.AddComponent(holders[0]);
                 Component ui = AddViewHolderUI(holders[0], row);
-                Type beside;
-                if (ui != null && CarriedBeside.TryGetValue(ui.GetType().Name, out beside) && row.GetComponent(beside) == null) row.AddComponent(beside);
                 // A row is a prefab of its own: its references are filled as deep as a panel's.
                 Fill(made, 0, path);
                 if (ui != null) Fill(ui, 0, path);
