@@ -127,6 +127,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AChapterTasksHelpButtonStartsItsGuideWhichPointsAtTheTasksRoomAndEndsOnItsTap()
+        {
+            TestGame.StartToMainScene();
+            TestGame.PastTheTutorial();
+            DiagnosticRoom room = (DiagnosticRoom)RotatableObjectGenerator.CreateRotatableObject("Massage$(82,62)/North/working/null/", 0f);
+            GameState.Get().LevelTo(6, EconomySource.Compromised);
+            CloseTheLevelUpScreen();
+            TapOnTheHud(StoryCharacter.StoryCharacterTag.massage_character);
+            TestGame.AnswerTheTutorialDialogue(); // diah_c2_lvl6's Intro, accepted: the talk lists its tasks
+            DialoguePopupController talk = UIManager.onGetPanelReference(UiPanel.DialoguePopup).GetComponent<DialoguePopupController>();
+
+            TestGame.Tap(talk.GetTasksScrollPanelManager().GetViews().First().GetComponent<QuestsTaskPanelUI>().tutorialButton); // "Treat 3 guests in the massage room"
+            TestGame.AnswerTheTutorialDialogue(); // diah_c2_t1_treat (src/Resources/tutorial_steps.json)
+            TestGame.Step(2);
+            Assert.Equal(StepTag.diah_c2_t1_treat_arrow, TutorialController_MBF.Instance.CurrentQuestTutorialSet.CurrentStep.GetStepInfo().StepTag);
+            Assert.Same(room.transform, TestGame.Field<GameObject>(TutorialUIController_MBF.Instance, "Indicator").transform.parent);
+
+            room.OnClick(); // where its guests are treated
+            Assert.Null(TutorialController_MBF.Instance.CurrentQuestTutorialSet);
+            Assert.True(UIManager.isPanelOnStack(UiPanel.ServicePopup));
+        }
+
+        [Fact]
         public void ANewPlayerIsLedFromTheFirstRoomAndClientToLevelFourAndFreePlayAndResumesAfterRestarts()
         {
             TestGame.StartToMainScene();
