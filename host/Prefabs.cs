@@ -44,11 +44,15 @@ namespace GameHost
             { "StaffPortraitUI.taskBadgeParents", 5 },
         };
 
-        /// <summary>Arrays whose elements the prefab keeps under another of the script's objects (Type.field, the object's field).</summary>
-        static readonly Dictionary<string, string> ArraysUnder = new Dictionary<string, string>
+        /// <summary>References (an array's elements, or a component) the prefab keeps under another of the script's objects (Type.field, the object's field).</summary>
+        static readonly Dictionary<string, string> KeptUnder = new Dictionary<string, string>
         {
             // A story portrait's badge slots lie in its task indicators' wrapper, which hides them beside the gift.
             { "StaffPortraitUI.taskBadgeParents", "taskIndicatorsWrapper" },
+            // The locked-feature popup's labels lie in the sections that show them.
+            { "LockedFeaturePopup.relaxDescriptionLocalization", "relaxDescription" },
+            { "LockedFeaturePopup.incomeHeader", "incomeDescription" },
+            { "LockedFeaturePopup.descriptionText", "description" },
         };
 
         /// <summary>Components a script's prefab carries beside it, which the script takes with GetComponent.</summary>
@@ -101,6 +105,13 @@ namespace GameHost
             { "DefaultToolTipUI.PlantToolTipDescriptionTerm", "PLANT_TOOLTIP_DESC" },
             { "DefaultToolTipUI.BaseElixirToolTipDescriptionTerm", "BASE_ELIXIR_TOOLTIP_DESC" },
             { "DefaultToolTipUI.EnhancementTooltipDescriptionTerm", "ENHANCEMENT_TOOLTIP_DESC" },
+            // The locked-feature popup's unlock-level and confirm labels: terms the code reads elsewhere, and invented (no term of I2Languages.json fits) UNLOCK_NOW, OK and GO.
+            { "LockedFeaturePopup.UnlockAtKey", "UNLOCK_AT_LEVEL" },
+            { "LockedFeaturePopup.comingSoonKey", "COMING_SOON_INFO" },
+            { "LockedFeaturePopup.unlockNowKey", "UNLOCK_NOW" },
+            { "LockedFeaturePopup.confirmOkKey", "OK" },
+            { "LockedFeaturePopup.confirmGoKey", "GO" },
+            { "LockedFeaturePopup.confirmFreeKey", "FREE" },
         };
 
         /// <summary>
@@ -374,9 +385,10 @@ namespace GameHost
             // A script on the same object is the one the prefab points at.
             Component same = owner.GetComponent(type);
             if (same != null && same != owner) return same;
+            string under;
             object shared = SharedWithEnclosing.Contains(owner.GetType().Name + "." + field.Name) ? Shared(field, owner, depth, path) : null;
             if (shared != null) return shared;
-            Transform child = Child(owner, field.Name);
+            Transform child = Child(KeptUnder.TryGetValue(owner.GetType().Name + "." + field.Name, out under) ? HolderObject(owner, under) : owner, field.Name);
             Component made = child.gameObject.AddComponent(type);
             Carrying(child.gameObject, owner.GetType().Name + "." + field.Name);
             Settle(made, type, owner.GetType().Name + "." + field.Name + ".");
@@ -483,7 +495,7 @@ namespace GameHost
             Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
             System.Collections.IList array = type.IsArray ? Array.CreateInstance(element, length) : (System.Collections.IList)Activator.CreateInstance(type);
             string under;
-            Component holder = ArraysUnder.TryGetValue(owner.GetType().Name + "." + name, out under) ? HolderObject(owner, under) : owner;
+            Component holder = KeptUnder.TryGetValue(owner.GetType().Name + "." + name, out under) ? HolderObject(owner, under) : owner;
             for (int i = 0; i < length; i++)
             {
                 if (element == typeof(Sprite) || element.IsValueType)

@@ -75,7 +75,10 @@ namespace Game.Tests
 
             zone.OnClick();
             Assert.True(UIManager.isPanelOnStack(UiPanel.LockedFeature));
-            TestGame.Tap(UIManager.onGetPanelReference(UiPanel.LockedFeature).GetComponentInChildren<MireTra.LockedFeaturePopup>(true).GetConfirmButton());
+            MireTra.LockedFeaturePopup popup = UIManager.onGetPanelReference(UiPanel.LockedFeature).GetComponentInChildren<MireTra.LockedFeaturePopup>(true);
+            Assert.Equal("SEA_SALT_FIELS_AREA", TestGame.Field<I2.Loc.Localize>(popup, "title").GetComponent<TMPro.TextMeshProUGUI>().text); // its hover's term (LockedFeatureTitleDataBase.json)
+            Assert.Equal("GO", TestGame.Field<I2.Loc.Localize>(popup, "confirmButtonLocalize").GetComponent<TMPro.TextMeshProUGUI>().text);
+            TestGame.Tap(popup.GetConfirmButton());
 
             Assert.Equal(UnlockableData.FeatureStatus.unlocking, ReferenceHolder.Get().unlockableStaticsController.GetFeatureUnlockingStatus(zone.GetLockedFeatureType()));
             Assert.True(state.CoinAmount < coins);
@@ -126,6 +129,7 @@ namespace Game.Tests
 
             hut.OnClick();
             Assert.Equal(6, popup.data.unlockLevel); // the first hut's level (DrawerDatabase.json, the tutorial's level 6)
+            Assert.False(TestGame.Field<I2.Loc.Localize>(popup.GetComponent<MireTra.LockedFeaturePopup>(), "relaxDescriptionLocalization").gameObject.activeInHierarchy); // shown from its level on
             TestGame.Tap(popup.GetComponent<MireTra.LockedFeaturePopup>().GetConfirmButton()); // below its level the button only closes the popup
             Assert.Equal(RotatableObject.State.locked, hut.state);
             GameState.Get().LevelTo(6, EconomySource.Compromised);
