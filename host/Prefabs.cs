@@ -53,6 +53,17 @@ namespace GameHost
             { "LockedFeaturePopup.relaxDescriptionLocalization", "relaxDescription" },
             { "LockedFeaturePopup.incomeHeader", "incomeDescription" },
             { "LockedFeaturePopup.descriptionText", "description" },
+            // A story task badge's label lies in its info panel.
+            { "TaskBadgeController.taskInfoLocalize", "taskInfoPanel" },
+        };
+
+        /// <summary>References the prefab points at a component on the object of another of the script's references (Type.field, the other field).</summary>
+        static readonly Dictionary<string, string> BesideOther = new Dictionary<string, string>
+        {
+            // A label's text is the one its Localize writes its term into.
+            { "DefaultToolTipUI.toolTipTranslatedTitle", "ToolTipTitle" },
+            { "DefaultToolTipUI.LongDescriptionTranslatedText", "LongDescriptionText" },
+            { "TaskBadgeController.taskInfoText", "taskInfoLocalize" },
         };
 
         /// <summary>Components a script's prefab carries beside it, which the script takes with GetComponent.</summary>
@@ -112,6 +123,8 @@ namespace GameHost
             { "LockedFeaturePopup.confirmOkKey", "OK" },
             { "LockedFeaturePopup.confirmGoKey", "GO" },
             { "LockedFeaturePopup.confirmFreeKey", "FREE" },
+            // Invented (no term of I2Languages.json fits): a story task badge's label once its task is done.
+            { "TaskBadgeController.taskCompleteTerm", "CHAPTERS/TASK_COMPLETED" },
         };
 
         /// <summary>
@@ -190,6 +203,8 @@ namespace GameHost
         {
             // The gift's reveal shows the gift and takes the task indicators away.
             { "StaffPortraitUI.TasksComplete", (new[] { "giftImage" }, new[] { "taskIndicatorsWrapper" }) },
+            // A story task badge's completion shows its checkmark.
+            { "TaskBadgeController.ShowComplete", (new[] { "checkmark" }, new string[0]) },
         };
 
         /// <summary>References a view shares with the enclosing view holding a reference of the same name (one object in the prefab).</summary>
@@ -385,7 +400,8 @@ namespace GameHost
             // A script on the same object is the one the prefab points at.
             Component same = owner.GetComponent(type);
             if (same != null && same != owner) return same;
-            string under;
+            string other, under;
+            if (BesideOther.TryGetValue(owner.GetType().Name + "." + field.Name, out other)) return HeldComponent(owner, other, depth, path).GetComponent(type);
             object shared = SharedWithEnclosing.Contains(owner.GetType().Name + "." + field.Name) ? Shared(field, owner, depth, path) : null;
             if (shared != null) return shared;
             Transform child = Child(KeptUnder.TryGetValue(owner.GetType().Name + "." + field.Name, out under) ? HolderObject(owner, under) : owner, field.Name);
@@ -528,6 +544,19 @@ namespace GameHost
                 field.SetValue(owner, held);
             }
             return held.transform;
+        }
+
+        /// <summary>The component another reference of the script holds, made (as that reference's blank) while it is still empty.</summary>
+        static Component HeldComponent(Component owner, string fieldName, int depth, HashSet<Type> path)
+        {
+            FieldInfo field = owner.GetType().GetField(fieldName, Fields);
+            Component held = field.GetValue(owner) as Component;
+            if (held == null)
+            {
+                held = (Component)Blank(field, owner, depth, path);
+                field.SetValue(owner, held);
+            }
+            return held;
         }
 
         /// <summary>A module's offer cards: prefab assets (kept under a hidden holder), one per package with the prefix.</summary>

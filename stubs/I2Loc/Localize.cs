@@ -7,6 +7,8 @@ namespace I2.Loc
     {
         public string mTerm = string.Empty;
         public string mTermSecondary = string.Empty;
+        // The language its term was last shown in (I2's LastLocalizedLanguage): enabling it again in that language leaves its text.
+        [System.NonSerialized] string localizedIn;
 
         public string Term
         {
@@ -26,6 +28,8 @@ namespace I2.Loc
         public bool OnLocalize(bool Force = false)
         {
             if (string.IsNullOrEmpty(mTerm) || gameObject == null) return false;
+            if (!Force && localizedIn == LocalizationManager.CurrentLanguage) return false;
+            localizedIn = LocalizationManager.CurrentLanguage;
             string translation = LocalizationManager.GetTermTranslation(mTerm);
             LocalizationParamsManager parameters = GetComponent<LocalizationParamsManager>();
             if (parameters != null)

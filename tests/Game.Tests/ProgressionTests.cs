@@ -104,6 +104,8 @@ namespace Game.Tests
             room = (DiagnosticRoom)HospitalAreasMapController.Map.FindRotatableObject("Massage");
             Treat(room);
             Treat(room);
+            GameObject diah = UIManager.onGetPanelReference(UiPanel.MainUI).GetComponent<HUDPanelUI>().GetStaffScroll().GetCharacterGameObject(StoryCharacter.StoryCharacterTag.massage_character);
+            Assert.Contains(diah.GetComponentsInChildren<TaskBadgeController>(), b => Field<GameObject>(b, "checkmark").activeInHierarchy && Field<I2.Loc.Localize>(b, "taskInfoLocalize").GetComponent<TMPro.TextMeshProUGUI>().text == "CHAPTERS/TASK_COMPLETED"); // the treatments' task done
             TapOnTheHud(StoryCharacter.StoryCharacterTag.massage_character); // Diah's portrait opens the chapter's tasks
             StoryPopupInitializer story = UIManager.onGetPanelReference(UiPanel.StoryPopup).GetComponent<StoryPopupInitializer>();
             TestGame.Tap(Field<ButtonUI>(story.GetComponentInChildren<StoryPopupUI>(true), "closeButton"));
