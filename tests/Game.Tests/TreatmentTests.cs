@@ -153,6 +153,8 @@ namespace Game.Tests
             ServiceHoverInitializer hover = UIManager.onGetPanelReference(UiPanel.ServicePopup).GetComponent<ServiceHoverInitializer>();
 
             hover.Initialize(client, room);
+            CustomerAvatarUI avatar = TestGame.Field<ServiceHoverUI>(hover, "hoverUI").GetComponentInChildren<CustomerAvatarUI>(); // the chosen client's portrait in the row
+            Assert.True(TestGame.Field<UnityEngine.UI.Image>(avatar, "selectionFrame").gameObject.activeSelf);
             TestGame.DragTheClientToTheQueue();
             PlayerLoop.Advance(30, 1f);
 
