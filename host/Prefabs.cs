@@ -207,6 +207,13 @@ namespace GameHost
             { "TaskBadgeController.ShowComplete", (new[] { "checkmark" }, new string[0]) },
         };
 
+        /// <summary>References whose prefab object starts hidden (Type.field): the code shows it.</summary>
+        static readonly HashSet<string> StartHidden = new HashSet<string>
+        {
+            // The tutorial's hand over the UI: a step shows it where it points.
+            "TutorialUIController_MBF.tutorialArrowUI",
+        };
+
         /// <summary>References a view shares with the enclosing view holding a reference of the same name (one object in the prefab).</summary>
         static readonly HashSet<string> SharedWithEnclosing = new HashSet<string>
         {
@@ -405,6 +412,7 @@ namespace GameHost
             object shared = SharedWithEnclosing.Contains(owner.GetType().Name + "." + field.Name) ? Shared(field, owner, depth, path) : null;
             if (shared != null) return shared;
             Transform child = Child(KeptUnder.TryGetValue(owner.GetType().Name + "." + field.Name, out under) ? HolderObject(owner, under) : owner, field.Name);
+            if (StartHidden.Contains(owner.GetType().Name + "." + field.Name)) child.gameObject.SetActive(false);
             Component made = child.gameObject.AddComponent(type);
             Carrying(child.gameObject, owner.GetType().Name + "." + field.Name);
             Settle(made, type, owner.GetType().Name + "." + field.Name + ".");

@@ -143,6 +143,7 @@ namespace Game.Tests
             massage.OnClick(); // unwraps it
             WaitForTheWave(DiagRoomType.Massage);
             massage.OnClick(); // the service popup with the first client
+            Assert.True(TutorialUIController_MBF.Instance.tutorialArrowUI.gameObject.activeSelf); // first_client_add_to_queue points at the client
             Treat(massage, speedUps: 1);
             massage.OnClick(); // collects the reward: level 2
             CloseTheLevelUpScreen();

@@ -137,6 +137,7 @@ namespace Game.Tests
             Assert.Equal(coins + 100, save.CoinAmount); // the AlmondTree's price (DrawerDatabase.json)
             // The player past the tutorial's levels (its step level_20_ann_start) plays on in free play.
             Assert.True(TutorialController_MBF.Instance.CurrentStep.isFreePlayStep);
+            Assert.False(TutorialUIController_MBF.Instance.tutorialArrowUI.gameObject.activeSelf); // no step points anywhere
             // A decoration this version has no prefab for goes to storage (RotatableObjectGenerator, through the area blocker).
             Assert.Equal(1, GameState.StoredObjects["decoPath1"]);
         }
