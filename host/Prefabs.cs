@@ -44,11 +44,26 @@ namespace GameHost
             { "StaffPortraitUI.taskBadgeParents", 5 },
         };
 
-        /// <summary>Arrays whose elements the prefab keeps under another of the script's objects (Type.field, the object's field).</summary>
-        static readonly Dictionary<string, string> ArraysUnder = new Dictionary<string, string>
+        /// <summary>References (an array's elements, or a component) the prefab keeps under another of the script's objects (Type.field, the object's field).</summary>
+        static readonly Dictionary<string, string> KeptUnder = new Dictionary<string, string>
         {
             // A story portrait's badge slots lie in its task indicators' wrapper, which hides them beside the gift.
             { "StaffPortraitUI.taskBadgeParents", "taskIndicatorsWrapper" },
+            // The locked-feature popup's labels lie in the sections that show them.
+            { "LockedFeaturePopup.relaxDescriptionLocalization", "relaxDescription" },
+            { "LockedFeaturePopup.incomeHeader", "incomeDescription" },
+            { "LockedFeaturePopup.descriptionText", "description" },
+            // A story task badge's label lies in its info panel.
+            { "TaskBadgeController.taskInfoLocalize", "taskInfoPanel" },
+        };
+
+        /// <summary>References the prefab points at a component on the object of another of the script's references (Type.field, the other field).</summary>
+        static readonly Dictionary<string, string> BesideOther = new Dictionary<string, string>
+        {
+            // A label's text is the one its Localize writes its term into.
+            { "DefaultToolTipUI.toolTipTranslatedTitle", "ToolTipTitle" },
+            { "DefaultToolTipUI.LongDescriptionTranslatedText", "LongDescriptionText" },
+            { "TaskBadgeController.taskInfoText", "taskInfoLocalize" },
         };
 
         /// <summary>Components a script's prefab carries beside it, which the script takes with GetComponent.</summary>
@@ -101,6 +116,15 @@ namespace GameHost
             { "DefaultToolTipUI.PlantToolTipDescriptionTerm", "PLANT_TOOLTIP_DESC" },
             { "DefaultToolTipUI.BaseElixirToolTipDescriptionTerm", "BASE_ELIXIR_TOOLTIP_DESC" },
             { "DefaultToolTipUI.EnhancementTooltipDescriptionTerm", "ENHANCEMENT_TOOLTIP_DESC" },
+            // The locked-feature popup's unlock-level and confirm labels: terms the code reads elsewhere, and invented (no term of I2Languages.json fits) UNLOCK_NOW, OK and GO.
+            { "LockedFeaturePopup.UnlockAtKey", "UNLOCK_AT_LEVEL" },
+            { "LockedFeaturePopup.comingSoonKey", "COMING_SOON_INFO" },
+            { "LockedFeaturePopup.unlockNowKey", "UNLOCK_NOW" },
+            { "LockedFeaturePopup.confirmOkKey", "OK" },
+            { "LockedFeaturePopup.confirmGoKey", "GO" },
+            { "LockedFeaturePopup.confirmFreeKey", "FREE" },
+            // Invented (no term of I2Languages.json fits): a story task badge's label once its task is done.
+            { "TaskBadgeController.taskCompleteTerm", "CHAPTERS/TASK_COMPLETED" },
         };
 
         /// <summary>
@@ -179,6 +203,15 @@ namespace GameHost
         {
             // The gift's reveal shows the gift and takes the task indicators away.
             { "StaffPortraitUI.TasksComplete", (new[] { "giftImage" }, new[] { "taskIndicatorsWrapper" }) },
+            // A story task badge's completion shows its checkmark.
+            { "TaskBadgeController.ShowComplete", (new[] { "checkmark" }, new string[0]) },
+        };
+
+        /// <summary>References whose prefab object starts hidden (Type.field): the code shows it.</summary>
+        static readonly HashSet<string> StartHidden = new HashSet<string>
+        {
+            // The tutorial's hand over the UI: a step shows it where it points.
+            "TutorialUIController_MBF.tutorialArrowUI",
         };
 
         /// <summary>References a view shares with the enclosing view holding a reference of the same name (one object in the prefab).</summary>
@@ -374,9 +407,12 @@ namespace GameHost
             // A script on the same object is the one the prefab points at.
             Component same = owner.GetComponent(type);
             if (same != null && same != owner) return same;
+            string other, under;
+            if (BesideOther.TryGetValue(owner.GetType().Name + "." + field.Name, out other)) return HeldComponent(owner, other, depth, path).GetComponent(type);
             object shared = SharedWithEnclosing.Contains(owner.GetType().Name + "." + field.Name) ? Shared(field, owner, depth, path) : null;
             if (shared != null) return shared;
-            Transform child = Child(owner, field.Name);
+            Transform child = Child(KeptUnder.TryGetValue(owner.GetType().Name + "." + field.Name, out under) ? HolderObject(owner, under) : owner, field.Name);
+            if (StartHidden.Contains(owner.GetType().Name + "." + field.Name)) child.gameObject.SetActive(false);
             Component made = child.gameObject.AddComponent(type);
             Carrying(child.gameObject, owner.GetType().Name + "." + field.Name);
             Settle(made, type, owner.GetType().Name + "." + field.Name + ".");
@@ -483,7 +519,7 @@ namespace GameHost
             Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
             System.Collections.IList array = type.IsArray ? Array.CreateInstance(element, length) : (System.Collections.IList)Activator.CreateInstance(type);
             string under;
-            Component holder = ArraysUnder.TryGetValue(owner.GetType().Name + "." + name, out under) ? HolderObject(owner, under) : owner;
+            Component holder = KeptUnder.TryGetValue(owner.GetType().Name + "." + name, out under) ? HolderObject(owner, under) : owner;
             for (int i = 0; i < length; i++)
             {
                 if (element == typeof(Sprite) || element.IsValueType)
@@ -516,6 +552,19 @@ namespace GameHost
                 field.SetValue(owner, held);
             }
             return held.transform;
+        }
+
+        /// <summary>The component another reference of the script holds, made (as that reference's blank) while it is still empty.</summary>
+        static Component HeldComponent(Component owner, string fieldName, int depth, HashSet<Type> path)
+        {
+            FieldInfo field = owner.GetType().GetField(fieldName, Fields);
+            Component held = field.GetValue(owner) as Component;
+            if (held == null)
+            {
+                held = (Component)Blank(field, owner, depth, path);
+                field.SetValue(owner, held);
+            }
+            return held;
         }
 
         /// <summary>A module's offer cards: prefab assets (kept under a hidden holder), one per package with the prefix.</summary>
