@@ -55,6 +55,9 @@ namespace GameHost
             { "LockedFeaturePopup.descriptionText", "description" },
             // A story task badge's label lies in its info panel.
             { "TaskBadgeController.taskInfoLocalize", "taskInfoPanel" },
+            // The service popup's product rows lie in the required products' section, which hides them with it.
+            { "ServiceHoverCustomerInfoPanelUI.productsRow0Manager", "requiredProducts" },
+            { "ServiceHoverCustomerInfoPanelUI.productsRow1Manager", "requiredProducts" },
         };
 
         /// <summary>References the prefab points at a component on the object of another of the script's references (Type.field, the other field).</summary>
@@ -98,6 +101,10 @@ namespace GameHost
             { "HUDPanelUI.levelProgressIndicator.withAnimation", true },
             // Invented (no config holds it): the orchard's patch opens from level 2.
             { "OrchardPatchUnit.unlockLevel", 2 },
+            // The clay pit, the orchard and the salt field open at the levels of the first commit's data (UpgradeUseCase_31.featureUnlockLevels).
+            { "ClayExtraction.UNLOCK_LEVEL", 15 },
+            { "OrchardManager.UNLOCK_LEVEL", 18 },
+            { "SaltExtraction.UNLOCK_LEVEL", 26 },
             // The concierge's three tier cards, in the prefab's order.
             { "EnhancedConciergeUI._enhancedConciergeBaseOfferUI0._tierType", MyBeautyFactory.EnhancedConciergeInitializer.TierType.Basic },
             { "EnhancedConciergeUI._enhancedConciergeBaseOfferUI1._tierType", MyBeautyFactory.EnhancedConciergeInitializer.TierType.Special },
@@ -212,6 +219,8 @@ namespace GameHost
         {
             // The tutorial's hand over the UI: a step shows it where it points.
             "TutorialUIController_MBF.tutorialArrowUI",
+            // A client avatar's light sweep: its strategy shows it on the chosen client only.
+            "CustomerAvatarUI.lightSweep",
         };
 
         /// <summary>References a view shares with the enclosing view holding a reference of the same name (one object in the prefab).</summary>
@@ -333,6 +342,7 @@ namespace GameHost
                     if (value != null) field.SetValue(component, value);
                 }
                 Settle(component, t, t.Name + ".");
+                if (t != own) Settle(component, t, own.Name + "."); // a script's own row for a field its base declares
             }
             foreach ((Type owner, string child, Type tile) row in Tiles)
             {

@@ -170,7 +170,7 @@ namespace Hospital
 					
 					// Plants are destroyed and recreated on the same tile facing North. Building
 					// then starts on the new object, which floraMachine refers to from here on.
-					if (floraMachine && floraInfo.floraType == FloraType.Tree)
+					if (floraMachine && (floraInfo.floraType == FloraType.Tree || floraInfo.floraType == FloraType.Garden))
 					{
 						Vector2i pos = floraMachine.position;
 						floraMachine.CloseHover();

@@ -111,7 +111,7 @@ namespace Hospital
             waitingMenu.SetActive(false);
             ItemHover.gameObject.SetActive(true);
 
-            if (floraInfo.floraType == FloraType.Tree)
+            if (floraInfo.floraType == FloraType.Tree || floraInfo.floraType == FloraType.Garden)
             {
                 try
                 {
@@ -122,7 +122,7 @@ namespace Hospital
                     foreach (ShopRoomInfo shopInfo in floraInfos)
                     {
                         FloraProductionMachineInfo floraInfo = shopInfo as FloraProductionMachineInfo;
-                        if (floraInfo != null && floraInfo.floraType == FloraType.Tree)
+                        if (floraInfo != null && floraInfo.floraType == this.floraInfo.floraType)
                         {
                             orchTree.Add(floraInfo);
                         }
@@ -130,7 +130,7 @@ namespace Hospital
                     int num = 0;
                     for (int i = 0; i < orchTree.Count; i++)
                     {
-                        if (orchTree[i] != null && orchTree[i].floraType == FloraType.Tree && GameState.Get().actualLevel >= orchTree[i].unlockLVL)
+                        if (orchTree[i] != null && orchTree[i].floraType == this.floraInfo.floraType && GameState.Get().actualLevel >= orchTree[i].unlockLVL)
                         {
                             InitializeTool(FloraToolType.seed, spotArea.transform, orchTree[i]);
                             num++;
@@ -139,7 +139,7 @@ namespace Hospital
                     // Adds one locked preview of the next tree. For example, with level enough for
                     // 2 trees, num is 2 and orchTree[2] is shown blocked. With all 4 unlocked,
                     // none is added.
-                    if (num < 4)
+                    if (num < 4 && num < orchTree.Count)
                     {
                         InitializeTool(FloraToolType.seed, spotArea.transform, orchTree[num], true);
                     }

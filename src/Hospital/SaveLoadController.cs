@@ -122,6 +122,7 @@ namespace Hospital
             save.RelaxSpaceObjectsData.AddRange(new[] { RELAX_ROOM_3, RELAX_ROOM_9, RELAX_ROOM_7 });
             save.FieldObjectsData.AddRange(new[] { COFFE_KIOSK, GREEN_BAR, JUICE_BAR, SNACK_BAR, CHAMPAGNE_BAR, PRODUCT_STORAGE, PLANT_STORAGE });
             save.LobbyObjectsData.Add(BRIDGE_LOCKED);
+            new UpgradeUseCase_31().UpgradeProductionAreas(save);
             save.AreasToBuyAvailable = false;
             return save;
         }

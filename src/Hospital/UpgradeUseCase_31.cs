@@ -303,17 +303,7 @@ namespace Hospital
 				unlockedFeaturesStrBilder.Append(orchardStr);
 			}
 
-			UpgradeProductionRotatableAreaAdapter clayAdapter =
-				new UpgradeProductionRotatableAreaAdapter(save, HospitalArea.Mud, clayData);
-			clayAdapter.UpdateObjectsInSave();
-			
-			UpgradeProductionRotatableAreaAdapter saltAdapter =
-				new UpgradeProductionRotatableAreaAdapter(save, HospitalArea.Sea, saltData);
-			saltAdapter.UpdateObjectsInSave();
-			
-			UpgradeProductionRotatableAreaAdapter orchardAdapter =
-				new UpgradeProductionRotatableAreaAdapter(save, HospitalArea.Orchard, orchardData);
-			orchardAdapter.UpdateObjectsInSave();
+			UpgradeProductionAreas(save);
 			
 			ExpandGameAreaAdapter expandFieldAreaAdapter = 
 				new ExpandGameAreaAdapter(save, HospitalArea.Field, GetAreaToExpandAmount(save));
@@ -370,6 +360,25 @@ namespace Hospital
 			Debug.LogError(string.Format("Upgrade save takes {0} s", coast));
 
 			return save;
+		}
+
+		/// <summary>
+		/// Lays the clay pit's, the salt field's and the orchard's places; a new save takes them from here too. The
+		/// adapters use up the position lists, so each instance lays them once.
+		/// </summary>
+		public void UpgradeProductionAreas(Save save)
+		{
+			UpgradeProductionRotatableAreaAdapter clayAdapter =
+				new UpgradeProductionRotatableAreaAdapter(save, HospitalArea.Mud, clayData);
+			clayAdapter.UpdateObjectsInSave();
+			
+			UpgradeProductionRotatableAreaAdapter saltAdapter =
+				new UpgradeProductionRotatableAreaAdapter(save, HospitalArea.Sea, saltData);
+			saltAdapter.UpdateObjectsInSave();
+			
+			UpgradeProductionRotatableAreaAdapter orchardAdapter =
+				new UpgradeProductionRotatableAreaAdapter(save, HospitalArea.Orchard, orchardData);
+			orchardAdapter.UpdateObjectsInSave();
 		}
 
 		/// <summary>

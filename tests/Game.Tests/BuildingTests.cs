@@ -63,7 +63,7 @@ namespace Game.Tests
         {
             TestGame.StartToMainScene();
             GameState state = GameState.Get();
-            state.LevelTo(10, EconomySource.Compromised); // the statics unlock from level 10
+            state.LevelTo(26, EconomySource.Compromised); // the salt field's level (UpgradeUseCase_31.featureUnlockLevels)
             state.AddResource(ResourceType.Coin, 100000, EconomySource.Compromised, false);
             state.AddResource(ResourceType.Diamonds, 1000, EconomySource.Compromised, false);
             SaltExtraction zone = Object.FindObjectOfType<SaltExtraction>(); // the concierge is held by the tutorial

@@ -319,6 +319,50 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ANewPlayersClayPitUnpackedAtItsLevelGuidesToItsClayWhichIsSeededAndHarvestedIntoTheTank()
+        {
+            TestGame.StartToMainScene();
+            TestGame.PastTheTutorial();
+            GameState state = GameState.Get();
+            state.LevelTo(15, EconomySource.Compromised);
+            TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.LevelUpScreen), 300);
+            TestGame.Tap(System.Array.Find(UIManager.onGetPanelReference(UiPanel.LevelUpScreen).GetComponentsInChildren<ButtonUI>(), b => b.name == "continueButton"));
+            state.AddResource(ResourceType.Coin, 100000, EconomySource.Compromised, false);
+            state.AddResource(ResourceType.Diamonds, 1000, EconomySource.Compromised, false);
+            ClayExtraction pit = Object.FindObjectOfType<ClayExtraction>();
+            foreach (NeededResource item in ReferenceHolder.Get().unlockableStaticsController.GetNeededResources(LockedFeature.clayZone))
+            {
+                if (item.resourceType == ResourceType.Medicine) state.AddResource(item.medicine, item.amount, false, EconomySource.Compromised);
+            }
+
+            pit.OnClick();
+            LockedFeaturePopupController popup = UIManager.onGetPanelReference(UiPanel.LockedFeature).GetComponentInChildren<LockedFeaturePopupController>(true);
+            Assert.Equal(15, popup.data.unlockLevel); // the pit's level (UpgradeUseCase_31.featureUnlockLevels)
+            TestGame.Tap(popup.GetComponent<LockedFeaturePopup>().GetConfirmButton());
+            TestGame.Field<CustomButton>(SimpleUI.UnlockFeatureHover.GetActive(), "buyWithDiamondsCustomButton").OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
+            TestGame.Step(10);
+            pit.OnClick(); // unpacked, it starts its guide
+            TestGame.AnswerTheTutorialDialogue(); // open_clay_island
+            TestGame.Step(90); // the camera moves to the guide's clay
+            var clay = (FloraProductionMachine)HospitalAreasMapController.Map.GetRotatableObject(new IsoEngine.Vector2i(85, 128));
+            Assert.Same(clay.transform, TestGame.Field<GameObject>(TutorialUIController_MBF.Instance, "Indicator").transform.parent);
+            clay.OnClick();
+            FloraHoverElement seed = FloraProductionHoverNew.GetActive().GetComponentInChildren<FloraHoverElement>();
+            Input.Press(seed.transform.position);
+            seed.OnPointerDown(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+            TestGame.Step(2);
+            Input.Press(ReferenceHolder.Get().engine.MainCamera.GetComponent<Camera>().WorldToScreenPoint(clay.transform.position)); // carried over the clay
+            TestGame.Step(2);
+            Input.Release();
+            TestGame.Step(2);
+
+            Assert.Null(TutorialController_MBF.Instance.CurrentQuestTutorialSet); // the guide ends on the seeding
+            PlayerLoop.Advance(clay.ProductionTimeLeft + 1, 1f);
+            Assert.True(clay.Collect(clay.position));
+            Assert.Equal(3, state.elixirTankAmount);
+        }
+
+        [Fact]
         public void AnOrchardPatchOpensOnATapOnceItsLevelIsReached()
         {
             TestGame.StartToMainScene();

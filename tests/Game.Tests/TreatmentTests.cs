@@ -154,7 +154,7 @@ namespace Game.Tests
 
             hover.Initialize(client, room);
             CustomerAvatarUI avatar = TestGame.Field<ServiceHoverUI>(hover, "hoverUI").GetComponentInChildren<CustomerAvatarUI>(); // the chosen client's portrait in the row
-            Assert.True(TestGame.Field<UnityEngine.UI.Image>(avatar, "selectionFrame").gameObject.activeSelf);
+            Assert.True(TestGame.Field<LightSweepScriptAnimation>(avatar, "lightSweep").gameObject.activeSelf); // the chosen client's sweep; the others' stay hidden
             TestGame.DragTheClientToTheQueue();
             PlayerLoop.Advance(30, 1f);
 

@@ -56,7 +56,7 @@ namespace Amazon
                 catch (Exception ex)
                 {
                     // As in Unity, an exception in one callback is reported and the others still run.
-                    Console.Error.WriteLine(ex);
+                    UnityEngine.Debug.LogException(ex);
                 }
             }
         }
