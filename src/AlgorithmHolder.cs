@@ -190,7 +190,7 @@ public static class AlgorithmHolder
 
     public static bool IsWaveRewardUnlocked()
     {
-        return GameState.Get().actualLevel >= Mathf.RoundToInt(GetWaveGiftData().unlockLevel.Value);
+        return GameState.Get().actualLevel >= Mathf.RoundToInt(GetWaveGiftData().unlockLevel.Value) && TutorialConditions_MBF.IsFulfilled(new WaveGiftEnabledTutorialCondition());
     }
 
     /// <summary>

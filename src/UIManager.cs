@@ -137,6 +137,11 @@ public static class UIManager
 
     private static void ClosePanel(UiPanel panel)
     {
+        // The loading scene has no tutorial to ask.
+        if (TutorialController_MBF.Instance != null && !TutorialConditions_MBF.IsFulfilled(new CanClosePanelTutorialCondition(panel)))
+        {
+            return;
+        }
         PruneStack();
 
         UIComponent component = null;

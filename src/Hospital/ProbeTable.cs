@@ -220,6 +220,11 @@ namespace Hospital
             ProductionTimeLeft = 0f;
             NotificationCenter.Instance.ProductionEnded.Invoke(new BluePotionsCollectedEventArgs(producedElixir));
             StoryNotificationCenter.Instance.itemActionEvent.Invoke(new ActionEventItemArgs(StoryAction.StoryActionType.PRODUCE, StoryAction.StoryActionSubject.RESOURCE, producedElixir, 1));
+            // An open hover turns to the harvest once the plant is grown.
+            if (hoverOpen && TutorialConditions_MBF.IsFulfilled(new ShowCollectHoverAfterProducingTutorialCondition()))
+            {
+                ShowHover();
+            }
         }
 
         public override void IsoUpdate()
@@ -269,7 +274,9 @@ namespace Hospital
         /// </summary>
         public void ShowHover()
         {
-            if (visitingMode)
+            TableState tableState = GetTableState();
+            if (visitingMode || !TutorialConditions_MBF.IsFulfilled(tableState == TableState.empty ? new ShowPlantHoverForSeedTutorialCondition(this)
+                : tableState == TableState.producing ? (BaseTutorialCondition)new ShowPlantHoverForSpeedUpTutorialCondition(this) : new ShowPlantHoverForCollectTutorialCondition(this)))
             {
                 return;
             }

@@ -1034,11 +1034,11 @@ namespace Hospital
 
         /// <summary>
         /// A tap on the object: building, waiting, working and locked objects each answer in
-        /// their own way.
+        /// their own way, where the tutorial lets the tap, the unwrap or the working object's tap through.
         /// </summary>
         public void OnClick()
         {
-            if (HospitalAreasMapController.isInEditMode && !Anchored)
+            if (HospitalAreasMapController.isInEditMode && !Anchored || !TutorialConditions_MBF.IsFulfilled(new RotatableClickEnabledTutorialCondition(this)))
             {
                 return;
             }
@@ -1051,13 +1051,17 @@ namespace Hospital
                     ClickBuilding();
                     break;
                 case State.waitingForUser:
-                    if (!visitingMode)
+                    if (!visitingMode && TutorialConditions_MBF.IsFulfilled(new UnwrapRotatableObjecTutorialCondition(this)))
                     {
                         NotificationCenter.Instance.StartUnwraping.Invoke(new DummyRemovedEventArgs(this));
                         OnClickWaitForUser();
                     }
                     break;
                 case State.working:
+                    if (!TutorialConditions_MBF.IsFulfilled(new ClickWorkingRotatableObjectTutorialCondition(this)))
+                    {
+                        break;
+                    }
                     NotificationCenter.Instance.OnClickWorking.Invoke(new DummyRemovedEventArgs(this));
                     OnClickWorking();
                     break;

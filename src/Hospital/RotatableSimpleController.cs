@@ -123,7 +123,7 @@ namespace Hospital
                 return false;
             }
             ShopRoomInfo info = rotatable.GetRoomInfo();
-            if (!info.multiple)
+            if (!info.multiple || !TutorialConditions_MBF.IsFulfilled(new SerialBuildingEnabledTutorialCondition(info.Tag)))
             {
                 return false;
             }

@@ -244,7 +244,7 @@ namespace IsoEngine
 
         /// <summary>
         /// Moves the view so the hover panel (a UI element, laid out in screen pixels) lies fully
-        /// on screen, and returns the ground offset the view moves by.
+        /// on screen (at the bottom where the tutorial lets it), and returns the ground offset the view moves by.
         /// </summary>
         public Vector3 FitToHover(GameObject hover)
         {
@@ -274,7 +274,7 @@ namespace IsoEngine
             {
                 shiftX = maxX - Screen.width;
             }
-            if (minY < 0f)
+            if (minY < 0f && TutorialConditions_MBF.IsFulfilled(new NormalHoverBottomFittingEnabledTutorialCondition(hover.GetComponent<SimpleUI.BaseHover>())))
             {
                 shiftY = minY;
             }
@@ -331,7 +331,7 @@ namespace IsoEngine
             int touches = Input.touchCount;
             bool twoFingersDown = touches >= 2 && lastTouchCount < 2;
             lastTouchCount = touches;
-            if (BlockUserInput)
+            if (BlockUserInput || TutorialValues_MBF.IsTutorialEnabled() && TutorialConditions_MBF.IsFulfilled(new CameraBlockedTutorialCondition()))
             {
                 dragging = false;
                 return;

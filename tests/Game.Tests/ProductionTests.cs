@@ -319,7 +319,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ANewPlayersClayPitUnpackedAtItsLevelGuidesToItsClayWhichIsSeededAndHarvestedIntoTheTank()
+        public void ANewPlayersClayPitUnpackedAtItsLevelGuidesToItsClayAloneWhichIsSeededAndHarvestedIntoTheTank()
         {
             TestGame.StartToMainScene();
             TestGame.PastTheTutorial();
@@ -346,6 +346,8 @@ namespace Game.Tests
             TestGame.Step(90); // the camera moves to the guide's clay
             var clay = (FloraProductionMachine)HospitalAreasMapController.Map.GetRotatableObject(new IsoEngine.Vector2i(85, 128));
             Assert.Same(clay.transform, TestGame.Field<GameObject>(TutorialUIController_MBF.Instance, "Indicator").transform.parent);
+            HospitalAreasMapController.Map.GetRotatableObject(new IsoEngine.Vector2i(90, 127)).OnClick(); // another clay patch takes no tap meanwhile
+            Assert.Null(UIController.get.ActiveHover);
             clay.OnClick();
             FloraHoverElement seed = FloraProductionHoverNew.GetActive().GetComponentInChildren<FloraHoverElement>();
             Input.Press(seed.transform.position);
