@@ -122,7 +122,7 @@ namespace Hospital
                     foreach (ShopRoomInfo shopInfo in floraInfos)
                     {
                         FloraProductionMachineInfo floraInfo = shopInfo as FloraProductionMachineInfo;
-                        if (floraInfo != null && floraInfo.floraType == this.floraInfo.floraType)
+                        if (floraInfo != null && floraInfo.floraType == this.floraInfo.floraType && floraInfo.Tag != "TreePlaceHolder")
                         {
                             orchTree.Add(floraInfo);
                         }

@@ -229,6 +229,10 @@ namespace Hospital
         protected override void OnClickLocked()
         {
             base.OnClickLocked();
+            if (visitingMode)
+            {
+                return;
+            }
 
             // Stations tied to the bridge redirect the click to the bridge while areas cannot be
             // bought yet.

@@ -2218,14 +2218,14 @@ namespace MyBeautyFactory
 
                     }
 
-                    // Enhancements are consumed here whether or not they are flagged
-                    // IsEnhancementAddToShelf.
+                    // Enhancements flagged IsEnhancementAddToShelf were taken when placed on the
+                    // tray, so only the others are consumed here.
                     foreach (BeautyPackElementRequiredCure cure in beautyPackElement.requiredEnhancements)
                     {
                         int usedAmount = cure.Amount;
                         int amountToTake = usedAmount;
                         
-                        if (amountToTake > 0)
+                        if (amountToTake > 0 && !cure.IsEnhancementAddToShelf)
                         {
                             EconomySource movementType = EconomySource.Treatment;
                             switch (info.BeautyPack.ElementsCounter)

@@ -321,27 +321,7 @@ namespace Game.Tests
         [Fact]
         public void ANewPlayersClayPitUnpackedAtItsLevelGuidesToItsClayAloneWhichIsSeededAndHarvestedIntoTheTank()
         {
-            TestGame.StartToMainScene();
-            TestGame.PastTheTutorial();
-            GameState state = GameState.Get();
-            state.LevelTo(15, EconomySource.Compromised);
-            TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.LevelUpScreen), 300);
-            TestGame.Tap(System.Array.Find(UIManager.onGetPanelReference(UiPanel.LevelUpScreen).GetComponentsInChildren<ButtonUI>(), b => b.name == "continueButton"));
-            state.AddResource(ResourceType.Coin, 100000, EconomySource.Compromised, false);
-            state.AddResource(ResourceType.Diamonds, 1000, EconomySource.Compromised, false);
-            ClayExtraction pit = Object.FindObjectOfType<ClayExtraction>();
-            foreach (NeededResource item in ReferenceHolder.Get().unlockableStaticsController.GetNeededResources(LockedFeature.clayZone))
-            {
-                if (item.resourceType == ResourceType.Medicine) state.AddResource(item.medicine, item.amount, false, EconomySource.Compromised);
-            }
-
-            pit.OnClick();
-            LockedFeaturePopupController popup = UIManager.onGetPanelReference(UiPanel.LockedFeature).GetComponentInChildren<LockedFeaturePopupController>(true);
-            Assert.Equal(15, popup.data.unlockLevel); // the pit's level (UpgradeUseCase_31.featureUnlockLevels)
-            TestGame.Tap(popup.GetComponent<LockedFeaturePopup>().GetConfirmButton());
-            TestGame.Field<CustomButton>(SimpleUI.UnlockFeatureHover.GetActive(), "buyWithDiamondsCustomButton").OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
-            TestGame.Step(10);
-            pit.OnClick(); // unpacked, it starts its guide
+            GameState state = UnlockAndUnpackAtItsLevel<ClayExtraction>(LockedFeature.clayZone, 15); // the pit's level (UpgradeUseCase_31.featureUnlockLevels)
             TestGame.AnswerTheTutorialDialogue(); // open_clay_island
             TestGame.Step(90); // the camera moves to the guide's clay
             var clay = (FloraProductionMachine)HospitalAreasMapController.Map.GetRotatableObject(new IsoEngine.Vector2i(85, 128));
@@ -349,19 +329,75 @@ namespace Game.Tests
             HospitalAreasMapController.Map.GetRotatableObject(new IsoEngine.Vector2i(90, 127)).OnClick(); // another clay patch takes no tap meanwhile
             Assert.Null(UIController.get.ActiveHover);
             clay.OnClick();
-            FloraHoverElement seed = FloraProductionHoverNew.GetActive().GetComponentInChildren<FloraHoverElement>();
-            Input.Press(seed.transform.position);
-            seed.OnPointerDown(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
-            TestGame.Step(2);
-            Input.Press(ReferenceHolder.Get().engine.MainCamera.GetComponent<Camera>().WorldToScreenPoint(clay.transform.position)); // carried over the clay
-            TestGame.Step(2);
-            Input.Release();
-            TestGame.Step(2);
+            DropTheHoversFirstSeedOn(clay);
 
             Assert.Null(TutorialController_MBF.Instance.CurrentQuestTutorialSet); // the guide ends on the seeding
             PlayerLoop.Advance(clay.ProductionTimeLeft + 1, 1f);
             Assert.True(clay.Collect(clay.position));
             Assert.Equal(3, state.elixirTankAmount);
+        }
+
+        [Fact]
+        public void ANewPlayersOrchardGuideEndsWhenTheFirstTreeItsPlaceOffersIsPlantedThere()
+        {
+            UnlockAndUnpackAtItsLevel<OrchardManager>(LockedFeature.orchard, 18);
+            TestGame.AnswerTheTutorialDialogue();
+            TestGame.Step(90); // the camera moves to the guide's tree place
+            var place = (FloraProductionMachine)HospitalAreasMapController.Map.GetRotatableObject(new IsoEngine.Vector2i(76, 43));
+            place.OnClick();
+            Assert.Equal(new[] { "LemonTree", "ApricotTree" }, System.Array.ConvertAll(FloraProductionHoverNew.GetActive().GetComponentsInChildren<FloraHoverElement>(), e => TestGame.Field<FloraProductionMachineInfo>(e, "floraInfo").Tag)); // the orchard's tree and the next, locked
+            DropTheHoversFirstSeedOn(place);
+            TestGame.AnswerTheTutorialDialogue(); // orchard_outro
+
+            Assert.Null(TutorialController_MBF.Instance.CurrentQuestTutorialSet);
+            var tree = (FloraProductionMachine)HospitalAreasMapController.Map.GetRotatableObject(new IsoEngine.Vector2i(76, 43));
+            Assert.Equal("LemonTree", tree.Tag);
+            PlayerLoop.Advance(tree.ProductionTimeLeft + 1, 1f);
+            Assert.True(tree.Collect(tree.position));
+            Assert.Equal(3, GameState.Get().elixirTankAmount);
+        }
+
+        /// <summary>
+        /// A new player past the tutorial reaches the feature's level, unlocks it through its popup, speeds its build
+        /// up with diamonds and unpacks it with a tap, which starts its guide; returns the state.
+        /// </summary>
+        static GameState UnlockAndUnpackAtItsLevel<T>(LockedFeature locked, int level) where T : StaticInteractableObject
+        {
+            TestGame.StartToMainScene();
+            TestGame.PastTheTutorial();
+            GameState state = GameState.Get();
+            state.LevelTo(level, EconomySource.Compromised);
+            TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.LevelUpScreen), 300);
+            TestGame.Tap(System.Array.Find(UIManager.onGetPanelReference(UiPanel.LevelUpScreen).GetComponentsInChildren<ButtonUI>(), b => b.name == "continueButton"));
+            state.AddResource(ResourceType.Coin, 100000, EconomySource.Compromised, false);
+            state.AddResource(ResourceType.Diamonds, 1000, EconomySource.Compromised, false);
+            T feature = Object.FindObjectOfType<T>();
+            foreach (NeededResource item in ReferenceHolder.Get().unlockableStaticsController.GetNeededResources(locked))
+            {
+                if (item.resourceType == ResourceType.Medicine) state.AddResource(item.medicine, item.amount, false, EconomySource.Compromised);
+            }
+
+            feature.OnClick();
+            LockedFeaturePopupController popup = UIManager.onGetPanelReference(UiPanel.LockedFeature).GetComponentInChildren<LockedFeaturePopupController>(true);
+            Assert.Equal(level, popup.data.unlockLevel);
+            TestGame.Tap(popup.GetComponent<LockedFeaturePopup>().GetConfirmButton());
+            TestGame.Field<CustomButton>(SimpleUI.UnlockFeatureHover.GetActive(), "buyWithDiamondsCustomButton").OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
+            TestGame.Step(10);
+            feature.OnClick(); // unpacked, it starts its guide
+            return state;
+        }
+
+        /// <summary>The first seed of the plot's open hover held, carried over the plot and dropped there.</summary>
+        static void DropTheHoversFirstSeedOn(FloraProductionMachine plot)
+        {
+            FloraHoverElement seed = FloraProductionHoverNew.GetActive().GetComponentInChildren<FloraHoverElement>();
+            Input.Press(seed.transform.position);
+            seed.OnPointerDown(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+            TestGame.Step(2);
+            Input.Press(ReferenceHolder.Get().engine.MainCamera.GetComponent<Camera>().WorldToScreenPoint(plot.transform.position));
+            TestGame.Step(2);
+            Input.Release();
+            TestGame.Step(2);
         }
 
         [Fact]

@@ -66,6 +66,9 @@ namespace Game.Tests
             Assert.Equal("Other Spa", ReferenceHolder.Get().BeautySpaNameSign.nameOnSign.text);
             ReferenceHolder.Get().Pharmacy.OnClick(); // the other player's boutique, still locked at its level
             Assert.False(UIManager.isPanelOnStack(UiPanel.MarketScreen));
+            GameState.Get().LevelTo(2, EconomySource.Compromised); // the coffee kiosk's level
+            HospitalAreasMapController.Map.FindRotatableObject("coffee_kiosk").OnClick(); // the other player's locked income station
+            Assert.False(UIManager.isPanelOnStack(UiPanel.LockedFeature));
 
             TestGame.Tap(TestGame.Field<ButtonUI>(UIManager.onGetPanelReference(UiPanel.MainUI).GetComponent<HUDPanelUI>(), "homeButton")); // the home button of the visiting HUD
             TestGame.Step(30);

@@ -133,8 +133,8 @@ namespace Game.Tests
             Assert.StartsWith("MineralClay$(90,127)/East/working/null/;producing;BasePlant(0)", save.MudObjectsData[0]);
             Assert.StartsWith("SeaSalt$(96,122)/East/working/null/;producing;BasePlant(5)", save.SeaObjectsData[0]);
             Assert.Equal(new[] { 8, 8, 40 }, new[] { save.MudObjectsData.Count, save.SeaObjectsData.Count, save.OrchardObjectsData.Count });
-            Assert.Equal(10, save.OrchardObjectsData.FindAll(tree => tree.StartsWith("LemonTree$")).Count);
-            Assert.Equal(coins + 100, save.CoinAmount); // the AlmondTree's price (DrawerDatabase.json)
+            Assert.Equal(9, save.OrchardObjectsData.FindAll(tree => tree.StartsWith("LemonTree$")).Count);
+            Assert.Equal(coins + 100, save.CoinAmount); // a LemonTree's price (DrawerDatabase.json)
             // The player past the tutorial's levels (its step level_20_ann_start) plays on in free play.
             Assert.True(TutorialController_MBF.Instance.CurrentStep.isFreePlayStep);
             Assert.False(TutorialUIController_MBF.Instance.tutorialArrowUI.gameObject.activeSelf); // no step points anywhere

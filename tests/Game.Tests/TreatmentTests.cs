@@ -262,10 +262,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnEnhancementPutOnTheShelfTrayIsSpentAndMarkedInTheClientsPack()
+        public void AnEnhancementPutOnTheShelfTrayIsSpentOnceAndMarkedInTheClientsPackWhenTheClientIsQueued()
         {
             TestGame.StartToMainScene();
             HospitalRoom hut = TestGame.WorkingRelaxHut();
+            RotatableObjectGenerator.CreateRotatableObject("Massage$(82,62)/North/working/null/", 0f); // the room the client is queued for
             HospitalBed bed = HospitalAreasMapController.Map.hospitalBedSystem.GetBedWithIDFromRoom(hut);
             TestGame.Until(() => bed.patient != null, 6000);
             HospitalCharacterInfo info = bed.patient.GetHospitalCharacterInfo();
@@ -274,7 +275,7 @@ namespace Game.Tests
             MedicineDatabaseEntry enhancement = ResourcesHolder.Get().GetAllMedicinesOfType(MedicineType.Enhanced)[0];
             BeautyPackElementRequiredCure cure = new BeautyPackElementRequiredCure(enhancement, 2);
             element.requiredEnhancements.Add(cure);
-            GameState.Get().AddResource(enhancement.GetMedicineRef(), 3, true, EconomySource.Compromised);
+            GameState.Get().AddResource(enhancement.GetMedicineRef(), 4, true, EconomySource.Compromised);
             ClientCardV3Initializer card = UIManager.onGetPanelReference(UiPanel.ClientCardNew).GetComponent<ClientCardV3Initializer>();
             card.InitializeUI(info, HospitalAreasMapController.Map.hospitalBedSystem.GetBedIdForPatient(info));
             UIManager.onShowPanel(UiPanel.ClientCardNew);
@@ -285,8 +286,12 @@ namespace Game.Tests
             TestGame.Drag(TestGame.Field<DragUI>(shelfUI.GetComponentInChildren<EnhancedShelfOfferUI>(), "dragUI"), TestGame.Field<RectTransform>(shelf, "rectTransform")); // the product's miniature onto the tray
 
             Assert.True(cure.IsEnhancementAddToShelf);
-            Assert.Equal(1, GameState.Get().GetCureCount(enhancement.GetMedicineRef()));
+            Assert.Equal(2, GameState.Get().GetCureCount(enhancement.GetMedicineRef()));
             Assert.True(shelfUI.GetEnhancedShelfSelectedProductManager().GetView(0).data.isCheckMarkOn);
+            TestGame.Tap(card.GetComponentInChildren<CCV3TreatmentInfoPanelUI>(true).GetActionButtonSend());
+            TestGame.DragTheClientToTheQueue(info);
+            Assert.Equal(DiagnoseStage.InQueue, element.diagnoseStage);
+            Assert.Equal(2, GameState.Get().GetCureCount(enhancement.GetMedicineRef()));
         }
 
         [Fact]
