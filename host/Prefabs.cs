@@ -105,6 +105,10 @@ namespace GameHost
             { "ClayExtraction.UNLOCK_LEVEL", 15 },
             { "OrchardManager.UNLOCK_LEVEL", 18 },
             { "SaltExtraction.UNLOCK_LEVEL", 26 },
+            // Where the scene puts their unlock hovers: over the middle of each zone's places (UpgradeUseCase_31's positions, a tile being a world unit on the ground).
+            { "ClayExtraction.hoverPosition", new Vector3(88f, 0f, 131f) },
+            { "OrchardManager.hoverPosition", new Vector3(88f, 0f, 47f) },
+            { "SaltExtraction.hoverPosition", new Vector3(98f, 0f, 122f) },
             // The concierge's three tier cards, in the prefab's order.
             { "EnhancedConciergeUI._enhancedConciergeBaseOfferUI0._tierType", MyBeautyFactory.EnhancedConciergeInitializer.TierType.Basic },
             { "EnhancedConciergeUI._enhancedConciergeBaseOfferUI1._tierType", MyBeautyFactory.EnhancedConciergeInitializer.TierType.Special },

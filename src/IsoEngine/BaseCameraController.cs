@@ -68,6 +68,7 @@ namespace IsoEngine
         private bool dragging;
         private Vector3 dragGroundPoint;
         private int lastTouchCount;
+        private float pinchDistance;
         private Vector3 lastPosition;
 
         private void Awake()
@@ -324,7 +325,7 @@ namespace IsoEngine
 
         /// <summary>
         /// One finger or the mouse drags the map under it; a drag cancels a glide that was not
-        /// forced and any following.
+        /// forced and any following. Two fingers pinch the zoom while it is enabled.
         /// </summary>
         private void ReadPlayerInput()
         {
@@ -338,10 +339,10 @@ namespace IsoEngine
             }
             if (twoFingersDown)
             {
-                // The stand-in input reports how many fingers are down but not where, so a
-                // two-finger touch is taken as the start of a pinch when zooming is allowed and as
-                // a two-finger swipe when it is not.
+                // A two-finger touch starts a pinch when zooming is allowed and is a two-finger
+                // swipe when it is not.
                 dragging = false;
+                pinchDistance = Vector2.Distance(Input.GetTouch(0).position, Input.GetTouch(1).position);
                 if (Settings.ZoomEnabled)
                 {
                     RaiseZoomGesture();
@@ -350,6 +351,17 @@ namespace IsoEngine
                 {
                     RaiseDoubleFingerSwipe();
                 }
+                return;
+            }
+            if (touches >= 2)
+            {
+                // The view's size follows the fingers' spread: apart zooms in, together out.
+                float distance = Vector2.Distance(Input.GetTouch(0).position, Input.GetTouch(1).position);
+                if (Settings.ZoomEnabled && pinchDistance > 0f && distance > 0f)
+                {
+                    ApplyZoom(Mathf.Clamp(zoom * pinchDistance / distance, MinZoom, maxZoom), true);
+                }
+                pinchDistance = distance;
                 return;
             }
             if (!Settings.MoveEnabled)

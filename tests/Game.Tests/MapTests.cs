@@ -7,7 +7,7 @@ namespace Game.Tests
 {
     /// <summary>
     /// The map of a new player: the default save's objects stand on it, the shop places on open ground, an object
-    /// goes through its save string and back, and a build runs out on the frame loop.
+    /// goes through its save string and back, a build runs out on the frame loop, and a pinch zooms it.
     /// </summary>
     public class MapTests
     {
@@ -68,6 +68,27 @@ namespace Game.Tests
             Assert.Equal(RotatableObject.State.building, room.state);
             PlayerLoop.Advance(120, 60f);
             Assert.Equal(RotatableObject.State.waitingForUser, room.state);
+        }
+
+        [Fact]
+        public void TwoFingersMovingApartOnTheMapZoomItInWithinTheCamerasLimits()
+        {
+            TestGame.StartToMainScene();
+            TestGame.PastTheTutorial();
+            BaseCameraController camera = ReferenceHolder.Get().engine.MainCamera;
+            Assert.Equal(5f, camera.GetZoom());
+
+            Input.Press(new Vector3(900f, 540f, 0f));
+            Input.Press(new Vector3(1020f, 540f, 0f), 1);
+            TestGame.Step(2);
+            Input.Press(new Vector3(885f, 540f, 0f));
+            Input.Press(new Vector3(1035f, 540f, 0f), 1);
+            TestGame.Step(2);
+            Assert.Equal(4f, camera.GetZoom(), 3); // 120 pixels apart, then 150
+            Input.Press(new Vector3(0f, 540f, 0f));
+            Input.Press(new Vector3(1920f, 540f, 0f), 1);
+            TestGame.Step(2);
+            Assert.Equal(camera.MinZoom, camera.GetZoom());
         }
 
         [Fact]

@@ -321,7 +321,7 @@ namespace Game.Tests
         [Fact]
         public void ANewPlayersClayPitUnpackedAtItsLevelGuidesToItsClayAloneWhichIsSeededAndHarvestedIntoTheTank()
         {
-            GameState state = UnlockAndUnpackAtItsLevel<ClayExtraction>(LockedFeature.clayZone, 15); // the pit's level (UpgradeUseCase_31.featureUnlockLevels)
+            GameState state = UnlockAndUnpackAtItsLevel<ClayExtraction>(LockedFeature.clayZone, 15, new Vector3(88f, 0f, 130f)); // the pit's level (UpgradeUseCase_31.featureUnlockLevels)
             TestGame.AnswerTheTutorialDialogue(); // open_clay_island
             TestGame.Step(90); // the camera moves to the guide's clay
             var clay = (FloraProductionMachine)HospitalAreasMapController.Map.GetRotatableObject(new IsoEngine.Vector2i(85, 128));
@@ -340,7 +340,7 @@ namespace Game.Tests
         [Fact]
         public void ANewPlayersOrchardGuideEndsWhenTheFirstTreeItsPlaceOffersIsPlantedThere()
         {
-            UnlockAndUnpackAtItsLevel<OrchardManager>(LockedFeature.orchard, 18);
+            UnlockAndUnpackAtItsLevel<OrchardManager>(LockedFeature.orchard, 18, new Vector3(88f, 0f, 46f));
             TestGame.AnswerTheTutorialDialogue();
             TestGame.Step(90); // the camera moves to the guide's tree place
             var place = (FloraProductionMachine)HospitalAreasMapController.Map.GetRotatableObject(new IsoEngine.Vector2i(76, 43));
@@ -358,10 +358,11 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// A new player past the tutorial reaches the feature's level, unlocks it through its popup, speeds its build
-        /// up with diamonds and unpacks it with a tap, which starts its guide; returns the state.
+        /// A new player past the tutorial reaches the feature's level, looks at its zone (the middle of its places) and
+        /// unlocks it through its popup, whose unlock hover opens there; speeds its build up with diamonds and unpacks it
+        /// with a tap, which starts its guide; returns the state.
         /// </summary>
-        static GameState UnlockAndUnpackAtItsLevel<T>(LockedFeature locked, int level) where T : StaticInteractableObject
+        static GameState UnlockAndUnpackAtItsLevel<T>(LockedFeature locked, int level, Vector3 zone) where T : StaticInteractableObject
         {
             TestGame.StartToMainScene();
             TestGame.PastTheTutorial();
@@ -377,10 +378,14 @@ namespace Game.Tests
                 if (item.resourceType == ResourceType.Medicine) state.AddResource(item.medicine, item.amount, false, EconomySource.Compromised);
             }
 
+            IsoEngine.BaseCameraController camera = ReferenceHolder.Get().engine.MainCamera;
+            camera.SmoothMoveToPoint(zone, 0f);
             feature.OnClick();
             LockedFeaturePopupController popup = UIManager.onGetPanelReference(UiPanel.LockedFeature).GetComponentInChildren<LockedFeaturePopupController>(true);
             Assert.Equal(level, popup.data.unlockLevel);
             TestGame.Tap(popup.GetComponent<LockedFeaturePopup>().GetConfirmButton());
+            TestGame.Step(30);
+            Assert.InRange(Vector3.Distance(zone, camera.LookingAt), 0f, 2f); // the hover, fitted on screen, keeps the zone in view
             TestGame.Field<CustomButton>(SimpleUI.UnlockFeatureHover.GetActive(), "buyWithDiamondsCustomButton").OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
             TestGame.Step(10);
             feature.OnClick(); // unpacked, it starts its guide
