@@ -283,9 +283,7 @@ namespace Game.Tests
             TestGame.Step(90);
             Assert.Equal(0f, seeds.horizontalNormalizedPosition);
             FloraHoverElement element = hover.GetComponentsInChildren<FloraHoverElement>()[1]; // PLANT_1's seed
-            Input.Press(element.transform.position);
-            element.OnPointerDown(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current)); // as the event system hands the press to the element under it
-            DragTo(element.transform.position, camera.WorldToScreenPoint(patch.transform.position)); // the seed carried over the patch, as the player sees it
+            DropTheSeedOn(element, patch);
 
             patch = (FloraProductionMachine)HospitalAreasMapController.Map.GetRotatableObject(patch.position); // sown anew
             Assert.Equal("plant_patch_1", patch.Tag);
@@ -329,7 +327,7 @@ namespace Game.Tests
             HospitalAreasMapController.Map.GetRotatableObject(new IsoEngine.Vector2i(90, 127)).OnClick(); // another clay patch takes no tap meanwhile
             Assert.Null(UIController.get.ActiveHover);
             clay.OnClick();
-            DropTheHoversFirstSeedOn(clay);
+            DropTheSeedOn(FloraProductionHoverNew.GetActive().GetComponentInChildren<FloraHoverElement>(), clay);
 
             Assert.Null(TutorialController_MBF.Instance.CurrentQuestTutorialSet); // the guide ends on the seeding
             PlayerLoop.Advance(clay.ProductionTimeLeft + 1, 1f);
@@ -346,7 +344,7 @@ namespace Game.Tests
             var place = (FloraProductionMachine)HospitalAreasMapController.Map.GetRotatableObject(new IsoEngine.Vector2i(76, 43));
             place.OnClick();
             Assert.Equal(new[] { "LemonTree", "ApricotTree" }, System.Array.ConvertAll(FloraProductionHoverNew.GetActive().GetComponentsInChildren<FloraHoverElement>(), e => TestGame.Field<FloraProductionMachineInfo>(e, "floraInfo").Tag)); // the orchard's tree and the next, locked
-            DropTheHoversFirstSeedOn(place);
+            DropTheSeedOn(FloraProductionHoverNew.GetActive().GetComponentInChildren<FloraHoverElement>(), place);
             TestGame.AnswerTheTutorialDialogue(); // orchard_outro
 
             Assert.Null(TutorialController_MBF.Instance.CurrentQuestTutorialSet);
@@ -392,12 +390,11 @@ namespace Game.Tests
             return state;
         }
 
-        /// <summary>The first seed of the plot's open hover held, carried over the plot and dropped there.</summary>
-        static void DropTheHoversFirstSeedOn(FloraProductionMachine plot)
+        /// <summary>A seed of the plot's open hover held, carried over the plot as the player sees it and dropped there.</summary>
+        static void DropTheSeedOn(FloraHoverElement seed, FloraProductionMachine plot)
         {
-            FloraHoverElement seed = FloraProductionHoverNew.GetActive().GetComponentInChildren<FloraHoverElement>();
             Input.Press(seed.transform.position);
-            seed.OnPointerDown(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+            seed.OnPointerDown(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current)); // as the event system hands the press to the element under it
             TestGame.Step(2);
             Input.Press(ReferenceHolder.Get().engine.MainCamera.GetComponent<Camera>().WorldToScreenPoint(plot.transform.position));
             TestGame.Step(2);
