@@ -203,7 +203,7 @@ namespace Hospital
 
         protected override void OnClickWorking()
         {
-            if (HospitalAreasMapController.isInEditMode)
+            if (HospitalAreasMapController.isInEditMode || visitingMode)
                 return;
 
             // Only a station that is still generating pans the camera and shows the hover. Both

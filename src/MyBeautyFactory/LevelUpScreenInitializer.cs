@@ -246,7 +246,7 @@ namespace MyBeautyFactory
                 };
 
                 // Every third level gives diamonds, otherwise coins. For example, level 51 gives
-                // diamonds. Level 52 gives coins equal to the current level times the gold factor,
+                // diamonds. Level 52 gives coins equal to the shown level times the gold factor,
                 // rounded up.
                 if (level % 3 == 0)
                 {
@@ -255,7 +255,7 @@ namespace MyBeautyFactory
                 }
                 else
                 {
-                    int coins = Mathf.CeilToInt(GameState.Get().actualLevel * BundleManager.GetGoldFactorForLevelUpRewardAfter50());
+                    int coins = Mathf.CeilToInt(level * BundleManager.GetGoldFactorForLevelUpRewardAfter50());
                     giftstoadd.resources[0].amount = coins;
                 }
             }

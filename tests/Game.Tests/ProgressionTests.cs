@@ -49,15 +49,20 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ALevelUpCardShowsItsTooltipWhileHeldAndClosingTheScreenRaisesTheCloseEvent()
+        public void ALevelUpCardShowsItsTooltipWhileHeldClosingTheScreenRaisesTheCloseEventAndPaysTheGiftItsPreviewShowed()
         {
             TestGame.StartToMainScene();
             TestGame.PastTheTutorial(); // the level-up screen waits for a screen free of the tutorial's dialogues
+            GameObject screen = UIManager.onGetPanelReference(UiPanel.LevelUpScreen);
+            TestGame.Tap(TestGame.Field<ButtonUI>(UIManager.onGetPanelReference(UiPanel.MainUI).GetComponent<HUDPanelUI>(), "levelButton")); // the HUD's preview of level 2
+            string previewedGift = screen.GetComponentsInChildren<UnlockedFeaturePanelUI>().Select(card => TestGame.Field<TMPro.TextMeshProUGUI>(card, "giftItemAmount").text).Single(amount => amount != ""); // its gift card's
+            TestGame.Tap(System.Array.Find(screen.GetComponentsInChildren<ButtonUI>(), b => b.name == "closeButton"));
             int closedAt = 0;
             System.Action<int> onClose = level => closedAt = level;
             LevelUpScreenInitializer.OnLevelUpPopupClose += onClose;
             try
             {
+                int coins = GameState.Get().CoinAmount;
                 GameState.Get().LevelTo(2, EconomySource.Compromised);
                 TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.LevelUpScreen), 300);
                 TMPro.TextMeshProUGUI hudLevel = System.Array.Find(UIManager.onGetPanelReference(UiPanel.MainUI).GetComponentsInChildren<TMPro.TextMeshProUGUI>(true), t => t.name == "levelLabel");
@@ -77,6 +82,7 @@ namespace Game.Tests
 
                 Assert.Equal(2, closedAt);
                 Assert.False(UIManager.isPanelOnStack(UiPanel.LevelUpScreen));
+                Assert.Equal(previewedGift, "+" + (GameState.Get().CoinAmount - coins)); // reaching level 2 pays what its preview showed
             }
             finally
             {

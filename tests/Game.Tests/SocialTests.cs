@@ -57,6 +57,8 @@ namespace Game.Tests
             TestGame.Until(() => own != null, 10);
             own.ID = "other";
             own.HospitalName = "Other Spa";
+            own.FieldObjectsData.RemoveAll(o => o.StartsWith("snack_bar$"));
+            own.FieldObjectsData.Add("snack_bar$(102,92)/East/working/null//Generating;" + (ServerTime.getTime() - 1)); // the friend's snack bar, filled since
             Put(own);
 
             VisitingController.Instance.Visit("other", false);
@@ -69,6 +71,11 @@ namespace Game.Tests
             GameState.Get().LevelTo(2, EconomySource.Compromised); // the coffee kiosk's level
             HospitalAreasMapController.Map.FindRotatableObject("coffee_kiosk").OnClick(); // the other player's locked income station
             Assert.False(UIManager.isPanelOnStack(UiPanel.LockedFeature));
+            var snackBar = (ResourceSpawnerDecoration)HospitalAreasMapController.Map.FindRotatableObject("snack_bar");
+            TestGame.Until(() => snackBar.GetResourceSpawnerDecorationState() is ResourceSpawnerDecorationReadyToCollectState, 60);
+            int coins = GameState.Get().CoinAmount;
+            snackBar.OnClick(); // the friend's, ready to collect
+            Assert.Equal(coins, GameState.Get().CoinAmount); // its coins stay the friend's
 
             TestGame.Tap(TestGame.Field<ButtonUI>(UIManager.onGetPanelReference(UiPanel.MainUI).GetComponent<HUDPanelUI>(), "homeButton")); // the home button of the visiting HUD
             TestGame.Step(30);
