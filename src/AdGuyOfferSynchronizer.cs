@@ -103,9 +103,9 @@ public class AdGuyOfferSynchronizer
 
         builder.Append(Checkers.CheckedAmount(data.usedOfferCounter, 0, int.MaxValue, "usedOfferCounter").ToString());
         builder.Append("@");
-        builder.Append(Checkers.CheckedAmount(data.currentCoolDownTimer, 0, float.MaxValue, "currentCoolDownTimer").ToString());
+        builder.Append(Checkers.CheckedAmount(data.currentCoolDownTimer, 0, float.MaxValue, "currentCoolDownTimer").ToString(CultureInfo.InvariantCulture));
         builder.Append("@");
-        builder.Append(Checkers.CheckedAmount(data.currentOfferTimer, 0, float.MaxValue, "currentOfferTimer").ToString());
+        builder.Append(Checkers.CheckedAmount(data.currentOfferTimer, 0, float.MaxValue, "currentOfferTimer").ToString(CultureInfo.InvariantCulture));
         builder.Append("@");
         builder.Append(data.coolDownType.ToString());
         builder.Append("@");
