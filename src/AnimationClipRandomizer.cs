@@ -22,7 +22,11 @@ public static class AnimationClipRandomizer
 
         // The state is played first so layer 0 reports the clip that should be replaced.
         animator.Play(animHash);
-        AnimatorClipInfo clipInfo = animator.GetCurrentAnimatorClipInfo(0)[0];
+        animator.Update(0f);
+        AnimatorClipInfo[] clipInfos = animator.GetCurrentAnimatorClipInfo(0);
+        if (clipInfos.Length == 0)
+            return;
+        AnimatorClipInfo clipInfo = clipInfos[0];
 
         for (int i = 0; i < animator.runtimeAnimatorController.animationClips.Length; i++)
         {

@@ -156,8 +156,19 @@ namespace UnityEngine
             return new[] { new AnimatorClipInfo(controller.MapClip(current.state.clip), 1f) };
         }
 
-        // Time passes in each layer's state; at its transition's exit time the layer moves on.
+        /// <summary>Evaluates the animator at once, the given seconds passing in each layer's state.</summary>
+        public void Update(float deltaTime)
+        {
+            Advance(deltaTime);
+        }
+
         void Update()
+        {
+            Advance(Time.deltaTime);
+        }
+
+        // Time passes in each layer's state; at its transition's exit time the layer moves on.
+        void Advance(float deltaTime)
         {
             foreach (KeyValuePair<int, LayerState> layer in layers.ToArray())
             {
@@ -165,7 +176,7 @@ namespace UnityEngine
                 AnimationClip clip = state == null || state.clip == null ? null : controller.MapClip(state.clip);
                 if (clip == null || clip.length <= 0f) continue;
                 AnimatorStateInfo info = layer.Value.info;
-                float time = info.normalizedTime + Time.deltaTime / clip.length;
+                float time = info.normalizedTime + deltaTime / clip.length;
                 layer.Value.info = new AnimatorStateInfo(info.fullPathHash, info.shortNameHash, info.tagHash, time);
                 if (state.exit != null && time >= state.exitTime) Play(state.exit.fullPathHash, layer.Key, 0f);
             }
