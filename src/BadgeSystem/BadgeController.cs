@@ -70,9 +70,9 @@ namespace BadgeSystem
 
         public void OnEnable()
         {
-            // Colliders stay off until a badge state is applied, so an empty badge takes no taps.
-            _roomCollider.enabled = false;
-            _mainCollider.enabled = false;
+            // Colliders follow the applied badge state, so an empty badge takes no taps.
+            _roomCollider.enabled = _currentBadgeImageData.isRoomColliderEnabled;
+            _mainCollider.enabled = _currentBadgeImageData.isMainColliderEnabled;
             Initialize();
             BadgeNotificationCenter.onBadgeRefreshDemand();
             StartBlinkAnimation();
@@ -376,8 +376,8 @@ namespace BadgeSystem
 
         private void SetBadgeStars(BadgeImageData badgeImageData)
         {
-            // Any pack size other than 2 or 3 leaves this three-slot array of nulls in place.
-            SpriteRenderer[] currentStarList = new SpriteRenderer[3];
+            // Any pack size other than 2 or 3 leaves this empty array in place.
+            SpriteRenderer[] currentStarList = new SpriteRenderer[0];
             _stars.SetActive(true);
             if (badgeImageData.packSize == 2)
             {
