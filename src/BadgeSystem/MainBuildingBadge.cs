@@ -95,7 +95,7 @@ namespace BadgeSystem
             {
                 ShowEmptyBadge();
             }
-            else if (GameState.Get().actualLevel < 6 && (GameState.Get().actualLevel != 5 || GameState.Get().ExperienceAmount > 15))
+            else if (GameState.Get().actualLevel < 6 && (GameState.Get().actualLevel != 5 || GameState.Get().ExperienceAmount <= 15))
             {
                 ShowEmptyBadge();
             }
