@@ -36,10 +36,10 @@ public abstract class BaseHoverElement : MonoBehaviour,
         if (scrollRect != null)
         {
             var p = scrollRect.GetComponent<RectTransform>();
-            // Example: viewport at x=0, width 400, item width 100 gives min=-150 and max=150; an
+            // Example: viewport at x=0, width 400, item width 100 gives min=-200 and max=200; an
             // item at x=0 spans -50 to 50 and counts as visible.
-            float min = p.position.x - p.sizeDelta.x / 2 + myRt.sizeDelta.x / 2;
-            float max = p.position.x + p.sizeDelta.x / 2 - myRt.sizeDelta.x / 2;
+            float min = p.position.x - p.sizeDelta.x / 2;
+            float max = p.position.x + p.sizeDelta.x / 2;
 
             float myLeftX = myRt.position.x - myRt.sizeDelta.x / 2;
             float myRightX = myRt.position.x + myRt.sizeDelta.x / 2;
