@@ -54,7 +54,7 @@ public abstract class BaseTutorialStep
     }
 
     /// <summary>
-    /// Called again by SetConditionFulified, which can stack UI subscriptions a second time.
+    /// Called again by SetConditionFulified.
     /// </summary>
     public void OnStart()
     {
@@ -96,6 +96,8 @@ public abstract class BaseTutorialStep
         // Only in-game popup steps hide their small cloud while other panels are on the stack.
         if (stepInfo.hideSmallCloudWhenAnyPopupOnStackOn && stepInfo.StepInfoType == StepInfoType.InGamePopup)
         {
+            UIComponent.OnShowed -= UIComponent_OnShowBase;
+            UIComponent.OnClosed -= UIComponent_OnClosedBase;
             UIComponent.OnShowed += UIComponent_OnShowBase;
             UIComponent.OnClosed += UIComponent_OnClosedBase;
         }
@@ -196,6 +198,7 @@ public abstract class BaseTutorialStep
             {
                 // Subscribes to LevelReached, but the handler detaches from LevelReachedAndClosed,
                 // so this subscription stays until OnDestroy.
+                NotificationCenter.Instance.LevelReached.Notification -= LevelReachedAndClosed_Notification_Base;
                 NotificationCenter.Instance.LevelReached.Notification += LevelReachedAndClosed_Notification_Base;
             }
         }
