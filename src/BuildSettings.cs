@@ -51,6 +51,8 @@ public class BuildSettings :  MonoBehaviour
         {
             settingUsed = settingRel;
         }
+
+        SetValues();
     }
 
     void SetValues()
