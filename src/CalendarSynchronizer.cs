@@ -27,7 +27,7 @@ public class CalendarSynchronizer
         // Layout is date$dayKey$flag, for example 03/15/2024$day2$1, read back in the order of
         // INDEX.
         StringBuilder sb = new StringBuilder();
-        sb.Append(data.CurrentDayClaimDate.ToString(FORMAT));
+        sb.Append(data.CurrentDayClaimDate.ToString(FORMAT, CultureInfo.InvariantCulture));
         sb.Append(SEPARATOR);
         sb.Append(data.CurrentDayClaimKey.ToString());
         sb.Append(SEPARATOR);
