@@ -159,7 +159,6 @@ namespace CharacterGenerator
             FaceData face = sexDependingSprites.face;
             EyesSets eyesSet = face.eyesSets[this._look.eyesSet];
             Sprite eyeSprite = eyesSet.eyeTypesColors[this._look.eyeTypeColor].normalSprite;
-            this._eyes.sprite = eyeSprite;
             SetSpriteWithNullcheck(this._eyes, eyeSprite);
             // A null sprite is set when the flag is off, so a shadow left from an earlier refresh
             // is cleared.
@@ -291,6 +290,7 @@ namespace CharacterGenerator
             this.SetSpriteGameObjectWithNullCheck(this._bathrobeSetSpriteRenderer.Chest, state);
             this.SetSpriteGameObjectWithNullCheck(this._bathrobeSetSpriteRenderer.FootLeft, state);
             this.SetSpriteGameObjectWithNullCheck(this._bathrobeSetSpriteRenderer.FootRight, state);
+            this.SetSpriteGameObjectWithNullCheck(this._bathrobeSetSpriteRenderer.FootRight_enFace, state);
             this.SetSpriteGameObjectWithNullCheck(this._bathrobeSetSpriteRenderer.LowerArmLeft, state);
             this.SetSpriteGameObjectWithNullCheck(this._bathrobeSetSpriteRenderer.LowerArmRight, state);
             this.SetSpriteGameObjectWithNullCheck(this._bathrobeSetSpriteRenderer.Stomach, state);
