@@ -304,9 +304,9 @@ public class ClientWaveController
                 {
                     var waveNumber = ClientWaveSynchronizer.Instance.GetWaveNumber(availableWaves[i]);
                     int waveNumberPerCurrentLevel = ClientWaveSynchronizer.Instance.GetWaveNumberPerCurrentLevel(availableWaves[i]);
-                    // Each due wave spawns its full algorithm amount and is closed at once, so the
+                    // Each due wave spawns its full wave amount and is closed at once, so the
                     // next half-second pass does not spawn it again.
-                    InvokeWaveSpawn(availableWaves[i], AlgorithmHolder.GetWaveClientAmount(availableWaves[i], waveNumberPerCurrentLevel),waveNumber);
+                    InvokeWaveSpawn(availableWaves[i], GetMaxCurrentWaveClients(availableWaves[i]),waveNumber);
                     CloseWave(availableWaves[i]);
                 }
             }
