@@ -86,8 +86,8 @@ public class ClosePopupStep: BaseTutorialStep {
 
     public override void OnDestroy()
     {
-        // This passes true, which shows the arrow again during teardown rather than hiding it.
-        UpdateIndicatorVisibility(true);
+        // This passes false, which hides the arrow during teardown.
+        UpdateIndicatorVisibility(false);
         SetGetGlobalOffersButtonAstive(true);
 
         UIComponent.OnShowed -= UIComponent_OnShowed;
