@@ -52,6 +52,8 @@ public class ConciergeOrderRandomizer
                             {
                                 randomChancesData[itemTierID] = ResourcesHolder.Get().GetEnhancedItemsByTierOnCurrentLevel(itemTierID);
                             }
+                            if (randomChancesData[itemTierID].Count == 0)
+                                continue;
 
                             // Upper bound is the pool count, so it is taken as exclusive for the
                             // index to stay in range.
@@ -73,7 +75,7 @@ public class ConciergeOrderRandomizer
 
         // The amount is rolled once and shared by every ordered item; a roll of zero or less
         // leaves the order with bonus items only.
-        int orederGiftAmount = GetOrderGiftAmount(concierge, tierID, true);
+        int orederGiftAmount = GetOrderGiftAmount(concierge, tierID, false);
         if (orederGiftAmount > 0)
         {            
             for (int i = 0; i < itemsToOrder.Count; i++)
