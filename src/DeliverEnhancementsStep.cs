@@ -79,6 +79,11 @@ public class DeliverEnhancementsStep : BaseTutorialStep
     /// </summary>
     private MedicineDatabaseEntry GetNotFullfiledMedicine()
     {
+        if (shelfUI == null)
+        {
+            return null;
+        }
+
         var views = shelfUI.GetEnhancedShelfSelectedProductManager().GetViews();
         foreach (IItemViewHolder<MyBeautyFactory.EnhancedShelfSelectedProductData, MyBeautyFactory.EnhancedShelfSelectedProductUI> view in views)
         {
