@@ -75,6 +75,8 @@ public class DeltaDNAController : MonoBehaviour
 
     private Dictionary<string, ImageMessage> allMessages;
 
+    private Dictionary<string, int> messageHandlerVersions;
+
     private string userId = string.Empty;
 
     public static string pushReceiveLog = "notset";
@@ -140,6 +142,7 @@ public class DeltaDNAController : MonoBehaviour
         pendingItemsSpend = new List<PendingItem>();
         activeMessages = new Dictionary<string, ImageMessage>();
         allMessages = new Dictionary<string, ImageMessage>();
+        messageHandlerVersions = new Dictionary<string, int>();
         SubscribeOpenedWithPush();
         Initialize();
     }
@@ -792,7 +795,7 @@ public class DeltaDNAController : MonoBehaviour
     /// <summary>
     /// Config-style points (calendar, loot box, carousel) are applied and then the method returns.
     /// Every other point is treated as an image message, keyed by its name or by the dynamic key
-    /// for local carousel offers.
+    /// for local carousel offers and image decision points.
     /// </summary>
     private void HandleEngagementResponse(Engagement response, DecisionPoint decisionPoint, string dynamicDecisonPoint = null, OnImageMessageGet onImageMessageGet = null, OnImageMessageGet OnImageMessageCreated = null, bool fetchResourcesImmediately = true)
     {
@@ -845,7 +848,7 @@ public class DeltaDNAController : MonoBehaviour
             return;
         }
         string decisionPointKey = decisionPoint.ToString();
-        if (decisionPoint == DecisionPoint.timed_offers_carousel_local)
+        if (decisionPoint == DecisionPoint.timed_offers_carousel_local || decisionPoint == DecisionPoint.image)
         {
             decisionPointKey = dynamicDecisonPoint;
         }
@@ -876,15 +879,26 @@ public class DeltaDNAController : MonoBehaviour
             {
                 Debug.Log("Creating " + decisionPointKey);
                 imageMessage = ImageMessage.Create(response);
-                allMessages[decisionPointKey] = imageMessage;
+                if (imageMessage != null)
+                {
+                    allMessages[decisionPointKey] = imageMessage;
+                }
             }
             if (imageMessage != null)
             {
                 Debug.Log("Engage returned a valid image message.");
+                // Only the handlers from the latest preparation of this key act.
+                int handlerVersion;
+                messageHandlerVersions.TryGetValue(decisionPointKey, out handlerVersion);
+                messageHandlerVersions[decisionPointKey] = ++handlerVersion;
                 // This handler is added each time the message is prepared. Showing and tracking as
                 // active happen only after the resources have loaded.
                 imageMessage.OnDidReceiveResources += delegate
                 {
+                    if (messageHandlerVersions[decisionPointKey] != handlerVersion)
+                    {
+                        return;
+                    }
                     Debug.Log("Image Message loaded resources.");
                     switch (decisionPoint)
                     {
@@ -1239,7 +1253,7 @@ public class DeltaDNAController : MonoBehaviour
             {
                 // If the stored value cannot be parsed, the current local time is used, which
                 // pushes the boundary to the coming midnight.
-                result = DateTime.Parse(s, CultureInfo.InvariantCulture);
+                result = DateTime.Parse(s, CultureInfo.CurrentCulture);
             }
             catch (Exception)
             {
