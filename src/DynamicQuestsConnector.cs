@@ -63,9 +63,16 @@ public class DynamicQuestsConnector : AWSConnector
 		yield return storyDataRequest;
         
         
-		// JsonUtility does not throw on network error text here, but a malformed body may throw
-		// inside the coroutine and skip onFailure.
-		DynamicQuestsDataModel responseModel = JsonUtility.FromJson<DynamicQuestsDataModel>(storyDataRequest.text);
+		// A malformed or non-JSON body leaves the model null, so onFailure is still called.
+		DynamicQuestsDataModel responseModel = null;
+		try
+		{
+			responseModel = JsonUtility.FromJson<DynamicQuestsDataModel>(storyDataRequest.text);
+		}
+		catch (Exception e)
+		{
+			Debug.LogWarning("Dynamic Quests response could not be parsed: " + e.Message);
+		}
 		if (responseModel != null)
 		{
 			if (responseModel.IsOk())
