@@ -205,7 +205,8 @@ public class FakePatientSpawner : MonoBehaviour
                 {
                     // Each new patient starts one tile lower than the previous on the spawn point,
                     // e.g. slot 2 starts at y minus 2, so they do not overlap while walking in.
-                    BaseHospitalRoomPatientAI patient = SpawnPatient(_queuePos[i], new Vector2i(SpawnPosition.x, SpawnPosition.y - i));
+                    Vector2i spawnPoint = SpawnPosition;
+                    BaseHospitalRoomPatientAI patient = SpawnPatient(_queuePos[i], new Vector2i(spawnPoint.x, spawnPoint.y - i));
                     Clients.AddLast(new FakeClientQueue(patient));
                 }
             }
@@ -233,7 +234,8 @@ public class FakePatientSpawner : MonoBehaviour
             {
                 if (i < QueueSize)
                 {
-                    BaseHospitalRoomPatientAI patient = SpawnPatient(_queuePos[i], new Vector2i(SpawnPosition.x, SpawnPosition.y - i));
+                    Vector2i spawnPoint = SpawnPosition;
+                    BaseHospitalRoomPatientAI patient = SpawnPatient(_queuePos[i], new Vector2i(spawnPoint.x, spawnPoint.y - i));
                     Clients.AddLast(new FakeClientQueue(patient));
 
                 }
@@ -263,7 +265,8 @@ public class FakePatientSpawner : MonoBehaviour
         {
             if (i < QueueSize)
             {
-                BaseHospitalRoomPatientAI patient = SpawnPatient(_queuePos[i], new Vector2i(SpawnPosition.x, SpawnPosition.y - i));
+                Vector2i spawnPoint = SpawnPosition;
+                BaseHospitalRoomPatientAI patient = SpawnPatient(_queuePos[i], new Vector2i(spawnPoint.x, spawnPoint.y - i));
                 Clients.AddLast(new FakeClientQueue(patient));
             }
         }
