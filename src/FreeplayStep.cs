@@ -43,8 +43,8 @@ public class FreeplayStep : BaseTutorialStep
 	private void
 		LevelReachedAndClosed_Notification(LevelReachedAndClosedEventArgs eventArgs)
 	{
-		// Only the exact required level counts; reaching a higher level does not advance.
-		if (requiredLevel != eventArgs.level)
+		// The required level or any higher level counts; lower levels do not advance.
+		if (eventArgs.level < requiredLevel)
 		{
 			return;
 		}
