@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -284,8 +285,8 @@ public static class GiftConfig
                 GetGiftData(parameter[TREASURE_CHEST_DIAMONDS_AFTER_SPENDING_DIAMONDS]),
                 GetHCBonusParam(parameter[TREASURE_CHEST_HC_BONUS_PARAMS]),
 
-                parameter.ContainsKey(TREASURE_CHEST_ENHANCED_ITEMS_PARAMETERS) ? GetGiftData(parameter[TREASURE_CHEST_ENHANCED_ITEMS_PARAMETERS]) : new List<GiftConfigParamsValueData>(),
-                parameter.ContainsKey(GIFT_CHAPTER_ENHANCED_ITEMS_PARAMETERS) ? GetGiftData(parameter[GIFT_CHAPTER_ENHANCED_ITEMS_PARAMETERS]) : new List<GiftConfigParamsValueData>(),
+                parameter.ContainsKey(TREASURE_CHEST_ENHANCED_ITEMS_PARAMETERS) ? (GetGiftData(parameter[TREASURE_CHEST_ENHANCED_ITEMS_PARAMETERS]) ?? new List<GiftConfigParamsValueData>()) : new List<GiftConfigParamsValueData>(),
+                parameter.ContainsKey(GIFT_CHAPTER_ENHANCED_ITEMS_PARAMETERS) ? (GetGiftData(parameter[GIFT_CHAPTER_ENHANCED_ITEMS_PARAMETERS]) ?? new List<GiftConfigParamsValueData>()) : new List<GiftConfigParamsValueData>(),
                 treasureSpawnInterval
                 );
 
@@ -324,10 +325,10 @@ public static class GiftConfig
                         int[] parameters = new int[data.Length];
                         for (int i = 0; i < parameters.Length; i++)
                         {
-                            parameters[i] = (int)Convert.ToSingle(data[i]);
+                            parameters[i] = (int)Convert.ToSingle(data[i], CultureInfo.InvariantCulture);
                         }
 
-                        return new GiftConfigParamsValueData((int)Convert.ToSingle(chapterData[0]), parameters);
+                        return new GiftConfigParamsValueData((int)Convert.ToSingle(chapterData[0], CultureInfo.InvariantCulture), parameters);
                     }
                 }
             }
