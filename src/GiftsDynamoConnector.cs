@@ -62,6 +62,7 @@ public class GiftsDynamoConnector : AWSConnector
         // Counts deletes still outstanding; each callback lowers it, and onSuccess runs when it
         // reaches zero. An empty list succeeds at once.
         int Counter = gifts.Count;
+        bool failed = false;
         if (Counter == 0)
         {
             OnSuccessGiftDelete(Counter, onSuccess);
@@ -72,7 +73,13 @@ public class GiftsDynamoConnector : AWSConnector
             Context.DeleteAsync(gift, (result) =>
             {
                 Counter--;
-                OnSuccessGiftDelete(Counter, onSuccess);
+                if (result.Exception != null)
+                {
+                    if (!failed && onFailure != null) onFailure(result.Exception);
+                    failed = true;
+                }
+                else if (!failed)
+                    OnSuccessGiftDelete(Counter, onSuccess);
             });
 
         }
@@ -80,17 +87,10 @@ public class GiftsDynamoConnector : AWSConnector
 
     public void DeleteAllGifts(string SaveID, OnSuccess onSuccess, OnFailure onFailure)
     {
-        Context.DeleteAsync<GiftModel>(SaveID, (result) =>
+        GetGifts(SaveID, (gifts) =>
         {
-            if (result.Exception == null)
-            {
-                if (onSuccess != null) onSuccess();
-            }
-            else
-            {
-                if (onFailure != null) onFailure(result.Exception);
-            }
-        });
+            DeleteGifts(gifts, onSuccess, onFailure);
+        }, onFailure);
     }
 
     public void GetGifts(string SaveID, OnSuccessGiftsGet onSuccess, OnFailure onFailure)
