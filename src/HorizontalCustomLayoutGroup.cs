@@ -23,6 +23,10 @@ public class HorizontalCustomLayoutGroup : MonoBehaviour
     /// Holds two entries, so at most two rows are tracked whatever rowsNumber is.
     /// </summary>
     private int[] column = new int[2];
+    /// <summary>
+    /// Right edge of the rightmost element placed since the last clear.
+    /// </summary>
+    private int contentWidth;
     public void AddElements(List<GameObject> elements)
     {
         foreach (var element in elements)
@@ -31,7 +35,7 @@ public class HorizontalCustomLayoutGroup : MonoBehaviour
         }
     }
     /// <summary>
-    /// Resets only the x cursors; children already placed stay under content.
+    /// Resets the x cursors and the content width; children already placed stay under content.
     /// </summary>
     public void ClearContent()
     {
@@ -39,6 +43,7 @@ public class HorizontalCustomLayoutGroup : MonoBehaviour
         {
             column[i] = 0;
         }
+        contentWidth = 0;
     }
     public void AddElement(GameObject element)
     {
@@ -133,8 +138,9 @@ public class HorizontalCustomLayoutGroup : MonoBehaviour
         var rectTransform = element.GetComponent<RectTransform>();
         rectTransform.anchoredPosition = new Vector2(xPosition + itemElement.targetWidth / 2, -yPosition - itemElement.targetHeight / 2);
 
-        // Content width grows to the right edge of the last placed element.
-        content.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(xPosition + itemElement.targetWidth, contentHight);
+        // Content width grows to the rightmost edge of the placed elements.
+        contentWidth = Mathf.Max(contentWidth, xPosition + itemElement.targetWidth);
+        content.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(contentWidth, contentHight);
     }
 
     /// <summary>
