@@ -11,6 +11,7 @@ namespace Hospital {
     /// </summary>
     public class AWSSynchronizer : MonoBehaviour {
         Thread awsThread;
+        volatile bool stopAWSThread;
         public bool useAWS = true;
         public bool UsingAWS {
             get {
@@ -23,7 +24,7 @@ namespace Hospital {
         LinkedList<AWSTask> awsThreadTasks = new LinkedList<AWSTask>();
         AutoResetEvent synchronizer = new AutoResetEvent(false);
         void AWSThread() {
-            while (true) {
+            while (!stopAWSThread) {
                 // Wait for a signal from another thread.
                 synchronizer.WaitOne();
                 AWSTask[] tasks;
@@ -34,8 +35,13 @@ namespace Hospital {
                     awsThreadTasks.Clear();
                 }
                 foreach(var task in tasks) {
-                    task();
-                    Debug.Log("INVOKE TASK: " + task.Method.Name);
+                    try {
+                        task();
+                        Debug.Log("INVOKE TASK: " + task.Method.Name);
+                    }
+                    catch (System.Exception e) {
+                        Debug.LogException(e);
+                    }
                 }
             }
         }
@@ -60,6 +66,7 @@ namespace Hospital {
         void Start() {
             if (useAWS) {
                 awsThread = new Thread(AWSThread);
+                awsThread.IsBackground = true;
                 awsThread.Start();
                 AWSConfigs.HttpClient = AWSConfigs.HttpClientOption.UnityWebRequest;
                 SaveDynamoConnector.Instance.LoadGame();
@@ -73,6 +80,11 @@ namespace Hospital {
         void StartLocalGame() {
             Debug.Log("Initializing local game");
             HospitalAreasMapController.Map.ReloadGame(SaveLoadController.GenerateDefaultSave());
+        }
+
+        void OnDestroy() {
+            stopAWSThread = true;
+            synchronizer.Set();
         }
 
         public void ClearTasks() {
