@@ -207,6 +207,13 @@ namespace Hospital
 
                 batch.ExecuteAsync(result =>
                 {
+                    if (result.Exception != null)
+                    {
+                        if (failure != null)
+                            failure.Invoke(result.Exception);
+                        return;
+                    }
+
                     // A null Results becomes an empty list here as well.
                     if (batch.Results == null)
                     {
