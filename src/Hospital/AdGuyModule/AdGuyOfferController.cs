@@ -243,6 +243,13 @@ namespace Hospital.AdGuyModule
 		/// </summary>
 		private bool IsAdAvailable()
 		{
+			//if offer window ran out unused, start the not-used cooldown
+			if (isAdAvailable && TimeTillOfferEnd == 0 && AdGuyOfferSynchronizer.Instance.CoolDownType == AdGuySaveData.CoolDownTypeEnum.Disabled)
+			{
+				AdGuyOfferSynchronizer.Instance.SetCooldownMode(AdGuySaveData.CoolDownTypeEnum.OfferNotUsed);
+				isAdAvailable = false;
+			}
+
 			//if cooldown isn't running and offer isn't complete
 			if (!isAdAvailable && AdGuyOfferSynchronizer.Instance.CoolDownType == AdGuySaveData.CoolDownTypeEnum.Disabled && TimeTillOfferEnd > 0 && !VisitingController.Instance.IsVisiting)
 			{
