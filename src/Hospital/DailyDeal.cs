@@ -43,7 +43,7 @@ namespace Hospital
 			result.Append(DELIMITER);
 			result.Append(amount.ToString());
 			result.Append(DELIMITER);
-			result.Append(discount.ToString());
+			result.Append(discount.ToString(CultureInfo.InvariantCulture));
 			return result.ToString();
 		}
 
