@@ -159,9 +159,8 @@ namespace Hospital
 			FloraState   = (FloraProductionState)Enum.Parse (typeof(FloraProductionState), unParsedValues[1]);
 			GrowingPlant = MedicineRef.Parse(unParsedValues[2]);
 			productionTime=ResourcesHolder.Get().GetMedicineInfos(GrowingPlant).ProductionTime;
-			// Parsing uses the invariant culture, while SaveToString writes with "n2" under the
-			// current culture. On locales with a comma decimal or group separator the two formats
-			// may not match.
+			// Parsing uses the invariant culture, matching the "n2" invariant format that
+			// SaveToString writes.
 			ProductionTimeLeft   = Mathf.Clamp ( float.Parse (unParsedValues[3], CultureInfo.InvariantCulture), -1.0f, productionTime);
 			RegrowthLeft = int.Parse (unParsedValues[4]);
 			HelpLeft = int.Parse (unParsedValues[5]);
@@ -226,7 +225,7 @@ namespace Hospital
 			saveBuilder.Append (Checkers.CheckedMedicine(GrowingPlant, Tag));
 			saveBuilder.Append (";");
 			// "n2" keeps two decimals, so up to 0.005 s of progress is lost on each save.
-			saveBuilder.Append (Checkers.CheckedAmount(ProductionTimeLeft, -1.0f, productionTime, this.Tag+" timeLeft: ").ToString("n2"));
+			saveBuilder.Append (Checkers.CheckedAmount(ProductionTimeLeft, -1.0f, productionTime, this.Tag+" timeLeft: ").ToString("n2", CultureInfo.InvariantCulture));
 			saveBuilder.Append (";");
 			saveBuilder.Append (Checkers.CheckedAmount(RegrowthLeft, -1, int.MaxValue, this.Tag+" RegrowthLeft: "));
 			saveBuilder.Append (";");
@@ -275,6 +274,7 @@ namespace Hospital
 
 			RegrowthLeft = StartingRegrowthLeft;
 			HelpLeft =2;
+			harvestLeft = 3;
 			// A fresh ID is needed because the ID is the key for server help requests. Reusing the
 			// old one could match a stale request.
 			ID = ServerTime.getMilliSecTime();
