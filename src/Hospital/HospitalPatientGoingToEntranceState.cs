@@ -46,6 +46,12 @@ namespace Hospital
                 parent.GetAI().GetComponent<BasePatientAI>().GoTo(destPosition, PathType.GoHomePath);
                 isWalking = true;
             }
+            else if (!isWalking)
+            {
+                parent.GetAnimator().Play(AnimHash.Stand_Idle);
+                parent.SetState(
+                    new HospitalPatientWaitingForEnterState(parent));
+            }
         }
 
         public override void Notify(int id, object parameters)
