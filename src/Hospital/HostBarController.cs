@@ -239,6 +239,7 @@ namespace Hospital
             {
                 // The host's public save supplies the social-network ID. If it has none, nothing
                 // is fetched and the default avatar and hospital name stay.
+                string requestedID = userID;
                 CacheManager.GetPublicSaveById(userID, save =>
                 {
                     if (!string.IsNullOrEmpty(save.FacebookID))
@@ -246,6 +247,10 @@ namespace Hospital
                         CacheManager.GetUserDataByFacebookID(save.FacebookID,
                             (login, avatar) =>
                             {
+                                if (requestedID != userID)
+                                {
+                                    return;
+                                }
                                 if (avatar != null)
                                 {
                                     playerAvatarData.playerAvatar = avatar;
@@ -341,6 +346,7 @@ namespace Hospital
             // is guarded.
             FriendsController.Instance.IsFollowing(userID, () => {
                 isFollowing = true;
+                visitingData.ShowLikeCheckmark = true;
                 // Passing false shows the like count without a floating message.
                 LikeButtonDisable(false);
                 SetHostBar();
