@@ -165,7 +165,7 @@ namespace Hospital
 			float dist = GetDist();
 			if (dotProduct > 0.5f && dist > 20)
 			{
-				onGet();
+				onGet?.Invoke();
 			}
 
 			CheckTablesForAction(GetOnMapPosition());
