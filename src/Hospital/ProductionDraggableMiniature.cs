@@ -75,6 +75,13 @@ namespace Hospital
             // and 2 are opposite. For example, (10,20) and (110,70) give a rect at (10,20) sized
             // 100x50.
             dest = new Rect(new Vector2(corners[0].x , corners[0].y), new Vector2(corners[2].x - corners[0].x, corners[2].y - corners[0].y));
+
+            if (parentScrollRect != null)
+            {
+                Vector3[] scrollCorners = new Vector3[4];
+                ((RectTransform)parentScrollRect.transform).GetWorldCorners(scrollCorners);
+                ScrollRectArea = new Rect(new Vector2(scrollCorners[0].x, scrollCorners[0].y), new Vector2(scrollCorners[2].x - scrollCorners[0].x, scrollCorners[2].y - scrollCorners[0].y));
+            }
         }
 
         /// <summary>
