@@ -146,6 +146,7 @@ namespace Hospital
         public IEnumerator PressedElementCoroutine()
         {
             yield return new WaitForSeconds(SHOW_DRAGGABLE_MINIATURE_TIME);
+            pressedElementCoroutine = null;
             InstantiateTool();
         }
         
