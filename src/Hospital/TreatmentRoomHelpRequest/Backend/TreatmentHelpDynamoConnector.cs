@@ -125,6 +125,14 @@ namespace Hospital.TreatmentRoomHelpRequest.Backend
             // pages before calling back.
             Context.QueryAsync<TreatmentHelpPackageModel>(SaveID, results =>
             {
+                if (results.Exception != null)
+                {
+                    if (onFailure != null)
+                    {
+                        onFailure(results.Exception);
+                    }
+                    return;
+                }
                 results.Result.GetRemainingAsync(result =>
                 {
                     if (result.Exception == null)
@@ -152,6 +160,14 @@ namespace Hospital.TreatmentRoomHelpRequest.Backend
             // Same as GetHelpRequests, for cure records, including the null-to-empty-list rule.
             Context.QueryAsync<TreatmentHelpCureModel>(SaveID, results =>
             {
+                if (results.Exception != null)
+                {
+                    if (onFailure != null)
+                    {
+                        onFailure(results.Exception);
+                    }
+                    return;
+                }
                 results.Result.GetRemainingAsync(result =>
                 {
                     if (result.Exception == null)
