@@ -35,9 +35,10 @@ namespace Hospital
 							// 0 - default duration of the serve and the wait round. 
 							// It will get from the build handler on first use case.
 							var newWaveStr = string.Format ("{0}^{1}", waveStr, 0);
-							save.ClientWaves = save.ClientWaves.Replace (waveStr, newWaveStr);
+							waveParts [i] = newWaveStr;
 						}
 					}
+					save.ClientWaves = string.Join ("!", waveParts);
 				}
 			}
 		}
