@@ -68,12 +68,12 @@ namespace Hospital {
 							// Each non-empty '!' group gains two trailing zero fields. For example
 							// "a^b" becomes "a^b^0^0".
 							string updatedGroup = string.Format("{0}^{1}^{2}", group, 0, 0);
-							// Replace acts on the whole save string, not on this group alone. A
-							// group that also occurs inside another group gets "^0^0" added there
-							// too, and a group that appears twice is extended twice.
-							save.ClientWaves = save.ClientWaves.Replace(group, updatedGroup);
+							// Only this group's own slot is changed. The groups are joined back
+							// into the save string once all of them are done.
+							groups[i] = updatedGroup;
 						}
 					}
+					save.ClientWaves = string.Join("!", groups);
 				}
 			}
 		}
