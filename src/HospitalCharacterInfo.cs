@@ -713,9 +713,9 @@ public class HospitalCharacterInfo : BaseCharacterInfo
         sb.Append("@");
         // The value is clamped to the range -1 to float.MaxValue and written with two decimals,
         // e.g. 12.345 becomes "12.35".
-        sb.Append(Checkers.CheckedAmount(AutoDiscardTimeLeft, -1, float.MaxValue, name + " AutoDiscardTimeLeft").ToString("n2"));
+        sb.Append(Checkers.CheckedAmount(AutoDiscardTimeLeft, -1, float.MaxValue, name + " AutoDiscardTimeLeft").ToString("n2", CultureInfo.InvariantCulture));
         sb.Append("@");
-        sb.Append(Checkers.CheckedAmount(AutoDiscardTime, -1, float.MaxValue, name + " AutoDiscardTime").ToString("n2"));
+        sb.Append(Checkers.CheckedAmount(AutoDiscardTime, -1, float.MaxValue, name + " AutoDiscardTime").ToString("n2", CultureInfo.InvariantCulture));
         sb.Append("@");
         sb.Append(Checkers.CheckedBool(WasPatientCardSeenAfterArriving, name + " WasPatientCardSeenAfterArriving"));
         sb.Append("@");
