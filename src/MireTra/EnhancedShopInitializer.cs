@@ -211,14 +211,17 @@ namespace MireTra
 			// Diamonds are removed before the item is added.
 			GameState.Get().RemoveDiamonds(cost, EconomySource.BuyEnhancedItemInShop);
 
-			ReferenceHolder.Get().giftSystem.CreateItemUsed(
-				medicineOffer.GetPopup().gameObject.transform.position + new Vector3(-9, -130),
-				cost, 
-				0f, 
-				Vector3.one * 1.6f, 
-				Vector3.one * 1.6f, 
-				ReferenceHolder.Get().giftSystem.particleSprites[1]
-			);
+			if (medicineOffer != null)
+			{
+				ReferenceHolder.Get().giftSystem.CreateItemUsed(
+					medicineOffer.GetPopup().gameObject.transform.position + new Vector3(-9, -130),
+					cost, 
+					0f, 
+					Vector3.one * 1.6f, 
+					Vector3.one * 1.6f, 
+					ReferenceHolder.Get().giftSystem.particleSprites[1]
+				);
+			}
 
 			var curAmount = GameState.Get().GetCureCount(medicine);
 			ReferenceHolder.Get().giftSystem.CreateGiftParticle(
