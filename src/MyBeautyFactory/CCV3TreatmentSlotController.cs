@@ -109,9 +109,8 @@ namespace MyBeautyFactory
         public abstract void SetView(CCV3TreatmentSlotData data, CCV3TreatmentSlotUI panel);
         
         /// <summary>
-        /// This only resets the backgrounds, and the strategies below never call it. Switching a
-        /// reused slot from available to completed therefore leaves the active background on unless
-        /// it is cleared first.
+        /// This only resets the backgrounds, and the strategies below never call it: each sets
+        /// both backgrounds itself, so a reused slot never shows both.
         /// </summary>
         public void ClearPanel(CCV3TreatmentSlotUI panel)
         {
@@ -134,6 +133,7 @@ namespace MyBeautyFactory
             // slots use the straight line and the inactive background.
             panel.SetActiveDotProgressLine(true);
             panel.SetActiveStraightProgressLine(false);
+            panel.SetInactiveSlotBgActive(false);
             panel.SetActiveSlotBgActive(true);
         }
     }
@@ -150,6 +150,7 @@ namespace MyBeautyFactory
             
             panel.SetActiveDotProgressLine(false);
             panel.SetActiveStraightProgressLine(true);
+            panel.SetActiveSlotBgActive(false);
             panel.SetInactiveSlotBgActive(true);
         }
     }
