@@ -93,14 +93,15 @@ namespace MyBeautyFactory
 
 	
 		/// <summary>
-		/// Unlike the locked badge, the icon object is left hidden by ClearBadge, so only the
-		/// sprite changes here.
+		/// Like the locked badge, the icon object hidden by ClearBadge is shown again with
+		/// the completed sprite.
 		/// </summary>
 		private void SetCompletedBadge()
 		{
 			ClearBadge();
 			SetBadgeBackground(chapterCompletedBg);
 			SetBadgeIcon(chapterCompletedIcon);
+			badgeIcon.gameObject.SetActive(true);
 		}
 
 
