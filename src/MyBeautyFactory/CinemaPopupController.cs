@@ -38,9 +38,14 @@ namespace MyBeautyFactory
         /// </summary>
         private void SetCinemaPopup(UnityAction action, UnityAction exit)
         {
+            SetCinemaPopup(action, exit, GetRewardAmountTexts());
+        }
+
+        private void SetCinemaPopup(UnityAction action, UnityAction exit, int rewardAmount)
+        {
             CinemaPopupData cinemaPopupData = new CinemaPopupData
             {
-                rewardAmount = GetRewardAmountTexts(),
+                rewardAmount = rewardAmount,
                 onCloseButtonClick = exit,
                 onConfirmButtonClick = action,
                 viewStrategy = new CinemaPopupViewStrategy()
@@ -64,12 +69,12 @@ namespace MyBeautyFactory
 
         public void ShowBeforeAdContentCoin()
         {
-            SetCinemaPopup(() => { ButtonConfirmCoin(); }, () => { Exit(); });
+            SetCinemaPopup(() => { ButtonConfirmCoin(); }, () => { Exit(); }, AdsController.instance.GetRewardAmount(AdsController.AdType.rewarded_ad_coins));
         }
 
         public void ShowRewardContentCoin()
         {
-            SetCinemaPopup(() => { ButtonCollectRewardCoin(); }, () => { Exit(); });
+            SetCinemaPopup(() => { ButtonCollectRewardCoin(); }, () => { Exit(); }, AdsController.instance.GetRewardAmount(AdsController.AdType.rewarded_ad_coins));
         }
 
         public void ButtonConfirm()
