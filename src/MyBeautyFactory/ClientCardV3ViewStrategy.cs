@@ -62,13 +62,14 @@ namespace MyBeautyFactory
     {
         public override void SetView(ClientCardV3Data data, ClientCardV3UI panel)
         {
-            // The gift button handler is not rebound here, so it keeps whatever handler a previous
+            // The gift button handler is rebound here, so it never keeps a handler a previous
             // strategy set.
             ClearPanel(panel);
             
             panel.SetPreviousCustomerButton(data.onPreviousCustomerButtonClick);
             panel.SetNextCustomerButton(data.onNextCustomerButtonClick);
             panel.SetCloseButton(data.onCloseButtonClick);
+            panel.SetGiftButtonButton(data.onGiftButtonClick);
             panel.SetInfoGraphicButton(data.onClientInfoGraphicButtonClick);
 
             panel.SetCustomerInfoPanel(data.customerInfoPanelData);
