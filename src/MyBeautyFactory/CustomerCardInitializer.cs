@@ -1159,6 +1159,13 @@ namespace MyBeautyFactory
                     GameState.Get().UpdateCounter(ResourceType.Exp, expReward);
                 });
 
+                GameState.Get().AddResource(ResourceType.Coin, coinsReward, econSource, false);
+
+                ReferenceHolder.Get().giftSystem.CreateGiftParticleUI(GiftType.Coin, position, coinsReward, 0, 1.75f, Vector3.one, new Vector3(1, 1, 1), null, null, () =>
+                {
+                    GameState.Get().UpdateCounter(ResourceType.Coin, coinsReward);
+                });
+
                 beautyPack.SetRewardAsCollected();
 
                 DiagnosticRoomInfo diagRoom = HospitalAreasMapController.Map.drawerDatabase.GetDiagRoomWithType(beautyPack.DiagRoom);
