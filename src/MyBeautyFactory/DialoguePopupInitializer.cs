@@ -302,7 +302,7 @@ namespace MyBeautyFactory
                         if (GameState.Get().DiamondAmount >= tmpGoal)
                         {
                             GameState.Get().RemoveDiamonds(tmpGoal, EconomySource.StoryDonate, true);
-                            StoryNotificationCenter.Instance.donateCurrencyActionEvent.Invoke(new ActionEventTagArgs(StoryAction.StoryActionType.DONATE, StoryAction.StoryActionSubject.CURRENCY, tmpGoal, "ANY_COIN_SOURCE", null, null));
+                            StoryNotificationCenter.Instance.donateCurrencyActionEvent.Invoke(new ActionEventTagArgs(StoryAction.StoryActionType.DONATE, StoryAction.StoryActionSubject.CURRENCY, tmpGoal, item.Tag, null, null));
                             if (index != -1)
                             {
                                 IItemViewHolder<QuestsTaskPanelData, QuestsTaskPanelUI> viewToUpdate = dialoguePopupController.GetTasksScrollPanelManager().GetView(index);
