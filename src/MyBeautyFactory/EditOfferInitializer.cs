@@ -93,8 +93,7 @@ namespace MyBeautyFactory
             }
             else
             {
-                // This stops every MEC coroutine, not only this countdown.
-                Timing.KillAllCoroutines();
+                // The countdown coroutine ends on its own right after this call.
                 InitializeEditOffer();
                 return;
             }
@@ -149,6 +148,7 @@ namespace MyBeautyFactory
         private IEnumerator<float> Countdown()
         {
             var time = ReferenceHolder.Get().Pharmacy.TimeTillFreeAd;
+            Counter = null;
             // A null Counter is not equal to string.Empty, so the loop also starts when Counter
             // has never been set.
             while (!string.Equals(Counter, string.Empty))
