@@ -35,13 +35,13 @@ namespace MyBeautyFactory
         }
         
         /// <summary>
-        /// The checkmark follows the amounts only, with enough meaning current &gt;= required;
-        /// isActive is not used. With 2 held and 3 needed, "2" gets the shortage colour and "/3"
+        /// The checkmark shows for a placed product (isActive) or when current &gt;= required.
+        /// With 2 held, 3 needed and not placed, "2" gets the shortage colour and "/3"
         /// the default colour.
         /// </summary>
         public void SetActiveCheckMarkAndResourceAmount(bool isActive, int current = 0, int required = 0)
         {
-            bool enough = current >= required;
+            bool enough = isActive || current >= required;
             checkmark.SetActive(enough);
             var hexColorCurrent = ColorUtility.ToHtmlStringRGBA(enough ? defaultColour.Value : notEnoughResourcesColour.Value);
             amountText.text = $"<color=#{hexColorCurrent}>{current}</color><color=#{ColorUtility.ToHtmlStringRGBA(defaultColour.Value)}>/{required}</color>";
