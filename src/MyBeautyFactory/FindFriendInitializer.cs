@@ -51,6 +51,8 @@ namespace MyBeautyFactory
             PersonalFriendCodeProvider.OnFailPersonalFriendCodeGet += LoaderController.CloseLoader;
             InGameFriendsRandomProvider.OnRandomsFail += LoaderController.CloseLoader;
             findFriendsUI = gameObject.GetComponent<FindFriendsScreenUI>();
+            // A timer refresh that failed is tried again when the screen opens again.
+            shallRefresh = true;
 
 
             // The code is fetched once per instance. The screen is still built right away with a
@@ -197,7 +199,7 @@ namespace MyBeautyFactory
         /// <summary>
         /// Runs every frame. For example, a timestamp of 1000 and a server time of 999 give 1,
         /// which is at or below 1 and starts one load. shallRefresh then stays false until
-        /// NotifyFriendLoadCompleted, so no further loads start meanwhile.
+        /// NotifyFriendLoadCompleted or the screen opens again, so no further loads start meanwhile.
         /// </summary>
         private void CalculateTime()
         {
