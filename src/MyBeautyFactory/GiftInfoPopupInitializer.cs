@@ -40,13 +40,13 @@ namespace MyBeautyFactory
          {
             List<GiftItemData> giftDataList = new List<GiftItemData>();
             List<BeautyPackReward> beautyPaitRewards = info.BeautyPack.GetAllBeautyPackRewards();
-            // With at most 4 rewards the cap drops to 3. So 2 rewards show 2, 4 show the first 3,
-            // and 6 show the first 4.
+            // With more than 4 rewards the cap drops to 3. So 2 rewards show 2, 4 show all 4,
+            // and 6 show the first 3.
             int togglePrevRewardItemNumber = MAX_REWARD_VISIBLE_ITEM;
 
             if(beautyPaitRewards != null && beautyPaitRewards.Count > 0)
             {
-               if(beautyPaitRewards.Count <= MAX_REWARD_VISIBLE_ITEM)
+               if(beautyPaitRewards.Count > MAX_REWARD_VISIBLE_ITEM)
                {
                   togglePrevRewardItemNumber -= 1;
                }
