@@ -86,12 +86,18 @@ namespace MyBeautyFactory
             {
                 onClose.Invoke();
             }
-            // Cleared only after a full run; a run stopped early is reset in OnDestroy.
+            // Cleared only after a full run; a run stopped early is reset in OnDisable or OnDestroy.
             _isCoroutineIsStarted = false;
         }
 
         public void DecreaseDelay()
         {
+        }
+
+        private void OnDisable()
+        {
+            // Deactivation stops coroutines, so a run in progress can no longer clear the flag.
+            _isCoroutineIsStarted = false;
         }
 
         private void OnDestroy()
