@@ -342,9 +342,9 @@ namespace MyBeautyFactory
                 }
                 else
                 {
-                    // A temp item is appended only while the queue list is short of QueueSize, so
+                    // A temp item is appended only while the queue list is short of QueueSize - 1, so
                     // a drag preview never adds an extra row beyond the machine's capacity.
-                    if (queueData.Count != machine.QueueSize)
+                    if (queueData.Count < machine.QueueSize - 1)
                     {
                         ProductionQueueData inqueueData = new ProductionQueueData
                         {
