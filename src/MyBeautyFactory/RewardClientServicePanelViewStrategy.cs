@@ -28,7 +28,7 @@ namespace MyBeautyFactory
             clientServicePanelUI.SetCenterSlotActive(true);
             clientServicePanelUI.SetExpRewardSlotActive(true);
             clientServicePanelUI.SetCoinsRewardSlotActive(true);
-            clientServicePanelUI.SetRewardCollectedBadgeActive(true);
+            clientServicePanelUI.SetRewardCollectedBadgeActive(false);
 
             clientServicePanelUI.SetOnPointerUpFacilitySymbol(clientServicePanelData.onPointerUp);
             clientServicePanelUI.SetOnPointerDownFacilitySymbol(clientServicePanelData.onPointerDown);
