@@ -257,12 +257,12 @@ namespace MyBeautyFactory
                 StartTimerIndicatorCoroutine(delay);
             }
 
-            // The closure holds the delay computed now. A later re-enable waits the full delay
-            // again instead of the time that remains.
+            // The closure computes the delay again when it runs, so a later re-enable waits only
+            // the time that remains.
             runTimerOnEnable = delegate
             {
                 StartTimerCoroutine(characterInfo);
-                StartTimerIndicatorCoroutine(delay);
+                StartTimerIndicatorCoroutine(characterInfo.AutoDiscardTimeLeft - characterInfo.GetDiscardSoonTime());
             };
         }
 
