@@ -271,7 +271,12 @@ namespace MyBeautyFactory
                 {
                     // Deferral also goes through the slot animator's monitor, so it waits on the
                     // slot object becoming active, not the timer's.
-                    slotAnimatorGameObjectStateMonitor.SetOnEnableAction(delegate { timerAnimator.SetTrigger(timerTrigger); });
+                    bool slotDeferred = !string.IsNullOrEmpty(slotTrigger) && !slotAnimator.gameObject.activeInHierarchy;
+                    slotAnimatorGameObjectStateMonitor.SetOnEnableAction(delegate
+                    {
+                        if (slotDeferred) slotAnimator.SetTrigger(slotTrigger);
+                        timerAnimator.SetTrigger(timerTrigger);
+                    });
                 }
             }
         }
