@@ -306,7 +306,7 @@ public class ServiceHoverCustomerInfoPanelUI : MonoBehaviour
     runTimerOnEnable = () =>
     {
       StartTimerCoroutine(characterInfo);
-      StartTimerIndicatorCoroutine(delay);
+      StartTimerIndicatorCoroutine(characterInfo.AutoDiscardTimeLeft - characterInfo.GetDiscardSoonTime());
     };
   }
 
