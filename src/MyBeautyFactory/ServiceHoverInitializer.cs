@@ -107,6 +107,8 @@ namespace MyBeautyFactory
 
         private void OnDisable()
         {
+            ReferenceHolder.Get().engine.MainCamera.OnZoomGesture -= ExitOnGesture;
+            ReferenceHolder.Get().engine.MainCamera.OnDoubleFingerSwipe -= ExitOnGesture;
             UIComponent.OnShowed -= OnPanelShowed;
             UIComponent.OnClose -= OnPanelClose;
         }
@@ -147,6 +149,8 @@ namespace MyBeautyFactory
             //Invoke when swiping
             ReferenceHolder.Get().engine.MainCamera.OnZoomGesture -= ExitOnGesture;
             ReferenceHolder.Get().engine.MainCamera.OnZoomGesture += ExitOnGesture;
+            ReferenceHolder.Get().engine.MainCamera.OnDoubleFingerSwipe -= ExitOnGesture;
+            ReferenceHolder.Get().engine.MainCamera.OnDoubleFingerSwipe += ExitOnGesture;
 
             SubscribeMethods();
             // Timers of a previously shown room must stop before patient and room change.
@@ -2380,9 +2384,9 @@ namespace MyBeautyFactory
                                 {
                                     AvailableCustomersScrollManager availableCustomerScrollManager = availableCustomerPanelController.GetCustomersScroll();
 
-                                    // The slot index is the client's position in availableClients,
-                                    // so slots and list must stay in step.
-                                    var slot = availableCustomerScrollManager.GetView(i);
+                                    // The client's position in availableClients counts only
+                                    // slots that are not disabled.
+                                    var slot = availableCustomerScrollManager.GetView(GetAvailableSlotViewIndex(availableCustomerScrollManager, i));
 
                                     if (slot)
                                     {
@@ -2707,6 +2711,8 @@ namespace MyBeautyFactory
         private void UnsubscribeMethods()
         {
             UIManager.onShowPanel -= CloseOnShowOtherPopup;
+            ReferenceHolder.Get().engine.MainCamera.OnZoomGesture -= ExitOnGesture;
+            ReferenceHolder.Get().engine.MainCamera.OnDoubleFingerSwipe -= ExitOnGesture;
             ReferenceHolder.Get().clientController.OnClientRefresh -= ClientController_OnClientRefresh;
             ReferenceHolder.Get().clientController.OnClientWaveSucessfullySpawned -= ClientController_OnClientWaveSucessfullySpawned;
             ReferenceHolder.Get().clientWaveController.OnRewardStepIncementEvent -= ClientWaveController_OnRewardStepIncementEvent;
@@ -2718,6 +2724,27 @@ namespace MyBeautyFactory
             {
                 room.onQueueRefresh = null;
             }
+        }
+
+        private int GetAvailableSlotViewIndex(AvailableCustomersScrollManager scrollManager, int listIndex)
+        {
+            int viewIndex = 0;
+            int counter = 0;
+
+            foreach (var item in scrollManager.GetViews())
+            {
+                if (!item.data.disabled)
+                {
+                    if (counter == listIndex)
+                    {
+                        return viewIndex;
+                    }
+                    counter++;
+                }
+                viewIndex++;
+            }
+
+            return listIndex;
         }
 
         private void RefreshCustomersOnAction(IDiagnosePatient pat, IItemViewHolder<AvailableCustomerSlotData, AvailableCustomerSlotUI> slot, AvailableCustomersScrollManager availableCustomerScrollManager, DiagnosticRoom diagRoom)
