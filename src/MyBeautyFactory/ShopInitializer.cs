@@ -1108,7 +1108,7 @@ namespace MyBeautyFactory
                             else
                             {
                                 if (!tempRot1.infos.multiple || (tempRot1.infos.multiple &&
-                                                                maxAmount1 > actualAmount1))
+                                                                (maxAmount1 == 0 || maxAmount1 > actualAmount1)))
                                 {
                                     mostPopular.SetMostPopularOfferPopup(SetCommonData(tempRot1), position,() => {
                                         CloseMostPopular();
@@ -1151,7 +1151,7 @@ namespace MyBeautyFactory
                         else
                         {
                             if (!tempRot2.infos.multiple || (tempRot2.infos.multiple &&
-                                                            maxAmount2 > actualAmount2))
+                                                            (maxAmount2 == 0 || maxAmount2 > actualAmount2)))
                             {
                                 mostPopular.SetMostPopularOfferPopup(SetCommonData(tempRot2), position,() => {
                                     CloseMostPopular();
