@@ -266,11 +266,11 @@ namespace MyBeautyFactory
 
 
 		/// <summary>
-		/// The new chapter is assigned before any unsubscribe, so handlers on a previously set
-		/// chapter stay attached to it.
+		/// Handlers on a previously set chapter are removed before the new chapter is assigned.
 		/// </summary>
 		public void SubscribeToRelatedChapter(StoryChapter relatedChapter)
 		{
+			UnsubscribeFromChapter();
 			currentStoryChapter = relatedChapter;
 			SubscribeToChapter();
 		}
