@@ -17,9 +17,10 @@ namespace MyBeautyFactory
         [SerializeField]
         private ButtonUI staffButton;
         /// <summary>
-        /// This field is not serialized, so SetStaffCountry relies on it being assigned in some
-        /// other way.
+        /// This field is serialized, so SetStaffCountry relies on it being assigned in the
+        /// inspector.
         /// </summary>
+        [SerializeField]
         private Localize staffCountry;
 
         public ButtonUI GetStaffButton()
