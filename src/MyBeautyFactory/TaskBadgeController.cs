@@ -90,6 +90,7 @@ namespace MyBeautyFactory
                 SetBgSprite(completeBgSprite);
             }
 
+            UnsubscribeFromStoryActionProgressUpdate();
             relatedStoryAction = badgeData.storyAction;
             // Happens after assigning the action, so the unsubscribe inside targets the new
             // action, not the old one.
