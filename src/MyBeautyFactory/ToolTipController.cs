@@ -113,14 +113,15 @@ namespace MyBeautyFactory
             return returnData;
         }
         /// <summary>
-        /// Only one controller should exist; a later copy destroys its own GameObject, but Instance
-        /// is still set to this one afterwards.
+        /// Only one controller should exist; a later copy destroys its own GameObject and leaves
+        /// Instance pointing at the existing one.
         /// </summary>
         private void Awake()
         {
             if (Instance != null)
             {
                 Destroy(this.gameObject);
+                return;
             }
             Instance = this;
             toolTipPooler = GetComponent<ToolTipPool>();
