@@ -19,6 +19,10 @@ public class PersonalFriendCodeConnector : Hospital.AWSConnector {
 
     public void GetIdByCode(string code, OnSuccessFriendFind onSuccess, Hospital.OnFailure onFailure) {
         Context.QueryAsync<Hospital.FriendCodesModel>(code, (AmazonDynamoDBResult<AsyncSearch<Hospital.FriendCodesModel>> results) => {
+            if(results == null || results.Exception != null || results.Result == null) {
+                onFailure(results == null ? null : results.Exception);
+                return;
+            }
             if(results != null) {
                 results.Result.GetRemainingAsync((AmazonDynamoDBResult<List<Hospital.FriendCodesModel>> result) => {
                     if(result.Exception != null || result.Result.Count == 0) {
@@ -33,7 +37,26 @@ public class PersonalFriendCodeConnector : Hospital.AWSConnector {
     private System.Collections.IEnumerator WaitForResponse(OnSuccessPFC onSucces, Hospital.OnFailure onFailure) {
         WWW personalCodeRequest = new WWW(BundleManager.PersonalFriendCodeURL() + Hospital.CognitoEntry.saveID);
         yield return personalCodeRequest;
-        PersonalFriendCodeRespones response = JsonUtility.FromJson<PersonalFriendCodeRespones>(personalCodeRequest.text);
+        if(!string.IsNullOrEmpty(personalCodeRequest.error)) {
+            Hospital.GlobalDelegatCaller.CallOnFailure(
+                onFailure,
+                new System.Exception(personalCodeRequest.error)
+            );
+            yield break;
+        }
+        PersonalFriendCodeRespones response = null;
+        try {
+            response = JsonUtility.FromJson<PersonalFriendCodeRespones>(personalCodeRequest.text);
+        } catch (ArgumentException) {
+            response = null;
+        }
+        if(response == null) {
+            Hospital.GlobalDelegatCaller.CallOnFailure(
+                onFailure,
+                new System.Exception("Invalid personal friend code response.")
+            );
+            yield break;
+        }
         if(response.IsOk()) {
             onSucces(response.code);
         } else {
