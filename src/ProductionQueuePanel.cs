@@ -114,7 +114,7 @@ public class ProductionQueuePanel : MonoBehaviour
         }
         else
         {
-            if (medicines.Count != queueSize)
+            if (medicines.Count < queueSize - 1)
             {
                 // Index medicines.Count is the first slot after the queued medicines.
                 SetupSlot(medicines.Count, medicine);
