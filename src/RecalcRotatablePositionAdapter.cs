@@ -585,10 +585,11 @@ public class RecalcRotatablePositionAdapter : GameAreaAdapter {
             while (search)
             {
                 search = false;
+                int firstTypeIndex = FirstMedicineTypeIndex(workString);
                 foreach (MedicineType tmpType in Enum.GetValues(typeof(MedicineType)))
                 {
                     string tmpTypeString = tmpType.ToString();
-                    if (workString.Contains(tmpTypeString))
+                    if (workString.Contains(tmpTypeString) && workString.IndexOf(tmpTypeString) == firstTypeIndex)
                     {
                         string tmpStr = workString.Substring(workString.IndexOf(tmpTypeString));
                         var startIndx = tmpStr.IndexOf(MED_ITEM_INDEX_START_CHARACTER);
@@ -662,6 +663,20 @@ public class RecalcRotatablePositionAdapter : GameAreaAdapter {
         }
 
         return tmpResources;
+    }
+
+    private static int FirstMedicineTypeIndex(string str)
+    {
+        int first = -1;
+        foreach (MedicineType t in Enum.GetValues(typeof(MedicineType)))
+        {
+            int idx = str.IndexOf(t.ToString());
+            if (idx != -1 && (first == -1 || idx < first))
+            {
+                first = idx;
+            }
+        }
+        return first;
     }
 
     protected class GetPositionData {
