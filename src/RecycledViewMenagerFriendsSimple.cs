@@ -47,7 +47,8 @@ public class RecycledViewMenagerFriendsSimple : RecycledViewManager<SocialPlayer
                     // dropped.
                     if (!operations.ContainsKey(view) || (operations[view] == currentOperation))
                     {
-                        playerData.avatarData.playerAvatar = avatar;
+                        if (playerData.avatarData != null)
+                            playerData.avatarData.playerAvatar = avatar;
                         playerData.playerName = login;
                         view.Initialize(playerData);
                     }
