@@ -46,13 +46,13 @@ public static class RelaxHutGiftConfig
                 return null;
             }
 
-            // The scan picks the last entry, in list order, whose Level is strictly below level.
+            // The scan picks the last entry, in list order, whose Level is at or below level.
             // Entries keep the order of the cloud dictionary and are not sorted. For example, with
-            // levels [1, 5, 10], level 5 picks the entry for 1 and level 6 picks the entry for 5.
-            // If no entry is below level, entry 0 is used.
+            // levels [1, 5, 10], level 4 picks the entry for 1 and level 5 picks the entry for 5.
+            // If no entry is at or below level, entry 0 is used.
             for (int i = 0; i < giftRelaxData[tag].Count; i ++)
             {
-                if (level > giftRelaxData[tag][i].Level)
+                if (level >= giftRelaxData[tag][i].Level)
                 {
                     index = i;
                 }
