@@ -569,9 +569,9 @@ public class ResourcesHolder : MonoBehaviour
     {
         IEnumerable<MedicineDatabaseEntry> enumerable = medicines.cures.Where(x => x.type != MedicineType.Fake && x.type != MedicineType.Special).SelectMany(x =>
         {
-            // Unlike the other level filters, this one does not drop entries with minimumLevel -2,
-            // and it compares against the player's current level; the lvl argument is never read.
-            return x.medicines.Where(y => { return y.minimumLevel <= GameState.Get().actualLevel; });
+            // Compares against the lvl argument rather than the player's current level, and drops
+            // entries with minimumLevel -2 like the other level filters.
+            return x.medicines.Where(y => { return y.minimumLevel <= lvl && y.minimumLevel != -2; });
         });
         return enumerable is not null ? enumerable.ToList() : null;
     }
