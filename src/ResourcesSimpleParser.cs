@@ -70,10 +70,13 @@ public class ResourcesSimpleParser : ResourcesParser<BaseResourceModel>
                     rawData.Append(temp.amount);
                     rawData.Append(SEPARATOR);
                     rawData.Append(temp.collected);
-                    rawData.Append(SEPARATOR);
-                    // The medicine is written with ToString, so it must round-trip through
-                    // MedicineRef.Parse.
-                    rawData.Append(temp.med.ToString());
+                    if (temp.med != null)
+                    {
+                        rawData.Append(SEPARATOR);
+                        // The medicine is written with ToString, so it must round-trip through
+                        // MedicineRef.Parse.
+                        rawData.Append(temp.med.ToString());
+                    }
                 }
                 else
                 {
