@@ -21,6 +21,7 @@ public class RotatableToUnlock : RotatableObject
     private static RotatableToUnlock lastSelected;
     private RotatableToUnlockHover hover;
     private IEnumerator<float> unlockingCoroutine;
+    private bool isUnwrapping;
     private UnlockableObjectState objectState;
     private const char SEPARATOR = '@';
     private const string BRIDGE_TAG = "bridge";
@@ -307,6 +308,9 @@ public class RotatableToUnlock : RotatableObject
         if (string.Equals(Tag, BRIDGE_TAG))
         {
             // The bridge first plays its unwrap animation and unpacks only after it ends.
+            if (isUnwrapping)
+                return;
+            isUnwrapping = true;
             Timing.RunCoroutine(Unwrap());
         }
         else
@@ -371,6 +375,7 @@ public class RotatableToUnlock : RotatableObject
         // Must match the length of the unwrap animation, or the visual swap happens too early or
         // too late.
         yield return Timing.WaitForSeconds(0.87f); //time of animation
+        isUnwrapping = false;
         Unpacking();
     }
 
