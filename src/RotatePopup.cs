@@ -54,6 +54,7 @@ public class RotatePopup : UIElement_MBF
 		this.rotatable = rotatable;
 		this.controller = controller;
 		isActionBlocked = false;
+		hasMadeAnyActions = false;
 		startPos = this.rotatable.position;
 		// A tag missing from either dictionary counts as zero stored or built.
 		storeAmount = ((!GameState.StoredObjects.ContainsKey(rotatable.Tag)) ? 0 : GameState.StoredObjects[rotatable.Tag]);
