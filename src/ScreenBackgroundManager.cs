@@ -35,9 +35,13 @@ public static class ScreenBackgroundManager
 
     public static void HideScreenBackgroundOfType(UnityEngine.Transform target, ScreenBackgroundType type)
     {
-        // Removes only the first pair equal to this target and type, so a panel shown twice needs
-        // two hides.
-        screenBackgroundsOrder.Remove(new System.Collections.Generic.KeyValuePair<UnityEngine.Transform, ScreenBackgroundType>(target, type));
+        // Removes only the first pair equal to this target and type (plainOverOther may be stored as
+        // plain), so a panel shown twice needs two hides.
+        if (!screenBackgroundsOrder.Remove(new System.Collections.Generic.KeyValuePair<UnityEngine.Transform, ScreenBackgroundType>(target, type))
+            && type == ScreenBackgroundType.plainOverOther)
+        {
+            screenBackgroundsOrder.Remove(new System.Collections.Generic.KeyValuePair<UnityEngine.Transform, ScreenBackgroundType>(target, ScreenBackgroundType.plain));
+        }
         RefreshScreenBackgrounds();
     }
     public static void HideAllScreenBackground()
