@@ -27,6 +27,9 @@ public class SmallTalkStep : BaseTutorialStep
             set.SetNextStep();
             return;
         }
+
+        NotificationCenter.Instance.SmallTalkClosed.Notification += SmallTalkClosed_Notification;
+        NotificationCenter.Instance.ClientCured.Notification += ClientCured_Notification;
     }
 
     protected override void PostShowStep()
