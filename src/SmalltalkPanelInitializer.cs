@@ -366,6 +366,10 @@ public class SmalltalkPanelInitializer : MonoBehaviour
         {
             Initialize(Patient, room);
         }
+        else
+        {
+            Reset();
+        }
 
         UIManager.onClosePanel(UiPanel.SmallTalkUI);
         NotificationCenter.Instance.SmallTalkClosed.Invoke(new BaseNotificationEventArgs());
