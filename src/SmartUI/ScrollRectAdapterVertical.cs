@@ -4,7 +4,7 @@ using UnityEngine;
 namespace SmartUI
 {
     /// <summary>
-    /// Vertical recycler; only one view moves per index change.
+    /// Vertical recycler; one view moves per item the index changes by.
     /// </summary>
     public class ScrollRectAdapterVertical<T, P> : AbstractScrollAdapter<T, P>
     {
@@ -53,12 +53,12 @@ namespace SmartUI
 
             if (previousIndex != index)
             {
-                // Scrolling down moves the top view to the bottom and binds it to the item just
-                // below the old window.
+                // Scrolling down moves top views to the bottom, one per item scrolled, binding
+                // each to the item just below the current window.
                 if (index > previousIndex)
                 {
                     Debug.LogError("move to bottom: " + index);
-                    if (views.Count > 0)
+                    for (int step = this.previousIndex; step < index && views.Count > 0; step++)
                     {
                         var first = views.First;
                         first.Value.OnViewDestroy();
@@ -69,17 +69,19 @@ namespace SmartUI
 
                         var traf = view.GetComponent<RectTransform>();
                         traf.localPosition = new Vector3(traf.localPosition.x,
-                            GetYByIndex(this.previousIndex + this.numberOfPopulatedViews),
+                            GetYByIndex(step + this.numberOfPopulatedViews),
                             traf.localPosition.z);
-                        // Index is previousIndex + view count, one past the old window.
-                        view.SetModel(this.models[this.previousIndex + this.numberOfPopulatedViews]);
+                        // Index is step + view count, one past the current window.
+                        view.SetModel(this.models[step + this.numberOfPopulatedViews]);
                         first.Value.OnViewCreate();
                     }
                 }
                 else
                 {
                     Debug.LogError("move to top: " + index);
-                    if (views.Count > 0)
+                    // At most one pass over the views: after ForceUpdate (previousIndex is
+                    // int.MaxValue) each view is rebound once, to the window starting at index.
+                    for (int step = Math.Min(this.previousIndex, index + views.Count) - 1; step >= index && views.Count > 0; step--)
                     {
                         var last = views.Last;
 
@@ -91,9 +93,9 @@ namespace SmartUI
 
                         var traf = view.GetComponent<RectTransform>();
                         traf.localPosition = new Vector3(traf.localPosition.x,
-                            GetYByIndex(index),
+                            GetYByIndex(step),
                             traf.localPosition.z);
-                        view.SetModel(this.models[index]);
+                        view.SetModel(this.models[step]);
                         last.Value.OnViewCreate();
                     }
                 }
@@ -108,7 +110,7 @@ namespace SmartUI
             value = 1f - value;
 
             value -= value * (scrollSize / GetTotalSize());
-            return (int) (GetTotalSize() * value / GetItemHeight());
+            return Math.Max(0, (int) (GetTotalSize() * value / GetItemHeight()));
         }
 
         protected override float GetTotalSize()
