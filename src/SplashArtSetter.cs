@@ -29,7 +29,7 @@ public class SplashArtSetter : MonoBehaviour
             if (particlesWide != null)
             {
                 particlesWide.SetActive(true);
-                particlesNarrow.SetActive(false);
+                if (particlesNarrow != null) particlesNarrow.SetActive(false);
             }
         }
         else
@@ -37,7 +37,7 @@ public class SplashArtSetter : MonoBehaviour
             bgImage.sprite = narrowBg;
             if (particlesNarrow != null)
             {
-                particlesWide.SetActive(false);
+                if (particlesWide != null) particlesWide.SetActive(false);
                 particlesNarrow.SetActive(true);
             }
         }    
