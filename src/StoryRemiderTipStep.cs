@@ -50,6 +50,7 @@ public class StoryRemiderTipStep : DelayedArrowTutorialStep
         // step; a null argument returns without checking.
         if(chapter != null)
         {
+            chapter = null;
             foreach (var item in ReferenceHolder.Get().storyController.GetAllOpenedChapters())
             {
                 if (item.Code.Equals(stepInfo.CameraTargetRotatableObjectTag))
