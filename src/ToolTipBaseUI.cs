@@ -334,7 +334,7 @@ public abstract class ToolTipBaseUI : MonoBehaviour
         rt.GetWorldCorners(corners);
 
         Rect rect = new Rect(Vector2.zero, new Vector2(corners[3].x - corners[0].x, corners[1].y - corners[0].y));
-        rect.center = new Vector2(mousePosition.x + proposedPlacementXOffsetOfMousePosition, mousePosition.y + proposedPlacementYOffsetOfMousePosition);
+        rect.center = new Vector2(mousePosition.x + proposedPlacementXOffsetOfMousePosition * canvasLocalScale.x, mousePosition.y + proposedPlacementYOffsetOfMousePosition * canvasLocalScale.y);
 
         switch (proposedPosition)
         {
