@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -94,7 +95,7 @@ public class TreatmentRoomConfig
 
         /// <summary>
         /// Example: "10/2.5/300" gives [10, 2, 300], because each part is read as float with
-        /// Convert.ToSingle under the current culture and then truncated. A part that isn't a
+        /// Convert.ToSingle under the invariant culture and then truncated. A part that isn't a
         /// number throws.
         /// </summary>
         public static TreatmentRoomValueData Parse(string parsedData, int paramsAmount)
@@ -107,7 +108,7 @@ public class TreatmentRoomConfig
                     int[] parameters = new int[splitedData.Length];
                     for (int i = 0; i < parameters.Length; i++)
                     {
-                        parameters[i] = (int)Convert.ToSingle(splitedData[i]);
+                        parameters[i] = (int)Convert.ToSingle(splitedData[i], CultureInfo.InvariantCulture);
                     }
                     return new TreatmentRoomValueData(parameters);
                 }
