@@ -848,7 +848,10 @@ public class TutorialUIController_MBF : MonoBehaviour
 			target.transform.localScale = localScale;
 			yield return 0f;
 		}
-		blinkImageCoroutine = null;
+		if (blinkTargets == null || blinkTargets.Keys.All((Image k) => k == null))
+		{
+			blinkImageCoroutine = null;
+		}
 	}
 
 	public void ShowTutorialArrowUI(RectTransform rect, Vector2 pos, Vector3 localScale, float angle = 0f, HandAnimType handAnimType = HandAnimType.point_down, int sortingOrder = -1)
