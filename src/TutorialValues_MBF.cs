@@ -222,10 +222,9 @@ public static class TutorialValues_MBF
 
         if (TutorialQuests[key] == TutorialActionType.LinearChapterStep)
         {
-            // CurrentStep is not null-checked here, so a linear task key with no active step
-            // throws.
+            // A linear task key with no active step shows no button.
             var step = TutorialController_MBF.Instance.CurrentStep;
-            return taskIndex == step.chapterTaskIndex;
+            return step != null && taskIndex == step.chapterTaskIndex;
         }
 
         return true;
