@@ -31,8 +31,8 @@ public class UnpackRotatableObjectWithKillLevelConditionStep : BaseTutorialStep 
     }
 
     private void LevelReachedAndClosed_Notification(LevelReachedAndClosedEventArgs eventArgs) {
-        // Only the exact required level counts; reaching any other level is ignored.
-        if (requiredLevel != eventArgs.level) {
+        // The required level or any higher one counts; lower levels are ignored.
+        if (eventArgs.level < requiredLevel) {
             return;
         }
         NotificationCenter.Instance.LevelReached.Notification -= LevelReachedAndClosed_Notification;
