@@ -93,6 +93,8 @@ public class UpgradeProductionRotatableAreaAdapter : BaseAdapter {
         }
         if (objectPositions.Count > 0)
         {
+            if (objSaveData == null)
+                objSaveData = new List<string>();
             for (int i = 0; i < objectPositions.Count; i++)
             {
                 objSaveData.Add(string.Format(singleObjectStringFormatData, objectPositions[i].x, objectPositions[i].y));
