@@ -86,9 +86,8 @@ public class ChapterReadyToOpenStep : BaseTutorialStep
 
     void LevelReached_Notification(LevelReachedAndClosedEventArgs eventArgs)
     {
-        // Only the exact required level counts; a level that skips past it does not trigger the
-        // jump.
-        if (requiredLevel != eventArgs.level)
+        // The required level or any higher one triggers the jump; lower levels are ignored.
+        if (eventArgs.level < requiredLevel)
         {
             return;
         }
