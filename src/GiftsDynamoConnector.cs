@@ -99,6 +99,11 @@ public class GiftsDynamoConnector : AWSConnector
         // one list before onSuccess.
         Context.QueryAsync<GiftModel>(SaveID, results =>
         {
+            if (results.Exception != null)
+            {
+                if (onFailure != null) onFailure(results.Exception);
+                return;
+            }
             results.Result.GetRemainingAsync(result =>
             {
                 if (result.Exception == null)
