@@ -260,7 +260,7 @@ public class CalendarController : MonoBehaviour
     {
         // Formatting and parsing back drops the time of day, so dates compare as whole local
         // calendar days.
-        return DateTime.ParseExact(DateTime.Now.AddDays(dayOffset).ToString(CalendarSynchronizer.FORMAT), CalendarSynchronizer.FORMAT, CultureInfo.InvariantCulture);
+        return DateTime.ParseExact(DateTime.Now.AddDays(dayOffset).ToString(CalendarSynchronizer.FORMAT, CultureInfo.InvariantCulture), CalendarSynchronizer.FORMAT, CultureInfo.InvariantCulture);
     }
 
 }
