@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 
@@ -423,8 +424,8 @@ namespace Hospital
 
 						newSaveString.Append (i == 4 ? 
 							string.Format ("{0}@{1}", 
-								(timePassed + DEFAULT_AUTO_DISCARD_TIME).ToString (), 
-								(timePassed + DEFAULT_AUTO_DISCARD_TIME).ToString ())
+								(timePassed + DEFAULT_AUTO_DISCARD_TIME).ToString (CultureInfo.InvariantCulture), 
+								(timePassed + DEFAULT_AUTO_DISCARD_TIME).ToString (CultureInfo.InvariantCulture))
 							: 
 							paramList [i]);
 						
