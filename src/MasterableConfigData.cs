@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Hospital;
 
@@ -131,8 +132,8 @@ public class MasteryData
                     for (int i = 0; i < algorithmParams.Length; i++)
                     {
                         // One bad value rejects the whole string, and no partial arrays are
-                        // returned. Parsing uses the current culture's number format.
-                        if (!float.TryParse(algorithmParams[i], out algorithmArr[i]))
+                        // returned. Parsing uses the invariant number format.
+                        if (!float.TryParse(algorithmParams[i], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out algorithmArr[i]))
                         {
                             return null;
                         }
@@ -148,7 +149,7 @@ public class MasteryData
                     parametersArr = new float[parameters.Length];
                     for (int i = 0; i < parameters.Length; i++)
                     {
-                        if (!float.TryParse(parameters[i], out parametersArr[i]))
+                        if (!float.TryParse(parameters[i], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out parametersArr[i]))
                         {
                             return null;
                         }
@@ -196,7 +197,7 @@ public class MasteryDataItems : MasteryData
                     algorithmArr = new float[algorithmParams.Length];
                     for (int i = 0; i < algorithmParams.Length; i++)
                     {
-                        if (!float.TryParse(algorithmParams[i], out algorithmArr[i]))
+                        if (!float.TryParse(algorithmParams[i], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out algorithmArr[i]))
                         {
                             return null;
                         }
@@ -212,7 +213,7 @@ public class MasteryDataItems : MasteryData
                     parametersArr = new float[parameters.Length];
                     for (int i = 0; i < parameters.Length; i++)
                     {
-                        if (!float.TryParse(parameters[i], out parametersArr[i]))
+                        if (!float.TryParse(parameters[i], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out parametersArr[i]))
                         {
                             return null;
                         }
@@ -285,7 +286,7 @@ public class MasteryDataMultiplier : MasteryData
                     algorithmArr = new float[algorithmParams.Length];
                     for (int i = 0; i < algorithmParams.Length; i++)
                     {
-                        if (!float.TryParse(algorithmParams[i], out algorithmArr[i]))
+                        if (!float.TryParse(algorithmParams[i], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out algorithmArr[i]))
                         {
                             return null;
                         }
@@ -301,7 +302,7 @@ public class MasteryDataMultiplier : MasteryData
                     parametersArr = new float[parameters.Length];
                     for (int i = 0; i < parameters.Length; i++)
                     {
-                        if (!float.TryParse(parameters[i], out parametersArr[i]))
+                        if (!float.TryParse(parameters[i], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out parametersArr[i]))
                         {
                             return null;
                         }
