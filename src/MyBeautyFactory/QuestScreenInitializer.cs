@@ -1106,7 +1106,7 @@ namespace MyBeautyFactory
                 {
                     int mGoal = cachedGoal;
                     // The tag ANY_COIN_SOURCE pays with coins. Any other currency tag pays with
-                    // diamonds, but the event sent still carries ANY_COIN_SOURCE.
+                    // diamonds, and the event sent carries that tag.
                     if (string.Equals(item.Tag, "ANY_COIN_SOURCE"))
                     {
                         if (GameState.Get().CoinAmount >= mGoal)
@@ -1142,7 +1142,7 @@ namespace MyBeautyFactory
                         StoryNotificationCenter.Instance.donateCurrencyActionEvent.Invoke
                             (new ActionEventTagArgs(StoryAction.StoryActionType.DONATE, 
                                 StoryAction.StoryActionSubject.CURRENCY,
-                                mGoal, "ANY_COIN_SOURCE"));
+                                mGoal, item.Tag));
                     }
                     else
                     {
