@@ -1054,7 +1054,7 @@ namespace MyBeautyFactory
                         GameState.Get().RemoveDiamonds(cachedGoal1, EconomySource.StoryDonate, true);
 
                         // The diamond branch does not switch the row to the completed view.
-                        StoryNotificationCenter.Instance.donateCurrencyActionEvent.Invoke(new ActionEventTagArgs(StoryActionType.DONATE, StoryActionSubject.CURRENCY, cachedGoal1, "ANY_COIN_SOURCE"));
+                        StoryNotificationCenter.Instance.donateCurrencyActionEvent.Invoke(new ActionEventTagArgs(StoryActionType.DONATE, StoryActionSubject.CURRENCY, cachedGoal1, item.Tag));
                     }
                     else
                     {
