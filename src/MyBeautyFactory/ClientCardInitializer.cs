@@ -871,8 +871,8 @@ namespace MyBeautyFactory
 			}
 		}
 		/// <summary>
-		/// Grants the experience reward, marks it collected and redraws the card. Calling it again
-		/// for the same element does nothing once the reward is collected.
+		/// Grants the experience and coin rewards, marks them collected and redraws the card.
+		/// Calling it again for the same element does nothing once the reward is collected.
 		/// </summary>
 		private void CollectReward(BeautyPackElement beautyPack, Vector2 position)
 		{
@@ -893,6 +893,12 @@ namespace MyBeautyFactory
 				ReferenceHolder.Get().giftSystem.CreateGiftParticleUI(GiftType.Exp, position, rewardExp, 0, 1.75f, Vector3.one, new Vector3(1.0f, 1.0f, 1.0f), null, null, delegate ()
 				{
 					GameState.Get().UpdateCounter(ResourceType.Exp, rewardExp);
+				});
+				var rewardCoins = (int)beautyPack.CoinReward;
+				GameState.Get().AddResource(ResourceType.Coin, rewardCoins, source, false);
+				ReferenceHolder.Get().giftSystem.CreateGiftParticleUI(GiftType.Coin, position, rewardCoins, 0, 1.75f, Vector3.one, new Vector3(1.0f, 1.0f, 1.0f), null, null, delegate ()
+				{
+					GameState.Get().UpdateCounter(ResourceType.Coin, rewardCoins);
 				});
 
 				beautyPack.SetRewardAsCollected();
