@@ -710,7 +710,7 @@ namespace MyBeautyFactory
                 tmpData.Medicine = beautyPackElement.requiredEnhancements[i].Med;
                 tmpData.isCheckMarkOn = beautyPackElement.requiredEnhancements[i].IsEnhancementAddToShelf;
                 enhancedShelfSelectedProductManager.AddView(tmpData);
-                if (tmpData.requiredAmount > tmpData.currentAmount)
+                if (!tmpData.isCheckMarkOn && tmpData.requiredAmount > tmpData.currentAmount)
                 {
                     shelfCreamsReady = false;
                 }
@@ -1509,7 +1509,7 @@ namespace MyBeautyFactory
             // requiredEnhancements is not checked for null here, unlike requiredCures above.
             for (int i = 0; i < beautyPackElement.requiredEnhancements.Count; i++)
             {
-                if (beautyPackElement.requiredEnhancements[i].Amount > GameState.Get().GetCureCount(beautyPackElement.requiredEnhancements[i].Med.GetMedicineRef()))
+                if (!beautyPackElement.requiredEnhancements[i].IsEnhancementAddToShelf && beautyPackElement.requiredEnhancements[i].Amount > GameState.Get().GetCureCount(beautyPackElement.requiredEnhancements[i].Med.GetMedicineRef()))
                 {
                     shelfCreamsReady = false;
                 }
