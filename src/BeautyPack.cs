@@ -60,15 +60,15 @@ public class BeautyPack
 	{
 		get
 		{
-			int num = 0;
+			int collected = 0;
 			for (int i = 0; i < this.beautyPackElements.Count; i++)
 			{
 				if (this.beautyPackElements[i].IsRewardCollected)
 				{
-					num++;
+					collected++;
 				}
 			}
-			return num;
+			return collected;
 		}
 		private set
 		{
@@ -206,15 +206,15 @@ public class BeautyPack
 
 	public int GetPacksRewardUnCollectedAmount()
 	{
-		int num = 0;
+		int uncollected = 0;
 		for (int i = 0; i < this.beautyPackElements.Count; i++)
 		{
 			if (!this.beautyPackElements[i].IsRewardCollected)
 			{
-				num++;
+				uncollected++;
 			}
 		}
-		return num;
+		return uncollected;
 	}
 
 	/// <summary>
@@ -261,15 +261,15 @@ public class BeautyPack
 
 	public int GetBeautyPackElementCompletedAmount()
 	{
-		int num = 0;
+		int completed = 0;
 		for (int i = 0; i < this.beautyPackElements.Count; i++)
 		{
 			if (this.beautyPackElements[i].diagnoseStage == DiagnoseStage.Healed)
 			{
-				num++;
+				completed++;
 			}
 		}
-		return num;
+		return completed;
 	}
 
 	public List<BeautyPackElementRequiredCure> GetBeautyPackElementRequiredCureForDiagRoom(Hospital.DiagRoomType diagRoomType)
@@ -393,14 +393,14 @@ public class BeautyPack
 			// The translation of this key holds a count as text: amount 3 reads
 			// "BEAUTY_PACK_TIER_3_COUNT". int.Parse throws if that text is not a number. The
 			// resulting name looks like "BEAUTY_PACK_TIER_3_2".
-			string text = ScriptLocalization.Get(string.Format("{0}{1}{2}", "BEAUTY_PACK_TIER_", amount, "_COUNT"));
-			int num = int.Parse(text);
+			string countText = ScriptLocalization.Get(string.Format("{0}{1}{2}", "BEAUTY_PACK_TIER_", amount, "_COUNT"));
+			int nameCount = int.Parse(countText);
 			this.Name = string.Format("{0}{1}{2}{3}", new object[]
 			{
 				"BEAUTY_PACK_TIER_",
 				amount,
 				"_",
-				GameState.RandomNumber(0, num)
+				GameState.RandomNumber(0, nameCount)
 			});
             Debug.LogError("TST");
 		}
@@ -412,11 +412,11 @@ public class BeautyPack
 	/// </summary>
 	public void SetRequestID(long requestID)
 	{
-		long num = requestID;
+		long elementRequestID = requestID;
 		for (int i = 0; i < this.beautyPackElements.Count; i++)
 		{
-			num += 1L;
-			this.beautyPackElements[i].SetRequestID(num);
+			elementRequestID += 1L;
+			this.beautyPackElements[i].SetRequestID(elementRequestID);
 		}
 	}
 
@@ -468,25 +468,25 @@ public class BeautyPack
 		// string: {0} is the uppercased first name, {1} the surname. Other braces in the
 		// translation make string.Format throw.
 		int index = GameState.RandomNumber(0, int.Parse(ScriptLocalization.Get("GUEST_COMPLEATED_COUNT")));
-		string text = string.Format("{0}\n", ScriptLocalization.Get("GUEST_COMPLEATED_" + index));
-		string text2 = string.Format(text, ScriptLocalization.Get("PATIENT_NAME/" + patientInfo.Name).ToUpper(), ScriptLocalization.Get("PATIENT_SURNAME/" + patientInfo.Surname).ToUpper());
-		List<GiftReward> list = new List<GiftReward>();
+		string titleFormat = string.Format("{0}\n", ScriptLocalization.Get("GUEST_COMPLEATED_" + index));
+		string boxTitle = string.Format(titleFormat, ScriptLocalization.Get("PATIENT_NAME/" + patientInfo.Name).ToUpper(), ScriptLocalization.Get("PATIENT_SURNAME/" + patientInfo.Surname).ToUpper());
+		List<GiftReward> rewards = new List<GiftReward>();
 		for (int i = 0; i < this.beautyPackRewards.Count; i++)
 		{
-			list.Add(this.beautyPackRewards[i].Reward);
+			rewards.Add(this.beautyPackRewards[i].Reward);
 		}
 		Sprite[] treatmentSprites = this.GetTreatmentSprites();
-		return new StandardBoxModel(BoxAssetsDatabase.BoxAssetsType.Service3, text2, treatmentSprites, list, null, null, true);
+		return new StandardBoxModel(BoxAssetsDatabase.BoxAssetsType.Service3, boxTitle, treatmentSprites, rewards, null, null, true);
 	}
 
 	private Sprite[] GetTreatmentSprites()
 	{
-		Sprite[] array = new Sprite[this.beautyPackElements.Count];
+		Sprite[] sprites = new Sprite[this.beautyPackElements.Count];
 		for (int i = 0; i < this.beautyPackElements.Count; i++)
 		{
-			array[i] = HospitalDataHolder.Instance.GetGfxRoomSymbol(this.beautyPackElements[i].DiagRoom);
+			sprites[i] = HospitalDataHolder.Instance.GetGfxRoomSymbol(this.beautyPackElements[i].DiagRoom);
 		}
-		return array;
+		return sprites;
 	}
 
 	/// <summary>
@@ -532,12 +532,12 @@ public class BeautyPack
 
 	public int GetTotalCoisAmount()
 	{
-		int num = 0;
+		int coins = 0;
 		for (int i = 0; i < this.beautyPackElements.Count; i++)
 		{
-			num += (int)this.beautyPackElements[i].CoinReward;
+			coins += (int)this.beautyPackElements[i].CoinReward;
 		}
-		return num;
+		return coins;
 	}
 
 	/// <summary>
@@ -560,53 +560,53 @@ public class BeautyPack
 
 	public int GetTotalExpAmount()
 	{
-		int num = 0;
+		int exp = 0;
 		for (int i = 0; i < this.beautyPackElements.Count; i++)
 		{
-			num += (int)this.beautyPackElements[i].ExpReward;
+			exp += (int)this.beautyPackElements[i].ExpReward;
 		}
-		return num;
+		return exp;
 	}
 
 	/// <summary>
-	/// Input needs at least one '&gt;', or array[1] throws. The reward section is optional. Rewards
+	/// Input needs at least one '&gt;', or sections[1] throws. The reward section is optional. Rewards
 	/// that parse to null are dropped. The name is kept as its raw localization key.
 	/// </summary>
 	public static BeautyPack Parse(string str)
 	{
-		string[] array = str.Split(new char[]
+		string[] sections = str.Split(new char[]
 		{
 			'>'
 		});
-		string name = array[0];
-		string[] array2 = array[1].Split(new char[]
+		string name = sections[0];
+		string[] elementStrings = sections[1].Split(new char[]
 		{
 			'&'
 		});
-		List<BeautyPackElement> list = new List<BeautyPackElement>();
-		List<BeautyPackReward> list2 = new List<BeautyPackReward>();
-		for (int i = 0; i < array2.Length; i++)
+		List<BeautyPackElement> elements = new List<BeautyPackElement>();
+		List<BeautyPackReward> rewards = new List<BeautyPackReward>();
+		for (int i = 0; i < elementStrings.Length; i++)
 		{
-			list.Add(BeautyPackElement.Parse(array2[i]));
+			elements.Add(BeautyPackElement.Parse(elementStrings[i]));
 		}
-		if (array.Length >= 3)
+		if (sections.Length >= 3)
 		{
-			string[] array3 = array[2].Split(new char[]
+			string[] rewardStrings = sections[2].Split(new char[]
 			{
 				'&'
 			});
-			if (array3 != null && array3.Length > 0)
+			if (rewardStrings != null && rewardStrings.Length > 0)
 			{
-				for (int j = 0; j < array3.Length; j++)
+				for (int j = 0; j < rewardStrings.Length; j++)
 				{
-					BeautyPackReward beautyPackReward = BeautyPackReward.Parse(array3[j]);
+					BeautyPackReward beautyPackReward = BeautyPackReward.Parse(rewardStrings[j]);
 					if (beautyPackReward != null)
 					{
-						list2.Add(beautyPackReward);
+						rewards.Add(beautyPackReward);
 					}
 				}
 			}
 		}
-		return new BeautyPack(name, list, list2);
+		return new BeautyPack(name, elements, rewards);
 	}
 }

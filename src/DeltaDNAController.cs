@@ -922,10 +922,10 @@ public class DeltaDNAController : MonoBehaviour
                             // this method uses them.
                             if (imageMessage.Parameters.ContainsKey("timed_offer_duration") && imageMessage.Parameters.ContainsKey("timed_offer_end_date"))
                             {
-                                int result = 0;
-                                int result2 = 0;
-                                int.TryParse(imageMessage.Parameters["timed_offer_duration"].ToString(), out result);
-                                int.TryParse(imageMessage.Parameters["timed_offer_end_date"].ToString(), out result2);
+                                int duration = 0;
+                                int endDate = 0;
+                                int.TryParse(imageMessage.Parameters["timed_offer_duration"].ToString(), out duration);
+                                int.TryParse(imageMessage.Parameters["timed_offer_end_date"].ToString(), out endDate);
                             }
                             break;
                         case DecisionPoint.starter_pack:
@@ -1124,42 +1124,42 @@ public class DeltaDNAController : MonoBehaviour
         }
         if (parameters.ContainsKey("hardCurrency"))
         {
-            int result = 0;
-            int.TryParse(parameters["hardCurrency"].ToString(), out result);
-            if (result > 0)
+            int diamonds = 0;
+            int.TryParse(parameters["hardCurrency"].ToString(), out diamonds);
+            if (diamonds > 0)
             {
-                GameState.Get().AddResource(ResourceType.Diamonds, result, EconomySource.CampaignReward);
+                GameState.Get().AddResource(ResourceType.Diamonds, diamonds, EconomySource.CampaignReward);
                 // The resource is added immediately. The counter is updated only when the particle
                 // animation finishes, so the displayed value catches up after the effect.
-                ReferenceHolder.Get().giftSystem.CreateGiftParticleUI(GiftType.Diamond, Vector3.zero, result, 0.25f, 1.75f, Vector3.one, Vector3.one, null, null, delegate
+                ReferenceHolder.Get().giftSystem.CreateGiftParticleUI(GiftType.Diamond, Vector3.zero, diamonds, 0.25f, 1.75f, Vector3.one, Vector3.one, null, null, delegate
                 {
-                    GameState.Get().UpdateCounter(ResourceType.Diamonds, result);
+                    GameState.Get().UpdateCounter(ResourceType.Diamonds, diamonds);
                 });
                 Singleton<DDNA>.Instance.Upload();
             }
         }
         if (parameters.ContainsKey("softCurrency"))
         {
-            int result2 = 0;
-            int.TryParse(parameters["softCurrency"].ToString(), out result2);
-            if (result2 > 0)
+            int coins = 0;
+            int.TryParse(parameters["softCurrency"].ToString(), out coins);
+            if (coins > 0)
             {
-                GameState.Get().AddResource(ResourceType.Coin, result2, EconomySource.CampaignReward);
-                ReferenceHolder.Get().giftSystem.CreateGiftParticleUI(GiftType.Coin, Vector3.zero, result2, 0.25f, 1.75f, Vector3.one, Vector3.one, null, null, delegate
+                GameState.Get().AddResource(ResourceType.Coin, coins, EconomySource.CampaignReward);
+                ReferenceHolder.Get().giftSystem.CreateGiftParticleUI(GiftType.Coin, Vector3.zero, coins, 0.25f, 1.75f, Vector3.one, Vector3.one, null, null, delegate
                 {
-                    GameState.Get().UpdateCounter(ResourceType.Coin, result2);
+                    GameState.Get().UpdateCounter(ResourceType.Coin, coins);
                 });
                 Singleton<DDNA>.Instance.Upload();
             }
         }
         if (parameters.ContainsKey("voucherReward"))
         {
-            int result3 = 0;
-            int.TryParse(parameters["voucherReward"].ToString(), out result3);
-            if (result3 > 0)
+            int vouchers = 0;
+            int.TryParse(parameters["voucherReward"].ToString(), out vouchers);
+            if (vouchers > 0)
             {
-                GameState.Get().AddVoucher(result3, EconomySource.CampaignReward, true);
-                ReferenceHolder.Get().giftSystem.CreateGiftParticle(GiftType.Voucher, ReferenceHolder.Get().engine.MainCamera.LookingAt, result3, 1f, 2f, new Vector3(2f, 2f, 1f), new Vector3(1f, 1f, 1f), ReferenceHolder.Get().giftSystem.particleSprites[6], null, null, isOverlayScene: true);
+                GameState.Get().AddVoucher(vouchers, EconomySource.CampaignReward, true);
+                ReferenceHolder.Get().giftSystem.CreateGiftParticle(GiftType.Voucher, ReferenceHolder.Get().engine.MainCamera.LookingAt, vouchers, 1f, 2f, new Vector3(2f, 2f, 1f), new Vector3(1f, 1f, 1f), ReferenceHolder.Get().giftSystem.particleSprites[6], null, null, isOverlayScene: true);
                 Singleton<DDNA>.Instance.Upload();
             }
         }
@@ -1167,16 +1167,16 @@ public class DeltaDNAController : MonoBehaviour
         {
             // Expected format is "boosterId,amount", for example "2,5" grants 5 of booster 2. A
             // negative or unparsable id or a zero amount grants nothing.
-            string[] array = parameters["boosterReward"].ToString().Split(',');
-            int result4 = -1;
-            int result5 = 0;
-            int.TryParse(array[0], out result4);
-            int.TryParse(array[1], out result5);
-            if (result5 > 0 && result4 >= 0)
+            string[] boosterReward = parameters["boosterReward"].ToString().Split(',');
+            int boosterID = -1;
+            int boosterAmount = 0;
+            int.TryParse(boosterReward[0], out boosterID);
+            int.TryParse(boosterReward[1], out boosterAmount);
+            if (boosterAmount > 0 && boosterID >= 0)
             {
                 // Only the particle and the badge refresh happen here. No booster is added to the
                 // game state in this method.
-                ReferenceHolder.Get().giftSystem.CreateGiftParticleUI(GiftType.Booster, Vector3.zero, result5, 1.5f, 1.75f, new Vector3(2f, 2f, 2f), new Vector3(1f, 1f, 1f), ResourcesHolder.Get().boosterDatabase.boosters[result4].icon, null, null);
+                ReferenceHolder.Get().giftSystem.CreateGiftParticleUI(GiftType.Booster, Vector3.zero, boosterAmount, 1.5f, 1.75f, new Vector3(2f, 2f, 2f), new Vector3(1f, 1f, 1f), ResourcesHolder.Get().boosterDatabase.boosters[boosterID].icon, null, null);
                 BadgeNotificationCenter.onBadgeRefreshDemand();
                 Singleton<DDNA>.Instance.Upload();
             }
@@ -1187,15 +1187,15 @@ public class DeltaDNAController : MonoBehaviour
         }
         // Expected format is "decorationTag,amount". The reward is granted only when the tag
         // matches a known decoration and the amount is above zero.
-        string[] array2 = parameters["decorationReward"].ToString().Split(',');
-        string decoTag = array2[0];
-        int result6 = 0;
-        int.TryParse(array2[1], out result6);
+        string[] decorationReward = parameters["decorationReward"].ToString().Split(',');
+        string decoTag = decorationReward[0];
+        int decorationAmount = 0;
+        int.TryParse(decorationReward[1], out decorationAmount);
         ShopRoomInfo decorationByTag = HospitalAreasMapController.Map.drawerDatabase.GetDecorationByTag(decoTag);
-        if (result6 > 0 && decorationByTag != null)
+        if (decorationAmount > 0 && decorationByTag != null)
         {
-            GameState.Get().AddToObjectStored(decorationByTag, result6);
-            ReferenceHolder.Get().giftSystem.CreateGiftParticleUI(GiftType.Drawer, Vector3.zero, result6, 0.8f, 2f, new Vector3(3.2f, 3.2f, 1f), new Vector3(2f, 2f, 1f), decorationByTag.ShopImage, null, null);
+            GameState.Get().AddToObjectStored(decorationByTag, decorationAmount);
+            ReferenceHolder.Get().giftSystem.CreateGiftParticleUI(GiftType.Drawer, Vector3.zero, decorationAmount, 0.8f, 2f, new Vector3(3.2f, 3.2f, 1f), new Vector3(2f, 2f, 1f), decorationByTag.ShopImage, null, null);
             Singleton<DDNA>.Instance.Upload();
         }
     }
@@ -1367,37 +1367,35 @@ public class DeltaDNAController : MonoBehaviour
     {
         if (!(LogText == null))
         {
-            bool flag = false;
-            string str = string.Empty;
+            bool coloured = false;
+            string colour = string.Empty;
             if (logType == LogType.Success)
             {
-                flag = true;
-                str = "#008000ff";
+                coloured = true;
+                colour = "#008000ff";
             }
             else if (logType == LogType.Error)
             {
-                flag = true;
-                str = "#ff0000ff";
+                coloured = true;
+                colour = "#ff0000ff";
             }
-            string text2 = string.Empty;
+            string entry = string.Empty;
             if (!string.IsNullOrEmpty(LogText.text))
             {
-                text2 = "\n\n";
+                entry = "\n\n";
             }
-            if (flag)
+            if (coloured)
             {
-                text2 = text2 + "<color=" + str + ">";
+                entry = entry + "<color=" + colour + ">";
             }
-            text2 += DateTime.Now.ToLongTimeString();
-            text2 += " ";
-            text2 += text;
-            if (flag)
+            entry += DateTime.Now.ToLongTimeString();
+            entry += " ";
+            entry += text;
+            if (coloured)
             {
-                text2 += "</color>";
+                entry += "</color>";
             }
-            string text3 = LogText.text;
-            text3 += text2;
-            LogText.text = text3;
+            LogText.text += entry;
         }
     }
 

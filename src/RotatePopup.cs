@@ -253,17 +253,17 @@ public class RotatePopup : UIElement_MBF
 		hasMadeAnyActions = true;
 		controller.StopDragging(StopDraggingType.AcceptPosition, delegate
 		{
-			bool flag = controller.IsFromShop();
+			bool fromShop = controller.IsFromShop();
 			// The move story event fires only for a non-shop object that ends away from its
 			// starting tile.
-			if (!flag && controller.GetRotatableObject() != null && !controller.GetRotatableObject().position.Equals(startPos))
+			if (!fromShop && controller.GetRotatableObject() != null && !controller.GetRotatableObject().position.Equals(startPos))
 			{
 				controller.GetRotatableObject().SendNotificationToStoryBackend(Hospital.Story.Actions.StoryAction.StoryActionType.MOVE);
 			}
-			bool flag2 = TutorialConditions_MBF.IsFulfilled(new BuyingPalmTutorialCondition(StepTag.josh_c2_t1_build_palm, "palm3")) && TutorialValues_MBF.IsTutorialEnabled();
+			bool palmStepActive = TutorialConditions_MBF.IsFulfilled(new BuyingPalmTutorialCondition(StepTag.josh_c2_t1_build_palm, "palm3")) && TutorialValues_MBF.IsTutorialEnabled();
 			// The popup stays open for repeated shop placement unless nothing more fits or the
 			// palm tutorial step is active.
-			if (!flag || !controller.CanPlaceAnother() || flag2)
+			if (!fromShop || !controller.CanPlaceAnother() || palmStepActive)
 			{
 				if (rotatable != null)
 				{

@@ -587,9 +587,9 @@ public class TutorialUIController_MBF : MonoBehaviour
 			}
 			else if (step.CameraTargetRotatableObjectTag == "removable_palm4" && step.TargetMachineTag == "Obst_58_102")
 			{
-				List<RemovableDecoration> list = new List<RemovableDecoration>();
-				List<RemovableDecoration> list2 = Object.FindObjectsOfType<RemovableDecoration>().ToList();
-				foreach (RemovableDecoration item in list2)
+				List<RemovableDecoration> candidates = new List<RemovableDecoration>();
+				List<RemovableDecoration> decorations = Object.FindObjectsOfType<RemovableDecoration>().ToList();
+				foreach (RemovableDecoration item in decorations)
 				{
 					if (item.Tag.Equals(step.CameraTargetRotatableObjectTag))
 					{
@@ -598,12 +598,12 @@ public class TutorialUIController_MBF : MonoBehaviour
 							rotatableObject = item;
 							break;
 						}
-						list.Add(item);
+						candidates.Add(item);
 					}
 				}
-				if (rotatableObject == null && list.Count > 0)
+				if (rotatableObject == null && candidates.Count > 0)
 				{
-					rotatableObject = list[0];
+					rotatableObject = candidates[0];
 				}
 			}
 			else
@@ -866,9 +866,9 @@ public class TutorialUIController_MBF : MonoBehaviour
 
 	private float GetAnswerButtonShowDelay(int buttonId)
 	{
-		float num = showAnswerButtonsDelay.Value;
+		float delay = showAnswerButtonsDelay.Value;
 		// The first button waits the base delay, and each later button waits one more interval.
 		// For example, a base of 0.5 and an interval of 0.2 give button 2 a delay of 0.9.
-		return num + (float)buttonId * showAnswerButtonsInterval.Value;
+		return delay + (float)buttonId * showAnswerButtonsInterval.Value;
 	}
 }

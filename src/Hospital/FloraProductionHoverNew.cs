@@ -127,21 +127,21 @@ namespace Hospital
                             orchTree.Add(floraInfo);
                         }
                     }
-                    int num = 0;
+                    int unlockedCount = 0;
                     for (int i = 0; i < orchTree.Count; i++)
                     {
                         if (orchTree[i] != null && orchTree[i].floraType == this.floraInfo.floraType && GameState.Get().actualLevel >= orchTree[i].unlockLVL)
                         {
                             InitializeTool(FloraToolType.seed, spotArea.transform, orchTree[i]);
-                            num++;
+                            unlockedCount++;
                         }
                     }
                     // Adds one locked preview of the next tree. For example, with level enough for
-                    // 2 trees, num is 2 and orchTree[2] is shown blocked. With all 4 unlocked,
+                    // 2 trees, unlockedCount is 2 and orchTree[2] is shown blocked. With all 4 unlocked,
                     // none is added.
-                    if (num < 4 && num < orchTree.Count)
+                    if (unlockedCount < 4 && unlockedCount < orchTree.Count)
                     {
-                        InitializeTool(FloraToolType.seed, spotArea.transform, orchTree[num], true);
+                        InitializeTool(FloraToolType.seed, spotArea.transform, orchTree[unlockedCount], true);
                     }
                 }
                 catch

@@ -127,11 +127,11 @@ namespace MyBeautyFactory {
 				}
 			}
 			else {
-				int num = (rewardsData.Length + rewardsData.Length % 2) / 2;
-				for (int i = 0; i < num; i++) {
+				int firstRowCount = (rewardsData.Length + rewardsData.Length % 2) / 2;
+				for (int i = 0; i < firstRowCount; i++) {
 					rewardsRow0.AddView(rewardsData[i]);
 				}
-				for (int i = num; i < rewardsData.Length; i++) {
+				for (int i = firstRowCount; i < rewardsData.Length; i++) {
 					rewardsRow1.AddView(rewardsData[i]);
 				}
 			}
@@ -216,20 +216,20 @@ namespace MyBeautyFactory {
 		/// Returns row 0 controllers first, then row 1, matching the slot id order.
 		/// </summary>
 		public List<LootboxRewardSlotController> GetRewardSlots() {
-			List<LootboxRewardSlotController> list = new List<LootboxRewardSlotController>();
-			LinkedList<IItemViewHolder<LootboxRewardSlotData, LootboxRewardSlotUI>> linkedList = rewardsRow0.GetViews();
-			LinkedList<IItemViewHolder<LootboxRewardSlotData, LootboxRewardSlotUI>> linkedList2 = rewardsRow1.GetViews();
-			LinkedListNode<IItemViewHolder<LootboxRewardSlotData, LootboxRewardSlotUI>> linkedListNode = linkedList.First;
-			while (linkedListNode != null) {
-				list.Add(linkedListNode.Value.GetComponent<LootboxRewardSlotController>());
-				linkedListNode = linkedListNode.Next;
+			List<LootboxRewardSlotController> slots = new List<LootboxRewardSlotController>();
+			LinkedList<IItemViewHolder<LootboxRewardSlotData, LootboxRewardSlotUI>> row0Views = rewardsRow0.GetViews();
+			LinkedList<IItemViewHolder<LootboxRewardSlotData, LootboxRewardSlotUI>> row1Views = rewardsRow1.GetViews();
+			LinkedListNode<IItemViewHolder<LootboxRewardSlotData, LootboxRewardSlotUI>> node = row0Views.First;
+			while (node != null) {
+				slots.Add(node.Value.GetComponent<LootboxRewardSlotController>());
+				node = node.Next;
 			}
-			linkedListNode = linkedList2.First;
-			while (linkedListNode != null) {
-				list.Add(linkedListNode.Value.GetComponent<LootboxRewardSlotController>());
-				linkedListNode = linkedListNode.Next;
+			node = row1Views.First;
+			while (node != null) {
+				slots.Add(node.Value.GetComponent<LootboxRewardSlotController>());
+				node = node.Next;
 			}
-			return list;
+			return slots;
 		}
 	}
 }

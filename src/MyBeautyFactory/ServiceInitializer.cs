@@ -424,15 +424,15 @@ namespace MyBeautyFactory
 			}
 			// Wraps around: with 3 rooms, index 2 goes to 0. Fewer than 2 built rooms gives no
 			// button action.
-			int num = builtDiagRoom.IndexOf(room);
-			num++;
-			if (num >= builtDiagRoom.Count)
+			int index = builtDiagRoom.IndexOf(room);
+			index++;
+			if (index >= builtDiagRoom.Count)
 			{
-				num -= builtDiagRoom.Count;
+				index -= builtDiagRoom.Count;
 			}
 			return delegate
 			{
-				OpenRoom(builtDiagRoom[num]);
+				OpenRoom(builtDiagRoom[index]);
 			};
 		}
 
@@ -444,16 +444,16 @@ namespace MyBeautyFactory
 			{
 				return null;
 			}
-			int num = builtDiagRoom.IndexOf(room);
-			num--;
-			if (num < 0)
+			int index = builtDiagRoom.IndexOf(room);
+			index--;
+			if (index < 0)
 			{
 				// Wraps around: with 3 rooms, index 0 goes to 2.
-				num += builtDiagRoom.Count;
+				index += builtDiagRoom.Count;
 			}
 			return delegate
 			{
-				OpenRoom(builtDiagRoom[num]);
+				OpenRoom(builtDiagRoom[index]);
 			};
 		}
 

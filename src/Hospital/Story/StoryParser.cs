@@ -57,12 +57,12 @@ namespace Hospital.Story
 				// The first '*'-separated field names the action type; the whole string, type
 				// field included, is then passed to LoadFromString, so that method must expect the
 				// type as its first field.
-				string[] array = saveString.Split('*');
-				// Split always returns at least one element, so array[0] is safe once the string
+				string[] fields = saveString.Split('*');
+				// Split always returns at least one element, so fields[0] is safe once the string
 				// is non-empty.
-				if (Enum.IsDefined(typeof(StoryAction.StoryActionType), array[0]))
+				if (Enum.IsDefined(typeof(StoryAction.StoryActionType), fields[0]))
 				{
-					StoryAction storyAction = StoryActionFactory.CreateObjectOfType((StoryAction.StoryActionType)Enum.Parse(typeof(StoryAction.StoryActionType), array[0]));
+					StoryAction storyAction = StoryActionFactory.CreateObjectOfType((StoryAction.StoryActionType)Enum.Parse(typeof(StoryAction.StoryActionType), fields[0]));
 
 					if (storyAction != null && storyAction.LoadFromString(chapter, saveString))
 					{
@@ -84,10 +84,10 @@ namespace Hospital.Story
 				// Items use '~' as their field separator, unlike '*' for actions; the same '~'
 				// also separates dialogue answers, so an item string cannot be embedded unescaped
 				// inside an answer list.
-				string[] array = saveString.Split('~');
-				if (Enum.IsDefined(typeof(StoryActionItem.StoryActionItemType), array[0]))
+				string[] fields = saveString.Split('~');
+				if (Enum.IsDefined(typeof(StoryActionItem.StoryActionItemType), fields[0]))
 				{
-					StoryActionItem storyActionItem = StoryActionItemFactory.CreateObjectOfType((StoryActionItem.StoryActionItemType)Enum.Parse(typeof(StoryActionItem.StoryActionItemType), array[0]));
+					StoryActionItem storyActionItem = StoryActionItemFactory.CreateObjectOfType((StoryActionItem.StoryActionItemType)Enum.Parse(typeof(StoryActionItem.StoryActionItemType), fields[0]));
 
 					if (storyActionItem != null && storyActionItem.LoadFromString(saveString))
 					{
@@ -109,10 +109,10 @@ namespace Hospital.Story
 				// Chapter states use '%'; the true flag passed to the factory below is part of the
 				// save-load path and must stay consistent with how states are created from fresh
 				// data.
-				string[] array = saveString.Split('%');
-				if (Enum.IsDefined(typeof(StoryChapterState.StoryChapterStateType), array[0]))
+				string[] fields = saveString.Split('%');
+				if (Enum.IsDefined(typeof(StoryChapterState.StoryChapterStateType), fields[0]))
 				{
-					StoryChapterState storyChapterState = StoryChapterStatesFactory.CreateObjectOfType(chapter, (StoryChapterState.StoryChapterStateType)Enum.Parse(typeof(StoryChapterState.StoryChapterStateType), array[0]), true);
+					StoryChapterState storyChapterState = StoryChapterStatesFactory.CreateObjectOfType(chapter, (StoryChapterState.StoryChapterStateType)Enum.Parse(typeof(StoryChapterState.StoryChapterStateType), fields[0]), true);
 
 					if (storyChapterState != null && storyChapterState.LoadFromString(saveString))
 					{
@@ -135,12 +135,12 @@ namespace Hospital.Story
 			{
 				// Each '&'-separated piece is one dialogue; pieces that fail to load are skipped
 				// silently rather than aborting the whole list.
-				string[] array = saveString.Split('&');
+				string[] pieces = saveString.Split('&');
 
-				for (int i = 0; i < array.Length; i++)
+				for (int i = 0; i < pieces.Length; i++)
 				{
 					StoryChapterDialogue d = new StoryChapterDialogue();
-					if (d.LoadFromSave(array[i]))
+					if (d.LoadFromSave(pieces[i]))
 					{
 						dialogs.Add(d);
 					}
@@ -168,12 +168,12 @@ namespace Hospital.Story
 			{
 				// Answers are split on '~' and, like dialogues, unloadable entries are dropped and
 				// an all-failed result becomes null.
-				string[] array = saveString.Split('~');
+				string[] pieces = saveString.Split('~');
 
-				for (int i = 0; i < array.Length; i++)
+				for (int i = 0; i < pieces.Length; i++)
 				{
 					StoryChapterDialogueAnswer d = new StoryChapterDialogueAnswer();
-					if (d.LoadFromSave(array[i]))
+					if (d.LoadFromSave(pieces[i]))
 					{
 						dialogAnswers.Add(d);
 					}
