@@ -303,7 +303,6 @@ public class ClientWaveController
                 for (int i = 0; i < availableWaves.Count; i++) //Spawn clients from all available waves
                 {
                     var waveNumber = ClientWaveSynchronizer.Instance.GetWaveNumber(availableWaves[i]);
-                    int waveNumberPerCurrentLevel = ClientWaveSynchronizer.Instance.GetWaveNumberPerCurrentLevel(availableWaves[i]);
                     // Each due wave spawns its full wave amount and is closed at once, so the
                     // next half-second pass does not spawn it again.
                     InvokeWaveSpawn(availableWaves[i], GetMaxCurrentWaveClients(availableWaves[i]),waveNumber);

@@ -85,7 +85,7 @@ namespace MyBeautyFactory
                 offerData.onBeginDrag = () =>
                 {
                     ToolTipController.Instance.HideToolTip();
-                    // The start height is stored so DoDragLogic can tell an upward drag from a
+                    // The start height is stored so DoDragLogic can tell a downward drag from a
                     // sideways scroll.
                     dragStartYPosition = Input.mousePosition.y;
                 };
@@ -114,8 +114,8 @@ namespace MyBeautyFactory
                 return;
             }
 
-            // The drag must go upward by more than 50 canvas-scaled units; at scale 2 that means
-            // 100 pixels, so shorter or downward moves still scroll the shelf.
+            // The drag must go downward by more than 50 canvas-scaled units; at scale 2 that means
+            // 100 pixels, so shorter or upward moves still scroll the shelf.
             if (Input.mousePosition.y - dragStartYPosition > UIManager.onGetPanelReference.Invoke(UiPanel.MainCanvas).transform.localScale.y * -50)
             {
                 return;
