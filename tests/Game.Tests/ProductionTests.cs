@@ -317,7 +317,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ANewPlayersClayPitUnpackedAtItsLevelGuidesToItsClayAloneWhichIsSeededAndHarvestedIntoTheTank()
+        public void ANewPlayersClayPitUnpackedAtItsLevelGuidesToItsClayAloneWhichIsSeededHarvestedClearedAndHarvestedAgainIntoTheTank()
         {
             GameState state = UnlockAndUnpackAtItsLevel<ClayExtraction>(LockedFeature.clayZone, 15, new Vector3(88f, 0f, 130f)); // the pit's level (UpgradeUseCase_31.featureUnlockLevels)
             TestGame.AnswerTheTutorialDialogue(); // open_clay_island
@@ -333,6 +333,17 @@ namespace Game.Tests
             PlayerLoop.Advance(clay.ProductionTimeLeft + 1, 1f);
             Assert.True(clay.Collect(clay.position));
             Assert.Equal(3, state.elixirTankAmount);
+
+            // The spent plot is cleared with its tool, dragged from its hover onto it, then seeded and harvested again
+            Assert.Equal(FloraProductionState.waitingForRenew, clay.FloraState);
+            state.AddResource(clay.GetCultivationItem(), 1, false, EconomySource.Compromised);
+            clay.OnClick();
+            DropTheSeedOn(System.Array.Find(FloraProductionHoverNew.GetActive().GetComponentsInChildren<FloraHoverElement>(), e => TestGame.Field<FloraToolType>(e, "toolType") == FloraToolType.renew), clay);
+            clay.OnClick();
+            DropTheSeedOn(FloraProductionHoverNew.GetActive().GetComponentInChildren<FloraHoverElement>(), clay);
+            PlayerLoop.Advance(clay.ProductionTimeLeft + 1, 1f);
+            Assert.True(clay.Collect(clay.position));
+            Assert.Equal(6, state.elixirTankAmount);
         }
 
         [Fact]
