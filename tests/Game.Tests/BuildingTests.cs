@@ -291,7 +291,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheBridgeIsPaidBuiltOnItsTimerAndOpensTheLandForSale()
+        public void TheBridgeIsPaidBuiltOnItsTimerUnpacksOnceForItsExperienceAndOpensTheLandForSale()
         {
             TestGame.StartToMainScene();
             GameState state = GameState.Get();
@@ -320,8 +320,12 @@ namespace Game.Tests
             Assert.True(int.Parse(price.text) < early);
             PlayerLoop.Advance(660, 60);
             Assert.Equal(RotatableObject.State.waitingForUser, bridge.state);
+            int exp = state.ExperienceAmount;
             bridge.OnClick();
+            bridge.OnClick(); // a second tap while the unwrap animation plays must not unpack it again
             TestGame.Step(60);
+            Assert.True(bridge.GetInfos().ExpForUnlocking > 0);
+            Assert.Equal(exp + bridge.GetInfos().ExpForUnlocking, state.ExperienceAmount);
 
             Assert.Equal(RotatableToUnlock.UnlockableObjectState.unlocked, bridge.GetObjectState());
             Assert.True(HospitalAreasMapController.Map.AreasToBuyAvailable);
