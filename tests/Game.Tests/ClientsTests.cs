@@ -1,3 +1,4 @@
+using System.Globalization;
 using Hospital;
 using UnityEngine;
 using Xunit;
@@ -92,13 +93,25 @@ namespace Game.Tests
             HospitalBed bed = HospitalAreasMapController.Map.hospitalBedSystem.GetBedWithIDFromRoom(hut);
             Boat boat = ReferenceHolder.Get().boatsController.GetBoatByType(((HospitalRoomInfo)hut.GetRoomInfo()).boatType);
             TestGame.Until(() => bed.patient != null, 6000);
-            TestGame.Restart(); // the client kept in the save, its boat waits docked for it
+            float time = bed.patient.GetHospitalCharacterInfo().AutoDiscardTime, timeLeft = bed.patient.GetHospitalCharacterInfo().AutoDiscardTimeLeft;
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE"); // a device writing "28.800,00": the save and load run on this thread
+            try
+            {
+                TestGame.Restart(); // the client kept in the save, its boat waits docked for it
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
             hut = (HospitalRoom)HospitalAreasMapController.Map.FindRotatableObject("RelaxRoom3");
             bed = HospitalAreasMapController.Map.hospitalBedSystem.GetBedWithIDFromRoom(hut);
             boat = ReferenceHolder.Get().boatsController.GetBoatByType(((HospitalRoomInfo)hut.GetRoomInfo()).boatType);
             Assert.Equal(Boat.BoatStatus.boatWaitForClient, boat.BoatCurrentStatus);
             IDiagnosePatient client = bed.patient;
             HospitalCharacterInfo info = client.GetHospitalCharacterInfo();
+            Assert.Equal(time, info.AutoDiscardTime); // its wait kept, as long as before the restart
+            Assert.InRange(info.AutoDiscardTimeLeft, timeLeft - 5, timeLeft); // and its time left, less the seconds the restart took
             TestGame.GiveMassagePack(info);
             Hospital.MedicineDatabaseEntry enhancement = ResourcesHolder.Get().GetAllMedicinesOfType(MedicineType.Syrop)[0];
             info.BeautyPack.GetFirstNotCompletedBeautyPackElement().requiredEnhancements.Add(new BeautyPackElementRequiredCure(enhancement, 2) { IsEnhancementAddToShelf = true });
