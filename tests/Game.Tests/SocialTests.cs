@@ -297,7 +297,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnOfferIsAdvertisedFreeOnceAndTheNextForDiamondsOrWithoutThemInTheDiamondShop()
+        public void AnOfferIsAdvertisedFreeOnceAndTheNextAfterACountdownThatTicksOnOrForDiamondsOrWithoutThemInTheDiamondShop()
         {
             TestGame.StartToMainScene();
             PharmacyManager market = PharmacyManager.Instance;
@@ -312,6 +312,16 @@ namespace Game.Tests
             int cost = ReferenceHolder.Get().Pharmacy.SpeedUpCost;
             Assert.True(cost > 0); // the free advert is used up for a while
             edit.Open(market.UserOrders.Find(o => !(o is PharmacyOrderAdvertised)));
+            PlayerLoop.Advance(ReferenceHolder.Get().Pharmacy.TimeTillFreeAd + 2); // left open while its countdown runs out in game time (the free advert itself waits on the clock)
+            TestGame.Tap(TestGame.Field<ButtonUI>(edit.GetComponentInChildren<EditOfferPopupUI>(true), "closeButton")); // its X
+            UIManager.onShowPanel(UiPanel.MarketScreen); // as a tap on the open boutique does
+            MarketOffersScrollPanelManager stall = UIManager.onGetPanelReference(UiPanel.MarketScreen).GetComponentInChildren<MarketOffersScrollPanelManager>(true);
+            TestGame.Tap(TestGame.Field<ButtonUI2>(System.Linq.Enumerable.First(stall.GetViews(), v => v.data.viewStrategy is PlayerMarketOfferPanelViewStrategy && v.data.offerTag == OfferTag.none).GetComponent<MarketOfferPanelUI>(), "offerButton")); // the offer not advertised, opened again
+            TMPro.TextMeshProUGUI timer = TestGame.Field<TMPro.TextMeshProUGUI>(edit.GetComponentInChildren<EditOfferAdvertiseButtonUI>(true), "advertiseTimer");
+            string shown = timer.text;
+            System.Threading.Thread.Sleep(1000); // a second of the clock
+            TestGame.Step(31);
+            Assert.NotEqual(shown, timer.text); // the countdown to the free advert ticks on
             PressAdvertise(edit); // a new player has no diamonds
             Assert.True(UIManager.isPanelOnStack(UiPanel.IAPShopPopup));
             UIManager.onGetPanelReference(UiPanel.IAPShopPopup).transform.Find("exitButton").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null)); // its X
