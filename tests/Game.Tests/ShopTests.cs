@@ -245,12 +245,12 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheAdGuysWatchedAdGrantsItsRewardAndSavesTheCooldown()
+        public void TheAdGuysWatchedAdGrantsItsRewardAndSavesTheCooldownAndTheNextLeftUnwatchedSavesTheNotUsedOne()
         {
             DDNA.AnswerEngagement("ad_guy_offer_config", new Dictionary<string, object> { { "parameters", new Dictionary<string, object> // the engage server's config
             {
-                { "addGuyOfferTimeValue", 600 }, { "addGuyOfferCoolDownWhenPreviousNotUsed", 1 }, { "addGuyOfferCoolDownWhenPreviousUsed", 3600 },
-                { "addGuyOfferCoolDownWhenPreviousUsed_FirstValues", "900" }, { "addGuyOfferUnlockLevel", 1 }, { "addGuyOfferItemChance_Diamond", 100 },
+                { "addGuyOfferTimeValue", 60 }, { "addGuyOfferCoolDownWhenPreviousNotUsed", 1 }, { "addGuyOfferCoolDownWhenPreviousUsed", 3600 },
+                { "addGuyOfferCoolDownWhenPreviousUsed_FirstValues", "60" }, { "addGuyOfferUnlockLevel", 1 }, { "addGuyOfferItemChance_Diamond", 100 },
                 { "addGuyOfferItemChance_NeedItem", 0 }, { "addGuyOfferItemChance_StorageItem", 0 }, { "addGuyOfferItemChance_LessStorageItem", 0 },
                 { "addGuyOfferItemChance_ObstacleItem", 0 }, { "addGuyOfferItemChance_EnhancedItem", 0 }, { "addGuyOfferMinMaxRange_Diamond", "3;4" },
             } } });
@@ -272,6 +272,8 @@ namespace Game.Tests
             Assert.Equal((uses + 1).ToString(), saved[0]);
             Assert.InRange(float.Parse(saved[1], System.Globalization.CultureInfo.InvariantCulture), 4, 6);
             Assert.Equal("OfferUsed", saved[3]);
+            PlayerLoop.Advance(60 + 60 - 10); // the first used cooldown's minute runs out, and the next offer is left unwatched through its minute
+            TestGame.Until(() => Hospital.SaveLoadController.Get().CollectSave().AdGuyOffer.Split('@')[3] == "OfferNotUsed", 30 * 30); // then the not-used cooldown starts
             DDNA.AnswerEngagement("ad_guy_offer_config", null);
             AdGuyOfferConfig.AdGuyOfferValues = null; // later tests start without the ad guy's config
         }
