@@ -33,6 +33,7 @@ namespace GameHost
                     GameObject boat = new GameObject(type.ToString(), typeof(Boat), typeof(Animator), typeof(ClipEvents));
                     boat.transform.SetParent(controller.transform, false);
                     typeof(Boat).GetField("animator", Own).SetValue(boat.GetComponent<Boat>(), boat.GetComponent<Animator>());
+                    typeof(Boat).GetField("boatType", Own).SetValue(boat.GetComponent<Boat>(), type);
                     ClipEvents events = boat.GetComponent<ClipEvents>();
                     events.Add(Boat.DRIVE_IN_TRIGGER, DriveInSeconds, "InvokeEndOfDriveInAction");
                     events.Add(Boat.DRIVE_OUT_TRIGGER, DriveOutSeconds, "InvokeEndOfDriveOutAction");

@@ -108,7 +108,7 @@ public abstract partial class BaseTutorialSet {
 
     BaseTutorialStep _ChooseNewStep(StepTag tag = StepTag.None, bool reExecute = false, bool reCount = false) {
         if (TutorialValues_MBF.AreLogsEnabled()) Debug.LogError($"IN CHOOSE NEW STEP");
-        if (steps.Length == 0 && tag == StepTag.None) {
+        if ((steps == null || steps.Length == 0) && tag == StepTag.None) {
             if (TutorialValues_MBF.AreLogsEnabled()) Debug.LogError("Steps Empty");
             return null;
         }
@@ -146,8 +146,8 @@ public abstract partial class BaseTutorialSet {
             }
 
         } else {
-            // Assumes the tag exists; a missing tag gives null and this throws.
-            newStep = _GetStep(tag).GetStep();
+            // A missing tag gives no step, which ends the set.
+            newStep = _GetStep(tag)?.GetStep();
         }
 
         if (TutorialValues_MBF.AreLogsEnabled()) Debug.LogError($"CHOOSE NEW STEP counter is: {counter}");

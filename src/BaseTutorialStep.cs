@@ -137,8 +137,8 @@ public abstract class BaseTutorialStep
 
     private bool IsIgnoringPopupActive()
     {
-        // An empty ignore list returns true, so the cloud can always come back.
-        if(stepInfo.ignoringPanels == null || stepInfo.ignoringPanels.Count == 0)
+        // An empty ignore list or an empty stack returns true, so the cloud can always come back.
+        if(stepInfo.ignoringPanels == null || stepInfo.ignoringPanels.Count == 0 || UIManager.stackCount() == 0)
         {
             return true;
         }

@@ -18,6 +18,7 @@ public class Boat : MonoBehaviour
 
     public BoatStatus BoatCurrentStatus { get; private set; }
     [SerializeField] private Animator animator;
+    [SerializeField] private BoatsController.BoatType boatType;
 
     private Action onBoatInDock;
 
@@ -78,7 +79,7 @@ public class Boat : MonoBehaviour
 
     /// <summary>
     /// Acts only while driving in, so a repeat call, or one after Reset, runs no callback. The dock
-    /// event always reports Boat1, whatever this boat's type.
+    /// event reports this boat's type.
     /// </summary>
     public void InvokeEndOfDriveInAction()
     {
@@ -87,7 +88,7 @@ public class Boat : MonoBehaviour
             BoatCurrentStatus = BoatStatus.boatWaitForClient;
             Debug.LogError(name + " " + BoatCurrentStatus);
             onBoatInDock?.Invoke();
-            NotificationCenter.Instance.BoatDockCompleted.Invoke(new BoatDockEventArgs(BoatsController.BoatType.Boat1));
+            NotificationCenter.Instance.BoatDockCompleted.Invoke(new BoatDockEventArgs(boatType));
         }
     }
 

@@ -62,13 +62,12 @@ public class ConciergeServiceOrderedPack
 
             this.TierID = int.Parse(data[0]);
 
-            // Empty item text keeps the current items, so an empty list saved by an empty pack
-            // loads unchanged.
+            // Empty item text loads as an empty list, as an empty pack saves it.
+            OrderedItems.Clear();
             if (!string.IsNullOrEmpty(data[1]))
             {
                 string[] iets = data[1].Split('%');
 
-                OrderedItems.Clear();
                 for (int i = 0; i < iets.Length; i++)
                 {
                     ResourcesSimpleParser parser = new ResourcesSimpleParser();

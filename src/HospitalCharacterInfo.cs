@@ -743,6 +743,7 @@ public class HospitalCharacterInfo : BaseCharacterInfo
         WasPatientCardSeenAfterArriving = bool.Parse(data[6]);
         WasPatientCardSeenAfterBeautyPackChange = bool.Parse(data[7]);
         WasPatientInfoSeen = bool.Parse(data[8]);
+        HelpRequested = bool.Parse(data[9]);
         // Index 10 is the BeautyPack string, which SaveToString writes last.
         BeautyPack = global::BeautyPack.Parse(data[10]);
     }

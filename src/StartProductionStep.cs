@@ -13,11 +13,15 @@ public class StartProductionStep : BaseTutorialStep {
 
     protected override void SubscribeToCompleteNotification () {
         med = MedicineRef.Parse(stepInfo.TargetMachineTag);
-        // The drag hint and blinking assume the popup may already be open; the in-game arrow stays
-        // hidden until the popup closes.
-        ShowDragAnim ();
-        StartBlinkMedicine ();
-        HideArrow ();
+        // An open popup gets the drag hint and blinking; a closed one leaves the arrow on the
+        // machine, as when the popup closes.
+        if (UIManager.isPanelOnStack(UiPanel.ProductionPopup)) {
+            ShowDragAnim ();
+            StartBlinkMedicine ();
+            HideArrow ();
+        } else {
+            ShowArrow ();
+        }
         NotificationCenter.Instance.MedicineProductionStarted.Notification += MedicineProductionStarted_Notification;
         UIComponent.OnShowed += UIComponent_OnShowed;
         UIComponent.OnClosed += UIComponent_OnClosed;

@@ -4,11 +4,7 @@
 public static class StoryActionParameters
 {
     public const string AnyCoinSource = "ANY_COIN_SOURCE";
-    /// <summary>
-    /// This has the same value as AnyCoinSource, so a match on this key cannot be told apart from a
-    /// coin-source match.
-    /// </summary>
-    public const string AnyDiamondSource = "ANY_COIN_SOURCE";
+    public const string AnyDiamondSource = "ANY_DIAMOND_SOURCE";
     public const string AnyDecoration = "ANY_DECORATION";
     public const string AnyObstacle = "ANY_OBSTACLE";
     public const string AnyTreatmentRoom = "ANY_TREATMENT_ROOM";

@@ -107,9 +107,8 @@ public class UIComponent : MonoBehaviour
         if(OnClose != null)
         {
             OnClose(panelType);
-            // The shown flag is cleared only when OnClose has a subscriber.
-            isShowed = false;
         }
+        isShowed = false;
         
         CloseAnimation(closingCurve);
         
@@ -191,9 +190,8 @@ public class UIComponent : MonoBehaviour
             if(OnShowed != null)
             {
                 OnShowed(panelType);
-                // The shown flag is set only when some listener subscribes to OnShowed.
-                isShowed = true;
             }
+            isShowed = true;
         }
         else
         {

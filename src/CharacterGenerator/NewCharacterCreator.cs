@@ -446,12 +446,11 @@ namespace CharacterGenerator
 
         public static string GetSexString(int sex)
         {
-            // Here 1 maps to female and anything else to male, while GetRandomName treats 1 as
-            // male.
+            // 1 is male, as in the Sex enum and GetRandomName.
             if (sex == 1)
-                return I2.Loc.ScriptLocalization.Get("SEX_FEMALE");
-            else
                 return I2.Loc.ScriptLocalization.Get("SEX_MALE");
+            else
+                return I2.Loc.ScriptLocalization.Get("SEX_FEMALE");
         }
     }
 }

@@ -193,15 +193,13 @@ namespace MireTra
         {
             if (!gameObject.activeSelf) return;
             int index = 0;
-            // The empty-list state is turned on before the tab check, so it stays on if the check
-            // returns.
-            SocialScreen.SetEmptyListActive(true);
-            SocialScreen.SetEmptyListImgActive(true);
 
             if (currentTab != CurrentTab.Friends && gameObject.activeSelf)
             {
                 return;
             }
+            SocialScreen.SetEmptyListActive(true);
+            SocialScreen.SetEmptyListImgActive(true);
 
 
             // The scroll position is saved before the list is rebuilt and restored at the end, so

@@ -217,13 +217,14 @@ namespace MyBeautyFactory
 
 		public void Open(IAPShopSection section, SimpleUI.OnEvent onExit = null, bool refreshCounter = true)
 		{
+			// The funnel that led here is reported before the open sets it to VGP.
+			ReportDeltaMissingResources();
 			ReportDeltaOnOpen();
 
 			this.onExit = onExit;
 			// Unblocked in Exit, which OnDisable also calls, so deactivating the popup by any
 			// route releases the camera.
 			ReferenceHolder.Get().engine.MainCamera.BlockUserInput = true;
-			ReportDeltaMissingResources();
 			SetUpTabsPanel(section, refreshCounter);
 			RefreshData();
 			NotificationCenter.Instance.IAPShopOpened.Invoke(new BaseNotificationEventArgs(null));

@@ -15,6 +15,7 @@ namespace MyBeautyFactory
 
             // Text appears at once here; the controller's animated setter is used for later lines.
             tutorialFullscreenTalkScreenUI.SetStaffSpeechBubbleInstant(tutorialFullscreenTalkScreenData.text);
+            tutorialFullscreenTalkScreenUI.SetCharacterAvatar(tutorialFullscreenTalkScreenData.characterAvatar);
             tutorialFullscreenTalkScreenUI.SetCharacterAvatarChatPosition();
 
             tutorialFullscreenTalkScreenUI.SetTalkButtonActive(true);

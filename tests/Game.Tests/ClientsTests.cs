@@ -70,6 +70,8 @@ namespace Game.Tests
             HospitalAreasMapController.Map.FindRotatableObject("RelaxRoom9").IsoDestroy();
             HospitalRoom secondHut = (HospitalRoom)RotatableObjectGenerator.CreateRotatableObject("RelaxRoom9$(60,111)/East/working/null/;WaitForPatientSpawn!1!1;", 0f);
             Boat secondBoat = ReferenceHolder.Get().boatsController.GetBoatByType(((HospitalRoomInfo)secondHut.GetRoomInfo()).boatType);
+            var docked = new System.Collections.Generic.List<BoatsController.BoatType>();
+            NotificationCenter.Instance.BoatDockCompleted.Notification += e => docked.Add(e.boatType);
 
             TestGame.Until(() => boat.BoatCurrentStatus == Boat.BoatStatus.boatDriveIn, 6000);
             Assert.Empty(hut.patientList);
@@ -78,6 +80,8 @@ namespace Game.Tests
             Assert.Equal(HospitalBed.BedStatus.OccupiedBed, bed.BedState);
             TestGame.Until(() => secondBoat.BoatCurrentStatus == Boat.BoatStatus.boatWaitForClient, 300);
             Assert.Single(secondHut.patientList);
+            Assert.Contains(((HospitalRoomInfo)hut.GetRoomInfo()).boatType, docked); // each dock names its own boat
+            Assert.Contains(((HospitalRoomInfo)secondHut.GetRoomInfo()).boatType, docked);
             IHospitalPatient client = Assert.Single(hut.patientList);
             Assert.Same(client, bed.patient.GetAI().GetComponent<IHospitalPatient>());
             Assert.IsType<HospitalPatientGoToRoomsState>(client.GetState());

@@ -83,14 +83,13 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void StorageShowsTheStockAndIsUpgradedWithToolsAMissingOneBoughtWithDiamonds()
+        public void StorageShowsTheStockAndIsUpgradedWithToolsAMissingOneSendingToTheDiamondShopAsMissingDiamondsThenBoughtWithThem()
         {
             TestGame.StartToMainScene();
             GameState state = GameState.Get();
             var storage = (ElixirStorage)HospitalAreasMapController.Map.FindRotatableObject("ProductStorage"); // the default save's
             state.AddResource(new MedicineRef(MedicineType.Special, 0), 1, false, EconomySource.Compromised);
             state.AddResource(new MedicineRef(MedicineType.Special, 1), 1, false, EconomySource.Compromised);
-            state.AddResource(ResourceType.Diamonds, 5, EconomySource.Compromised);
             StorageInitializer storageScreen = UIController_MBF.get.StorageInitializer;
 
             storageScreen.Initialize(StorageType.storage, storage);
@@ -101,6 +100,11 @@ namespace Game.Tests
             UpgradeInitializer upgrade = UIManager.onGetPanelReference(UiPanel.UpgradePopup).GetComponent<UpgradeInitializer>();
             UpgradeToolsPanelUI tools = upgrade.UpgradePopUpUI.GetUpgradeToolsPanelUI();
             var panels = TestGame.Field<UpgradeToolPanelController[]>(tools, "toolPanels");
+            int events = DeltaDNA.DDNA.RecordedEvents.Count;
+            TestGame.Tap(TestGame.Field<ButtonUI>(panels[2].GetPopup(), "buyToolsButton")); // no diamonds yet: the diamond shop opens
+            Assert.Contains(System.Linq.Enumerable.Skip(DeltaDNA.DDNA.RecordedEvents, events), e => e.Parameters.TryGetValue("funnelName", out object funnel) && (string)funnel == "IAPMissingDiamonds");
+            UIManager.onGetPanelReference(UiPanel.IAPShopPopup).transform.Find("exitButton").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
+            state.AddResource(ResourceType.Diamonds, 5, EconomySource.Compromised);
             TestGame.Tap(TestGame.Field<ButtonUI>(panels[2].GetPopup(), "buyToolsButton")); // Special 2 is missing: 1 for 5 diamonds
             Assert.Equal(0, state.DiamondAmount);
             TestGame.Tap(TestGame.Field<ButtonUI>(upgrade.UpgradePopUpUI.GetPopup(), "upgradeButton"));

@@ -210,7 +210,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AConciergeOrderSpendsVouchersIsSavedAndIsCollectedAsABoxOfEnhancements()
+        public void AConciergeOrderSpendsVouchersIsSavedAndIsCollectedAsABoxOfEnhancementsAfterWhichItsSaveLoadsWithNoOrder()
         {
             TestGame.StartToMainScene();
             GameState state = GameState.Get();
@@ -241,6 +241,16 @@ namespace Game.Tests
             TestGame.Until(() => UIManager.isPanelOnStack(UiPanel.LootboxSummaryScreen), 120); // the box opens as soon as it shows up
 
             Assert.True(state.GetCureCount(ResourcesHolder.Get().GetAllMedicinesOfType(MedicineType.Enhanced)[1].GetMedicineRef()) >= 1);
+            Assert.Equal(ConciergeServiceController.ConciergeServiceOrderState.WaitingForPlayerOrder, ReferenceHolder.Get().conciergeServiceController.GetCurreServiceOrderState());
+
+            Hospital.Save collected = Hospital.SaveLoadController.Get().CollectSave(); // the order's tier, and no items
+            state.AddResource(ResourceType.Voucher, 2, EconomySource.Compromised);
+            concierge.OnClick();
+            Click(popup.GetEnhancedConciergeBaseOfferUI[1].gameObject, "_baseOfferButton");
+            popup.GetEnhancedConciergeTierOffersViewUI.GetEnhancedConciergeTierOfferController()[0].data.OfferActionClick();
+            System.Array.Find(popup.GetEnhancedConciergeTierOffersViewUI.GetComponentsInChildren<ButtonUI2>(true), b => b.name == "_ticketButton").OnClick();
+            Assert.Equal(ConciergeServiceController.ConciergeServiceOrderState.InProgress, ReferenceHolder.Get().conciergeServiceController.GetCurreServiceOrderState());
+            Hospital.HospitalAreasMapController.Map.ReloadGame(collected); // that save loaded again, as the stored save is after an error
             Assert.Equal(ConciergeServiceController.ConciergeServiceOrderState.WaitingForPlayerOrder, ReferenceHolder.Get().conciergeServiceController.GetCurreServiceOrderState());
         }
 
