@@ -205,7 +205,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AFriendVisitingHelpsTheSpentPatchAndTheOwnerFindsItSeededOnReturn()
+        public void AFriendVisitingHelpsTheSpentPatchAndTheOwnerFindsItSeededOnReturnAndTheHelperListed()
         {
             TestGame.StartToMainScene();
             TestGame.AnswerTheTutorialDialogue();
@@ -232,6 +232,19 @@ namespace Game.Tests
             TestGame.Until(() => Patch() != null && Patch().FloraState == FloraProductionState.producing, 300);
             Assert.Equal(0, Patch().HelpLeft);
             TestGame.Until(() => LastHelpersProvider.Instance.Helpers.Exists(h => h.SaveID == "other"), 300);
+
+            SocialInitializer social = UIManager.onGetPanelReference(UiPanel.SocialScreen).GetComponent<SocialInitializer>();
+            UIManager.onShowPanel(UiPanel.SocialScreen); // as the HUD's friends button opens it
+            social.InitializeSocial();
+            SocialScreenUI screen = social.GetComponentInChildren<SocialScreenUI>(true);
+            TogglableButtonUI helpersTab = TestGame.Field<TogglableButtonsHorizontalPanelUI>(screen, "categoriesPanel").GetButtons()[2];
+            TestGame.Field<UnityEngine.UI.Toggle>(TestGame.Field<ToggleUI>(helpersTab, "toggle"), "toggle").OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
+            GameObject emptyList = TestGame.Field<UnityEngine.UI.Image>(screen, "emptyListImg").gameObject;
+            Assert.False(emptyList.activeSelf); // the helper is listed
+            bool invited = false;
+            ReferenceHolder.Get().inGameFriendsProvider.SendInvitation("other", () => invited = true, ex => { });
+            TestGame.Until(() => invited, 300);
+            Assert.False(emptyList.activeSelf); // the change of friends leaves the helpers' list as it is
         }
 
         [Fact]
