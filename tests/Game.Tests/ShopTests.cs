@@ -222,12 +222,16 @@ namespace Game.Tests
             state.AddResource(ResourceType.Voucher, 8, EconomySource.Compromised);
             GameObject panel = UIManager.onGetPanelReference(UiPanel.EnhancedConciergePopup);
             EnhancedConciergeUI popup = panel.GetComponentInChildren<EnhancedConciergeController>(true).GetPopup();
+            void OrderTheSpecial()
+            {
+                Click(popup.GetEnhancedConciergeBaseOfferUI[1].gameObject, "_baseOfferButton"); // special: 5 vouchers
+                popup.GetEnhancedConciergeTierOffersViewUI.GetEnhancedConciergeTierOfferController()[0].data.OfferActionClick();
+                System.Array.Find(popup.GetEnhancedConciergeTierOffersViewUI.GetComponentsInChildren<ButtonUI2>(true), b => b.name == "_ticketButton").OnClick();
+            }
 
             concierge.OnClick();
             Assert.True(UIManager.isPanelOnStack(UiPanel.EnhancedConciergePopup));
-            Click(popup.GetEnhancedConciergeBaseOfferUI[1].gameObject, "_baseOfferButton"); // special: 5 vouchers
-            popup.GetEnhancedConciergeTierOffersViewUI.GetEnhancedConciergeTierOfferController()[0].data.OfferActionClick();
-            System.Array.Find(popup.GetEnhancedConciergeTierOffersViewUI.GetComponentsInChildren<ButtonUI2>(true), b => b.name == "_ticketButton").OnClick();
+            OrderTheSpecial();
 
             Assert.Equal(3, state.VoucherAmount);
             Assert.Equal(ConciergeServiceController.ConciergeServiceOrderState.InProgress, ReferenceHolder.Get().conciergeServiceController.GetCurreServiceOrderState());
@@ -246,9 +250,7 @@ namespace Game.Tests
             Hospital.Save collected = Hospital.SaveLoadController.Get().CollectSave(); // the order's tier, and no items
             state.AddResource(ResourceType.Voucher, 2, EconomySource.Compromised);
             concierge.OnClick();
-            Click(popup.GetEnhancedConciergeBaseOfferUI[1].gameObject, "_baseOfferButton");
-            popup.GetEnhancedConciergeTierOffersViewUI.GetEnhancedConciergeTierOfferController()[0].data.OfferActionClick();
-            System.Array.Find(popup.GetEnhancedConciergeTierOffersViewUI.GetComponentsInChildren<ButtonUI2>(true), b => b.name == "_ticketButton").OnClick();
+            OrderTheSpecial();
             Assert.Equal(ConciergeServiceController.ConciergeServiceOrderState.InProgress, ReferenceHolder.Get().conciergeServiceController.GetCurreServiceOrderState());
             Hospital.HospitalAreasMapController.Map.ReloadGame(collected); // that save loaded again, as the stored save is after an error
             Assert.Equal(ConciergeServiceController.ConciergeServiceOrderState.WaitingForPlayerOrder, ReferenceHolder.Get().conciergeServiceController.GetCurreServiceOrderState());
